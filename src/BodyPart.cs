@@ -1,0 +1,14 @@
+// Token: 0x0200C3BB RID: 50107
+public enum BodyPart
+{
+	// Token: 0x0400B7CA RID: 46026
+	DEFAULT,
+	// Token: 0x0400B7CB RID: 46027
+	HEAD,
+	// Token: 0x0400B7CC RID: 46028
+	WEAPON,
+	// Token: 0x0400B7CD RID: 46029
+	CHEST,
+	// Token: 0x0400B7CE RID: 46030
+	LEG
+}

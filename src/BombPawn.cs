@@ -1,0 +1,5 @@
+/// <summary>
+/// Declares nothing of its own, so it behaves exactly as Pawn.
+/// </summary>
+public class BombPawn : Pawn {
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Sniper crosshair that adds nothing to the base Crosshair.
+/// </summary>
+public class Crosshair_Snipe : Crosshair
+{
+}

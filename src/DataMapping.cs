@@ -1,0 +1,90 @@
+public enum DataMapping
+{
+	Error = -1,
+	/// <summary>
+	/// Members without an initializer count up from the previous one, so inserting one here shifts
+	/// every later code up to CMatchResultNtf (38).
+	/// </summary>
+	CMatchRandomReq = 1,
+	CMatchRandomNtf,
+	CMatchInitReq,
+	CMatchInitRsp,
+	CMatchInitNtf,
+	CMatchInitCompleteReq,
+	CMatchStartNtf,
+	CMatchMoveToReq,
+	CMatchMoveToNtf,
+	CMatchSyncPosReq,
+	CMatchSyncPosNtf,
+	CMatchShotReq,
+	CMatchShotNtf,
+	CMatchCrouchReq,
+	CMatchCrouchNtf,
+	CMatchDieNtf,
+	CMatchAIStateReq,
+	CMatchAIStateNtf,
+	CMatchAIRotateReq,
+	CMatchAIRotateNtf,
+	CMatchAIMoveToObsReq,
+	CMatchAIMoveToObsNtf,
+	CMatchSwitchWeaponReq,
+	CMatchSwitchWeaponNtf,
+	CMatchEventNtf,
+	CMatchPropStartReq,
+	CMatchPropStartNtf,
+	CMatchPropUseReq,
+	CMatchPropUseNtf,
+	CMatchEotAttributeReq,
+	CMatchEotAttributeNtf,
+	CMatchItemsSpawnReq,
+	CMatchItemsSpawnNtf,
+	CMatchItemsPickupReq,
+	CMatchItemsPickupNtf,
+	CMatchItemsUseReq,
+	CMatchItemsUseNtf,
+	CMatchResultNtf,
+	/// <summary>
+	/// Skill codes restart at 40, so 39 matches no member.
+	/// </summary>
+	CMatchSkillUseReq = 40,
+	CMatchSkillUseNtf,
+	CMatchSkillFireReq,
+	CMatchSkillFireNtf,
+	/// <summary>
+	/// Room codes run from 50 to 64.
+	/// </summary>
+	CMatchCreateRoomReq = 50,
+	CMatchCreateRoomNtf,
+	CMatchJoinRoomReq,
+	CMatchJoinRoomNtf,
+	CMatchLeaveRoomReq,
+	CMatchLeaveRoomNtf,
+	CMatchRoomChangeModeReq,
+	CMatchRoomChangeModeNtf,
+	CMatchRoomChangeStateReq,
+	CMatchRoomChangeStateNtf,
+	CMatchRoomStartReq,
+	CMatchRoomStartNtf,
+	CMatchSomeoneQuitReq,
+	CMatchRoomKickReq,
+	CMatchRoomKickNtf,
+	CMessageNtf = 98,
+	CMessageSubReq,
+	/// <summary>
+	/// CAuthReq is 100, and the GVE codes after it run 101 to 109.
+	/// </summary>
+	CAuthReq = 100,
+	CMatchGveRandomReq,
+	CMatchGveStartNtf,
+	CMatchBroadcastReq,
+	CMatchBroadcastNtf,
+	CMatchGveReconnectReq,
+	CMatchGveReconnectNtf,
+	CMatchGveReportReq,
+	CMatchGveReportNtf,
+	CMatchGveCompleteReq,
+	CDummyMsg = 1000,
+	CMonitorAuth = 1010,
+	CMonitorReg,
+	CMonitorMsg
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Ixvovik
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class NetworkDefine {
+	
+	}
+}

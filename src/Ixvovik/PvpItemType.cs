@@ -1,0 +1,15 @@
+namespace Ixvovik
+{
+    public enum PvpItemType
+    {
+        barrel = 0,
+        grenade,
+        rocket,
+        medkit,
+        smallBarrel,
+        /// <summary>
+        /// count is 5, the number of item kinds before it; keep it last.
+        /// </summary>
+        count,
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PanelExtention : Image {
+
+    private Rect _clickRect = new Rect();
+
+    public void InitClickRect(Vector2 center, float width, float height) {
+        // Rect.center is set before width and height, so the centre is taken at zero size; the x
+        // shift by half the width moves the final rect.
+        this._clickRect.center = new Vector2(center.x - width / 2, center.y);
+        this._clickRect.width  = width;
+        this._clickRect.height = height;
+    }
+
+    /// <summary>
+    /// Returning false inside the rect lets clicks pass through the mask there; everywhere else the
+    /// image blocks raycasts.
+    /// </summary>
+    public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) {
+        if (this._clickRect.Contains(screenPoint)) return false;
+        return true;
+    }
+
+    void Update() {
+        if (Input.GetMouseButtonDown(0)) {
+            Vector3 v = Input.mousePosition;
+            Debug.Log(this._clickRect.center);
+            Debug.Log(v);
+            Debug.Log(this._clickRect.Contains(v));
+        }
+    }
+}

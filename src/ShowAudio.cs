@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class ShowAudio : MonoBehaviour {
+    public AudioClip[] ShowAD;
+    AudioSource ShowADS;
+    
+    public float AudioVolume;
+	// Use this for initialization
+	void Start () {
+        ShowADS = GetComponent<AudioSource>();
+	}
+    
+    public void AudioShow(int i)
+    {
+        // This only assigns the clip and does not start playback.
+        ShowADS.clip = ShowAD[i];
+    }
+
+    public void AudioShowSecond(AudioClip ads)
+    {
+        ShowADS.PlayOneShot(ads);
+    }
+	
+    public void PlayBaLu()
+    {
+        PVELevelManager.Instance.PlayBalu(15f);
+    }
+	// Update is called once per frame
+	void Update () {
+	    
+	}
+}

@@ -1,0 +1,6 @@
+public class TaskSaveHostage : Task
+{
+    public TaskSaveHostage()
+    {
+    }
+}

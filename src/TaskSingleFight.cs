@@ -1,0 +1,6 @@
+public class TaskSingleFight : Task
+{
+    public TaskSingleFight()
+    {
+    }
+}
