@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using SelmeTro.Common.Character;
 using Ixvovik;
 
 /// <summary>

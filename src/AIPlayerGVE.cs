@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ExitGames.Client.Photon;
 
 
 [RequireComponent(typeof(PVEMoveAgent))]

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Ixvovik;
-using HLib;
-using HLog;
-using HAnimation;
 using Ixvovik.Protocol;
 using BehaviorDesigner.Runtime;
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Ixvovik;
 using Ixvovik.Protocol;
-using Ixvovik.MessageHandler;
 
 /// <summary>
 /// Local player controller for PvP. It sends its own actions through ActionSender and applies

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixvovik;
-using Data;
 
 /// <summary>
 /// Destructible barrel that explodes once when its hit points reach zero, using BarrelController.

@@ -5,7 +5,6 @@ using System;
 
 using UnityEngine.EventSystems;
 using Ixvovik;
-using EnemyCtrl;
 
 [Serializable]
 public class BattleControl : MonoBehaviour

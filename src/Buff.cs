@@ -1,37 +1,5 @@
 using UnityEngine;
 /// <summary>
-/// Buff 枚举类
-/// </summary>
-
-public enum BuffType
-{
-    HpBuff,
-    AmorBuff,
-    AttackBuff,
-    RateFireBuff,
-    CritDampBuff,    //降低暴击伤害
-    CritRateBuff,
-    ReversedBuff,     //反转功能
-}
-
-/// <summary>
-/// Buff执行作用对象类型，分为玩家和AI
-/// </summary>
-public enum BuffTargetType
-{
-    Player,
-    Ai,
-}
-/// <summary>
-///  Buff 的值是所占百分比还是固定值
-/// </summary>
-public enum BuffValueType
-{
-    Percent,       //百分比
-    FixNumber,     //固定值
-}
-
-/// <summary>
 /// 所有角色Buff父类
 /// </summary>
 public class Buff

@@ -1,4 +1,3 @@
-using Data;
 using Ixvovik;
 using UnityEngine;
 using System.Collections.Generic;

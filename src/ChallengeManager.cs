@@ -3,7 +3,6 @@ using System;
 using Ixvovik;
 using System.Collections.Generic;
 using Response;
-using SRF;
 using LitJson;
 
 [Serializable]

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Ixvovik;
 using UnityEngine;
-using DataStore = Ixvovik.DataStore;
-using RankManager = Ixvovik.RankManager;
-using Assert = Ixvovik.Assert;
+using DataStore = global::DataStore;
+using RankManager = global::RankManager;
+using Assert = global::Assert;
 using UnityEngine.UI;
 
 /// <summary>

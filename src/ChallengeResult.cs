@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Ixvovik;
-using Dxx.Util;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Response;
-using Config;
 
 public class ChallengeResult : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Ixvovik;
 using DG.Tweening;
 
-using Keeper;
 using LitJson;
 
 /// <summary>
@@ -68,7 +67,7 @@ public class CommandoAideView : WidgetBase
         }
         else
         {
-            Keeper.ChangeLansqService.Instance.changeLansq( header, (JsonData data) =>
+            ChangeLansqService.Instance.changeLansq( header, (JsonData data) =>
             {
                 Debug.Log("[CommandoAideView LansChange] " + data.ToJson());
                 if (data != null)

@@ -3,9 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using Ixvovik;
-using Ixvovik.Account;
-using Ixvovik.BattleGround;
-using Ixvovik.Holo.UI;
 
 public class CommandoBottomMenu : MonoBehaviour {
 	public enum MenuState

@@ -1,5 +1,3 @@
-using enums;
-using Library;
 using LitJson;
 using Ixvovik;
 using UnityEngine;

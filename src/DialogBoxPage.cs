@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Response;
-using NetSupport.Serialization.Messages;
 using LitJson;
 using Ixvovik;
 

@@ -5,7 +5,6 @@ using System;
 using System.Text.RegularExpressions;
 using Ixvovik;
 using LitJson;
-using Ixvovik.RichText;
 using System.Collections.Generic;
 
 

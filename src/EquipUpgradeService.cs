@@ -3,7 +3,6 @@ using LitJson;
 using System.Collections.Generic;
 using Ixvovik;
 using Protocol;
-using CodeStage.AntiCheat.ObscuredTypes;
 	/// <summary>
 	/// Singleton service that raises one equipment slot of a player by one or more levels, paying
 	/// in gold, diamonds and materials.

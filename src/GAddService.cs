@@ -3,7 +3,6 @@ using LitJson;
 using System.Collections.Generic;
 using Ixvovik;
 using Protocol;
-using CodeStage.AntiCheat.ObscuredTypes;
 	/// <summary>
 	/// Grants the diamond reward for watching an ad and counts the view toward the ad-watching
 	/// achievement.

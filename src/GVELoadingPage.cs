@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Ixvovik;
-using PureMVC.Interfaces;
 using System;
 using System.IO;
 

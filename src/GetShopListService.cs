@@ -3,7 +3,6 @@ using LitJson;
 using System.Collections.Generic;
 using Ixvovik;
 using Protocol;
-using CodeStage.AntiCheat.ObscuredTypes;
 	/// <summary>
 	/// Lists shop items with how many of each the player has bought under a purchase limit.
 	/// </summary>

@@ -3,7 +3,6 @@ using LitJson;
 using System.Collections.Generic;
 using Ixvovik;
 using Protocol;
-using CodeStage.AntiCheat.ObscuredTypes;
 	/// <summary>
 	/// Exchanges diamonds for gold at the rate in the GoldBuy config.
 	/// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SignalrClient;
 
 public class HWeapon_ShotGun : HWeaponBase
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Battle.NetLogic;
 using Ixvovik;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using LitJson;
 using System.Collections.Generic;
 using Ixvovik;
 using Protocol;
-using CodeStage.AntiCheat.ObscuredTypes;
 	/// <summary>
 	/// Levels up a player's lansquenet by feeding consumables: item exp raises the level, gold is
 	/// charged from item exp, diamonds per level row.

@@ -4,8 +4,7 @@ using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime;
 using Ixvovik;
-using Assert = Ixvovik.Assert;
-using BT;
+using Assert = global::Assert;
 
 /// <summary>
 /// Squad-mate AI. Weapons, skills and stats come from the ActorData built by LansquenetCaculator;

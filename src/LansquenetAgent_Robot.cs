@@ -1,8 +1,7 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using Ixvovik;
-using WeldaNix;
-using Assert = Ixvovik.Assert;
+using Assert = global::Assert;
 
 // Lansquenet机器人的AI
 public class LansquenetAgent_Robot : MercenaryAgent

@@ -20,30 +20,3 @@ public abstract class LevelEventListener
 
     public virtual void OnWaveAllDead(EventArgs args) { }
 }
-
-/// <summary>
-/// 事件参数：生成怪物
-/// </summary>
-public class SpawnEventArgs : EventArgs
-{
-    /// <summary>
-    /// The spawned unit; listeners should check it for null before use.
-    /// </summary>
-    public GameObject spawn;
-}
-
-/// <summary>
-/// 事件参数：怪物死亡
-/// </summary>
-public class UnitDeadEventArgs : EventArgs
-{
-    public GameObject dead;
-}
-
-/// <summary>
-/// 事件参数：怪物全部死亡
-/// </summary>
-public class WaveAllDeadEventArgs : EventArgs
-{
-    public int eventID;
-}

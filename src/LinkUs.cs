@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 using Ixvovik;
 using UnityEngine.UI;
-using DataStore = Ixvovik.DataStore;
-using FriendManager = Ixvovik.FriendManager;
+using DataStore = global::DataStore;
+using FriendManager = global::FriendManager;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Cover spot for a pawn. It links to neighbouring bunkers and routes, and it holds the melee

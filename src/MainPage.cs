@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixvovik;
-using HLog;
 using UnityEngine.UI;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Battle.NetLogic;
 using BehaviorDesigner.Runtime;
 using Ixvovik;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixvovik;
 using Ixvovik.Protocol;
 using UnityEngine.UI;
-using Ixvovik.Network;
 
 public class LevelDrop : UITableCell
 {

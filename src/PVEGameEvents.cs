@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vapor;
 
 /// <summary>
 /// A class for game event.

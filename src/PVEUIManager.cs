@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Ixvovik;
-using Ixvovik.Network;
 using Response;
-using Server;
 
 /// <summary>
 /// Battle-screen canvas for one battle scene; reached through Instance, which is cleared again in

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Ixvovik.TableSystem;
-using Ixvovik.MiscData;
 using Ixvovik;
 
 

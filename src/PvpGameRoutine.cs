@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Ixvovik;
-using Ixvovik.Network;
 
 /// <summary>
 /// Puts players on cover points and gives cover points network IDs in head-to-head matches. Cover

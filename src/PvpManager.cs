@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Ixvovik;
 using Ixvovik.Protocol;
-using Ixvovik.HFrameData;
 using BehaviorDesigner.Runtime;
-using Ixvovik.share.db;
 using LitJson;
-using Ixvovik.Extend;
 //pvp 战斗管理清单
 public class PvpManager : MonoBehaviour
 {

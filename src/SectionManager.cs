@@ -1,35 +1,7 @@
 using System;
 using Ixvovik;
-using Server;
 using UnityEngine;
 
-
-public enum ChapterType
-{
-    /// <summary>
-    /// 普通
-    /// </summary>
-    Normal,
-    /// <summary>
-    /// 困难
-    /// </summary>
-    Difficult,
-    /// <summary>
-    /// 专家
-    /// </summary>
-    Expert,
-}
-
-public enum LevelType
-{
-    Entrance,  //入口
-    BlackCoin,
-    RandomBaitMode,      //随机模式
-    BossCombat,      //挑战模式
-    Normal,      //普通
-    Elite,       //精英
-    Boss,        //领主
-}
 
 /// <summary>
 /// Derives chapter, difficulty, level index and level type from the decimal digits of subLevelId.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixvovik;
 using System;
 using UnityEngine.UI;
-using AVG;
 
 public class SignAwardDetail : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System;
-using Behavior;
 using Ixvovik;
 using UnityEngine;
 using Object = UnityEngine.Object;

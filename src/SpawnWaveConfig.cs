@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime;
 using Ixvovik;
-using BehaviorDesigner.Runtime.Tactical;
 
 /// <summary>
 ///  出兵PVE配置

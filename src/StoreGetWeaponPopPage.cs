@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Ixvovik;
 using LitJson;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityInput;
 using DG.Tweening;
 
 #endregion

@@ -1,4 +1,3 @@
-using Bowhead;
 using Ixvovik;
 using System;
 using System.Collections.Generic;

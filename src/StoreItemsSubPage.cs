@@ -1,4 +1,3 @@
-using Bowhead;
 using Ixvovik;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Bowhead;
 using DG.Tweening;
 using Ixvovik;
 using UnityEngine;

@@ -1,10 +1,7 @@
 using BehaviorDesigner.Runtime;
 
 using UnityEngine;
-using HighlightingSystem;
 using Ixvovik;
-using Praetor.Message.Cmd;
-using Praetor.Message.Data;
 using UnityEngine.UI;
 
 /// <summary>

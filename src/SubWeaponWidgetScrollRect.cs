@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using Praetor.Message.Cmd;
-using Praetor.Message.Data;
 using Ixvovik;
 
 /// <summary>

@@ -1,11 +1,7 @@
 using UnityEngine;
 using Ixvovik;
 using UnityEngine.UI;
-using AssetLibrary;
-using PVE.Upgrading;
-using Stage;
 using DG.Tweening;
-using PVE;
 using BehaviorDesigner.Runtime;
 
 public class TutorialGunUseFire : TutorialPhaseBase

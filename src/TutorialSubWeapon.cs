@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixvovik;
-using Battle;
 
 /// <summary>
 /// Tutorial step for healing, sub-weapon switch, firing and power-up. _currentPhase advances only

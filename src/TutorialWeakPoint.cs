@@ -1,7 +1,5 @@
 using System;
-using Behavior;
 using Ixvovik;
-using Ixvovik.Scene;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Behavior;
 using Ixvovik;
 
 /// <summary>

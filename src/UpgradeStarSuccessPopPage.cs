@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Ixvovik;
 using DG.Tweening;
-using Keeper;
 
 /// <summary>
 /// Pop-up shown after a star upgrade. Init expects options as (type as int, id, previous

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Ixvovik;
 using DG.Tweening;
-using Keeper;
 
 /// <summary>
 /// Before/after stat comparison shown after a level upgrade. Init expects options as (type as int,

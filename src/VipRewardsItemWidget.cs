@@ -1,4 +1,3 @@
-using Keeper;
 using Ixvovik;
 using UnityEngine;
 using UnityEngine.UI;

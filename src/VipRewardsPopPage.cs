@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Ixvovik;
 using DG.Tweening;
-using Keeper;
 using LitJson;
 using UnityEngine.UI;
 

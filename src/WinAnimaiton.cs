@@ -1,6 +1,5 @@
 using Ixvovik;
 using UnityEngine.SocialPlatforms;
-using Prime31;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using HLog;
 using System.Net.Cache;
 using System.Net.Sockets;
 using UnityEngine;
