@@ -7,7 +7,7 @@ using Ixvovik;
 /// Boss that waits hidden until the "BossActive" event, dashes in, then switches trees; in Stand
 /// mode it moves from tree 0 to tree 1 after its first thrown car.
 /// </summary>
-public class AIBoss_Balu : AIBehavior.BossAgent {
+public class AIBoss_Balu : BossAgent {
 	int _stepAI;
 	protected MeleeAgent.EBehaviorType _curBehaviorType;
 	public UnityEngine.Transform Sheild;
@@ -197,7 +197,7 @@ public class AIBoss_Balu : AIBehavior.BossAgent {
 	}
 	
 	public void BrokenLimb() {
-		StateMech.SetNextState(SelmeTro.Common.Character.AI_STATE.BrokenLimb);
+		StateMech.SetNextState(AI_STATE.BrokenLimb);
 		
 		// A null check covers a missing bone path, but the HitTriggerAgent on it is used without
 		// one.

@@ -33,7 +33,7 @@ public class AIBoss_Eye : BotAgent {
 		}
 	}
 	
-	public override void OnHit (Ixvovik.Pawn attack, float damage, Vector3 hitPoint, Vector3 hitDir, BodyType type = BodyType.None, UnityEngine.GameObject hitPart = null, bool isCrit = false, StrikeType strick = StrikeType.None, float addStrike = 0, bool needLockBlood = false)
+	public override void OnHit (Pawn attack, float damage, Vector3 hitPoint, Vector3 hitDir, BodyType type = BodyType.None, UnityEngine.GameObject hitPart = null, bool isCrit = false, StrikeType strick = StrikeType.None, float addStrike = 0, bool needLockBlood = false)
 	{
 		if (_stepAI < 2) {
 			// Only the first hit that would kill passes needLockBlood = true; later lethal hits go

@@ -138,7 +138,7 @@ public class AIBoss_Huar : BotAgent
 		}
 		
 		TaskLevel.Instance.StopSpawnEnemy();
-		System.Collections.Generic.List<Ixvovik.Pawn> bots = Ixvovik.Pawn.AlivedPawns;
+		System.Collections.Generic.List<Pawn> bots = Pawn.AlivedPawns;
 		while (bots.Count > 0)
 		{
 			bots[0].killSelf();
@@ -212,7 +212,7 @@ public class AIBoss_Huar : BotAgent
 	{	
 		switch (type)
 		{
-		case WayPointTriggerType.MoveStart:
+		case WayPointTriggerType.StartTimmer:
 			if (options.Length > 0)
 			{
 				// options[0] must be a boxed float, or this cast throws.

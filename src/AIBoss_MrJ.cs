@@ -101,7 +101,7 @@ public class AIBoss_MrJ : BotAgent
 		}
 		
 		TaskLevel.Instance.StopSpawnEnemy();
-		System.Collections.Generic.List<Ixvovik.Pawn> bots = Ixvovik.Pawn.AlivedPawns;
+		System.Collections.Generic.List<Pawn> bots = Pawn.AlivedPawns;
 		// Each killSelf is expected to remove the pawn from AlivedPawns; if it does not, this loop
 		// never ends.
 		while (bots.Count > 0)

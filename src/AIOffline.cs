@@ -321,11 +321,11 @@ public class AIOffline : AIBehaviorAgent
         {
             return false;
         }
-        if (ntd._dataID == (int)Ixvovik.Protocol.MsgID.MsgIDMatchShotNtf)
+        if (ntd._dataID == (int)DataMapping.CMatchShotNtf)
         {
             this.OnShootTarget(ntd._data as Ixvovik.Protocol.MatchShotNtf);
         }
-        else if (ntd._dataID == (int)Ixvovik.Protocol.MsgID.MsgIDMatchDieNtf)
+        else if (ntd._dataID == (int)DataMapping.CMatchDieNtf)
         {
             Ixvovik.Protocol.MatchDieNtf mdnt = (Ixvovik.Protocol.MatchDieNtf)ntd._data;
             if (mdnt.killer == PvpManager.SelfNetID)
@@ -336,13 +336,13 @@ public class AIOffline : AIBehaviorAgent
             }
             _acOwner._aiAgent.OnDie(false);
         }
-        else if (ntd._dataID == (int)Ixvovik.Protocol.MsgID.MsgIDMatchItemsUseNtf)
+        else if (ntd._dataID == (int)DataMapping.CMatchItemsUseNtf)
         {
             // Item use applies the sent value straight to hit points and shows the medkit effect.
             _acOwner.HPChange(((MatchItemsUseNtf)ntd._data).value);
             _weaponManager.ShowMedkitEffect(_acOwner);
         }
-        else if (ntd._dataID == (int)Ixvovik.Protocol.MsgID.MsgIDMatchSkillFireNtf)
+        else if (ntd._dataID == (int)DataMapping.CMatchSkillFireNtf)
         {
             this.OnSkillUse(ntd._data as Ixvovik.Protocol.MatchSkillFireNtf);
         }

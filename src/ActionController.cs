@@ -401,7 +401,7 @@ public class ActionController : Pawn
         if (this._aiAgent is LansquenetAgent)
         {
             // Team members are hidden rather than removed, and the UI is told which member fell.
-            PVEUIManager.Instance.OnTeamMemBeKill((this._aiAgent as MercenaryAgent).GetInstanceID());
+            PVEUIManager.Instance.OnTeamMemBeKill((this._aiAgent as LansquenetAgent).GetInstanceID());
             Renderer[] rens = this.GetComponentsInChildren<Renderer>();
             for (int i = 0; i < rens.Length; i++)
             {

@@ -63,7 +63,7 @@ public class ActivityAdImage : MonoBehaviour
 
     void OnGetAdImgFinish(GetImageErrCode ec, Sprite sp)
     {
-        if (ec == GetImageErrCode.SUCC && sp != null)
+        if (ec == GetImageErrCode.success && sp != null)
         {
             _imgAd.overrideSprite = sp;
         }

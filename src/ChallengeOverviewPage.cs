@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Ixvovik;
 using UnityEngine;
-using DataStore = global::DataStore;
-using RankManager = global::RankManager;
-using Assert = global::Assert;
 using UnityEngine.UI;
 
 /// <summary>

@@ -39,6 +39,32 @@ public class Constant
     /// Both of these stay at the default 0 because they are never assigned.
     /// </summary>
     public static readonly int playerMinLevelChallenge;
+    /// <summary>
+    /// Props type codes, as ServiceUtil.addItem reads them.
+    /// </summary>
+    public enum Prop_class_enum
+    {
+        weapon = 1,
+        consume = 3,
+        fragment = 4,
+        material = 5,
+        skill = 12
+    }
+    /// <summary>
+    /// Material sub_type range of equipment parts (MaterialSubType Helmet..Boots).
+    /// </summary>
+    public enum Equipment_type_enum
+    {
+        weaponCup = 1,
+        bullet = 5
+    }
+    /// <summary>
+    /// First material sub_type of weapon parts (MaterialSubType.AssaultGunStock).
+    /// </summary>
+    public enum WidgetM_type_enum
+    {
+        triangle = 6
+    }
     public static readonly int defultLansqWeapon;
     /// <summary>
     /// Table names used as keys; each string must match the table name exactly, spelling included.

@@ -179,6 +179,7 @@ public class DBManager : MonoBehaviour
             }
         }
 
+        DBSession.Make(_playerDBDir + _playerDBName, _password);
         if (!Attach())
         {
             Debug.LogError("attach playerDB failed");

@@ -446,7 +446,7 @@ public class EnterPage : PageBase {
     }
          
     void OnFBLogin (FBManager.FBResultState state, string data) {
-        if (state == FBManager.FBResultState.ok) {
+        if (state == FBManager.FBResultState.success) {
             
             JsonData itemData = JsonMapper.ToObject (data);
             // The cast to string throws if access_token is missing or is not a string.

@@ -239,7 +239,7 @@ public class Explosive : MonoBehaviour
                                 //扔桶或者炸弹
                                 if (PvpManager.IsPvPMode)
                                 {
-                                    MatchSkillData skillData = new MatchSkillData();
+                                    Ixvovik.Protocol.MatchSkillData skillData = new Ixvovik.Protocol.MatchSkillData();
                                     skillData.hitNetID = targetPawn.NetID;
                                     skillData.hitPart = (byte)BodyType.Chest;
                                     // Damage is sent as a negative integer, truncated toward zero.

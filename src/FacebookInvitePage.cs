@@ -29,7 +29,7 @@ public class FacebookInvitePage : PopPageBase
         // empty.
         FBManager.Instance.Login((state, msg) => 
         {
-            if (state == FBManager.FBResultState.Success)
+            if (state == FBManager.FBResultState.success)
             {
                 GetFriends();
             }

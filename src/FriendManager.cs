@@ -174,7 +174,7 @@ public class FriendManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	public List<int> GetListWithType(Ixvovik.FriendPlatformType type)
 	{
-		if(type == Ixvovik.FriendPlatformType.game)
+		if(type == Ixvovik.FriendPlatformType.gamefriend)
 		{
 			return _gameList;
 		}
@@ -488,11 +488,11 @@ public class FriendManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	private void AddFriendToList(Ixvovik.FriendInfoData sData)
 	{
-		if(sData.type == (int)Ixvovik.RelationShipType.Facebook)
+		if(sData.type == (int)Ixvovik.FriendPlatformType.facebook)
 		{
 			_fbList.Add(sData.id);
 		}
-		else if(sData.type == (int)Ixvovik.RelationShipType.Game)
+		else if(sData.type == (int)Ixvovik.FriendPlatformType.gamefriend)
 		{
 			_gameList.Add(sData.id);
 		}
@@ -500,11 +500,11 @@ public class FriendManager : UnityEngine.MonoBehaviour
 
 	private void RemoveFriendWithList(Ixvovik.FriendInfo info)
 	{
-		if(info.InfoData.type == (int)Ixvovik.RelationShipType.Facebook)
+		if(info.InfoData.type == (int)Ixvovik.FriendPlatformType.facebook)
 		{
 			_fbList.Remove(info.InfoData.id);
 		}
-		else if(info.InfoData.type == (int)Ixvovik.RelationShipType.Game)
+		else if(info.InfoData.type == (int)Ixvovik.FriendPlatformType.gamefriend)
 		{
 			_gameList.Remove(info.InfoData.id);
 		}
@@ -671,10 +671,10 @@ public class FriendManager : UnityEngine.MonoBehaviour
 	{
 		string ids = string.Empty;
 		int idCount = 0;
-		// Walks every mode up to RankListMode.all and appends a comma after each mode, so the ids
+		// Walks every mode up to RankListMode.cooperation and appends a comma after each mode, so the ids
 		// string can contain empty entries such as "3,4,,7,". idCount decides whether a request is
 		// needed at all.
-		for(int i = 0; i <= (int)RankListMode.all; ++i)
+		for(int i = 0; i <= (int)RankListMode.cooperation; ++i)
 		{
 			RankList rankInfo = RankManager.Instance.GetRankListData(RankType.friend, (RankListMode)i);
 			if(rankInfo != null && rankInfo.recommendList.Count > 0)
@@ -732,7 +732,7 @@ public class FriendManager : UnityEngine.MonoBehaviour
 	{
 		string ids = string.Empty;
 		int idCount = 0;
-		for(int i = 0; i <= (int)RankListMode.all; ++i)
+		for(int i = 0; i <= (int)RankListMode.cooperation; ++i)
 		{
 			RankList rankInfo = RankManager.Instance.GetRankListData(RankType.zone, (RankListMode)i);
 			if(rankInfo != null && rankInfo.currWeekList.Count > 0)

@@ -171,7 +171,7 @@ public class GVERoomManager : MonoBehaviour
         bool start = true;
         for (int i = 0; i < players.Length; i++)
         {
-            if (players[i] != null && !players[i].IsRoomHost && players[i].State == GVEPlayer.PlayerRoomState.Idle)
+            if (players[i] != null && !players[i].IsRoomHost && players[i].State == GVEPlayer.PlayerRoomState.NotPrepareYet)
             {
                 start = false;
                 break;
@@ -462,10 +462,10 @@ public class GVERoomManager : MonoBehaviour
         createRoomReq.id = id;
         createRoomReq.token = NetworkManager.Instance.Token;
         createRoomReq.mode = stageId;
-        createRoomReq.type = (roomSceneType)RoomMode.GVE_Commom;
+        createRoomReq.type = (int)RoomMode.GVE_Commom;
 
         NetworkSendMsgData sendData = new NetworkSendMsgData();
-        sendData._type = (int)RoomEvent.CMatchCreateRoomReq;
+        sendData._type = (int)DataMapping.CMatchCreateRoomReq;
         sendData._data = createRoomReq;
 
         // 发送请求
@@ -481,7 +481,7 @@ public class GVERoomManager : MonoBehaviour
         req.token = NetworkManager.Instance.Token;
         req.match = isMatch ? true : false;
         NetworkSendMsgData msg = new NetworkSendMsgData();
-        msg._type = (int)RoomEvent.CMatchRoomStartReq;
+        msg._type = (int)DataMapping.CMatchRoomStartReq;
         msg._data = req;
         NetworkManager.Instance.SendCurrentConnectDataToRoom(msg);
     }
@@ -495,7 +495,7 @@ public class GVERoomManager : MonoBehaviour
         req.roomId = roomId;
 
         NetworkSendMsgData msg = new NetworkSendMsgData();
-        msg._type = (int)RoomEvent.CMatchLeaveRoomReq;
+        msg._type = (int)DataMapping.CMatchLeaveRoomReq;
         msg._data = req;
 
         NetworkManager.Instance.SendCurrentConnectDataToRoom(msg);
@@ -509,7 +509,7 @@ public class GVERoomManager : MonoBehaviour
         req.token = NetworkManager.Instance.Token;
         req.roomId = roomId;
         NetworkSendMsgData msg = new NetworkSendMsgData();
-        msg._type = (int)RoomEvent.CMatchJoinRoomReq;
+        msg._type = (int)DataMapping.CMatchJoinRoomReq;
         msg._data = req;
         NetworkManager.Instance.SendCurrentConnectDataToRoom(msg);
     }
@@ -524,7 +524,7 @@ public class GVERoomManager : MonoBehaviour
         stateReq.state = (int)state;
 
         NetworkSendMsgData msg = new NetworkSendMsgData();
-        msg._type = (int)RoomEvent.CMatchRoomChangeStateReq;
+        msg._type = (int)DataMapping.CMatchRoomChangeStateReq;
         msg._data = stateReq;
         NetworkManager.Instance.SendCurrentConnectDataToRoom(msg);
     }
@@ -540,7 +540,7 @@ public class GVERoomManager : MonoBehaviour
         kickReq.target = targetMemId;
 
         NetworkSendMsgData msg = new NetworkSendMsgData();
-        msg._type = (int)RoomEvent.CMatchRoomKickReq;
+        msg._type = (int)DataMapping.CMatchRoomKickReq;
         msg._data = kickReq;
 
         NetworkManager.Instance.SendCurrentConnectDataToRoom(msg);
@@ -556,7 +556,7 @@ public class GVERoomManager : MonoBehaviour
         randomReq.mode = stageId;
 
         NTCommonData ntData = new NTCommonData();
-        ntData._dataID = (int)GVEEvent.CMatchGveRandomReq;
+        ntData._dataID = (int)DataMapping.CMatchGveRandomReq;
         ntData._data = randomReq;
 
         // Goes through the GVE connection rather than the room connection that the other requests
@@ -573,14 +573,14 @@ public class GVERoomManager : MonoBehaviour
         // Detaching first keeps repeated Create, Join or Init calls from registering the handlers
         // twice.
         this.DetachEvent();
-        EventDispatcher.RegNetEvent((int)MsgMappingGroup.Match_Room, OnRoomMessage);
+        EventDispatcher.RegNetEvent((int)ManagerNetID.roomManger, OnRoomMessage);
         EventDispatcher.RegEvent(EventKeys.TcpConnectClose.ToString(), OnTcpConnectClose);
     }
 
     // 去除网络事件
     void DetachEvent()
     {
-        EventDispatcher.UnRegNetEvent((int)MsgMappingGroup.Match_Room, OnRoomMessage);
+        EventDispatcher.UnRegNetEvent((int)ManagerNetID.roomManger, OnRoomMessage);
         EventDispatcher.UnRegEvent(EventKeys.TcpConnectClose.ToString(), OnTcpConnectClose);
     }
 
@@ -833,8 +833,8 @@ public class GVERoomManager : MonoBehaviour
         {
             icon = member.icon,
             name = member.name,
-            fireForce=member.fightPower,
-            fightPower = member.fireForce,
+            fireForce=member.fireForce,
+            fightPower = member.fightPower,
             playerId = member.playerId,
             vipLv = member.vip,
             primaryWeaponId = member.primaryWeaponId,

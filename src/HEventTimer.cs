@@ -41,7 +41,7 @@ public class HEventTimer
 
     bool isEnable = true;
 
-    public void Enable(bool value)
+    public void Enable(bool value = true)
     {
         isEnable = value;
     }
@@ -59,7 +59,7 @@ public class HEventTimer
     /// <summary>
     /// Starts a new delay; any running trigger is left as it is until it expires.
     /// </summary>
-    public void ScheduleAfterDelay(float seconds, float duration, bool isCyc, Pawn attach = null)
+    public void ScheduleAfterDelay(float seconds, float duration, bool isCyc = false, Pawn attach = null)
     {
         isCycle = isCyc;
         delayStartTime = UnityEngine.Time.time;

@@ -4,7 +4,6 @@ using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime;
 using Ixvovik;
-using Assert = global::Assert;
 
 /// <summary>
 /// Squad-mate AI. Weapons, skills and stats come from the ActorData built by LansquenetCaculator;
@@ -643,11 +642,11 @@ public class LansquenetAgent : AIBehaviorAgent
         // Any state other than 1 switches back to Gun.
         if (checkitem == 1)
         {
-            _weaponManager.WeaponChangeState = ((int)PVEWeaponManager.ItemWeaponType.Ice);
+            _weaponManager.WeaponChangeState = ((int)WeaponChangeType.ToSkill);
         }
         else
         {
-            _weaponManager.WeaponChangeState =  ((int)PVEWeaponManager.ItemWeaponType.Gun);
+            _weaponManager.WeaponChangeState =  ((int)WeaponChangeType.ToWeapon);
         }
         
         SwichWeapon();
@@ -669,14 +668,14 @@ public class LansquenetAgent : AIBehaviorAgent
 
         // The order is ignored when already in Ice. The cooldown timestamp has already been reset
         // by this point.
-        if (checkitem == ((int)PVEWeaponManager.ItemWeaponType.Ice))
+        if (checkitem == ((int)WeaponChangeType.ToSkill))
         {
             return;
 
         }
         else
         {
-            _weaponManager.WeaponChangeState = ((int)PVEWeaponManager.ItemWeaponType.Ice);
+            _weaponManager.WeaponChangeState = ((int)WeaponChangeType.ToSkill);
         }   
         SwichWeapon();
     }
@@ -684,7 +683,7 @@ public class LansquenetAgent : AIBehaviorAgent
     public override void StopFire()
     {
         
-        if (_weaponManager.WeaponChangeState == ((int)PVEWeaponManager.ItemWeaponType.Gun))
+        if (_weaponManager.WeaponChangeState == ((int)WeaponChangeType.ToWeapon))
         {
             _weaponManager.MasterWeapon.StopFire(false);
             

@@ -1,7 +1,6 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using Ixvovik;
-using Assert = global::Assert;
 
 // Lansquenet机器人的AI
 public class LansquenetAgent_Robot : MercenaryAgent
@@ -102,12 +101,12 @@ public class LansquenetAgent_Robot : MercenaryAgent
 
     }
     
-    public override void OnHit(Ixvovik.Pawn attack, float damage, Vector3 hitPoint, Vector3 hitDir,
+    public override void OnHit(Pawn attack, float damage, Vector3 hitPoint, Vector3 hitDir,
                                Ixvovik.BodyType type, GameObject hitPart,
                                bool isCrit = false, StrikeType strick = StrikeType.None, float addStrike = 0, bool needLockBlood = false)
     {
                     // strick可用来实现快速缓动效果
-        base.OnHit(attack, damage, hitPoint, hitDir, type, hitPart, false/*isCrit*/, Ixvovik.StrikeType.None, 0, false/*needLockBlood*/);
+        base.OnHit(attack, damage, hitPoint, hitDir, type, hitPart, false/*isCrit*/, StrikeType.None, 0, false/*needLockBlood*/);
     }
     
     

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using Ixvovik;
 using UnityEngine.UI;
-using DataStore = global::DataStore;
-using FriendManager = global::FriendManager;
 
 
 /// <summary>

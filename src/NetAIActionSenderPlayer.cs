@@ -40,7 +40,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerCrounch>(stream, info);
         stream.Position = 0;
-		SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_CROUCH, stream.ToArray(), false);
+		SendBroadcast((int)BroadcastDataType.GVE_Player_Crounch, stream.ToArray(), false);
     }
 
     public override void SendPlayerReload() {
@@ -53,7 +53,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerReload>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_RELOAD, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_Reload, stream.ToArray(), false);
     }
 
     public override void SendPlayerReloadEnd() {
@@ -66,7 +66,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerReloadEnd>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_RELOAD_END, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_ReloadEnd, stream.ToArray(), false);
     }
 
     /// <summary>
@@ -103,7 +103,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerStand>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_STAND, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_Stand, stream.ToArray(), false);
     }
 
     public override void SendPlayerSwitchCover(int leftOrRight, Vector3 pos) {
@@ -118,7 +118,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerSwitchCover>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_SWITCH_COVER, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_SwitchCover, stream.ToArray(), false);
     }
 
     public override void SendPlayerSwitchWeapon(int weaponId) {
@@ -132,7 +132,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerSwitchWeapon>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_SWITCH_WEAPON, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_SwitchWeapon, stream.ToArray(), false);
     }
 
     public override void SendPlayerUseSkill(int skillId, int targetId, Vector3 targetPos) {
@@ -148,7 +148,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerUseSkill>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_USE_SKILL, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_UseSkill, stream.ToArray(), false);
     }
 
     /// <summary>
@@ -173,7 +173,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerSkillFire>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_SKILL_FIRE, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_SkillFire, stream.ToArray(), false);
         _curSkillDmgList.Clear();
     }
 
@@ -201,7 +201,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
         // Health, score and death are sent with the last flag true, unlike the per-action
         // messages.
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_HP_SYNC, stream.ToArray(), true);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_HealthSync, stream.ToArray(), true);
     }
 
     /// <summary>
@@ -218,7 +218,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
         ProtoBuf.Serializer.Serialize<GVEPlayerScore>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_SCORE, stream.ToArray(), true);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_Score, stream.ToArray(), true);
     }
 
     public override void SendPlayerRotate(float angleY, int rotateNow) {
@@ -233,7 +233,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
         ProtoBuf.Serializer.Serialize<GVEPlayerRotate>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_ROTATE, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_Rotate, stream.ToArray(), false);
     }
 
     public override void SendDead(){
@@ -243,7 +243,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
         ProtoBuf.Serializer.Serialize<GVEPlayerDead>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_DEAD, stream.ToArray(), true);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_Dead, stream.ToArray(), true);
     }
 
     /// <summary>
@@ -272,7 +272,7 @@ public class NetAIActionSenderPlayer : AbstractNetAIActionSender {
         stream.Position = 0;
 		Serializer.Serialize<GVEPlayerSendShoot>(stream, info);
         stream.Position = 0;
-        SendBroadcast((int)MsgIDGVE.MSG_GVE_PLAYER_SEND_SHOOT, stream.ToArray(), false);
+        SendBroadcast((int)BroadcastDataType.GVE_Player_SendShoot, stream.ToArray(), false);
         // Cleared only after serializing, because the message holds references to the same
         // entries.
         _shootDataList.Clear();

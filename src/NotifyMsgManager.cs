@@ -44,12 +44,12 @@ public class NotifyMsgManager : MonoBehaviour
 
 	void Awake()
 	{
-		EventDispatcher.RegNetEvent((int)MessageType.MSG_NOTIFY, OnNetCall);
+		EventDispatcher.RegNetEvent((int)ManagerNetID.notifyMsgManager, OnNetCall);
 	}
 
 	void OnDestroy()
 	{
-		EventDispatcher.UnRegNetEvent((int)MessageType.MSG_NOTIFY, OnNetCall);
+		EventDispatcher.UnRegNetEvent((int)ManagerNetID.notifyMsgManager, OnNetCall);
 	}
 	
 	/// <summary>
@@ -85,7 +85,7 @@ public class NotifyMsgManager : MonoBehaviour
                 // kept in the list either way.
                 if (PageManager.Instance.IsInUIScene)
                 {
-                    if (RoomManager.Instance.PPState == RoomManager.PvpPanelState.Panel_Closed)
+                    if (RoomManager.Instance.PPState == RoomManager.PvpProcessState.None)
                     {
                         HudManager.Instance.PopPvpInviteNotify();
                     }

@@ -510,7 +510,7 @@ public class PVEUIManager : MonoBehaviour
         {
             if(!_hasPlayed)
             {
-                PageManager.Instance.GoScene("UIScene", "GamemainPage");
+                PageManager.Instance.GoScene("UIScene", "GameMainPage");
                 return true;
             }
         }

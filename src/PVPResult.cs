@@ -115,18 +115,17 @@ public class PVPResult : MonoBehaviour {
         int side0Pos = 0;
         int side1Pos = 0;
 
-        // pids is filled with each player's net ID and is what the icon and star lookups receive.
-        // netIDs holds the pid. Both arrays follow _matchPlayers order, so index i matches player
-        // i below.
+        // netIDs holds each player's net ID, which the icon and star lookups receive; pids holds
+        // the pid. Both arrays follow _matchPlayers order, so index i matches player i below.
         int[] netIDs = new int[PvpManager._matchPlayers.Count];
         int[] pids = new int[PvpManager._matchPlayers.Count];
         for (int i = 0; i < PvpManager._matchPlayers.Count; ++i) {
-            netIDs[i] = PvpManager.GetPlayerDataByNID(PvpManager._matchPlayers[i].netID).pid;
-            pids[i] = PvpManager._matchPlayers[i].netID;
+            netIDs[i] = PvpManager._matchPlayers[i].netID;
+            pids[i] = PvpManager.GetPlayerDataByNID(PvpManager._matchPlayers[i].netID).pid;
         }
 
-        object[] iconIDs = EventDispatcher.SendEvent("GetPlayerIcon", new object[] { pids });
-        object[] starsArr = EventDispatcher.SendEvent("GetPlayerStars", new object[] { pids });
+        object[] iconIDs = EventDispatcher.SendEvent("GetPlayerIcon", new object[] { netIDs });
+        object[] starsArr = EventDispatcher.SendEvent("GetPlayerStars", new object[] { netIDs });
         
         for (int i = 0; i < PvpManager._matchPlayers.Count; ++i) {
             MatchEnemy charData = PvpManager.GetPlayerDataByNID(PvpManager._matchPlayers[i].netID);

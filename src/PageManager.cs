@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ixvovik;
 using System.Collections.Generic;
 using System.Collections;
 using System;

@@ -83,7 +83,7 @@ public class PlayerIconWidget : MonoBehaviour
     {
         // On failure or a null sprite, the default player icon is used when ImageCache exists. The
         // loading image hides in every case.
-        if (ec == GetImageErrCode.Succ && sp != null)
+        if (ec == GetImageErrCode.success && sp != null)
         {
             _icon.overrideSprite = sp;
         }

@@ -185,6 +185,7 @@ public class PreparePage : PageBase {
 
 	private void OnClickWithGvE ()
 	{
+		CoopPage.IsAuto = _battleSubType == BattleSubType.Automatch;
 		if(_battleSubType == BattleSubType.Automatch)
 		{
 			PopPageBase page = PageManager.Instance.PopPage("GvEMatchWaitPopPage",new object[]{_stageId,GvEMatchWaitPopPage.WaitType.auto_match});

@@ -58,7 +58,7 @@ public class PvpManager : MonoBehaviour
         pvpuiobj.GetComponent<PVEUIManager>().Hide();
         // The match-server handler stays registered for this component's whole lifetime. The
         // per-game handlers are toggled by the enter and leave events.
-        EventDispatcher.RegNetEvent((int)ConnectType.MatchServer, OnNetCall);
+        EventDispatcher.RegNetEvent((int)ManagerNetID.pvpManager, OnNetCall);
 
         EventDispatcher.RegEvent("OnEnterPvpGame", OnEnterPvpGame);
         EventDispatcher.RegEvent("OnLeavePvpGame", OnLeavePvpGame);
@@ -108,7 +108,7 @@ public class PvpManager : MonoBehaviour
     {
         EventDispatcher.UnRegEvent("OnEnterPvpGame", OnEnterPvpGame);
         EventDispatcher.UnRegEvent("OnLeavePvpGame", OnLeavePvpGame);
-        EventDispatcher.UnRegNetEvent((int)ConnectType.MatchServer, OnNetCall);
+        EventDispatcher.UnRegNetEvent((int)ManagerNetID.pvpManager, OnNetCall);
         EventDispatcher.UnRegEvent("PvpDebugStart", OnDebugStart);
         EventDispatcher.UnRegEvent("TcpConnectFail", TcpConnectFail);
         EventDispatcher.UnRegEvent("TcpConnectClose", ServerDown);
@@ -835,7 +835,7 @@ public class PvpManager : MonoBehaviour
 
         void OnGetIconFinish(GetImageErrCode ec, Sprite sp)
         {
-            if (ec == GetImageErrCode.ERR_NONE && sp != null)
+            if (ec == GetImageErrCode.success && sp != null)
             {
                 realIcon = sp;
             }

@@ -747,7 +747,7 @@ public class ServiceUtil
         prevId++;
 
         string sql = "update id_generator set id =" + prevId;
-        int result = DataStoreSinge.Instance.excuteSql(sql);
+        DataStoreSinge.Instance.excuteSql(sql);
 
         return prevId;
     } 

@@ -17,7 +17,7 @@ public class T_PlayerMouduleStatus : SqlDataBase
 		set { player_id = value; }
 	}
 
-	private int type;
+	public int type;
 
 	public int Type
 	{
@@ -25,7 +25,7 @@ public class T_PlayerMouduleStatus : SqlDataBase
 		set { type = value; }
 	}
 
-	private int int1;
+	public int int1;
 
 	public int Int1
 	{
@@ -33,7 +33,7 @@ public class T_PlayerMouduleStatus : SqlDataBase
 		set { int1 = value; }
 	}
 
-	private int int2;
+	public int int2;
 
 	public int Int2
 	{
@@ -41,7 +41,7 @@ public class T_PlayerMouduleStatus : SqlDataBase
 		set { int2 = value; }
 	}
 
-	private int int3;
+	public int int3;
 
 	public int Int3
 	{
@@ -49,7 +49,7 @@ public class T_PlayerMouduleStatus : SqlDataBase
 		set { int3 = value; }
 	}
 
-	private int int4;
+	public int int4;
 
 	public int Int4
 	{
@@ -57,7 +57,7 @@ public class T_PlayerMouduleStatus : SqlDataBase
 		set { int4 = value; }
 	}
 
-	private int int5;
+	public int int5;
 
 	public int Int5
 	{
@@ -65,7 +65,7 @@ public class T_PlayerMouduleStatus : SqlDataBase
 		set { int5 = value; }
 	}
 
-	private int int6;
+	public int int6;
 
 	public int Int6
 	{

@@ -89,7 +89,7 @@ public class TaskCell : MonoBehaviour {
         // Awards with an unknown prop id are skipped. Index 0 is the id and index 2 the count.
         for (int i = 0; i < awards.Count;++i )
         {
-            var prop = Ixvovik.Props.GetById(awards[i][0]);
+            var prop = Ixvovik.DAO<Ixvovik.Props>.GetById(awards[i][0]);
             if (prop == null)
             {
                 continue;

@@ -33,7 +33,7 @@ public class TaskLevel : MonoBehaviour
 		{
 			// Shared across all waves and includes any Pawn added to AlivedPawns, not only units
 			// from this level.
-			return  Ixvovik.Pawn.AlivedPawns.Count;
+			return  Pawn.AlivedPawns.Count;
 		}
 	}
 

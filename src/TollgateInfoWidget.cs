@@ -25,7 +25,7 @@ public class TollgateInfoWidget : MonoBehaviour
 	{
 		_tollgateId = tollgateId;
 		_callback = callback;
-		_stagelv = StageLevel.GetInfoWithCondition ("StageLevel", "id", _tollgateId);
+		_stagelv = DAO<StageLevel>.GetInfoWithCondition ("StageLevel", "id", _tollgateId);
 		int n = 0;
 		// Keeps the ten-thousands and higher as thousands and drops the thousands digit of the
 		// rest. Example: 1012003 gives 101 * 1000 + 3 = 101003.
@@ -34,7 +34,7 @@ public class TollgateInfoWidget : MonoBehaviour
 		int m2 = m1 % 1000;
 
 		n = n1 * 1000 + m2;
-		Stage stage = Stage.GetInfoWithCondition("Stage","id",n);
+		Stage stage = DAO<Stage>.GetInfoWithCondition("Stage","id",n);
 
 		// Both lookups are used without a null check, so an id missing from either table throws
 		// here.

@@ -51,7 +51,7 @@ public class TopupGiftPopPage : PopPageBase
 
     void OnGetAdImgFinish(GetImageErrCode ec, Sprite sp)
     {
-        if(ec == GetImageErrCode.Succ && sp!=null)
+        if(ec == GetImageErrCode.success && sp!=null)
         {
             _imgContent.overrideSprite = sp;
             _imgContent.gameObject.SetActive(true);

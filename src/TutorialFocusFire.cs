@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ixvovik;
 
 /// <summary>
 /// Tutorial phase that leads the player from the reward mail or campaign button through level

@@ -21,6 +21,10 @@ public class TutorialPhaseBase : LevelEventListener {
 	protected TutorialMaskPanel _maskPanel;
 	protected TutorialUIArrow _arrow;
 	protected TutorialPopTip _popTips;
+	// The phases read the mask, dialog and arrow under these names too.
+	protected TutorialMaskPanel vz { get { return _maskPanel; } set { _maskPanel = value; } }
+	protected TutorialDialog vy { get { return _dialog; } set { _dialog = value; } }
+	protected TutorialUIArrow wa { get { return _arrow; } set { _arrow = value; } }
 
 	private AudioSource _audioSource;
 	private string _currentPlayAudioClipName;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ixvovik;
  /*
   * 任务的新手引导
   */

@@ -18,6 +18,8 @@ public class TutorialUpgradePlayer : TutorialPhaseBase
 	}
 
 	GameObject _uiRoot;
+	TutorialUIArrow _uiArrow;
+	TutorialDialog _dlg;
 	LansquenetItem _WeaponWidget;
 
 	public TutorialUpgradePlayer ()

@@ -30,6 +30,7 @@ public class TutorialUpgradeWeapon : TutorialPhaseBase
 	}
 
 	private GameObject _uiRoot = null;
+	private TutorialUIArrow _uiArrow;
 	int _weaponLevel = 0;
 	int _weaponStar = 0;
 
@@ -573,7 +574,7 @@ public class TutorialUpgradeWeapon : TutorialPhaseBase
 
 		GlobalMiscData.TutorialPhase = TutorialPhase.End;
 
-		PageManager.Instance.GoPage("GamemainPage", new object[]{});
+		PageManager.Instance.GoPage("GameMainPage", new object[]{});
 	}
 
 	/// <summary>

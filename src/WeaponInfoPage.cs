@@ -147,7 +147,7 @@ public class WeaponInfoPage : PageBase
 
         // The select buttons are only refreshed in single network mode. In other modes they keep
         // whatever state they had before.
-        if (GameRoot.netStatVersion == (Int32) GameRoot.NetStat.Single)
+        if (GameRoot.netStatVersion == 2)
         {
             RefreshWeaponSelectBtn();
         }

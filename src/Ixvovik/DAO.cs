@@ -44,7 +44,7 @@ namespace Ixvovik
         /// <param name="tableName"></param>
         /// <param name="options"></param>
         /// <returns></returns>
-        public static T GetInfoWithCondition(string tableName, object[] options)
+        public static T GetInfoWithCondition(string tableName, params object[] options)
         {
             // Options alternate column name and value, so an odd count has no value for its last
             // name.
@@ -77,7 +77,7 @@ namespace Ixvovik
         /// <param name="tableName"></param>
         /// <param name="options"></param>
         /// <returns></returns>
-        public static List<T> GetInfosWithCondition(string tableName, object[] options)
+        public static List<T> GetInfosWithCondition(string tableName, params object[] options)
         {
             Assert.Be(options.Length % 2 == 0, "[DAO GetInfoFromTable] options error.");
             string condition = string.Empty;

@@ -23,7 +23,7 @@ namespace Ixvovik{
 			req.netID.AddRange(idList);
 			
 			NTCommonData commonData = new NTCommonData();
-			commonData._dataID = (ushort)ProtocolID.ProtocolIDMatchEotAttributeReq;
+			commonData._dataID = (ushort)DataMapping.CMatchEotAttributeReq;
 			commonData._data = req;
 			commonData._netID = 1;
 			NetworkManager.Instance.SendCurrentConnectDataToPvp(commonData);

@@ -186,8 +186,8 @@ namespace Ixvovik
                 default:
                     // An unknown type becomes -1, and CheckError then treats it as an error. This
                     // relies on DataMapping.Error being -1.
-                    proto.dtype = -1;
                     Debug.Log(string.Format("GetObjectWithType type={0} error", proto.dtype));
+                    proto.dtype = -1;
                     break;
             }
 

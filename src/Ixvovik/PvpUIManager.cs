@@ -114,7 +114,7 @@ namespace Ixvovik
             }
 
             NTCommonData commonData = new NTCommonData();
-            commonData._dataID = (ushort)ProtocolID.ProtocolIDMatchRandomReq;
+            commonData._dataID = (ushort)DataMapping.CMatchRandomReq;
             commonData._data = req;
             NetworkManager.Instance.SendCurrentConnectDataToPvp(commonData);
         }

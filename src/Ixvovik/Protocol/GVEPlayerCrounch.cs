@@ -1,0 +1,28 @@
+namespace Ixvovik.Protocol
+{
+  /// <summary>
+  /// The player unitId takes cover at pos.
+  /// </summary>
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"GVEPlayerCrounch")]
+  public class GVEPlayerCrounch : global::ProtoBuf.IExtensible
+  {
+    private int _unitId;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name=@"unitId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int unitId
+    {
+      get { return _unitId; }
+      set { _unitId = value; }
+    }
+    private NTVector3 _pos;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name=@"pos", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public NTVector3 pos
+    {
+      get { return _pos; }
+      set { _pos = value; }
+    }
+    private global::ProtoBuf.IExtension extensionObject;
+    global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+      => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+
+  }
+}

@@ -1,0 +1,28 @@
+namespace Ixvovik.Protocol
+{
+  /// <summary>
+  /// The weapon the actor in common switches to.
+  /// </summary>
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"MatchSwitchWeaponReq")]
+  public class MatchSwitchWeaponReq : global::ProtoBuf.IExtensible
+  {
+    private NTCommon _common;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name=@"common", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public NTCommon common
+    {
+      get { return _common; }
+      set { _common = value; }
+    }
+    private int _weaponId;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name=@"weaponId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int weaponId
+    {
+      get { return _weaponId; }
+      set { _weaponId = value; }
+    }
+    private global::ProtoBuf.IExtension extensionObject;
+    global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+      => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+
+  }
+}

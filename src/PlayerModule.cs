@@ -1,0 +1,7 @@
+/// <summary>
+/// Ids of the player's module status rows (UserRoleManager.GetPlayerModuleStatus).
+/// </summary>
+public enum PlayerModule
+{
+	FriendRequest = 5,
+}

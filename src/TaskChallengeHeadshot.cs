@@ -1,0 +1,6 @@
+/// <summary>
+/// Challenge or PVP task: a number of headshot kills, one per event.
+/// </summary>
+public class TaskChallengeHeadshot : SysShowInGameTask
+{
+}

@@ -1,0 +1,200 @@
+// Stand-in for Behavior Designer's BehaviorTree component. The trees' graphs were prefab data and are not here:
+// this tree runs the tasks that code adds to it, in order, as a sequence, each frame.
+using System.Collections.Generic;
+using BehaviorDesigner.Runtime.Tasks;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime
+{
+	/// <summary>
+	/// A sequence of tasks on an object. Enabled, it runs from its first task: a task that succeeds hands over to the next in the
+	/// same frame, one that answers Running holds the tree until a later frame, and when the sequence ends (all succeeded or one
+	/// failed) it starts over the next frame. Disabling stops it, or pauses it where it is.
+	/// </summary>
+	public class BehaviorTree : MonoBehaviour
+	{
+		/// <summary>Which of an object's trees this is (an agent switches between groups).</summary>
+		public int Group;
+
+		readonly List<Task> tasks = new List<Task>();
+		readonly Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
+		bool awoken;
+		bool running;
+		bool paused;
+		bool taskStarted;
+		int index;
+		// Bumped whenever the tree is stopped, paused or restarted, so a tick notices a task that did so.
+		int version;
+
+		internal bool IsRunning
+		{
+			get { return running; }
+		}
+
+		/// <summary>Appends a task to the sequence.</summary>
+		public void AddTask(Task task)
+		{
+			task.owner = this;
+			tasks.Add(task);
+			if (awoken)
+			{
+				task.OnAwake();
+			}
+		}
+
+		public SharedVariable GetVariable(string name)
+		{
+			SharedVariable variable;
+			variables.TryGetValue(name, out variable);
+			return variable;
+		}
+
+		/// <summary>Sets a variable; one that the tree lacks is made with the value's type.</summary>
+		public void SetVariableValue(string name, object value)
+		{
+			SharedVariable variable = GetVariable(name);
+			if (variable == null)
+			{
+				variable = value switch
+				{
+					bool => new SharedBool(),
+					float => new SharedFloat(),
+					int => new SharedInt(),
+					_ => new SharedGameObject()
+				};
+				variables[name] = variable;
+			}
+			variable.SetValue(value);
+		}
+
+		/// <summary>Starts the tree from its first task, or resumes it where it was paused.</summary>
+		public void EnableBehavior()
+		{
+			if (running && !paused)
+			{
+				return;
+			}
+			version++;
+			if (paused)
+			{
+				paused = false;
+				if (taskStarted)
+				{
+					tasks[index].OnPause(false);
+				}
+			}
+			else
+			{
+				if (!awoken)
+				{
+					awoken = true;
+					foreach (Task task in tasks.ToArray())
+					{
+						task.OnAwake();
+					}
+				}
+				running = true;
+				index = 0;
+			}
+			BehaviorManager.instance.Add(this);
+		}
+
+		public void DisableBehavior()
+		{
+			DisableBehavior(false);
+		}
+
+		/// <summary>Pauses the tree with its running task kept, or stops it, ending that task.</summary>
+		public void DisableBehavior(bool pause)
+		{
+			if (!running)
+			{
+				return;
+			}
+			version++;
+			if (pause)
+			{
+				if (!paused && taskStarted)
+				{
+					tasks[index].OnPause(true);
+				}
+				paused = true;
+				return;
+			}
+			EndTask();
+			running = false;
+			paused = false;
+		}
+
+		internal void Restart()
+		{
+			version++;
+			EndTask();
+			index = 0;
+		}
+
+		void EndTask()
+		{
+			if (taskStarted)
+			{
+				taskStarted = false;
+				tasks[index].OnEnd();
+			}
+		}
+
+		/// <summary>One frame of the sequence: at most one pass over the tasks.</summary>
+		internal void Tick()
+		{
+			int v = version;
+			for (int n = 0; n < tasks.Count && running && !paused; n++)
+			{
+				Task task = tasks[index];
+				if (!taskStarted)
+				{
+					taskStarted = true;
+					task.OnStart();
+					if (v != version)
+					{
+						return;
+					}
+				}
+				TaskStatus status = task.OnUpdate();
+				if (v != version || status == TaskStatus.Running)
+				{
+					return;
+				}
+				taskStarted = false;
+				task.OnEnd();
+				if (v != version)
+				{
+					return;
+				}
+				index = status == TaskStatus.Success ? index + 1 : tasks.Count;
+				if (index >= tasks.Count)
+				{
+					index = 0;
+					return;
+				}
+			}
+		}
+
+		void OnEnable()
+		{
+			EnableBehavior();
+		}
+
+		void OnDisable()
+		{
+			// A tree paused before it was disabled stays paused, to resume when enabled again.
+			if (!paused)
+			{
+				DisableBehavior();
+			}
+		}
+
+		void OnDestroy()
+		{
+			DisableBehavior();
+		}
+	}
+}
