@@ -41,13 +41,13 @@ public class BossAgent_Spider : NetAIAgent
 
         // Each ability is keyed by its Ability enum value, and Clear first lets this run more than
         // once without duplicate-key errors.
-        abilityMap.Add((int)Ability.BORN, new BornAbility(this));
-        abilityMap.Add((int)Ability.MOVE_TO_UNIT, new AttackUnitAbility(this));
-        abilityMap.Add((int)Ability.IDLE, new IdleAbility(this));
-        abilityMap.Add((int)Ability.MOVE_PATH, new MovePathAbility(this));
-        abilityMap.Add((int)Ability.MOVE_TO_POINT, new MovePosAbility(this));
-        abilityMap.Add((int)Ability.USE_SKILL, new UseSkillAbility(this));
-        abilityMap.Add((int)Ability.ROTATE_TO_TARGET, new RotateToTargetAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.Born, new BornAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.AttackUnit, new AttackUnitAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.Idle, new IdleAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.MovePath, new MovePathAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.MovePos, new MovePosAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.UseSkill, new UseSkillAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.RotateToTarget, new RotateToTargetAbility(this));
     }
     #endregion
 

@@ -41,13 +41,13 @@ public class BotAgent_GVE_Fly : NetAIAgent
     {
         abilityMap.Clear();
 
-        abilityMap.Add((int)Ability.MOVE_TO_UNIT, new AttackUnitAbility(this));
-        abilityMap.Add((int)Ability.IDLE, new IdleAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.AttackUnit, new AttackUnitAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.Idle, new IdleAbility(this));
         // MOVE_PATH uses the fly path instead of the ground path.
-        abilityMap.Add((int)Ability.MOVE_PATH, new FlyPathAbility(this));
-        abilityMap.Add((int)Ability.MOVE_TO_POINT, new MovePosAbility(this));
-        abilityMap.Add((int)Ability.USE_SKILL, new UseSkillAbility(this));
-        abilityMap.Add((int)Ability.ROTATE_TO_TARGET, new RotateToTargetAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.MovePath, new FlyPathAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.MovePos, new MovePosAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.UseSkill, new UseSkillAbility(this));
+        abilityMap.Add((int)NetAIAgent.AbilityType.RotateToTarget, new RotateToTargetAbility(this));
     }
     #endregion
 

@@ -411,7 +411,9 @@ public enum UsagePhaseStatus
 {
 	NA = 0,
 	PROCESSING,
-	DONE
+	DONE,
+	// The phases also name the not-yet-started state so.
+	IDLE = NA, POREINIT = NA, READY = NA
 }
 
 
@@ -651,6 +653,8 @@ public enum DataStoreEventType
 {
 	Update,
 	Delete,
+	// DataStore sends 0 for a row written (insert or replace), 1 for a row deleted.
+	Insert = Update, Replace = Update,
 }
 
 public enum ResponseType
@@ -703,7 +707,9 @@ public enum UIFragmentType
     /// </summary>
     None = -1,
     Component,
-    Fragment
+    Fragment,
+    // The storage page's first tab, which lists the components.
+    All = Component
 }
 
 public enum WeaponPreviewType
@@ -821,7 +827,8 @@ public enum SubWeaponUsagePhaseStatus
 {
 	NA,
 	PROCESSING,
-	DONE
+	DONE,
+	NONE = NA
 }
 
 public enum MachineGunUsagePhase

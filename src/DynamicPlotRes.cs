@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using LitJson;
 using System.Collections.Generic;
 using Ixvovik;

@@ -195,7 +195,7 @@ public class EnterPage : PageBase {
 			// A stored Facebook account whose saved token state is not OK has to log in to
 			// Facebook again before the server login can go ahead.
 			FBTokenState ts = (FBTokenState)LocalDataManager.Instance.GetFaceBookTokenState ();
-			if (ts != FBTokenState.OK) {                
+			if (ts != FBTokenState.valid) {                
 				FBLogin ();     
 				return;     
 			}       
@@ -455,7 +455,7 @@ public class EnterPage : PageBase {
             if (GameRoot.netStatVersion == 1) {
 				// 玩家登录，有可能是第一次登录
 				int reqId = LoginManager.Instance.AccountLoginRequest (AccountType.FaceBook, token, null, null, () => {
-					LocalDataManager.Instance.SaveFaceBookTokenState ((int)FBTokenState.OK);//保存face book token状态
+					LocalDataManager.Instance.SaveFaceBookTokenState ((int)FBTokenState.valid);//保存face book token状态
 					ShowSelectServerUI (true);
 
                     TalkingDataUtils.OnFirstFBRegisteredSucc ();
@@ -708,7 +708,7 @@ public class EnterPage : PageBase {
 		} else {
 
 			DataStore.Instance.Ready ();
-			UserDataManager.Instance.InitAllUserData ();
+			UserDataManager.Instance.InitAllUserData (null);
 			JsonData data = new JsonData ();
 			FriendManager.Instance.OnGetListSucc (data);
 			NewLoginProcessCompleted ();
@@ -729,7 +729,7 @@ public class EnterPage : PageBase {
         if (!GameRoot.HasNetWork) {
             
             Dictionary<string, string> requestParams = new Dictionary<string, string> ();      
-            UpdatePtimeService.Instance.upTime (requestParams);
+            UpdatePtimeService.Instance.upTime (requestParams, null);
 
             StorageManagerSingle.Instance.DeletePlayerTeam();	//清除玩家编队信息，教学关从零开始
             for (int i = 0; i < UserRoleManager.Instance.userRoleInfo.srvData.slots.Length; i++) {

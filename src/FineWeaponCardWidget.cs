@@ -84,7 +84,7 @@ public class FineWeaponCardWidget : WidgetBase {
     public void DescBtnClicked()
     {
         WeaponPreviewType type = cardType == CardType.Small ? 
-            WeaponPreviewType.SmallCard : WeaponPreviewType.MiddleCard;
+            WeaponPreviewType.Blue : WeaponPreviewType.Purple;
 
         PageManager.Instance.PopPage("StoreWeaponPreViewPopPage", type);
     }

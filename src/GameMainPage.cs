@@ -144,7 +144,7 @@ public class GameMainPage : PageBase
         GlobalMiscData.Instance.RefreshTutorialPhaseAtLevelEnd();
         // The UI tutorial runs only before the fashion-show phase; it also drives the campaign
         // hand highlight in RefreshData.
-        if (GlobalMiscData.TutorialPhase < TutorialPhase.Tutorial_Entr_UI_FashionShow)
+        if (GlobalMiscData.TutorialPhase < TutorialPhase.End)
         {
             TutorialManager.CreateUITutorial();
         }
@@ -382,7 +382,7 @@ public class GameMainPage : PageBase
     private void RefreshData()
     {        
         _isCampaignLight = false;
-        if (GlobalMiscData.TutorialPhase < TutorialPhase.Tutorial_Entr_UI_FashionShow)
+        if (GlobalMiscData.TutorialPhase < TutorialPhase.End)
         {
             _isCampaignLight = true;
         }

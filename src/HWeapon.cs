@@ -1,7 +1,7 @@
 using Ixvovik;
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol = Ixvovik.Protocol;
+using Ixvovik.Protocol;
 
 public class HWeapon : MonoBehaviour
 {
@@ -348,9 +348,9 @@ public class HWeapon : MonoBehaviour
             _isFiring = false;
 
     }
-    protected virtual void SimFire(Protocol.MatchShotNtf fireData)
+    protected virtual void SimFire(MatchShotNtf fireData)
     {
-        System.Collections.Generic.List<Protocol.MatchShotData> shotDatas = fireData.shotData;
+        System.Collections.Generic.List<MatchShotData> shotDatas = fireData.shotData;
         // Before the new batch is queued, every shot still left from the previous message is
         // played out at once, so no server shot is dropped when messages arrive faster than the
         // fire rate.
@@ -456,9 +456,9 @@ public class HWeapon : MonoBehaviour
 
     }
 
-    protected virtual void SimFireGvE(Protocol.GVEPlayerSendShoot fireData)
+    protected virtual void SimFireGvE(GVEPlayerSendShoot fireData)
     {
-        System.Collections.Generic.List<Protocol.MatchShotData> shotDatas = fireData.shootDatas;
+        System.Collections.Generic.List<MatchShotData> shotDatas = fireData.shootDatas;
 
         if (_shotDataList.Count != 0)
         {
@@ -601,13 +601,13 @@ public class HWeapon : MonoBehaviour
         }
     }
 
-    public void StartSimFire(Protocol.MatchShotNtf fireData)
+    public void StartSimFire(MatchShotNtf fireData)
     {
         SimFire(fireData);
         _isFiring = true;
     }
 
-    public void StartSimFireGvE(Protocol.GVEPlayerSendShoot shootData)
+    public void StartSimFireGvE(GVEPlayerSendShoot shootData)
     {
         SimFireGvE(shootData);
         _isFiring = true;

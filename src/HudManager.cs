@@ -244,12 +244,13 @@ public class HudManager : MonoBehaviour
 	}
 	
 	// 通用确定提示弹框
-	public void PopTipPopView(string tipContent)
+	public void PopTipPopView(string tipContent, System.Action okCallback = null)
 	{
 		SimplePopPage.Options option = new SimplePopPage.Options();
 		option.style = SimplePopPage.Style.OneBtn;
         option.title = Localization.Instance.GetText("warn001");
 		option.content = tipContent;
+		option.actionMBtn = okCallback;
 		
 		Instance.PopSimplePopView(option);
 	}

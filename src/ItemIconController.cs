@@ -49,7 +49,7 @@ public class ItemIconController : MonoBehaviour
 			icon = "equip_01";
 		}
 
-		if (prop.type == (int)PropType.Item)
+		if (prop.type == (int)PropType.Consumable)
 		{
 			icon = string.Concat(new object[]
 			{
@@ -88,7 +88,7 @@ public class ItemIconController : MonoBehaviour
 	{
         // The fragment mark is only ever switched on here, so a reused icon keeps it after showing
         // a non-debris prop.
-        if (prop.type == (int)PropType.Debris)
+        if (prop.type == (int)PropType.Fragment)
         {
             _fragment.gameObject.SetActive(true);
         }

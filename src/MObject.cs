@@ -159,7 +159,7 @@ public class Bunker : HObject
 		for (int i = 0; i < _meleeAttackPoints.Count; ++i)
 		{
 			MeleeAttackPoint map = this._meleeAttackPoints[i];
-			if (map != null && map._willBeUsed == false && map.Used == false)
+			if (map != null && map.WillBeUsed == false && map.Used == false)
 			{
 				Vector3 v3 = map.transform.position - pos;
 				if (v3.magnitude < minDis)

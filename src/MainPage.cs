@@ -127,13 +127,13 @@ public class MainPage : PageBase
 		HLog.HPCLog.Log(GlobalMiscData.TutorialPhase);
 		// The UI tutorial starts only once a primary weapon is equipped. Without one, the mode
 		// buttons show the equip popup instead.
-		if(GlobalMiscData.TutorialPhase < TutorialPhase.Finish && CheckHasPrimaryWeaponEquiped()) 
+		if(GlobalMiscData.TutorialPhase < TutorialPhase.End && CheckHasPrimaryWeaponEquiped()) 
 		{
 			TutorialManager.CreateUITutorial();
 		}
 
 		//新手指引
-		if(GlobalMiscData.TutorialPhase ==  TutorialPhase.OneGuide && CheckHasPrimaryWeaponEquiped()) 
+		if(GlobalMiscData.TutorialPhase ==  TutorialPhase.Start && CheckHasPrimaryWeaponEquiped()) 
 		{
 			ShowGuildPanel();
 		}

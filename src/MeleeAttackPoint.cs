@@ -1,21 +1,9 @@
-using UnityEngine;
-
 /// <summary>
-/// A spot beside a bunker from which a melee bot attacks whoever sits in that bunker; it registers
-/// itself with the bunker it belongs to.
+/// An attack position beside a bunker from which a melee bot attacks whoever sits in that bunker;
+/// it registers itself with the bunker it belongs to.
 /// </summary>
-public class MeleeAttackPoint : MonoBehaviour
+public class MeleeAttackPoint : AIAttackPosition
 {
-	public Bunker bunker;
-	public bool Used;
-	public bool _willBeUsed;
-
-	public bool WillBeUsed
-	{
-		get { return _willBeUsed; }
-		set { _willBeUsed = value; }
-	}
-
 	void Start()
 	{
 		if (bunker == null)

@@ -55,7 +55,7 @@ public class MissionCompletePage : MonoBehaviour
 		// The flag resets after one popup so a later Hide does not show it again.
 		if (_isNeedUserLvUpAni)
 		{
-			HudManager.Instance.PopUserLevelUpView(_userOldLv, UserRoleManager.Instance.userRoleInfo.srvData.lv);
+			HudManager.Instance.PopUserLevelUpView(_userOldLv, UserRoleManager.Instance.userRoleInfo.srvData.lv, null);
 			_isNeedUserLvUpAni = false;
 			_userOldLv = 0;
 		}

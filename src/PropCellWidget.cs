@@ -144,7 +144,7 @@ public class PropCellWidget : WidgetBase
                     goodsId = 50013;
                 }
             }
-            StoreManager.Instance.ReqPurchaseGoods(goodsId, 
+            StoreManager.Instance.ReqPurchaseGoods(goodsId, false,
                 awards=>{
                     RefreshData ();
                     RefreshUI ();

@@ -133,7 +133,7 @@ public class RoleOrWeaponUpgrade : PageBase
             return;
         }
         //判断是否有佣兵
-        if (UserRoleManager.Instance.userRoleInfo.srvData.slots[0] == 0 && (int)GlobalMiscData.TutorialPhase < (int)TutorialPhase.UI_MemberManage) 
+        if (UserRoleManager.Instance.userRoleInfo.srvData.slots[0] == 0 && (int)GlobalMiscData.TutorialPhase < (int)TutorialPhase.Buy_Grenades_Wait) 
         {
                 EventDispatcher.SendEvent(TutorialUpgradePlayer.EventType.Tutorial_Click_LansquenetUpgrade.ToString());
         }

@@ -16,7 +16,7 @@ public class SelectPropsWidget : WidgetBase
     public bool NeedTTLock { get; set; }
 
     private PreparePage _parent;
-    private PreparePage.BattleType _battleType = PreparePage.BattleType.BT_single;
+    private PreparePage.BattleType _battleType = PreparePage.BattleType.NormalPvE;
     private BattlePrepareCfg _battlePrepareCfg;
     protected int _firstIDX;
     private Dictionary<int, PropCellWidget> _propCells = new Dictionary<int, PropCellWidget>();

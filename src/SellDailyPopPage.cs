@@ -93,7 +93,7 @@ public class SellDailyPopPage : PopPageBase
 		_itemSign.enabled = false;
 
         // Equip and fragment icons go in the weapon image; fragments also show the sign.
-        if ((PropType)_props.type == PropType.Equip || (PropType)_props.type == PropType.Fragment)
+        if ((PropType)_props.type == PropType.Weapon || (PropType)_props.type == PropType.Fragment)
         {
             _weaponIcon.sprite = StorageManager.Instance.GetPropIconByPropId(_props.id); 
               _itemIcon.sprite = null;

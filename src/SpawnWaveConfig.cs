@@ -300,7 +300,7 @@ public class SpawnWaveConfig
 
                 ActionController ac = ai.GetComponent<ActionController>();
                 // The passenger's own AI is turned off while it rides.
-                ac._aiAgent.DisableAI();
+                (ac._aiAgent as AIBehaviorAgent).DisableAI();
                 vc.vehicle.LoadPassenger(ac);
             }
 

@@ -854,7 +854,7 @@ public class StageManager : MonoBehaviour
     public bool SaveBattlePrepareGoodsSelected(PreparePage.BattleType battleType, List<int> goodsSelected)
     {
         // NONE has no storage slot, so nothing is saved.
-        if (battleType == PreparePage.BattleType.NONE)
+        if (battleType == PreparePage.BattleType.None)
         {
             return false;
         }

@@ -6,5 +6,6 @@ public enum StarState
 	// Token: 0x0400B6CE RID: 46798
 	StarUpgrade,
 	// Token: 0x0400B6CF RID: 46799
-	FullStar
+	FullStar,
+	Normal = Upgrade
 }

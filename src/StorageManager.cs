@@ -466,7 +466,7 @@ public class StorageManager : MonoBehaviour
 		List<WeaponData> arr = new List<WeaponData> ();
 		foreach (KeyValuePair<int, WeaponData> item in weaponDict) {
 			WeaponData data = item.Value;
-			if (!containUse && data.equipState != EquipWeaponState.UnUse) {
+			if (!containUse && data.equipState != WeaponEquipState.None) {
 				continue;
 			}
 			if (weaponId == data.props.weapon_id) {
@@ -577,7 +577,7 @@ public class StorageManager : MonoBehaviour
 	{
 		List<WeaponData> dataList = new List<WeaponData> ();
 		foreach (KeyValuePair<int, WeaponData> kvp in Instance.weaponDict) {
-			if (kvp.Value.equipState == EquipWeaponState.UnUse) {
+			if (kvp.Value.equipState == WeaponEquipState.None) {
 				// Excludes the default mercenary weapon, so it never appears as a free weapon.
 				if (kvp.Value.props.id != Constant.defultLansqWeapon) {
 					dataList.Add (kvp.Value);
@@ -1078,7 +1078,7 @@ public class StorageManager : MonoBehaviour
 		}
 	}
 	//锁定武器
-	public void ReqWeaponLock (int weaponGid, int type, Action succ, Action<int,string> err)
+	public void ReqWeaponLock (int weaponGid, int type, Action succ, Action<int,string> err = null)
 	{
 		Dictionary<string, string> para = new Dictionary<string, string> ();
 		para.Add ("pid", UserRoleManager.Instance.userRoleInfo.srvData.id.ToString ());
@@ -1098,7 +1098,7 @@ public class StorageManager : MonoBehaviour
 		}
 	}
 	//解锁武器
-	public void ReqWeaponUnlock (int weaponGid, int type, Action succ , Action<int, string> err)
+	public void ReqWeaponUnlock (int weaponGid, int type, Action succ , Action<int, string> err = null)
 	{
 		Dictionary<string, string> para = new Dictionary<string, string> ();
 		para.Add ("pid", UserRoleManager.Instance.userRoleInfo.srvData.id.ToString ());
@@ -1162,6 +1162,9 @@ public class StorageManager : MonoBehaviour
 		}
 	}
 	
+	// A weapon row's locked flag.
+	public enum LockType { UnLock = 0, Locked = 1 }
+
 	public enum UpgradeErrorCode
 	{
 		noError = 0,
@@ -1173,6 +1176,7 @@ public class StorageManager : MonoBehaviour
 		configNoExist = 6,
 		levelFull = 7,
 		UnUpgradable = 8,
+		Ok = noError, Success = noError,
 	}
 	//装备强化错误码
 	public enum EquipmentErrorCode
@@ -1184,5 +1188,6 @@ public class StorageManager : MonoBehaviour
 		levelError = 4,
 		configNoExist = 5,
 		UnUpgradable = 6,
+		success = noError, Success = noError, enough = noError,
 	}
 }

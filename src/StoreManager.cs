@@ -352,7 +352,7 @@ public class StoreManager : MonoBehaviour
 	/// 请求商品列表接口(普通的请求,)
 	///</summary>
 
-	public void ReqShopGoodsList(StoreType store, SubStoreType subStore, Action<List<int[]>> succ, Action<int, string> err)
+	public void ReqShopGoodsList(StoreType store, SubStoreType subStore, Action<List<int[]>> succ, Action<int, string> err = null)
 	{
 		Dictionary<string, string> item = new Dictionary<string, string>();
 		item.Add("pid",UserRoleManager.Instance.userRoleInfo.srvData.id.ToString());
@@ -392,7 +392,7 @@ public class StoreManager : MonoBehaviour
 	///<summary>
 	/// 每日刷新接口
 	///</summary>
-	public void ReqDailyRefresh(StoreType store,Action<List<int[]>> succ, Action<int, string> err)
+	public void ReqDailyRefresh(StoreType store,Action<List<int[]>> succ, Action<int, string> err = null)
 	{
 		Dictionary<string, string> item = new Dictionary<string, string>();
 		// Unlike the other requests, no pid is sent.

@@ -76,7 +76,7 @@ public class TutorialManager : MonoBehaviour
     }
     
     
-    public TutorialPhase tutorialPhase = TutorialPhase.NONE;
+    public TutorialPhase tutorialPhase = TutorialPhase.none;
     
     public static bool SwitchWeaponWarning
     {

@@ -158,13 +158,13 @@ public class WeaponInfoPage : PageBase
 
         // The property icon is set only for primary and secondary weapons. Any other type keeps
         // the sprite from the previous weapon.
-        if (_weaponData.type == (Int32) WeaponType.Primary)
+        if (!(_weaponData is WeaponSkillData))
         {
             WeaProperty.sprite =
                 ResUtil.GetWeaponPropIconByWeaponPrimaryType(_weaponData);
             WeaProperty.SetNativeSize();
         }
-        if (_weaponData.type == (Int32) WeaponType.Secondary)
+        if (_weaponData is WeaponSkillData)
         {
             WeaProperty.sprite =
                 ResUtil.GetWeaponPropIconByWeaponSubType((WeaponSkillData) _weaponData);

@@ -214,7 +214,7 @@ public class WeaponItem : UITableCell
         Property.sprite = ResUtil.GetWeaponPropIconByWeaponPrimaryType(_weapondata, false);
         // Secondary weapons replace the primary-type icon with a sub-type icon and are cast to
         // WeaponSkillData, so such items must actually be that type.
-        if (_weapondata.type == (int)WeaponType.WEAPON_TYPE_SECONDARY)
+        if (_weapondata is WeaponSkillData)
         {
             Property.sprite = ResUtil.GetWeaponPropIconByWeaponSubType((WeaponSkillData)_weapondata, false);
         }

@@ -100,11 +100,11 @@ public class WeaponItemSelect : WidgetBase
             "</color>";
         lvLabel.Text = Localization.Instance.GetText("info004") + " " + _weaponData.props.lv;
         weaponNameLabel.Text = Localization.Instance.GetText(_weaponData.name);
-        if (_weaponData.type == (Int32) WeaponType.Primary)
+        if (!(_weaponData is WeaponSkillData))
         {
             property.sprite = ResUtil.GetWeaponPropIconByWeaponPrimaryType(_weaponData);
         }
-        else if (_weaponData.type == (Int32) WeaponType.Secondary)
+        else if (_weaponData is WeaponSkillData)
         {
             property.sprite = ResUtil.GetWeaponPropIconByWeaponSubType((WeaponSkillData) _weaponData);
         }

@@ -89,7 +89,7 @@ public class WeaponListWidget : WidgetBase
         foreach (var item in StorageManager.Instance.weaponDict)
         {
             //隐藏一些数据,不被 安排成佣兵
-            if (item.Value.equipState == WeaponEquipState.Normal &&
+            if (item.Value.equipState == WeaponEquipState.None &&
                 !item.Value.IsWeaponExpireNow() &&
                 item.Value.props.equiped == 0
                 && item.Value.props.id != Constant.defultLansqWeapon)

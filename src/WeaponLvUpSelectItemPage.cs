@@ -112,7 +112,7 @@ public class WeaponLvUpSelectItemPage : PageBase
         foreach (var tmpi in STD.Instance.consumableDict)
         {
             if (tmpi.Value.propCfg.sub_type ==
-                (Int32) STD.ConsumeType.WeaponUpgradeBySelect)
+                (Int32) ConsumableSubType.WeaponExp)
             {
                 // Cards are added on every Init without clearing the old ones. A repeated id would
                 // make the Add call throw.

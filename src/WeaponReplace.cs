@@ -5,6 +5,7 @@ using Response;
 using LitJson;
 using System.Collections.Generic;
 using System;
+using BattleType = PreparePage.BattleType;
 
 /// <summary>
 /// Page shown before a stage or challenge run: it sets up the weapon and level widgets, shows how

@@ -188,7 +188,7 @@ public class WeaponReplaceWidget : WidgetBase
         else if (subWeaponBag.activeSelf)
         {
             if (_selectSubWeapon == null) return;
-            StorageManager.Instance.ReqEquipWeaponChange(_who, WeaponPosType.Subweapon, _selectSubWeapon.props.id,
+            StorageManager.Instance.ReqEquipWeaponChange(_who, WeaponPosType.Secondary, _selectSubWeapon.props.id,
             onSuccess: delegate ()
             {
                 HudManager.Instance.PopSimpleAlertView(Localization.Instance.GetText("float003"), false);

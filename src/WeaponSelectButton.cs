@@ -42,7 +42,7 @@ public class WeaponSelectButton : MonoBehaviour
         // The level label shows the value at this slot's index in props.widgets.
         _lv.text = string.Format("LV.{0}", _weaponData.props.widgets[_typeIdx]);
 
-        if (StorageManager.Instance.WeaponEquipmentIsEnough(_weaponData.props.id, _typeIdx + 1) == StorageManager.UpgradeErrorCode.Ok)
+        if (StorageManager.Instance.WeaponEquipmentIsEnough(_weaponData.props.id, _typeIdx + 1) == StorageManager.EquipmentErrorCode.noError)
         {
             _imgRed.gameObject.SetActive(true);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 

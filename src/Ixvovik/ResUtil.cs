@@ -660,7 +660,7 @@ namespace Ixvovik
         /// <param name="iconName">道具配置中的iconName</param>
         /// <param name="isWeapon">是否是武器 true:武器 false:道具</param>
         /// <returns></returns>
-        public static Sprite GetPropIconByIconName(string iconName, bool isWeapon)
+        public static Sprite GetPropIconByIconName(string iconName, bool isWeapon = false)
         {
             // Weapons and props live in separate folders but share the prop default icon on a
             // miss.
@@ -686,7 +686,7 @@ namespace Ixvovik
         /// Both branches use the same folder, so isWeapon does not change the result; misses fall
         /// back to property icon 10.
         /// </summary>
-        public static Sprite GetWeaponPropIconByWeaponSubType(WeaponSkillData weaponData, bool isWeapon)
+        public static Sprite GetWeaponPropIconByWeaponSubType(WeaponSkillData weaponData, bool isWeapon = false)
         {
             Sprite spriteResult = null;
             string basePath = null;
@@ -757,7 +757,7 @@ namespace Ixvovik
         /// <summary>
         /// 大屠杀特殊处理
         /// </summary>
-        public static Sprite GetWeaponPropIconByWeaponPrimaryType(WeaponData weaponData, bool isweapon)
+        public static Sprite GetWeaponPropIconByWeaponPrimaryType(WeaponData weaponData, bool isweapon = false)
         {
             Sprite spriteResult = null;
             string basePath = null;

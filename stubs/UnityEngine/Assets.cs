@@ -6,7 +6,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3 }
 	public enum SpriteMeshType { FullRect, Tight }
 
 	/// <summary>An image's size.</summary>
@@ -72,8 +72,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader { get; set; } = new Shader { name = "Standard" };
-		public Color color { get; set; } = Color.white;
-
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public void SetFloat(string name, float value) { floats[name] = value; }
 	}
@@ -92,7 +90,6 @@ namespace UnityEngine
 		internal TextAsset(byte[] data) { this.data = data; }
 
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 

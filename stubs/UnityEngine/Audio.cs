@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine: AudioSource keeps its clip, settings and playing state and sounds nothing.
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Linear = 1 }
 
 	/// <summary>Plays clips: here it records what plays, from when, and for how long.</summary>
 	public class AudioSource : Behaviour

@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	/// <summary>A scene object: name, active flag, tag, layer, and its components (the first one is its Transform).</summary>
 	public sealed class GameObject : Object
 	{
@@ -17,10 +15,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, Engine.CreatingAsset ? false : true, false) { }
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool inScene, bool rect)
 		{
 			this.name = name;
@@ -47,7 +41,6 @@ namespace UnityEngine
 			activeSelfFlag = value;
 			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal void Attach(Component c)
 		{
@@ -89,7 +82,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() { return Enumerable.ToArray(GetComponents(typeof(T)).Cast<T>()); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -101,9 +93,7 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		internal Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			return Walk(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
 		}
@@ -127,17 +117,6 @@ namespace UnityEngine
 				foreach (var g in c.gameObject.Walk(includeInactive)) yield return g;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (var c in components.ToArray())
-				if (c is MonoBehaviour mb) any |= Engine.Message(mb, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-		}
 		/// <summary>The first active scene object of that name, or of that path ("A/B/C", a leading "/" for a root).</summary>
 		public static GameObject Find(string name)
 		{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, Home = 278 }
+	public enum KeyCode { Escape = 27, Home = 278 }
 
 	/// <summary>One finger on the screen.</summary>
 	public struct Touch

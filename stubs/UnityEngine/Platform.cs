@@ -6,8 +6,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { CancelOnInput = 2 }
+	public enum FullScreenMovieScalingMode { AspectFill = 2 }
 
 	/// <summary>Phone features: a movie has no screen here, so it is reported on the console and ends at once.</summary>
 	public static class Handheld

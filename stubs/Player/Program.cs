@@ -1,0 +1,215 @@
+// Stand-in for the Unity player: loads the first scene (UIScene: MainUIRoot carrying the game's Booter), creates
+// the start object of each scene the game loads later, runs frames, and takes commands on standard input:
+//   frames N            run N frames
+//   tap PATH            a pointer tap on the object at PATH (down, up, click: a Button raises onClick)
+//   call PATH METHOD [ARGS...]  call a public method of a component on the object at PATH
+//   key NAME            press a key (Escape = back) and run a frame
+//   screen              print the active UI objects under MainUIRoot, with each Text's content
+//   quit                end
+// While no command comes it runs frames at the game's pace; it ends when standard input closes.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>The player host: scenes' start objects, the frame loop and the typed commands.</summary>
+static class Program
+{
+	/// <summary>Scenes whose start script is named otherwise than the scene.</summary>
+	static readonly Dictionary<string, string> sceneScripts = new Dictionary<string, string>
+	{
+		{ "Loading", "LoadingScene" },
+		{ "LeaveGame", "LoadingScene" },
+		{ "LoadingPVP", "PvpFirstUI" },
+		{ "LoadingGVE", "GVELoadingPage" },
+	};
+
+	static int Main()
+	{
+		Engine.SceneStart = StartScene;
+		Engine.LoadScene("UIScene");
+		var lines = new BlockingCollection<string>();
+		new Thread(() =>
+		{
+			string line;
+			while ((line = Console.In.ReadLine()) != null) lines.Add(line);
+			lines.CompleteAdding();
+		}) { IsBackground = true }.Start();
+		while (!Engine.QuitRequested)
+		{
+			if (lines.TryTake(out var line, (int)(Engine.FrameTime * 1000)))
+			{
+				if (!Run(line.Trim())) break;
+			}
+			else if (lines.IsCompleted) break;
+			else Engine.RunFrame();
+		}
+		Engine.Quit();
+		return 0;
+	}
+
+	/// <summary>Creates the start object of a scene that was loaded by name.</summary>
+	static void StartScene(string scene)
+	{
+		if (scene == "UIScene")
+		{
+			var root = new GameObject("MainUIRoot");
+			root.AddComponent<RectTransform>();
+			root.AddComponent<Canvas>();
+			root.AddComponent<Booter>();
+			return;
+		}
+		var name = sceneScripts.TryGetValue(scene, out var s) ? s : scene;
+		var type = typeof(Booter).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
+		if (type == null)
+		{
+			Console.WriteLine("scene " + scene + ": no start script here");
+			return;
+		}
+		// The Resources stand-in builds an object carrying the script, its fields filled with blank children.
+		var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/UI/" + type.Name));
+		go.name = type.Name;
+	}
+
+	/// <summary>Runs one command; false to end.</summary>
+	static bool Run(string line)
+	{
+		var args = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (args.Length == 0) return true;
+		try
+		{
+			switch (args[0])
+			{
+				case "frames":
+					var n = args.Length > 1 ? int.Parse(args[1]) : 1;
+					for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.RunFrame();
+					break;
+				case "tap":
+					Tap(Need(args, 1));
+					break;
+				case "call":
+					Call(Need(args, 1), Need(args, 2), args.Skip(3).ToArray());
+					break;
+				case "key":
+					UnityEngine.Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), Need(args, 1), true));
+					Engine.RunFrame();
+					break;
+				case "screen":
+					PrintScreen();
+					break;
+				case "quit":
+					return false;
+				default:
+					Console.WriteLine("unknown command: " + args[0]);
+					break;
+			}
+		}
+		catch (TargetInvocationException e)
+		{
+			Console.WriteLine("error: " + e.InnerException);
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("error: " + e.Message);
+		}
+		return true;
+	}
+
+	static string Need(string[] args, int i)
+	{
+		if (i >= args.Length) throw new ArgumentException("missing argument " + i + " of " + args[0]);
+		return args[i];
+	}
+
+	static GameObject Find(string path)
+	{
+		var go = GameObject.Find(path);
+		if (go == null) throw new ArgumentException("no active object at " + path);
+		return go;
+	}
+
+	/// <summary>A tap as the event system delivers it: down, up and click to the nearest object (itself or a
+	/// parent) that handles clicks.</summary>
+	static void Tap(string path)
+	{
+		var go = Find(path);
+		for (var t = go.transform; t != null; t = t.parent)
+		{
+			var clicks = t.GetComponents<IPointerClickHandler>();
+			if (clicks.Length == 0) continue;
+			var data = new PointerEventData { pointerPress = t.gameObject };
+			foreach (var h in t.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+			foreach (var h in t.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+			foreach (var h in clicks) h.OnPointerClick(data);
+			Console.WriteLine("tapped " + Path(t));
+			return;
+		}
+		Console.WriteLine("nothing at " + path + " takes a tap");
+	}
+
+	/// <summary>Calls the first component method of that name that takes the given number of arguments, each
+	/// converted from its text to the parameter's type; prints what it returns.</summary>
+	static void Call(string path, string method, string[] texts)
+	{
+		var go = Find(path);
+		foreach (var c in go.GetComponents<Component>())
+		{
+			var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length >= texts.Length
+					&& x.GetParameters().Skip(texts.Length).All(p => p.IsOptional));
+			if (m == null) continue;
+			var ps = m.GetParameters();
+			var values = ps.Select((p, i) => i < texts.Length ? Convert(texts[i], p.ParameterType) : p.DefaultValue).ToArray();
+			var result = m.Invoke(c, values);
+			Console.WriteLine("called " + c.GetType().Name + "." + method + (m.ReturnType == typeof(void) ? "" : " -> " + (result ?? "null")));
+			return;
+		}
+		Console.WriteLine("no component at " + path + " has a public " + method + " taking " + texts.Length + " arguments");
+	}
+
+	static object Convert(string text, Type type)
+	{
+		if (type == typeof(string)) return text;
+		if (type.IsEnum) return Enum.Parse(type, text, true);
+		if (type == typeof(object)) return text;
+		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The active objects under MainUIRoot, indented by depth; a Text's content in quotes, and a mark
+	/// on objects that take taps.</summary>
+	static void PrintScreen()
+	{
+		var root = GameObject.Find("MainUIRoot");
+		if (root == null)
+		{
+			Console.WriteLine("(no MainUIRoot; scene " + Engine.ActiveScene + ", roots: " + string.Join(", ", Engine.Roots().Where(r => r.activeInHierarchy).Select(r => r.name)) + ")");
+			return;
+		}
+		Print(root.transform, 0);
+		Console.WriteLine("--");
+	}
+
+	static void Print(Transform t, int depth)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		var line = new string(' ', depth * 2) + t.name;
+		var text = t.GetComponent<Text>();
+		if (text != null && text.enabled) line += " \"" + (text.text ?? "").Replace("\n", "\\n") + "\"";
+		var input = t.GetComponent<InputField>();
+		if (input != null) line += " [input \"" + input.text + "\"]";
+		if (t.GetComponents<IPointerClickHandler>().Length > 0) line += " [tap]";
+		Console.WriteLine(line);
+		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
+	}
+
+	static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}
