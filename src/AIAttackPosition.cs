@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// A spot a bot can attack from. A bot first reserves it (WillBeUsed, WillUsedObj) while it walks
-/// there, then occupies it (Used); hidePoseType is the cover pose it takes there.
+/// A spot a bot can attack from, the last way point of the route there. A bot first reserves it
+/// (WillBeUsed, WillUsedObj) while it walks there, then occupies it (Used); hidePoseType is the
+/// cover pose it takes there.
 /// </summary>
-public class AIAttackPosition : MonoBehaviour
+public class AIAttackPosition : WayPoint
 {
 	public Bunker bunker;
 	public EHiddenPoseType hidePoseType;
@@ -17,34 +18,19 @@ public class AIAttackPosition : MonoBehaviour
 	[HideInInspector]
 	public GameObject WillUsedObj;
 
-	private ActionController _user;
-
-	public ActionController User
-	{
-		get { return _user; }
-	}
-
-	public Vector3 GetPosition()
-	{
-		return transform.position;
-	}
-
+	/// <summary>
+	/// Occupies the spot; it stays taken (WillBeUsed) for the others until it is left.
+	/// </summary>
 	public void Use(ActionController user)
 	{
-		_user = user;
 		Used = true;
-		WillBeUsed = false;
+		WillBeUsed = true;
 		WillUsedObj = user != null ? user.gameObject : null;
 	}
 
 	public void UnUse()
 	{
-		_user = null;
-		Used = false;
-		if (!WillBeUsed)
-		{
-			WillUsedObj = null;
-		}
+		Clear();
 	}
 
 	/// <summary>
@@ -52,7 +38,6 @@ public class AIAttackPosition : MonoBehaviour
 	/// </summary>
 	public void Clear()
 	{
-		_user = null;
 		Used = false;
 		WillBeUsed = false;
 		WillUsedObj = null;

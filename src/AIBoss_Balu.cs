@@ -117,7 +117,7 @@ public class AIBoss_Balu : BossAgent {
 	
 	public void ThrowCarToPlayer(UnityEngine.GameObject target = null)
 	{
-		float delay = _weaponManager.UseSkillByType((int) SkillType.bossThrowCar, target);
+		float delay = _weaponManager.UseSkillByType((int) SkillType.BaluThrow, target);
 		// Only the first car in Stand mode swaps trees; _stepAI becomes 1, so later throws skip
 		// this block.
 		if (TaskLevel.Instance.bossMode == BossMode.Stand && _stepAI == 0) {

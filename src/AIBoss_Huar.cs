@@ -64,7 +64,7 @@ public class AIBoss_Huar : BotAgent
 		string strBotName = Ixvovik.Localization.Instance.GetText(_acOwner.ConfigData.name);
 		_acOwner.SelfUIAgent.SetBotName(strBotName,
 										_acOwner.ConfigData.level,
-										(uint)_acOwner.ConfigData.titleColor
+										_acOwner.ConfigData.titleColor
 										);
 		
 		_acOwner.SelfUIAgent.SetBotIcon(_acOwner.ConfigData.headIcon);

@@ -43,6 +43,13 @@ public class AIBoss_MrJ : BotAgent
 		if( type == WayPointTriggerType.MovePathEnd)
 		{
 			OnMoveEnd(point as AIAttackPosition);
+			// The end of the escape path is the boss getting away.
+			if (_currentGroupType == BehaviorTreeGroup.Escape)
+			{
+				TaskEventData eventData = new TaskEventData();
+				eventData.victim = _acOwner;
+				TaskManager.Instance.OnBossEscape(eventData);
+			}
 		}
 	}
 	

@@ -108,7 +108,7 @@ public class AIOffline : AIBehaviorAgent
         return null;
     }
 
-    void OnDestroy()
+    protected override void OnDestroy()
     {
         EventDispatcher.UnRegEvent("PvpStart",OnPvpStart);
         if(_particleEffect != null)
@@ -470,7 +470,7 @@ public class AIOffline : AIBehaviorAgent
         _curAtkBunker = newMoveToBunker;
         _curMovBunker = newMoveToBunker;
 
-        if (oldBunker.sideType == SIDE_TYPE.Top)
+        if (oldBunker.sideType == BunkerSideType.Left)
         {
             Flip(true);
         }
@@ -796,7 +796,7 @@ public class AIOffline : AIBehaviorAgent
         _curAtkBunker = bunker.gameObject.GetComponent<AIAttackPosition>();
         cachedTr.position = bunker.transform.position;
         cachedTr.eulerAngles = new Vector3(cachedTr.eulerAngles.x, bunker.PlayerYaw, cachedTr.eulerAngles.z);
-        if (bunker.sideType == SIDE_TYPE.Top)
+        if (bunker.sideType == BunkerSideType.Left)
         {
             Flip(true);
         }
@@ -945,7 +945,7 @@ public class AIOffline : AIBehaviorAgent
             return EHiddenPoseType.None;
         }
 
-        if (_curAtkBunker.bunker.sideType == SIDE_TYPE.Top)
+        if (_curAtkBunker.bunker.sideType == BunkerSideType.Left)
         {
             return EHiddenPoseType.Stand_L;
         }

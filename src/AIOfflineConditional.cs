@@ -14,7 +14,7 @@ public class AIOfflineHasSkill : Conditional
 
 	public int _skillID;
 
-	public virtual void OnAwake()
+	public override void OnAwake()
 	{
 		base.OnAwake();
 		_aiOffline = transform.GetComponent<AIOffline>();
@@ -23,7 +23,7 @@ public class AIOfflineHasSkill : Conditional
 	/// <summary>
 	/// Fails when there is no AIOffline component or the skill is missing.
 	/// </summary>
-	public virtual TaskStatus OnUpdate()
+	public override TaskStatus OnUpdate()
 	{
 		if(_aiOffline == null)
 		{
@@ -48,7 +48,7 @@ public class AIOfflineSkillEnd : Conditional
 
 	public int _skillID;
 
-	public virtual void OnAwake()
+	public override void OnAwake()
 	{
 		base.OnAwake();
 		_aiOffline = transform.GetComponent<AIOffline>();
@@ -58,7 +58,7 @@ public class AIOfflineSkillEnd : Conditional
 	/// Succeeds only when the AIOffline reports that the skill has ended; fails if the component is
 	/// missing.
 	/// </summary>
-	public virtual TaskStatus OnUpdate()
+	public override TaskStatus OnUpdate()
 	{
 		if(_aiOffline == null)
 		{

@@ -647,7 +647,7 @@ public class AIPlayer : AIPlayerBase
             return;
         }
 
-        if (_weaponManager.Phase != PVEWeaponManager.Action.Default)
+        if (_weaponManager.Phase != PVEWeaponManager.SwitchPhase.None)
         {
             return;
         }

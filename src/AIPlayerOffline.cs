@@ -109,7 +109,7 @@ public class AIPlayerOffline : AIBehaviorAgent
     }
 
     // each frame
-    protected void Update()
+    protected override void Update()
     {
         UpdateRotation();
 
@@ -125,7 +125,7 @@ public class AIPlayerOffline : AIBehaviorAgent
         }
     }
 
-    protected virtual void UpdateRotation()
+    protected override void UpdateRotation()
     {
         AI_STATE state = StateMech.CurrentState;
         switch (state)
@@ -137,7 +137,7 @@ public class AIPlayerOffline : AIBehaviorAgent
         }
     }
 
-    public void Suicide()
+    public override void Suicide()
     {
         // Hit points are zeroed before OnDie so anything reading health sees the bot as dead.
         _acOwner._hitPoint.Value = 0;

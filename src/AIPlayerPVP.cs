@@ -160,7 +160,7 @@ public class AIPlayerPVP : AIPlayerBase
         this._stateMech.LockState = true;
 	}
 
-	private void OnDestroy()
+	protected override void OnDestroy()
 	{
 		if (this._particleEffect != null)
 		{
@@ -221,7 +221,7 @@ public class AIPlayerPVP : AIPlayerBase
                 AniAgent.CrossFade("Base.Hide.Crouch", 0.1f);
                 break;
             case AI_STATE.Std:
-                if(_moveInfo.curBunker.sideType == Bunker.BunkerSideType.CHARACTER_LEFT)
+                if(_moveInfo.curBunker.sideType == BunkerSideType.Left)
                 {
                     Flip(true);
                 }
@@ -429,7 +429,7 @@ public class AIPlayerPVP : AIPlayerBase
 		return curAimed;
 	}
 
-	public void GotoBunker0(Bunker bunker)
+	public override void GotoBunker0(Bunker bunker)
     {
         cachedTr.position = bunker.GetCoverPosition();
         cachedTr.eulerAngles = new Vector3(cachedTr.eulerAngles.x, bunker.PlayerYaw, cachedTr.eulerAngles.z);
@@ -437,7 +437,7 @@ public class AIPlayerPVP : AIPlayerBase
         ApplyBunker(bunker);
     }
 
-	public void FindPathToPos(Vector3 dest, Bunker appliedBunker)
+	public override void FindPathToPos(Vector3 dest, Bunker appliedBunker)
 	{
 		this._moveInfo.destPos = dest;
 		this._moveInfo.type = PVEMoveAgent.MoveType.NAVMESH;

@@ -123,7 +123,7 @@ public class AccoutreWidget : MonoBehaviour
         }
     }
 
-    public void Refresh(int propId, int needCnt)
+    public void Refresh(int propId, int needCnt = 0)
     {
         _prop = DAO<Props>.GetById(propId);
 
@@ -143,7 +143,7 @@ public class AccoutreWidget : MonoBehaviour
 
             if (_bgImg != null)
             {
-                _bgImg.color = ResUtil.GetLineColorByPropColor((PropColor)_prop.color);
+                _bgImg.color = ResUtil.GetLineColorByPropColor(_prop.color);
             }
             if (_bg1Img != null)
             {

@@ -95,7 +95,7 @@ public class ActionController : Pawn
     /// Lookup order: exact type key, then any registered agent assignable to T (cached under T),
     /// then a child component. Returns null if none matches.
     /// </summary>
-    private T GetAgent<T>() where T : HLAgent
+    private T GetAgent<T>() where T : class, HLAgent
     {
         if (_agentDic.ContainsKey(typeof(T)))
         {
@@ -502,7 +502,7 @@ public class ActionController : Pawn
     public override Transform HoldPoints(WeaponHoldType type)
     {
         // Every hold type other than RHAND maps to the left hand.
-        if (type == WeaponHoldType.RHAND)
+        if (type == WeaponHoldType.Right_Hand)
             return _hand;
         else
             return _leftHand;

@@ -116,7 +116,7 @@ public class BaluSkill_Throw : HSkillRoutine
         }
         //预备阶段，判断抛的对象是哪个手中
         Transform hand = null;
-        if (_owner._groupId == GROUP_ID.LocalPlayer || _owner._groupId == GROUP_ID.Neutral || _owner._groupId == GROUP_ID.OfflinePlayer)
+        if (_owner._groupId == GROUP_ID.LocalPlayer || _owner._groupId == GROUP_ID.Player || _owner._groupId == GROUP_ID.OfflinePlayer)
         {
             hand = _owner.AcOwner._hand;
         }

@@ -301,7 +301,7 @@ public class BattleControl : MonoBehaviour
                     }
                     else if(player._weaponManager.CanUseSkillById(uiItem.skillId))
                     {
-                        player._weaponManager.UseSkillById(uiItem.skillId);
+                        player._weaponManager.UseSkillById(uiItem.skillId, null);
                     }
                 });
                 skillMap.Add(dat, uiItem);
@@ -471,7 +471,7 @@ public class BattleControl : MonoBehaviour
 		switch (player._weaponManager.WeaponChangeState) {
 		case 1:
 			//主武器当前状态是需要更换状态，已经可以执行并且还没冷却完成
-			if (player._weaponManager.Phase == HWeaponManager.WEAPONPHASE.WAIT)
+			if (player._weaponManager.Phase == PVEWeaponManager.SwitchPhase.None)
 			{
 				// Reads weaponSkills[0], so the sub-weapon list must not be empty when switching
 				// to it.
@@ -501,7 +501,7 @@ public class BattleControl : MonoBehaviour
 			}
 			break;
 		default:
-			if (player._weaponManager.Phase == HWeaponManager.WEAPONPHASE.WAIT)
+			if (player._weaponManager.Phase == PVEWeaponManager.SwitchPhase.None)
 			{
 				PVEUIManager.Instance.crosshairMng.ChangeWeaponCrosshair(player._weaponManager.MasterWeapon, true);
 				if (player.StateMech._state == AI_STATE.Hiding) {

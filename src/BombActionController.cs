@@ -117,6 +117,9 @@ public class BombActionController : ActionController
         //增加一个播放时或死亡后不能播放bool使得不能继续播放此动画
         _isActive = false;
 
+        TaskEventData eventData = new TaskEventData();
+        eventData.victim = this;
+        TaskManager.Instance.OnBombBoom(eventData);
         ShowExplodeEffect();
         TakeDamage();
 

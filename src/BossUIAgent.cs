@@ -28,7 +28,7 @@ public class BossUIAgent : UIAgent
             bossUpdateWidgetPos();
         }
     }
-    public void Update()
+    public override void Update()
     {
         if (GlobalMiscData.Instance.isPVPGame() && (_owner as ActionController) != null && ((ActionController)_owner)._aiAgent.IsClientPlayer && PvpManager.TimeToShowKiller > 0)
         {

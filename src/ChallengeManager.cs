@@ -366,7 +366,7 @@ public class ChallengeManager : MonoBehaviour
     private Dictionary<int, ChallengeLevel> _levelInfo = new Dictionary<int, ChallengeLevel>();
 
     private bool _levelComplete = false;
-    private StageType _stageType = StageType.Normal;
+    private StageType _stageType = StageType.Challenge;
     private string _token = string.Empty;
     private int _playerCurrentHP = 0;
     private int _playerCurrentSP = 0;

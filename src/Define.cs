@@ -507,8 +507,9 @@ public enum WayPointTriggerType
 public enum BotEvent
 {
 	UseSkill,
+	ReloadWhenMagEmtpy,
 	/// <summary>
-	/// Max is last, so its value (1) equals the number of members before it.
+	/// Max is last, so its value (2) equals the number of members before it.
 	/// </summary>
 	Max
 }

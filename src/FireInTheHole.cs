@@ -91,7 +91,7 @@ public class FireInTheHole : HSkillRoutine
         Transform hand = null;
 		// Players and neutrals hold it in _hand and everyone else in _leftHand. AIBoss_ZombieEye
 		// overrides both with _head.
-		if ( _owner._groupId == GROUP_ID.LocalPlayer || _owner._groupId == GROUP_ID.Neutral
+		if ( _owner._groupId == GROUP_ID.LocalPlayer || _owner._groupId == GROUP_ID.Player
 			|| _owner._groupId == GROUP_ID.OfflinePlayer)
         {
             hand = _owner.AcOwner._hand;

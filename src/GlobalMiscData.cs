@@ -337,7 +337,7 @@ public class GlobalMiscData
                     TutorialPhase = TutorialPhase.UI_Diamond_Usage;
                 }
                 // Reported every time this branch runs, not only the first time.
-                kochavaManager.Instance.KochavaUseTutorialComplete(UserRoleManager.Instance.userRoleInfo.srvData.ToString(), 120, "FirstTutorial");
+                kochavaManager.Instance.KochavaUseTutorialComplete(UserRoleManager.Instance.userRoleInfo.srvData.id.ToString(), 120, "FirstTutorial");
                 break;
             case 11010:
                 // Gun_Combat_Usage steps through Gun_Combat_Usage_End and then lands on
@@ -358,7 +358,7 @@ public class GlobalMiscData
                     // Moving back to a UI tutorial phase needs the tutorial UI rebuilt.
                     TutorialManager.UIInstance.InitTutorial();
                 }
-                kochavaManager.Instance.KochavaUseTutorialComplete(UserRoleManager.Instance.userRoleInfo.srvData.ToString(), 120, "SecondTutorial");
+                kochavaManager.Instance.KochavaUseTutorialComplete(UserRoleManager.Instance.userRoleInfo.srvData.id.ToString(), 120, "SecondTutorial");
                 break;
             case 11020:
                 // Every phase except Weapon_Select, Weapon_Select_End and Weapon_Upgrade is reset
@@ -371,7 +371,7 @@ public class GlobalMiscData
                 {
                     TutorialPhase = TutorialPhase.Weapon_Upgrade;
                 }
-                kochavaManager.Instance.KochavaUseTutorialComplete(UserRoleManager.Instance.userRoleInfo.srvData.ToString(), 120, "ThirdTutorial");
+                kochavaManager.Instance.KochavaUseTutorialComplete(UserRoleManager.Instance.userRoleInfo.srvData.id.ToString(), 120, "ThirdTutorial");
                 break;
             default:
                 break;

@@ -162,7 +162,7 @@ public abstract class HSkillRoutine : MonoBehaviour
         {
             return (int)(skillBase.iPlayerBaseDamage + skillBase.fPlayerSkillFactor * skillPower);
         }
-        else if (_owner._groupId == GROUP_ID.AI)
+        else if (_owner._groupId == GROUP_ID.OfflineTeamPlayer)
         {
             return (int)(skillBase.iPlayerBaseDamage + skillBase.fPlayerSkillFactor * skillPower);
         }

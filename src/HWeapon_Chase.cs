@@ -55,7 +55,7 @@ public class HWeapon_Chase : HWeaponBase
     {
     }
 
-    private void OnEquipWeapon()
+    protected override void OnEquipWeapon()
     {
         //音效处理
         _weaponEffect.OnFireEffect(false);

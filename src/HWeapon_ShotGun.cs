@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ixvovik;
 
 public class HWeapon_ShotGun : HWeaponBase
 {

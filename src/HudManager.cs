@@ -540,7 +540,7 @@ public class HudManager : MonoBehaviour
         option.style = SimplePopPage.Style.TwoBtn;
         option.title = Localization.Instance.GetText("warn001");
         option.content = Localization.Instance.GetText("warn011");
-        option.tipMBtn = Localization.Instance.GetText("button001");
+        option.tipRBtn = Localization.Instance.GetText("button001");
         option.title = Localization.Instance.GetText("warn001");
         option.tipLBtn = Localization.Instance.GetText("shop013");
         option.needX = true;
@@ -561,7 +561,7 @@ public class HudManager : MonoBehaviour
         option.style = SimplePopPage.Style.TwoBtn;
         option.title = Localization.Instance.GetText("warn001");
         option.content = Localization.Instance.GetText("warn008");
-        option.tipMBtn = Localization.Instance.GetText("button001");
+        option.tipRBtn = Localization.Instance.GetText("button001");
         option.tipLBtn = Localization.Instance.GetText("shop013");
         option.actionRBtn = () =>
         {

@@ -1,9 +1,8 @@
 using UnityEngine;
 using Ixvovik;
 
-public class LevelEventArgs : System.EventArgs
+public class LevelEventArgs : EventArgs
 {
-    public GameObject sender;
 }
 
 public class SpawnEventArgs : LevelEventArgs

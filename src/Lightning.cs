@@ -139,7 +139,7 @@ public class Lightning : HSkillRoutine
             _owner.OnPrepareSkill(SkillType.Lightning);
 			_owner._sndEffect.PlayEquipRgp();
             PVEUIManager.Instance.crosshairMng.ShowUseItemCrosshair(CrosshairType.LightAim);
-            PVECameraController.Instance.ChangeFOV(PVECameraController.Instance.StandFOV, isPlayeranimation:false);
+            PVECameraController.Instance.ChangeFOV(PVECameraController.Instance.StandFOV, false);
         }
     }
 

@@ -232,7 +232,10 @@ public class LoginManager : MonoBehaviour
 		return HttpManager.Instance.Send(UrlVersion, "get", null, (JsonData data) =>
 		{
 			_versionData = GameVersionSrvData.CreateWithSrvJsonData(data);
-			TimeUtil.SetServerTS(_versionData.ts);
+			if (_versionData.ts > 0)
+			{
+				TimeUtil.SetServerTS(_versionData.ts);
+			}
 			if (!string.IsNullOrEmpty(_versionData.game))
 			{
 				HttpManager.Instance.ServerBase = _versionData.game.TrimEnd('/');

@@ -59,7 +59,7 @@ public class Bunker : HObject
         }
 
         Ixvovik.PvpMech mech = GetComponent<Ixvovik.PvpMech>();
-        if (mech != null && mech.mechType == Ixvovik.PvpMech.MECH_TYPE.MECH_HEAL)
+        if (mech != null && mech.mechType == Ixvovik.PVP_MECH_TYPE.MECH_HEAL)
         {
             IsHealBunker = true;
         }

@@ -179,7 +179,7 @@ public class PVECameraController : MonoBehaviour
 	}
 	#endregion
 
-	public void Init(float angleOffset)
+	public void Init(float angleOffset = 0f)
 	{
 		_isInited = true;
 
@@ -224,7 +224,7 @@ public class PVECameraController : MonoBehaviour
 		SetBaseCameraRotation(_baseRotation.x + deltaX * 2 * SensitivityX / 100f, _baseRotation.y + deltaY * 2 * SensitivityY / 100f);
 	}
 
-	public void SetProperties(CameraProperty property, bool setCamera)
+	public void SetProperties(CameraProperty property, bool setCamera = false)
 	{
 		_minX = property.minX;
 		_minY = property.minY;
@@ -778,7 +778,7 @@ public class PVECameraController : MonoBehaviour
 		_currentShakePitchOffset = Mathf.Sin(duration) * _currentMaxShakePitch;
 	}
 
-	public void ChangeFOV(float fov, bool manual, float manualTime)
+	public void ChangeFOV(float fov, bool manual = false, float manualTime = 1f)
 	{
 		if (_onCloseUp)
 		{

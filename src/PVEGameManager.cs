@@ -113,7 +113,7 @@ public class PVEGameManager : MonoBehaviour {
 	/// A head hit counts as a headshot only when weaponID is not 0.
 	/// </summary>
 	public void OnKilled(int killerid, int deadid, BodyType bodyType, int weaponID) {
-		bool isHeadshot = bodyType == BodyType.HEAD && weaponID != 0;
+		bool isHeadshot = bodyType == BodyType.Head && weaponID != 0;
 		AIAgent killer = (HObjectManager.GetObjByNetID(killerid) as Pawn)._aiAgent;
 		AIAgent victim = (HObjectManager.GetObjByNetID(deadid) as Pawn)._aiAgent;;
 		// Combo state is judged by the local player's last kill time, whoever made this kill.

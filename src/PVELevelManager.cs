@@ -719,7 +719,7 @@ public class PVELevelManager : MonoBehaviour
             diamond = _diamand;
         }
 
-        public ResponsePlayer(PlayerTable player) {
+        public ResponsePlayer(T_Player player) {
             exp = player.exp;
             level = player.level;
             gold = 0;

@@ -169,7 +169,7 @@ public class PVEUIManager : MonoBehaviour
         // instead of the reloaded weapon.
         if(state == 2)
         {
-            HWeapon subWeapon = playerAgent._weaponManager.weaponSkills[0];
+            HSkillRoutine subWeapon = playerAgent._weaponManager.weaponSkills[0];
             crosshairMng.ChangeWeaponSubCrosshair(subWeapon._type, isPlayerNotStd);
         }
         else
@@ -385,7 +385,7 @@ public class PVEUIManager : MonoBehaviour
         bool isSniperGun = aiPlayer._weaponManager.MasterWeapon.IsSnipeGun();
         if (aiPlayer.IsStand() || aiPlayer.IsStanded())
         {
-            this.crosshairMng.ShowUseItemCrosshair(isSniperGun ? CrosshairType.Sniper : CrosshairType.StandardAssault);
+            this.crosshairMng.ShowUseItemCrosshair(isSniperGun ? CrosshairType.SnipeAim : CrosshairType.Default);
         }
         else
         {

@@ -812,7 +812,7 @@ public class PVEWeaponManager : MonoBehaviour
     /// <summary>
     /// The outputs are given defaults before the item fills them in.
     /// </summary>
-    public void FireWeaponSkill(out RaycastHit hit, out bool ishit, ItemWeaponType type ,AIAgent _owner, Vector3 target  )
+    public void FireWeaponSkill(out RaycastHit hit, out bool ishit, ItemWeaponType type ,AIAgent _owner, Vector3 target = default(Vector3))
     {
         hit = new RaycastHit();
         ishit = false;
@@ -978,7 +978,7 @@ public class PVEWeaponManager : MonoBehaviour
         {
             if(_skills[i]._id == skillId)
             {
-                _skills[i].Cast(null);
+                _skills[i].Cast((GameObject)null);
                 return _skills[i].TotalDuration;
             }
         }
@@ -1007,7 +1007,7 @@ public class PVEWeaponManager : MonoBehaviour
         {
             if(tutorial_skills[i]._id == skillId)
             {
-                tutorial_skills[i].Cast(null);
+                tutorial_skills[i].Cast((GameObject)null);
                 return tutorial_skills[i].TotalDuration;
             }
         }
@@ -1225,7 +1225,7 @@ public class PVEWeaponManager : MonoBehaviour
 			skill.SetNextState(HSkillRoutine.State.CAST);
 			return skill.TotalDuration;
 		} else {
-			skill.Cast(null);
+			skill.Cast((GameObject)null);
 			return skill.TotalDuration;
 		} 
     }

@@ -103,7 +103,7 @@ public class Player3DShow : MonoBehaviour, IDragHandler, IPointerUpHandler
             string weaponPath = strPath;
             if (weaponPath == null || weaponPath == string.Empty)
             {
-				WeaponData wdata = UserRoleManager.Instance.GetUserRoleWeapon(Ixvovik.MiscData.WeaponPosType.Primary);
+				WeaponData wdata = UserRoleManager.Instance.GetUserRoleWeapon(WeaponPosType.Primary);
 				if (wdata != null) {
 					// Example: prefab_name "m4" gives "PVE/GunsPreview/weapon_m4".
 					weaponPath = string.Format("PVE/GunsPreview/weapon_{0}", wdata.weaponInfo.prefab_name);

@@ -117,7 +117,7 @@ public class RPG : HSkillRoutine
             _owner.OnPrepareSkill(SkillType.RPG);
             _owner._sndEffect.PlayEquipRgp();
             PVEUIManager.Instance.crosshairMng.ShowUseItemCrosshair(CrosshairType.RocketAim);
-            PVECameraController.Instance.ChangeFOV(PVECameraController.Instance.StandFOV, isPlayeranimation: false);
+            PVECameraController.Instance.ChangeFOV(PVECameraController.Instance.StandFOV, false);
             (_owner as AIPlayerBase).ShowUseLmit(_prepareDuration);
         }
     }

@@ -81,7 +81,7 @@ public class Bundle
         // Loading twice is skipped, which also ends recursion when two bundles list each other.
         if (!isLoaded)
         {
-            Ixvovik.Assert.Be(path != null, "The file path for bundle [{0}] is not set", name);
+            Assert.Be(path != null, "The file path for bundle [{0}] is not set", name);
             ab = FileUtil.CreateAssetBundleFromFile(path);
             Log.D("[Bundle] [Load] {0}", name);
             // Set before the dependencies are loaded, so a dependency that lists this bundle back
@@ -256,7 +256,7 @@ public class ResManager
     /// <param name="filePath"></param>
     public void SetBundlePath(string name , string filePath )
     {
-        Ixvovik.Assert.Be(bundleMap.ContainsKey(name), "try to set file path of bundle [{0}] which is not in the bundleMap ", name);
+        Assert.Be(bundleMap.ContainsKey(name), "try to set file path of bundle [{0}] which is not in the bundleMap ", name);
         Bundle bundle = bundleMap[name];
         bundle.SetFilePath(filePath);
     }
@@ -318,7 +318,7 @@ public class ResManager
     /// <returns></returns>
     public Bundle LoadBundle(string name)
     {
-        Ixvovik.Assert.Be(bundleMap.ContainsKey(name), "The bundle [{0}] is not in bundle cache", name);
+        Assert.Be(bundleMap.ContainsKey(name), "The bundle [{0}] is not in bundle cache", name);
         Bundle bundle = bundleMap[name];
         // Init loads all dependencies first, so when this returns, assets that reference other
         // bundles can be resolved.
@@ -337,7 +337,7 @@ public class ResManager
     /// <param name="unloadAllLoadedObjects"></param>
     public void UnloadBundle(string name, bool unloadAllLoadedObjects = false)
     {
-        Ixvovik.Assert.Be(bundleMap.ContainsKey(name), "The bundle [{0}] is not in bundle cache", name);
+        Assert.Be(bundleMap.ContainsKey(name), "The bundle [{0}] is not in bundle cache", name);
         Bundle bundle = bundleMap[name];
         // Dependencies stay loaded; only this bundle is released.
         bundle.UnLoad(unloadAllLoadedObjects);

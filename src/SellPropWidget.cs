@@ -233,7 +233,7 @@ public class SellPropWidget : WidgetBase
         if (!_isFragment)
         {
             //宝箱是可能包含的道具 文本需要显示出来
-            if (_propInfo != null && _propInfo.propCfg.sub_type == (int)PropSubType.GachaBonus)
+            if (_propInfo != null && _propInfo.propCfg.sub_type == (int)ConsumableSubType.StarBox)
             {
                 List<LootItem> lootList = new List<LootItem>();
                 PossibleItem.Text = string.Empty;
@@ -279,7 +279,7 @@ public class SellPropWidget : WidgetBase
                 StarBoxProgress.SetActive(true);
                 propDesc.gameObject.SetActive(false);
             }
-            else if (_propInfo.propCfg.sub_type == (int)PropSubType.BonusBox)
+            else if (_propInfo.propCfg.sub_type == (int)ConsumableSubType.Box)
             {
                 StarBoxBtn.gameObject.SetActive(false);
                 BoxBtn.gameObject.SetActive(true);

@@ -12,7 +12,7 @@ public class ShowGesture : HAction
 {
     public float OnAnimStart()
     {
-        if (_aiAgent._gestureType == GestureType.Gesture)
+        if (_aiAgent._gestureType == GestureType.Sender)
         {
             _aiAgent.StateMech.SetNextState(AI_STATE.Gesture);
             // Duration in seconds that this task stays Running for a Gesture.

@@ -48,7 +48,7 @@ public class StoreSubWeapon : WidgetBase
     private PropsRev _propsRev;                              // 道具附加数据
     private WeaponInfo _weaponInfo;                          // 武器属性数据
 
-    private WeaponData _maxLvWeaponData;                     // 武器满足数据
+    private WeaponSkillData _maxLvWeaponData;                     // 武器满足数据
 
     private int _buyingCount;                                // 购买个数
 

@@ -93,6 +93,6 @@ public class Task
 	/// </summary>
 	public string Description
 	{
-		get { return string.Format(Localization.Instance.GetText(data.desc), data.param1, data.param2); }
+		get { return Localization.Instance.GetText(data.desc, data.param1, data.param2); }
 	}
 }

@@ -160,7 +160,7 @@ public class TeamWeaponWidget : WidgetBase
 		}
 		EventDispatcher.SendEvent (
 			TutorialWeaponSelect.EventType.Tutorial_Click_WeaponType.ToString ());	
-		PageManager.Instance.GoPage("SelectWeaponPage", _who,  StoragePage.SubPageType.Weapon,  UIWeaponType.Assault);
+		PageManager.Instance.GoPage("SelectWeaponPage", _who,  WeaponPosType.Primary,  UIWeaponType.Assault);
 
 		index = 1;
 	}
@@ -171,7 +171,7 @@ public class TeamWeaponWidget : WidgetBase
 			Booter.OnLockClick("swapWeapon");
 			return;
 		}
-		PageManager.Instance.GoPage("SelectWeaponPage", _who, StoragePage.SubPageType.subWeapon,  UIWeaponType.Sniper);
+		PageManager.Instance.GoPage("SelectWeaponPage", _who, WeaponPosType.Secondary,  UIWeaponType.Sniper);
 
 		index = 2;
 	}

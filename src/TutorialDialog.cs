@@ -19,7 +19,7 @@ public class TutorialDialog : MonoBehaviour
 
     public void Show(string info, VoidDelegate confirmCallback, VoidDelegate cancelCallback = null)
     {
-        GameObject signpage = GameObject.Find("MainUIRoot/SignPage(Clone)");
+        GameObject signpage = GameObject.Find("MainUIRoot/SignPage");
         gameObject.SetActive(true);
 
         // When the sign page is open it is pushed above the dialog, so the dialog never covers it.
@@ -108,7 +108,7 @@ public class TutorialDialog : MonoBehaviour
     public void Show(string info, Transform highlightWidget)
     {
         Booter._isUnderMask = true;
-        GameObject signpage = GameObject.Find("MainUIRoot/SignPage(Clone)");
+        GameObject signpage = GameObject.Find("MainUIRoot/SignPage");
         gameObject.SetActive(true);
         transform.SetAsLastSibling();
 

@@ -21,10 +21,16 @@ public class TutorialPhaseBase : LevelEventListener {
 	protected TutorialMaskPanel _maskPanel;
 	protected TutorialUIArrow _arrow;
 	protected TutorialPopTip _popTips;
-	// The phases read the mask, dialog and arrow under these names too.
+	// The phases read the mask, dialog and arrow under these names too (vz, _arrow_Up and _helpdialog are
+	// the mask, wa and _fingerTrace the arrow).
 	protected TutorialMaskPanel vz { get { return _maskPanel; } set { _maskPanel = value; } }
 	protected TutorialDialog vy { get { return _dialog; } set { _dialog = value; } }
 	protected TutorialUIArrow wa { get { return _arrow; } set { _arrow = value; } }
+	protected TutorialMaskPanel _arrow_Up { get { return _maskPanel; } set { _maskPanel = value; } }
+	protected TutorialMaskPanel _helpdialog { get { return _maskPanel; } set { _maskPanel = value; } }
+	protected TutorialUIArrow _fingerTrace { get { return _arrow; } set { _arrow = value; } }
+	protected static Object Instantiate(Object original) { return Object.Instantiate(original); }
+	protected static void Destroy(Object obj) { Object.Destroy(obj); }
 
 	private AudioSource _audioSource;
 	private string _currentPlayAudioClipName;
@@ -293,14 +299,14 @@ public class TutorialPhaseBase : LevelEventListener {
 	/// Screen position of the rect's bottom-left corner, taken from the pivot and sizeDelta. For
 	/// example, pivot (0.5,0.5), size 200x80 at screen (500,300) gives (400,260).
 	/// </summary>
-	protected Vector3 GetTransformScreenOrigin(Camera uiCamera, Transform objectTransform, RectTransform rectTransform)
+	protected static Vector3 GetTransformScreenOrigin(Camera uiCamera, Transform objectTransform, RectTransform rectTransform)
 	{
 		Vector3 worldPos = uiCamera.WorldToScreenPoint (objectTransform.position);
 		// This assumes sizeDelta equals the rect size in screen pixels, which holds only without
 		// stretching anchors and at a canvas scale of 1.
 		return new Vector3 ( worldPos.x - rectTransform.pivot.x * rectTransform.sizeDelta.x, worldPos.y - rectTransform.pivot.y*rectTransform.sizeDelta.y, worldPos.z);
 	}
-	protected Vector3 GetTransformScreenCenter(Camera uiCamera, Transform objectTransform, RectTransform rectTransform)
+	protected static Vector3 GetTransformScreenCenter(Camera uiCamera, Transform objectTransform, RectTransform rectTransform)
 	{
 		Vector3 worldPos = GetTransformScreenOrigin(uiCamera, objectTransform, rectTransform);
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class TutorialPopTip : MonoBehaviour
 {
-public void Show(Camera uiCamera, string context, Pivot pivot, Vector3 screenPosition, float width, float height)
+public void Show(Camera uiCamera, string context, Pivot pivot, Vector3 screenPosition, float width = 310f, float height = 100f)
     {
         // Sizes below 310 by 140 are raised to that minimum; larger sizes are kept.
         if (width < 310)
@@ -58,7 +58,7 @@ public void Show(Camera uiCamera, string context, Pivot pivot, Vector3 screenPos
                 }
         }
  
-        var SignPageGo = GameObject.Find("MainUIRoot/SignPage(Clone)");
+        var SignPageGo = GameObject.Find("MainUIRoot/SignPage");
 		gameObject.SetActive (true);
 		if (SignPageGo != null && SignPageGo.activeInHierarchy)
         {

@@ -185,7 +185,7 @@ public class TutorialSniper : TutorialPhaseBase
 				this._ui.control.Crouch.enabled = true;
 				this.vz.Show(this._ui.control.Crouch.transform);
 				RectTransform component2 = this._ui.control.Crouch.gameObject.GetComponent<RectTransform>();
-				Vector3 transformScreenCenter = this.GetTransformScreenCenter(PVECameraController.Instance.UICamera, this._ui.control.Crouch.transform, component2);
+				Vector3 transformScreenCenter = GetTransformScreenCenter(PVECameraController.Instance.UICamera, this._ui.control.Crouch.transform, component2);
 				this._popTips.Show(PVECameraController.Instance.UICamera, Localization.Instance.GetText("guide009"), TutorialPopTip.Pivot.BottomRight, transformScreenCenter, 400f, 200f);
 				this.PlayAudioClip("guide009", false);
 				Vector3 localPosition = this._popTips.transform.localPosition;
@@ -520,7 +520,7 @@ public class TutorialSniper : TutorialPhaseBase
 		this.vz.Show(this._ui.control.SwitchWeaponButton.transform);
 		this.ShowArrawOnGameObject(PVECameraController.Instance.UICamera, this._ui.control.SwitchWeaponButton.gameObject, 0f);
 		RectTransform component = this._ui.control.SwitchWeaponButton.GetComponent<RectTransform>();
-		Vector3 transformScreenCenter = this.GetTransformScreenCenter(PVECameraController.Instance.UICamera, this._ui.control.SwitchWeaponButton.transform, component);
+		Vector3 transformScreenCenter = GetTransformScreenCenter(PVECameraController.Instance.UICamera, this._ui.control.SwitchWeaponButton.transform, component);
 		this._popTips.Show(PVECameraController.Instance.UICamera, Localization.Instance.GetText("guide062"), TutorialPopTip.Pivot.TopRight, transformScreenCenter, 400f, 100f);
 		this.PlayAudioClip("guide062", false);
 		Vector3 localPosition = this._popTips.transform.localPosition;

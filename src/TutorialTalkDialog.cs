@@ -28,7 +28,7 @@ public class TutorialTalkDialog : MonoBehaviour
 
     public void show(string info, VoidDelegate confirmCallback, VoidDelegate cancelCallback = null)
     {
-        GameObject signPage = GameObject.Find("MainUIRoot/SignPage(Clone)");
+        GameObject signPage = GameObject.Find("MainUIRoot/SignPage");
         gameObject.SetActive(true);
         
         // The sign page, when it is active, is kept above this dialog.
@@ -101,7 +101,7 @@ public class TutorialTalkDialog : MonoBehaviour
     public void Show(string info, Transform highlightWidget)
     {
         Booter._isUnderMask = true;
-        GameObject signPage = GameObject.Find("MainUIRoot/SignPage(Clone)");
+        GameObject signPage = GameObject.Find("MainUIRoot/SignPage");
 
         gameObject.SetActive(true);
         transform.SetAsLastSibling();

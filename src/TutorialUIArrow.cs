@@ -8,7 +8,7 @@ public class TutorialUIArrow : MonoBehaviour
 
     public void Show(Vector3 position, float rotation = 0)
     {
-        GameObject obj = GameObject.Find("MainUIRoot/SignPage(Clone)");
+        GameObject obj = GameObject.Find("MainUIRoot/SignPage");
         gameObject.SetActive(true);
         if (obj != null && obj.activeInHierarchy)
         {
@@ -27,9 +27,11 @@ public class TutorialUIArrow : MonoBehaviour
         transform.Rotate(new Vector3(0, 0, rotation));
     }
 
+    public void Show(Transform parent, float rotation = 0) { Show(parent.gameObject, rotation); }
+
     public void Show(GameObject parent, float rotation = 0)
     {
-        GameObject obj = GameObject.Find("MainUIRoot/SignPage(Clone)");
+        GameObject obj = GameObject.Find("MainUIRoot/SignPage");
         gameObject.SetActive(true);
         if (obj != null && obj.activeInHierarchy)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
+using Range = UnityEngine.SocialPlatforms.Range;
 
 /// <summary>
 /// Virtualised grid that only instantiates cells for the visible range and recycles the rest. The

@@ -56,11 +56,11 @@ public class UpgradeEquipWidget : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// True only for the Equip_Level_Max_Level result; every other result hides the sign.
+	/// True only when the upgrade check finds nothing missing; every other result hides the sign.
 	/// </summary>
 	private bool IsCanBeUpgraded()
 	{
-		if (StorageManager.Instance.EquipmentIsEnough(_ownedRoleType, (int)_upgradeEquipType,_roleId) == PlayerEquipmentIsEnough.Equip_Level_Max_Level)
+		if (StorageManager.Instance.EquipmentIsEnough(_ownedRoleType, (int)_upgradeEquipType,_roleId) == StorageManager.EquipmentErrorCode.noError)
 			return true;
 
 		return false;

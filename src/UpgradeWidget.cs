@@ -78,7 +78,7 @@ public class UpgradeWidget : MonoBehaviour
 	/// wanted; it stays from the previous call when left out. A null items array leaves every slot
 	/// empty.
 	/// </summary>
-	public void Refresh (int id, UpgradeItemData[] items, params object[] options)
+	public void Refresh (int id, UpgradeItemData[] items = null, params object[] options)
 	{
 		_id = id;
 		_needStar = 0;

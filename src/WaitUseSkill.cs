@@ -87,20 +87,17 @@ public class WaitUseSkill : HAction
         // map back to None and end the task at once.
         if (skillType == UseSkillType.None)// 随机
         {
-            switch (_aiAgent._curSkillType)
+            switch ((SkillType)_aiAgent._curSkillType)
             {
                 case SkillType.NONE:
-                case SkillType.CURE:
-                case SkillType.ENGINEERING:
+                case SkillType.Cure:
                     return UseSkillType.None; // 必然技能无法依靠脚本来使用
-                case SkillType.GERNADE:
+                case SkillType.Grenade:
                     return UseSkillType.Grenade;
-                case SkillType.ROCKET:
+                case SkillType.RPG:
                     return UseSkillType.Rocket;
-                case SkillType.POISON:
+                case SkillType.Poison:
                     return UseSkillType.Poison;
-                case SkillType.DoubleRocket:
-                    return UseSkillType.DoubleRocket;
             }
         }
 

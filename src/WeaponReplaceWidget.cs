@@ -173,13 +173,13 @@ public class WeaponReplaceWidget : WidgetBase
             if (_selectWeapon == null) return;
 
             StorageManager.Instance.ReqEquipWeaponChange(_who, WeaponPosType.Primary, (int)weapondata["id"],
-                onSuccess: delegate ()
+                succ: delegate ()
                 {
                     HudManager.Instance.PopSimpleAlertView(Localization.Instance.GetText("float003"), false);
                     RefreshData();
                     RefreshUI();
                 },
-                onFail: delegate (int ec, string em)
+                err: delegate (int ec, string em)
                 {
                     HudManager.Instance.PopSimpleAlertView("WeaponTypeError", false);
                 });
@@ -189,13 +189,13 @@ public class WeaponReplaceWidget : WidgetBase
         {
             if (_selectSubWeapon == null) return;
             StorageManager.Instance.ReqEquipWeaponChange(_who, WeaponPosType.Secondary, _selectSubWeapon.props.id,
-            onSuccess: delegate ()
+            succ: delegate ()
             {
                 HudManager.Instance.PopSimpleAlertView(Localization.Instance.GetText("float003"), false);
                 RefreshData();
                 RefreshUI();
             },
-                onFail: delegate (int ec, string em)
+                err: delegate (int ec, string em)
                 {
                     HudManager.Instance.PopSimpleAlertView("WeaponTypeError", false);
                 });

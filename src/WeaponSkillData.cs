@@ -13,4 +13,14 @@ public class WeaponSkillData : WeaponData
 		base.Init(props);
 		skillbase = DAO<SkillBase>.GetById(props.weapon_id);
 	}
+
+	/// <summary>
+	/// The skill weapon at its top star and level, as the shop previews it.
+	/// </summary>
+	public static new WeaponSkillData GetMaxLvWeaponDataWithId(int weaponId, int revId, int appraise)
+	{
+		WeaponSkillData data = new WeaponSkillData();
+		data.Init(WeaponData.GetMaxLvWeaponDataWithId(weaponId, revId, appraise).props);
+		return data;
+	}
 }

@@ -188,8 +188,8 @@ public class WeaponUpgradePage : PageBase
 	{
 		if(null != skipLvAniButton) skipLvAniButton.gameObject.SetActive(false);
 		// The tutorial mask is put back only while the tutorial phase is still before
-		// BUY_WEAPON_OK.
-		if((int)GlobalMiscData.TutorialPhase < (int)GuidePhase.BUY_WEAPON_OK)
+		// Weapon_Select_End.
+		if((int)GlobalMiscData.TutorialPhase < (int)TutorialPhase.Weapon_Select_End)
 		{
 			if(null != _tutorialMaskPanel)
 			{

@@ -477,7 +477,7 @@ namespace Ixvovik
                         _acOwner._ragdollAgent.ShowDead(hitPart, hitDir, deadForce, hitPoint);
 					}
 				}
-				PVEGameManager.Instance.OnKilled(attack._aiAgent, _acOwner, Game.DAMAGE_TYPE.NONE, hitPoint);
+				PVEGameManager.Instance.OnKilled(attack._aiAgent, _acOwner, DAMAGE_TYPE.NONE, hitPoint);
 				if (botSndEffect != null)
 				{
 					botSndEffect.PlayDeadSound();
@@ -1578,7 +1578,7 @@ namespace Ixvovik
 
 		public override bool CanStrick()
 		{
-			return this.AcOwner.ConfigData.strick.sType != StrikeType.None;
+			return (StrikeType)this.AcOwner.ConfigData.strick.sType != StrikeType.None;
 		}
 
 		public virtual bool IsSniperGun()

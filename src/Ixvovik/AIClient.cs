@@ -147,7 +147,7 @@ namespace Ixvovik {
             AniAgent.Flip(flip);
         }
 
-        void OnDestroy()
+        protected override void OnDestroy()
         {
             EventDispatcher.UnRegEvent("PlayerQuit", OnPlayerQuit);
             if (_particleEffect != null)
@@ -249,7 +249,7 @@ namespace Ixvovik {
             _acOwner._aniAgent.CrossFade("Base.Move.MoveBlend", .1f);
         }
 
-        void Crouch()
+        public override void Crouch()
         {
             _acOwner._aniAgent.CrossFade("Base.Hide.Crouch", .1f);
             _acOwner._moveAgent.RotateTo(_crouchDirection, true);
@@ -465,11 +465,11 @@ namespace Ixvovik {
             _stateMech.SetNextState((AI_STATE)ais.aiState);
         }
 
-        public void OnStartFire()
+        public override void OnStartFire()
         {
         }
 
-        public void StopFire()
+        public override void StopFire()
         {
         }
 

@@ -94,7 +94,7 @@ namespace Ixvovik
         {
             // Needs the camera controller to be set up, so PlayWithDistance only works after Start
             // has run.
-            _cameraTransform = Ixvovik.PVECameraController.Instance.Core.transform;
+            _cameraTransform = PVECameraController.Instance.Core.transform;
         }
 
         private void InitDic()

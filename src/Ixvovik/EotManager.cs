@@ -93,7 +93,7 @@ namespace Ixvovik
 		/// Several effects may stack on one target. The returned ID is what the two-argument
 		/// OffEffect needs to remove just this one.
 		/// </summary>
-		public static int OnEffect(int hitID,int targetID, float changeSpeed, float totalTime)
+		public static int OnEffect(int hitID,int targetID, float changeSpeed, float totalTime = 0f)
 		{
 			EotDetails ed = new EotDetails(hitID,targetID, changeSpeed, totalTime);
 			if(!_eotDetails.ContainsKey(targetID))

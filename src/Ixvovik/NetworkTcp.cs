@@ -199,7 +199,7 @@ namespace Ixvovik
 			
 			if(_callback != null && bNotify)
 			{
-				_callback(NetworkState.Close, true);
+				_callback(NetworkState.Close, true, null);
 				_callback = null;
 			}
 

@@ -2,6 +2,7 @@ namespace Ixvovik
 {
     public enum PvpItemType
     {
+        none = -1,
         barrel = 0,
         grenade,
         rocket,

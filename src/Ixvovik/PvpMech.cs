@@ -5,6 +5,7 @@ namespace Ixvovik
 {
     public enum PVP_MECH_TYPE
     {
+        MECH_HEAL = 0,
         BULLET_CHANGE_SPEED = 1,
     };
     public class PvpMech : HObject

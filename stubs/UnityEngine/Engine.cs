@@ -91,8 +91,8 @@ namespace UnityEngine
 			var p = go.transform.parent;
 			if (!go.inScene && p != null && p.gameObject.inScene)
 			{
-				foreach (var g in Branch(go).Concat(go.transform.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)).Distinct())
-					if (!g.inScene) AddRoot(g);
+				foreach (var t in go.GetComponentsInChildren<Transform>(true))
+					if (!t.go.inScene) AddRoot(t.go);
 				wasActive = false;
 			}
 			if (go.inScene && wasActive != go.activeInHierarchy) ActiveChanged(go, !wasActive);
@@ -232,6 +232,11 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
+			if (!owner.go.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
 			var c = new Coroutine { owner = owner, routine = routine };
 			c.stack.Push(routine);
 			coroutines.Add(c);
@@ -261,7 +266,7 @@ namespace UnityEngine
 				if (c.waitFor != null && !c.waitFor.done) continue;
 				if (c.operation != null && !c.operation.isDone) continue;
 				if (c.resumeAt > Time.time) continue;
-				if (c.stepped == Time.frameCount) continue;
+				if (!endOfFrame && c.stepped == Time.frameCount) continue;
 				Step(c);
 			}
 		}
@@ -388,7 +393,7 @@ namespace UnityEngine
 
 		// ---- instantiate ----
 
-		internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldStays)
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -403,17 +408,15 @@ namespace UnityEngine
 			root.name = srcGo.name + "(Clone)";
 			foreach (var pair in map.ToArray())
 				if (pair.Key is Component sc) CopyFields(sc, pair.Value, map, true);
-			var t = root.transform;
-			if (parent != null) t.SetParentQuiet(parent, worldStays);
-			if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
-			var gos = map.Values.OfType<GameObject>().ToList();
-			if (parent == null || parent.gameObject.inScene)
+			if (position.HasValue)
 			{
-				foreach (var g in gos) AddRoot(g);
-				foreach (var g in root.Walk(false).ToArray())
-					foreach (var c in g.components.ToArray())
-						if (c is MonoBehaviour mb && !mb.destroyed) Wake(mb);
+				root.transform.position = position.Value;
+				root.transform.rotation = rotation.Value;
 			}
+			foreach (var g in map.Values.OfType<GameObject>()) AddRoot(g);
+			foreach (var g in root.Walk(false).ToArray())
+				foreach (var c in g.components.ToArray())
+					if (c is MonoBehaviour mb && !mb.destroyed) Wake(mb);
 			return original is GameObject ? root : (Object)map[original];
 		}
 

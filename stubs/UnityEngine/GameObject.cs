@@ -14,7 +14,7 @@ namespace UnityEngine
 		Transform tr;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, Engine.CreatingAsset ? false : true, false) { }
+		public GameObject(string name) : this(name, !Engine.CreatingAsset, false) { }
 		internal GameObject(string name, bool inScene, bool rect)
 		{
 			this.name = name;

@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine: Transform and RectTransform, the hierarchy and the local/world placement.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,7 +7,7 @@ namespace UnityEngine
 	public enum Space { World, Self }
 
 	/// <summary>Position, rotation and scale of a GameObject, relative to its parent, and its ordered children.</summary>
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTr;
@@ -31,7 +30,6 @@ namespace UnityEngine
 		public Transform root { get { var t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 position
 		{

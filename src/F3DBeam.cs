@@ -1,0 +1,60 @@
+using UnityEngine;
+using Ixvovik;
+
+/// <summary>
+/// One straight part of a fire or ice beam gun's beam: while firing it casts from its own position
+/// (the player's through the crosshair) up to maxLength and draws its line to what it hit.
+/// </summary>
+[RequireComponent(typeof(LineRenderer))]
+public class F3DBeam : MonoBehaviour
+{
+	public float maxLength = 100f;
+
+	private LineRenderer _line;
+
+	void Awake()
+	{
+		_line = GetComponent<LineRenderer>();
+	}
+
+	public void OnSpawned()
+	{
+		_line.enabled = true;
+	}
+
+	public void OnDespawned()
+	{
+		_line.enabled = false;
+	}
+
+	/// <summary>
+	/// A local player aims where the camera looks, anyone else at target (a world point).
+	/// </summary>
+	public void Fire(out RaycastHit hitPoint, out bool ishit, AIAgent owner, Vector3 target)
+	{
+		Vector3 origin = transform.position;
+		Vector3 aim = target;
+		if (owner.IsLocalPlayer && PVECameraController.Instance != null)
+		{
+			Transform view = PVECameraController.Instance.Core.transform;
+			RaycastHit viewHit;
+			aim = Physics.Raycast(view.position, view.forward, out viewHit, maxLength, BeamMask()) ? viewHit.point : view.position + view.forward * maxLength;
+		}
+		Vector3 direction = aim - origin;
+		ishit = Physics.Raycast(origin, direction, out hitPoint, maxLength, BeamMask());
+		_line.SetPosition(0, origin);
+		_line.SetPosition(1, ishit ? hitPoint.point : origin + direction.normalized * maxLength);
+	}
+
+	/// <summary>
+	/// Players are hit only in PvP; in PvE the enemy side and bosses. Cover and layer 10 always.
+	/// </summary>
+	public static int BeamMask()
+	{
+		if (PvpManager.IsPvPMode)
+		{
+			return 1 << LayerDefine.Player | 1 << LayerDefine.IndividualBunker | 1 << 10;
+		}
+		return 1 << LayerDefine.IndividualBunker | 1 << 10 | 1 << LayerDefine.Lansquenet | 1 << LayerDefine.Boss;
+	}
+}
