@@ -81,7 +81,7 @@ public class AniAgent : MonoBehaviour, HLAgent
         }
     }
 
-    public void PlayState(int stateID, int layerID, int weight)
+    public void PlayState(int stateID, int layerID = 0, int weight = 1)
     {
         animator.SetLayerWeight(layerID, weight);
         animator.SetInteger("layer" + layerID, stateID);
@@ -119,7 +119,7 @@ public class AniAgent : MonoBehaviour, HLAgent
         PlayState(key, stateID, 0, 1);
     }
 
-    public void PlayState(string key, int stateID, int layerID, int weight)
+    public void PlayState(string key, int stateID, int layerID = 0, int weight = 1)
     {
         _keys[layerID] = key;
         animator.SetLayerWeight(layerID, weight);

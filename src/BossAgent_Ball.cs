@@ -12,7 +12,7 @@ public class BossAgent_Ball : BossAgent
 		{
 			return;
 		}
-		AniAgent.CrossFade("Base.Hurt", 0.1f);
+		AniAgent.CrossFade("Base.Hurt.Default", 0.1f);
 		EnterBreaking();
 	}
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 /// A summoned spider (FireSpiderEX): it runs along the ground to its target and explodes there, or
 /// earlier when it touches cover or a player; after _lifeTime it explodes where it is.
 /// </summary>
+[RequireComponent(typeof(ExPawn))]
 public class SpiderController : Explosive
 {
 	public float _movSpeed = 4f;

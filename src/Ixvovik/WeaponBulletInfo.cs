@@ -25,7 +25,7 @@ namespace Ixvovik
 		public float max_hurt_range;
 		public float range_atten_factor;
 		public float energy_factor;
-		public float accu_divisor;
+		public int accu_divisor;
 		public float accu_max;
 		public float accu_offset;
 		public float crosshair_shrink_speed;
@@ -61,7 +61,7 @@ namespace Ixvovik
 			this.max_hurt_range = System.Convert.ToSingle(data["max_hurt_range"]);
 			this.range_atten_factor = System.Convert.ToSingle(data["range_atten_factor"]);
 			this.energy_factor = System.Convert.ToSingle(data["energy_factor"]);
-			this.accu_divisor = System.Convert.ToSingle(data["accu_divisor"]);
+			this.accu_divisor = System.Convert.ToInt32(data["accu_divisor"]);
 			this.accu_max = System.Convert.ToSingle(data["accu_max"]);
 			this.accu_offset = System.Convert.ToSingle(data["accu_offset"]);
 			this.crosshair_shrink_speed = System.Convert.ToSingle(data["crosshair_shrink_speed"]);

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace dralavia
 {
-	public delegate bool DataEventCallback(string name, Dictionary<string, object> param, object data);
-
 	/// <summary>
 	/// Process-wide hub. Subscribers persist until UnSub; callbacks passed to Request fire once and
 	/// are then dropped.
