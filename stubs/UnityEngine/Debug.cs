@@ -12,6 +12,7 @@ namespace UnityEngine
 		{
 			var text = message?.ToString() ?? "Null";
 			Console.Error.WriteLine(type == LogType.Log ? text : type + ": " + text);
+			if (type == LogType.Exception && stack != null) Console.Error.WriteLine(stack);
 			Application.Report(text, stack ?? "", type);
 		}
 
