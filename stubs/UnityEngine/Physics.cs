@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1 }
+	public enum ForceMode { Impulse = 1 }
 
 	/// <summary>A collision shape; the base one is a unit box around its object.</summary>
 	public class Collider : Component
