@@ -518,6 +518,12 @@ public class BattleIndicator : MonoBehaviour
 	private void ShowHitScore(bool headshoot, int score, Vector3 hitPoint)
 	{
 		Color c = new Color(0.8862745f, 0.57254905f, 0.45882353f);
+		// The score label is made from scorePrefab on the first score and moved to each later hit.
+		if (this.hitScoreGo == null)
+		{
+			this.hitScoreGo = UnityEngine.Object.Instantiate<GameObject>(this.scorePrefab);
+			this.hitScoreGo.transform.SetParent(base.transform, false);
+		}
 		GameObject hitScoreGo = this.hitScoreGo;
 		Vector3 position = PVECameraController.Instance.Core.WorldToViewportPoint(hitPoint);
 		hitScoreGo.transform.position = PVECameraController.Instance.UICamera.ViewportToWorldPoint(position);

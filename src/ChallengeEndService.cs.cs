@@ -188,6 +188,7 @@ using UnityEngine;
 					ele[0] = loot.item_id;
 					ele[1] = count;
 					ele[2] = loot.item_rev_id;
+					items.Add(ele);
 					
 					JsonData fickJson = new JsonData();
 					fickJson["id"] = loot.item_id;

@@ -12,7 +12,6 @@ using Ixvovik;
 public class SignPage : PopPageBase
 {
 	public GameObject itemContent;
-	public GameObject itemPrefab;
 
 	private List<SignAward> _awards;
 
@@ -75,7 +74,7 @@ public class SignPage : PopPageBase
 		{
 			// Flag 2 shows a signed day, 3 the day that can be signed now.
 			int flag = award.days <= signed[0] ? 2 : (canSign && award.days == signed[0] + 1 ? 3 : 0);
-			GameObject obj = Instantiate(itemPrefab) as GameObject;
+			GameObject obj = Instantiate(Resources.Load("Prefabs/UI/Widgets/SignRewardItem1")) as GameObject;
 			obj.transform.SetParent(itemContent.transform, false);
 			obj.GetComponent<SignRewardItem1>().Init(award.id, award.item_id, award.days, flag, award.item_num, award.vip, award.x);
 		}

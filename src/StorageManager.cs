@@ -1036,7 +1036,8 @@ public class StorageManager : MonoBehaviour
 		} else {
 			para.Add ("pid", UserRoleManager.Instance.userRoleInfo.srvData.id.ToString ());
 		}
-		para.Add ("type", string.Empty + (int)type);
+		// The weapon services name the skill (secondary) slot 7, as WeaponInfoPage sends for a lock.
+		para.Add ("type", string.Empty + (type == WeaponPosType.Secondary ? 7 : (int)type));
 		para.Add ("who", string.Empty + who);
 		para.Add ("id", string.Empty + selectedId);
 		if (GameRoot.netStatVersion == 1) {

@@ -85,7 +85,7 @@ public class SellItemService
                     LitJson.JsonData up_consume = new LitJson.JsonData();
                     up_consume["tbl"] = Constant.tbl_player_consumable;
                     up_consume["data"] = pConsuambleNew.ToString();
-                    if (up_consume.Count > 0)
+                    if (pConsuambleNew.Count > 0)
                     {
                         upDatedata.Add(up_consume);
                     }
@@ -102,7 +102,7 @@ public class SellItemService
                     LitJson.JsonData up = new LitJson.JsonData();
                     up["tbl"] = Constant.tbl_player_material;
                     up["data"] = pMaterialNew.ToString();
-                    if (up.Count > 0)
+                    if (pMaterialNew.Count > 0)
                     {
                         upDatedata.Add(up);
                     }

@@ -133,6 +133,8 @@ INSERT INTO StoreWeaponPreview (id, color, weapon_id) VALUES (1, 2, 101001), (2,
 INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId) VALUES
  (1201, 'Skill/GrenadeLauncher', 'skill_1201', 1, 10, 0, 200, 1, 100, 1, 40, 5, 1201),
  (1004, 'Skill/Grenade', 'skill_1004', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0);
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, iEnemyBaseDamage, fEnemySkillFactor) VALUES
+ (1002, 'Medkit', 'skill_1002', 1, 10, 200, 1, 100, 1, 100, 2);
 
 -- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10.
 INSERT INTO EquipmentUpgrade (id, user_type, type, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT (i / 50 + 1) * 100000 + (i % 50 / 10 + 1) * 1000 + i % 10 + 1, i / 50 + 1, i % 50 / 10 + 1, i % 10 + 1, 100 * (i % 10 + 1), 1, 5001 FROM n;
@@ -165,30 +167,52 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
 -- Campaign: chapter 1, two stages (id = chapter*10000 + level*1000 + stage*10), three result goals each.
 INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 'chapter_' || i FROM n;
 INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (2, 1, 2, 0, 1, 'stage_1_2', '', 'stage');
-INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3) VALUES
- (11010, 1, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1'),
- (11020, 2, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '');
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
+ (11010, 1, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
+ (11020, 2, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
+ (21010, 3, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '', '', '', '', '', '');
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1101001, 11010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
- (1101002, 11010, 'result_headshot', 2, 5, 0, 100, 10, 50, 2),
- (1101003, 11010, 'result_time', 3, 120, 0, 100, 10, 50, 3),
+ (1101002, 11010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
+ (1101003, 11010, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (1101004, 11010, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
  (1102001, 11020, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
- (1102002, 11020, 'result_headshot', 2, 5, 0, 100, 10, 50, 2),
- (1102003, 11020, 'result_time', 3, 120, 0, 100, 10, 50, 3);
+ (1102002, 11020, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
+ (1102003, 11020, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Challenge (survival): four rounds over one level.
 INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
 INSERT INTO ChallengeLevel (id, scene_id, lv_bunker, levelType, duration_factor, min_duration, max_duration, pkg1, scenename) VALUES (1, 1, 1, 1, 1, 60, 300, 9101, 'Challenge_1');
 INSERT INTO RevivalNeeds (id, times, price) VALUES (1, 1, 10), (2, 2, 20), (3, 3, 40);
 
--- Achievements: weapon level (type 9, unlocking 2), series 1 cleared with three stars (11), watching ads (16).
+-- Achievements: weapon level (type 9, unlocking 2), series 1 cleared with three stars (11), watching ads (16),
+-- and one of each type the jobs count (weapons collected, challenge score and round, level, mercenary
+-- level, headshots, kills, costumes).
 INSERT INTO Achivement (id, type, param1, param2, unlock_id, title, "desc", icon, item1_id, item1_num) VALUES
  (1, 9, 5, 0, 0, 'achieve_weapon_lv_5', '', 'achieve', 1001, 10),
  (2, 9, 10, 0, 1, 'achieve_weapon_lv_10', '', 'achieve', 1001, 20),
  (3, 11, 1, 1, 0, 'achieve_series_1', '', 'achieve', 1000, 1000),
- (4, 16, 1, 0, 0, 'achieve_view_ads', '', 'achieve', 1001, 5);
+ (4, 16, 1, 0, 0, 'achieve_view_ads', '', 'achieve', 1001, 5),
+ (5, 2, 3, 0, 0, 'achieve_weapon_collect_3', '', 'achieve', 1000, 500),
+ (6, 6, 5000, 0, 0, 'achieve_challenge_score_5000', '', 'achieve', 1001, 10),
+ (7, 7, 10, 0, 0, 'achieve_actor_lv_10', '', 'achieve', 1001, 10),
+ (8, 8, 5, 0, 0, 'achieve_lansq_lv_5', '', 'achieve', 1000, 500),
+ (9, 10, 4, 0, 0, 'achieve_challenge_round_4', '', 'achieve', 1001, 10),
+ (10, 13, 50, 0, 0, 'achieve_headshot_50', '', 'achieve', 1000, 500),
+ (11, 14, 100, 0, 0, 'achieve_kill_100', '', 'achieve', 1000, 500),
+ (12, 15, 2, 0, 0, 'achieve_costume_2', '', 'achieve', 1000, 500);
 INSERT INTO NewbieSignAward (id, item1_id, item1_num, item2_id, item2_num) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 7) SELECT i, 1000, 1000 * i, 1001, 10 * i FROM n;
 
+INSERT INTO PvpBalance (id, hp_base, hp_factor, type_1, type_2, type_3, type_4, quality_1, quality_2, quality_3, quality_4, quality_5) VALUES (1, 100, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
+INSERT INTO PvpRankLevel (id, score, ladder_xp_limit, rank_xp_limit, pvpgold_match_limit, reward_match_limit, name) VALUES (1, 1000, 100, 100, 10, 10, 'pvp_rank_1'), (2, 1500, 100, 100, 10, 10, 'pvp_rank_2');
+INSERT INTO ArmyRankLevel (id, xp, name) VALUES (1, 100, 'army_rank_1'), (2, 300, 'army_rank_2');
+INSERT INTO LeveLScore (id, iSoldierLevel, fKilledScore, fShootHeadScore, fMultiKilledScore) VALUES (1, 1, 10, 20, 15);
+INSERT INTO ChallengeDropCfg (id, fProbability, iDropTypeNum, iItemType1, iItemID1, iRevID1, iItemWeight1) VALUES (1, 0.5, 1, 1, 3011, 0, 1);
+-- Tasks: a daily challenge task (kill 3 in survival) and the first main task; sign-in: one reward a day of every month.
+INSERT INTO DailyTask (id, type, series, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1, 38, 1, 'task_daily_1', 'task_daily_1_desc', 'task_daily', 3, 1, 1000, 0, 100);
+INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1001, 1, 'task_main_1001', 'task_main_1001_desc', 'task_main', 1, 1, 1001, 0, 10);
+INSERT INTO SignAward (id, month, days, item_id, item_num) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 371) SELECT (i / 31 + 1) * 100 + i % 31 + 1, i / 31 + 1, i % 31 + 1, 1000, 100 * (i % 31 + 1) FROM n;
 INSERT INTO Announcement (id, type, title, hot, icon, content, gotype) VALUES (1, 1, 'announce_title_1', 'announce_hot_1', -1, 'announce_content_1', 0);
 INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');
 COMMIT;

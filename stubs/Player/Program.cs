@@ -160,17 +160,36 @@ static class Program
 		var go = Find(path);
 		foreach (var c in go.GetComponents<Component>())
 		{
-			var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length >= texts.Length
-					&& x.GetParameters().Skip(texts.Length).All(p => p.IsOptional));
+			var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == method && Takes(x, texts.Length));
 			if (m == null) continue;
 			var ps = m.GetParameters();
-			var values = ps.Select((p, i) => i < texts.Length ? Convert(texts[i], p.ParameterType) : p.DefaultValue).ToArray();
+			var values = new object[ps.Length];
+			for (int i = 0; i < ps.Length; i++)
+			{
+				if (IsParams(ps[i]))
+				{
+					var rest = texts.Skip(i).ToArray();
+					var array = Array.CreateInstance(ps[i].ParameterType.GetElementType(), rest.Length);
+					for (int k = 0; k < rest.Length; k++) array.SetValue(Convert(rest[k], array.GetType().GetElementType()), k);
+					values[i] = array;
+				}
+				else values[i] = i < texts.Length ? Convert(texts[i], ps[i].ParameterType) : ps[i].DefaultValue;
+			}
 			var result = m.Invoke(c, values);
 			Console.WriteLine("called " + c.GetType().Name + "." + method + (m.ReturnType == typeof(void) ? "" : " -> " + (result ?? "null")));
 			return;
 		}
 		Console.WriteLine("no component at " + path + " has a public " + method + " taking " + texts.Length + " arguments");
+	}
+
+	static bool IsParams(ParameterInfo p) { return p.IsDefined(typeof(ParamArrayAttribute), false); }
+
+	/// <summary>Whether the method can take that many arguments: optional ones may be left out, a params array takes the rest.</summary>
+	static bool Takes(MethodInfo m, int count)
+	{
+		var ps = m.GetParameters();
+		if (ps.Length > 0 && IsParams(ps[ps.Length - 1])) return count >= ps.Take(ps.Length - 1).Count(p => !p.IsOptional);
+		return count <= ps.Length && ps.Skip(count).All(p => p.IsOptional);
 	}
 
 	static object Convert(string text, Type type)

@@ -158,11 +158,11 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>Sends a message with no argument to every active behaviour of the scene (OnApplicationPause, ...).</summary>
-		public static void Broadcast(string name, object value = null)
+		/// <summary>Sends a message with no argument to every active behaviour of the scene.</summary>
+		static void Broadcast(string name)
 		{
 			foreach (var mb in Behaviours().ToArray())
-				if (mb.isActiveAndEnabled) Message(mb, name, value);
+				if (mb.isActiveAndEnabled) Message(mb, name, null);
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
@@ -407,12 +407,9 @@ namespace UnityEngine
 			var root = CloneTree(srcGo, map);
 			root.name = srcGo.name + "(Clone)";
 			foreach (var pair in map.ToArray())
-				if (pair.Key is Component sc) CopyFields(sc, pair.Value, map, true);
-			if (position.HasValue)
-			{
-				root.transform.position = position.Value;
-				root.transform.rotation = rotation.Value;
-			}
+				if (pair.Key is Component sc) CopyFields(sc, pair.Value, map);
+			root.transform.position = position ?? srcGo.transform.position;
+			root.transform.rotation = rotation ?? srcGo.transform.rotation;
 			foreach (var g in map.Values.OfType<GameObject>()) AddRoot(g);
 			foreach (var g in root.Walk(false).ToArray())
 				foreach (var c in g.components.ToArray())
@@ -476,7 +473,7 @@ namespace UnityEngine
 			return fieldCache[type] = list.ToArray();
 		}
 
-		static void CopyFields(object src, object dst, Dictionary<object, object> map, bool skipUnset)
+		static void CopyFields(object src, object dst, Dictionary<object, object> map)
 		{
 			foreach (var fi in Fields(src.GetType()))
 			{
@@ -489,7 +486,7 @@ namespace UnityEngine
 		{
 			var dst = New(src.GetType());
 			map[src] = dst;
-			CopyFields(src, dst, map, false);
+			CopyFields(src, dst, map);
 			return dst;
 		}
 

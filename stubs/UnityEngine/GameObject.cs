@@ -117,6 +117,16 @@ namespace UnityEngine
 				foreach (var g in c.gameObject.Walk(includeInactive)) yield return g;
 		}
 
+		/// <summary>Calls the method of that name (private ones too) on every script of the object, as an
+		/// animation event or a message does; an error is logged when none has it.</summary>
+		public void SendMessage(string methodName)
+		{
+			bool any = false;
+			foreach (var c in components.ToArray())
+				if (c is MonoBehaviour mb && !mb.destroyed) any |= Engine.Message(mb, methodName, null);
+			if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
 		/// <summary>The first active scene object of that name, or of that path ("A/B/C", a leading "/" for a root).</summary>
 		public static GameObject Find(string name)
 		{

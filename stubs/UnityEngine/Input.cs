@@ -8,14 +8,14 @@ namespace UnityEngine
 	/// <summary>One finger on the screen.</summary>
 	public struct Touch
 	{
-		public Vector2 position { get; set; }
+		public Vector2 position { get; internal set; }
 	}
 
 	/// <summary>The screen the game thinks it draws on: a fixed landscape phone size.</summary>
 	public static class Screen
 	{
-		public static int width { get; set; } = 1280;
-		public static int height { get; set; } = 720;
+		public static int width { get; } = 1280;
+		public static int height { get; } = 720;
 	}
 
 	/// <summary>Keys the host presses count as down during the next frame; no pointer is ever down.</summary>

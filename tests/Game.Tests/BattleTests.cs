@@ -1,0 +1,545 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Ixvovik;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	using Assert = Xunit.Assert;
+
+	[CollectionDefinition("Battle", DisableParallelization = true)]
+	public class BattleCollection
+	{
+	}
+
+	/// <summary>
+	/// The single-player battle: a player and bots built from the game's components, the battle UI and
+	/// level from their prefabs, config rows from the shipped database.
+	/// </summary>
+	[Collection("Battle")]
+	public class BattleTests : System.IDisposable
+	{
+		static readonly List<GameObject> made = new List<GameObject>();
+
+		static GameObject Made(GameObject go)
+		{
+			made.Add(go);
+			return go;
+		}
+
+		/// <summary>Takes this test's soldiers, bots and guns out of the scene.</summary>
+		public void Dispose()
+		{
+			foreach (GameObject go in made)
+			{
+				Object.Destroy(go);
+			}
+			made.Clear();
+			ActorManager.Instance.Clear();
+			Pawn.AlivedPawns.Clear();
+			Engine.RunFrame();
+		}
+
+		public BattleTests()
+		{
+			Assert.NotNull(DBManager.Instance);
+			DataStore.Instance.InitPlayerTables();
+			if (PVEUIManager.Instance == null)
+			{
+				// The battle UI prefab: its weapon-change button carries an Image, its hit score a Text.
+				// The battle UI prefab, shown as in battle: its weapon-change button carries an Image, the hit
+				// score and damage number prefabs a Text (and an Animator), the damage colours are set.
+				BattleIndicator indicator = Load<PVEUIManager>("Prefabs/Pve/PVEUIManager").indicator;
+				indicator.gameObject.SetActive(true);
+				indicator.btn_weaponchange.AddComponent<UnityEngine.UI.Image>();
+				indicator.damageColors = new Color[3];
+				// The segmented energy bar is not laid out here.
+				indicator.spProgress.gameObject.SetActive(false);
+				foreach (GameObject prefab in new[] { indicator.scorePrefab, indicator.damageNum })
+				{
+					GameObject text = new GameObject("Text");
+					text.transform.SetParent(prefab.transform, false);
+					text.AddComponent<UnityEngine.UI.Text>();
+					text.AddComponent<Animator>();
+				}
+			}
+			if (PVECameraController.Instance == null)
+			{
+				// The battle camera: a Camera with its controller, and the UI camera the controller spawns.
+				GameObject camera = new GameObject("Camera");
+				camera.AddComponent<Camera>();
+				PVECameraController controller = camera.AddComponent<PVECameraController>();
+				typeof(PVECameraController).GetField("_uiCamera", BindingFlags.Instance | BindingFlags.NonPublic)
+					.SetValue(controller, new GameObject("UI_Camera").AddComponent<Camera>());
+			}
+			if (PVELevelManager.Instance == null)
+			{
+				Load<PVELevelManager>("Stage/PVELevelManager");
+			}
+			if (TaskLevel.Instance == null)
+			{
+				Load<TaskLevel>("Stage/TaskLevel");
+			}
+			PVEGameManager.Instance.ClearBattleData();
+			Pawn.AlivedPawns.Clear();
+		}
+
+		static T Load<T>(string path) where T : Component
+		{
+			return ((GameObject)Object.Instantiate(Resources.Load(path))).GetComponent<T>();
+		}
+
+		static void Frames(float seconds)
+		{
+			for (float t = 0; t < seconds; t += Engine.FrameTime)
+			{
+				Engine.RunFrame();
+			}
+		}
+
+		/// <summary>The local player as Soldier_PVE carries it: animation, mover, squad, weapons, AIPlayer and
+		/// ActionController, woken together as a loaded prefab is; then its weapon manager is bound as OnBorn does.</summary>
+		static ActionController Player(ActorData data)
+		{
+			GameObject go = Made(new GameObject("Soldier"));
+			go.SetActive(false);
+			go.AddComponent<Animator>();
+			go.AddComponent<AniAgent>();
+			go.AddComponent<PVEMoveAgent>();
+			go.AddComponent<LansquenetManager>();
+			go.AddComponent<PVEWeaponManager>();
+			go.AddComponent<AIPlayer>();
+			ActionController ac = go.AddComponent<ActionController>();
+			go.SetActive(true);
+			ac.InitWithData(data);
+			ac._aiAgent._weaponManager.Init(ac, ac._hand, ac._back);
+			ActorManager.Instance.RegisterActor(ac, GROUP_ID.LocalPlayer);
+			return ac;
+		}
+
+		/// <summary>A campaign bot with a head and a chest hit box, alive in the level.</summary>
+		static ActionController Bot(ActorData data)
+		{
+			GameObject go = Made(new GameObject("Bot"));
+			go.SetActive(false);
+			GameObject bone = new GameObject("Dummy001");
+			bone.transform.SetParent(go.transform, false);
+			bone = new GameObject("Bone001");
+			bone.transform.SetParent(go.transform.Find("Dummy001"), false);
+			bone.AddComponent<Rigidbody>();
+			foreach (BodyType part in new[] { BodyType.Head, BodyType.Chest })
+			{
+				GameObject box = new GameObject(part.ToString());
+				box.transform.SetParent(go.transform, false);
+				box.AddComponent<BoxCollider>();
+				box.AddComponent<HitTriggerAgent>().bodyType = part;
+			}
+			go.AddComponent<Animator>();
+			go.AddComponent<AniAgent>();
+			go.AddComponent<RagdollAgent>();
+			go.AddComponent<NavMeshAgent>();
+			go.AddComponent<BotMoveAgent>();
+			go.AddComponent<PVEWeaponManager>();
+			go.AddComponent<BotAgent>();
+			ActionController ac = go.AddComponent<ActionController>();
+			go.SetActive(true);
+			ac.InitWithData(data);
+			ActorManager.Instance.RegisterActor(ac, GROUP_ID.Enemy);
+			Pawn.AlivedPawns.Add(ac);
+			return ac;
+		}
+
+		static ActorData BotData(int hp, float armor = 0)
+		{
+			return new ActorData { hp = hp, armor = armor, damagePercent = 1, level = 1, rewardScoreFactor = 1 };
+		}
+
+		/// <summary>The gun CreateWeaponByDetail makes from a WeaponInfo row, held by owner.</summary>
+		static HWeapon Gun(ActionController owner, int weaponId)
+		{
+			HWeapon gun = Load<HWeaponBase>("PVE/Guns/HWeaponBase");
+			Made(gun.gameObject);
+			gun.Init(owner, owner._aiAgent._weaponManager);
+			gun.InitWeaponData(DAO<Ixvovik.WeaponInfo>.GetById(weaponId));
+			return gun;
+		}
+
+		static RaycastHit HitOn(ActionController target, BodyType part, float distance)
+		{
+			Collider box = target.transform.Find(part.ToString()).GetComponent<Collider>();
+			return new RaycastHit { collider = box, distance = distance, point = Vector3.zero };
+		}
+
+		/// <summary>The player's weapon skill as CreateSkillById makes it (the RPG prefab, skill row 1201).</summary>
+		static void WeaponSkill(ActionController player)
+		{
+			HSkillRoutine rpg = Load<RPG>("Prefabs/Skill/RPG");
+			rpg.InitWithData(player._aiAgent, DAO<SkillBase>.GetById(1201), 0, 0);
+			player._aiAgent._weaponManager.WeaponSkills.Add(rpg);
+		}
+
+		static ActionController ArmedPlayer(int sp = 0)
+		{
+			ActionController player = Player(new ActorData { hp = 1000, sp = sp, totalSp = 20000 });
+			WeaponSkill(player);
+			return player;
+		}
+
+		[Fact]
+		public void ShotOnABotHeadTakesWeaponScaleArmorAndPaysEnergy()
+		{
+			ActionController player = ArmedPlayer();
+			ActionController bot = Bot(BotData(1000, 500));
+			HWeapon gun = Gun(player, 101001);
+			WeaponBulletInfo bullet = DAO<WeaponBulletInfo>.GetInfoWithCondition("WeaponBulletInfo", "id", 10100101);
+			int damageBefore = PVEGameManager.Instance.DataManager.UserDamage;
+
+			gun.OnHitPawn(HitOn(bot, BodyType.Head, 100), Vector3.forward, false);
+
+			// hurt 30 x head 2 at full range = 60; armour 500 leaves (int)(60 * 10000 / 10500) = 57.
+			Assert.Equal(60f, bullet.head_scale * gun.WeaponManager);
+			Assert.Equal(1000 - 57, bot._hitPoint.Value);
+			Assert.Equal(57, PVEGameManager.Instance.DataManager.UserDamage - damageBefore);
+			Assert.Equal((int)(25 * bullet.head_scale * bullet.energy_factor), player.ConfigData.sp);
+			Assert.Contains(bot, Pawn.AlivedPawns);
+		}
+
+		/// <summary>Row 10100101: head 2 / 3 crit, chest 1, limb 0.8; full damage from 60 on, half at 20 and nearer.</summary>
+		[Theory]
+		[InlineData(BodyType.Head, false, 60f, 2f)]
+		[InlineData(BodyType.Head, true, 100f, 3f)]
+		[InlineData(BodyType.Chest, false, 40f, 0.75f)]
+		[InlineData(BodyType.Limb, false, 5f, 0.4f)]
+		[InlineData(BodyType.None, false, 60f, 0f)]
+		public void HurtScaleTakesThePartCritAndRange(BodyType part, bool crit, float distance, float scale)
+		{
+			WeaponAttackInfo info = new WeaponAttackInfo();
+			info.InitWithWeaponBulletInfo(DAO<WeaponBulletInfo>.GetInfoWithCondition("WeaponBulletInfo", "id", 10100101));
+			Assert.Equal(scale, info.GetHurtInfo(distance, part, crit), 3);
+		}
+
+		/// <summary>A hit of 100: armour divides it by 1 + armour / 10000, damagePercent scales it unless the
+		/// bot is stricked, whose strike damage factor multiplies it instead.</summary>
+		[Theory]
+		[InlineData(0f, 1f, false, 100)]
+		[InlineData(500f, 1f, false, 95)]
+		[InlineData(0f, 0.5f, false, 50)]
+		[InlineData(500f, 0.5f, true, 142)]
+		public void BotHitLosesArmourImmunityAndStrikeShare(float armor, float damagePercent, bool stricked, int lost)
+		{
+			Player(new ActorData { hp = 1000 });
+			ActorData data = BotData(1000, armor);
+			data.damagePercent = damagePercent;
+			data.st = 10;
+			data.strick.sDamageFactor = 1.5f;
+			ActionController bot = Bot(data);
+			if (stricked)
+			{
+				bot.StrickChange(-10);
+			}
+			// A fellow bot's shot: the damage its gun hands over after the victim's immunity.
+			ActionController shooter = Bot(BotData(100));
+			int hurt = bot.GetImmunedDamage(100);
+			Assert.False(((AIBehaviorAgent)bot._aiAgent).checkThisDamageWillBeDie(hurt));
+
+			bot.OnHit(shooter, hurt, Vector3.zero, Vector3.forward, BodyType.Chest, null, false);
+
+			Assert.Equal(1000 - lost, bot._hitPoint.Value);
+		}
+
+		[Fact]
+		public void KillingShotCountsTheKillScoresAndPaysTheKillBonusOnce()
+		{
+			ActionController player = ArmedPlayer();
+			ActionController bot = Bot(BotData(30));
+			HWeapon gun = Gun(player, 101001);
+			BattleDataManager battle = PVEGameManager.Instance.DataManager;
+			int kills = battle.KillCount;
+			List<TaskEventData> killed = new List<TaskEventData>();
+			Task.EventHandler onKill = e => killed.Add(e);
+			TaskManager.Instance.onKill += onKill;
+			player.LastKillTime = -100;
+
+			Assert.True(((AIBehaviorAgent)bot._aiAgent).checkThisDamageWillBeDie(60));
+			gun.OnHitPawn(HitOn(bot, BodyType.Chest, 100), Vector3.forward, false);
+			int spAfterKill = player.ConfigData.sp;
+			gun.OnHitPawn(HitOn(bot, BodyType.Chest, 100), Vector3.forward, false);
+			TaskManager.Instance.onKill -= onKill;
+
+			Assert.False(bot.IsAlived);
+			Assert.DoesNotContain(bot, Pawn.AlivedPawns);
+			Assert.Equal(kills + 1, battle.KillCount);
+			Assert.Equal(1, battle.CurrentCombo);
+			Assert.Single(killed);
+			Assert.Same(bot, killed[0].victim);
+			// 25 per unit of energy (chest 1 x factor 1) and 300 for the kill, once only.
+			Assert.Equal(25 + 300, spAfterKill);
+			Assert.Equal(spAfterKill, player.ConfigData.sp);
+		}
+
+		[Fact]
+		public void KillsWithinEightSecondsChainACombo()
+		{
+			ActionController player = ArmedPlayer();
+			HWeapon gun = Gun(player, 101001);
+			BattleDataManager battle = PVEGameManager.Instance.DataManager;
+			player.LastKillTime = -100;
+
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
+			Frames(2);
+			int sp = player.ConfigData.sp;
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
+			int comboSp = player.ConfigData.sp - sp;
+			Assert.Equal(2, battle.CurrentCombo);
+			Assert.Equal(2, battle.CurrentHeadshotCombo);
+			Frames(8.1f);
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
+
+			Assert.Equal(1, battle.CurrentCombo);
+			Assert.Equal(0, battle.CurrentHeadshotCombo);
+			Assert.True(battle.MaxCombo >= 2);
+			// Head energy 2 x 25, the kill 300 and the running combo 200.
+			Assert.Equal(50 + 300 + 200, comboSp);
+		}
+
+		[Fact]
+		public void EnergyStopsAtTheBarsTotal()
+		{
+			ActionController player = ArmedPlayer(19900);
+			HWeapon gun = Gun(player, 101001);
+			player.LastKillTime = -100;
+
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
+
+			Assert.Equal(20000, player.ConfigData.sp);
+		}
+
+		/// <summary>Stage 11010's rows: clear the level (ctype 1), a headshot and a time star, death loses (ctype 2).</summary>
+		[Fact]
+		public void StageIsWonWhenAllBotsAreDeadAndLostWhenThePlayerDied()
+		{
+			ActionController player = Player(new ActorData { hp = 100 });
+			ActionController bot = Bot(BotData(10));
+			List<bool> results = new List<bool>();
+			PVEGameEvents.GameEventHandler win = (s, a) => results.Add(true);
+			PVEGameEvents.GameEventHandler lose = (s, a) => results.Add(false);
+			PVEGameEvents.Instance.OnGameWin += win;
+			PVEGameEvents.Instance.OnGameLose += lose;
+			TaskManager.Instance.ResetTaskWithStageId(11010);
+			Assert.Equal(3, TaskManager.CurrentStageTaskList.Count);
+			TaskLevel.Instance.StartSpawnEnemy();
+			TaskManager.Instance.OnGameStart(new TaskEventData());
+
+			Frames(0.2f);
+			Assert.Empty(results);
+			bot.killSelf();
+			Frames(0.2f);
+			Assert.Equal(new List<bool> { true }, results);
+
+			// Next round: the bots and the player die in the same frame; the loss decides.
+			TaskManager.Instance.ResetTaskWithStageId(11010);
+			TaskManager.Instance.OnGameStart(new TaskEventData());
+			player._hitPoint.Value = 0;
+			TaskManager.Instance.OnKill(new TaskEventData { victim = player });
+			Frames(0.2f);
+			PVEGameEvents.Instance.OnGameWin -= win;
+			PVEGameEvents.Instance.OnGameLose -= lose;
+			Assert.Equal(new List<bool> { true, false }, results);
+		}
+
+		/// <summary>Medkit row 1002 on a bot of skill power 50: first cool-down 1 s, then 10 s; after its 1 s
+		/// prepare it heals 100 + 2 x 50.</summary>
+		[Fact]
+		public void MedkitCastsAfterItsPrepareHealsAndCoolsDown()
+		{
+			Player(new ActorData { hp = 1000 });
+			ActionController bot = Bot(BotData(1000));
+			PVEWeaponManager weapons = bot._aiAgent._weaponManager;
+			weapons.Init(bot, bot.transform);
+			weapons.InitBotSkill(new List<EquipSkill> { new EquipSkill((int)SkillType.Cure, 1002, 99, 0) }, 50);
+			bot.HPChange(-500);
+
+			weapons.UseSkillById(1002, null);
+			Frames(1.5f);
+			Assert.Equal(500f, bot._hitPoint.Value);
+
+			weapons.UseSkillById(1002, null);
+			Frames(0.9f);
+			Assert.Equal(500f, bot._hitPoint.Value);
+			Frames(0.2f);
+			Assert.Equal(700f, bot._hitPoint.Value);
+
+			Frames(1);
+			weapons.UseSkillById(1002, null);
+			Frames(2);
+			Assert.Equal(700f, bot._hitPoint.Value);
+
+			Frames(7.5f);
+			weapons.UseSkillById(1002, null);
+			Frames(1.2f);
+			Assert.Equal(900f, bot._hitPoint.Value);
+		}
+
+		static SpawnWaveConfig Wave(SpawnWaveActiveType type, int cap, float delay)
+		{
+			return new SpawnWaveConfig
+			{
+				activeType = type, checkMaxAliveBotInScene = cap, waveDelay = delay, spawnQueueType = SpawnQueueType.SQUAD,
+				spawnItems = new SpawnItem[0], vehicleSpawns = new VehicleItem[0], randomGroup = new RandomGroupItem[0],
+			};
+		}
+
+		/// <summary>A squad wave waits until the living bots leave it room under its cap; a timer wave waits its
+		/// delay; the level has finished spawning once both are through.</summary>
+		[Fact]
+		public void WavesWaitForRoomAndTheirTimeBeforeTheLevelFinishesSpawning()
+		{
+			Player(new ActorData { hp = 100 });
+			List<ActionController> bots = new List<ActionController>();
+			for (int i = 0; i < 6; i++)
+			{
+				bots.Add(Bot(BotData(10)));
+			}
+			Object.Destroy(TaskLevel.Instance.gameObject);
+			Engine.RunFrame();
+			TaskLevel level = Load<TaskLevel>("Stage/TaskLevel");
+			Made(level.gameObject);
+			SpawnWaveConfig squad = Wave(SpawnWaveActiveType.AUTO, 5, 0);
+			SpawnWaveConfig timer = Wave(SpawnWaveActiveType.TIMER, 0, 3);
+			level._waves = new[] { squad, timer };
+			level.StartSpawnEnemy();
+
+			Frames(1);
+			Assert.False(squad.IsFinished);
+			bots[0].killSelf();
+			Frames(0.5f);
+			Assert.True(squad.IsFinished);
+			Assert.False(level.IsFinishSpawn);
+			Frames(1.7f);
+			Assert.True(timer.IsFinished);
+			Assert.True(level.IsFinishSpawn);
+		}
+
+		/// <summary>Gun 101001 in a bot's hands: 8 shots a second, a clip of 30, 2 s to reload.</summary>
+		[Fact]
+		public void ReloadIsRefusedWhenFullJustAfterAShotOrWhileReloading()
+		{
+			Player(new ActorData { hp = 1000 });
+			ActionController bot = Bot(BotData(1000));
+			bot._aiAgent._weaponManager.Init(bot, bot.transform);
+			HWeapon gun = Gun(bot, 101001);
+			Frames(0.4f);
+			Assert.False(gun.Reload());
+
+			gun.StartFire();
+			Frames(0.5f);
+			gun.StopFire();
+			Assert.InRange(gun.CurrAmmo, 1, 29);
+			Assert.False(gun.Reload());
+			Frames(0.35f);
+			Assert.True(gun.Reload());
+			Assert.False(gun.Reload());
+			Frames(2.1f);
+			Assert.False(gun.IsReloading);
+			Assert.Equal(30, gun.CurrAmmo);
+		}
+
+		[Fact]
+		public void PickedUpItemsAreUsedBeforeOwnedOnes()
+		{
+			ActorData data = new ActorData { hp = 100 };
+			data.skills.Add(new EquipSkill(0, 1002, 1, 0));
+			ActionController player = Player(data);
+			EquipSkill kit = player.SkillMap[1002];
+
+			player.PickedUpSkill(1002);
+			player.ConsumeSkill(1002);
+			Assert.Equal(new[] { 1, 0, 1, 0 }, new[] { kit.OriginCount, kit.PickedCount, kit.UsedCount, kit.RealUsedCount });
+			player.ConsumeSkill(1002);
+			player.ConsumeSkill(1002);
+			Assert.Equal(new[] { 0, 0, 2, 1 }, new[] { kit.OriginCount, kit.PickedCount, kit.UsedCount, kit.RealUsedCount });
+			// The stage end reports item 1002 as prop 3021: used from stock | used in all.
+			PVEGameManager.Instance.InitSkills(data.skills);
+			Assert.Equal("3021=1|2", PVEGameManager.Instance.GetPropsParamString());
+		}
+
+		/// <summary>The soldier's battle data as GameRoutine builds it from player 39's role and items.</summary>
+		[Fact]
+		public void PlayerDataComesFromTheRoleAndItsWeapons()
+		{
+			UserDataManager.Instance.InitAllUserData(null);
+			UserRoleInfo role = UserRoleManager.Instance.userRoleInfo;
+			GameObject host = Made(new GameObject("LevelConfig"));
+			host.SetActive(false);
+			GameRoutine routine = host.AddComponent<GameRoutine>();
+
+			ActorData data = (ActorData)typeof(GameRoutine).GetMethod("InitPlayerData", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(routine, null);
+
+			Assert.Equal(role.roleAttr.maxHp, data.hp);
+			Assert.Equal(role.roleAttr.defense, data.armor);
+			Assert.Equal(role.roleAttr.critRate, data.criticalPercent);
+			Assert.Equal(1 + role.roleAttr.reloadSpeedFactor, data.reloadSpeedFactor);
+			Assert.Equal(5f * (1 + role.roleAttr.moveSpeedFactor), data.speed, 4);
+			Assert.Equal(0, data.sp);
+			Assert.Equal(20000, data.totalSp);
+			Assert.Same(role.GetPrimaryWeapon(), data.playerWeapons[0]);
+			Assert.Equal(role.GetPrimaryWeapon().props.weapon_id, data.playerWeapons[0].props.weapon_id);
+			Assert.Equal(role.GetSecondaryWeapon().props.weapon_id, data.weaponSkill[0].skillId);
+			// Offline the soldier carries three grenades (1003) and three of item 1007.
+			Assert.Equal(new[] { 1003, 1007 }, data.skills.ConvertAll(k => k.skillId));
+			Assert.All(data.skills, k => Assert.Equal(3, k.Count));
+		}
+
+		/// <summary>The stage score's trackers count the enemy kills, headshots and kill streaks.</summary>
+		[Fact]
+		public void LevelScoreCountsEnemyKillsHeadshotsAndStreaks()
+		{
+			ActionController player = ArmedPlayer();
+			HWeapon gun = Gun(player, 101001);
+			TaskManager.Instance.ResetTaskWithStageId(11010);
+			LevelScoreManager.Init(11010);
+			TaskManager.Instance.OnGameStart(new TaskEventData());
+			player.LastKillTime = -100;
+
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
+			Frames(8.1f);
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
+			TaskManager.NotifyGameEnd(new TaskEventData());
+
+			Assert.Equal(3, LevelScoreManager.killNum);
+			Assert.Equal(1, LevelScoreManager.HeadShootCount);
+			Assert.Equal("2,1", LevelScoreManager.CombosCountStringForSrv);
+		}
+
+		[Fact]
+		public void GlobalBuffsReachOnlyTheirTargets()
+		{
+			PVEGameManager game = PVEGameManager.Instance;
+			game.ClearGlobalBuff();
+			Buff hp = new HP_Add_Buff();
+			hp.Init(BuffType.HP_Add, BuffValueType.Percent, BuffTargetType.Player, 0, 0.15f);
+			Buff armor = new Amor_Add_Buff();
+			armor.Init(BuffType.Amor_Add, BuffValueType.FixNumber, BuffTargetType.Teamate, 0, 20);
+			Buff crit = new CritRate_Add_Buff();
+			crit.Init(BuffType.CritRate_Add, BuffValueType.FixNumber, BuffTargetType.Lansquenet, 0, 0.1f);
+			game.AddGlobalBuffData(hp);
+			game.AddGlobalBuffData(armor);
+			game.AddGlobalBuffData(crit);
+			ActionController player = Player(new ActorData { hp = 100, armor = 10, criticalPercent = 0.05f });
+			ActionController bot = Bot(BotData(100, 10));
+
+			Made(new GameObject("buffs")).AddComponent<BuffManager>().Init(player);
+			Made(new GameObject("buffs")).AddComponent<BuffManager>().Init(bot);
+			game.ClearGlobalBuff();
+
+			Assert.Equal(115, player.ConfigData.hp);
+			Assert.Equal(30f, player.ConfigData.armor);
+			Assert.Equal(0.05f, player.ConfigData.criticalPercent);
+			Assert.Equal(100, bot.ConfigData.hp);
+			Assert.Equal(10f, bot.ConfigData.armor);
+		}
+	}
+}

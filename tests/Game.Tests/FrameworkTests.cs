@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixvovik;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	using Assert = Xunit.Assert;
+
+	public class FrameworkTests
+	{
+		public FrameworkTests()
+		{
+			Session.Start();
+		}
+
+		static GameObject Root
+		{
+			get { return GameObject.Find("MainUIRoot"); }
+		}
+
+		static PageBase CurrentPage()
+		{
+			return Root.GetComponentsInChildren<PageBase>().Single(p => p.gameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// A page prefab's exit clip ends with the PageBaseExitEnd animation event; the clip is engine
+		/// data that is not here, so the test plays its part.
+		/// </summary>
+		static void EndExitClip(PageBase page)
+		{
+			page.gameObject.SendMessage("PageBaseExitEnd");
+		}
+
+		static void RunSeconds(float seconds)
+		{
+			float end = Time.time + seconds;
+			while (Time.time < end)
+			{
+				Engine.RunFrame();
+			}
+		}
+
+		[Fact]
+		public void PagesOpenByNameAndBackReturnsToThePreviousPage()
+		{
+			string start = PageManager.Instance.GetCurPageName();
+			PageBase startPage = CurrentPage();
+
+			// GameMainPage's mission button.
+			PageManager.Instance.GoPage("MissionPage");
+			EndExitClip(startPage);
+			Assert.Equal("MissionPage", PageManager.Instance.GetCurPageName());
+			MissionPage mission = Root.GetComponentInChildren<MissionPage>();
+			Assert.NotNull(mission);
+
+			PageManager.Instance.Back();
+			EndExitClip(mission);
+			Assert.Equal(start, PageManager.Instance.GetCurPageName());
+			Assert.False(mission.gameObject.activeSelf);
+			Assert.Equal(start, CurrentPage().GetType().Name);
+		}
+
+		[Fact]
+		public void ALockedPageTellsWhichStageOpensItAndStaysClosed()
+		{
+			Assert.False(Booter.IsStoreUnlocked);
+			string start = PageManager.Instance.GetCurPageName();
+			PageManager.Instance.GoPage("StorePage");
+			Engine.RunFrame();
+			Assert.Equal(start, PageManager.Instance.GetCurPageName());
+			Assert.Null(Root.GetComponentInChildren<StorePage>());
+			string alert = string.Format(Localization.Instance.GetText("mp013"), "1-3");
+			Assert.Contains(Object.FindObjectsOfType<SimpleAlertWidget>().SelectMany(w => w.GetComponentsInChildren<Text>()), t => t.text == alert);
+		}
+
+		[Fact]
+		public void GoldShopOpensByItsPrefabNameAndTradesDiamondsForGold()
+		{
+			Dictionary<string, object> stats = Session.Row("player_daily_stats", "player_id=?", Session.Pid);
+			stats["bc"] = 0;
+			Session.Sync("player_daily_stats", stats);
+			GoldBuy rate = DAO<GoldBuy>.GetById(1);
+			T_PlayerMoney before = Session.Money();
+
+			// StoreManager, HudManager and UpgradeWidget pop it under its prefab name.
+			PopPageBase pop = PageManager.Instance.PopPage("GoldBugPopPage");
+			Assert.IsType<GoldBuyPopPage>(pop);
+			Assert.Same(Root.transform, pop.transform.parent);
+			Engine.RunFrame();
+			((GoldBuyPopPage)pop).OnClickOne();
+
+			T_PlayerMoney after = Session.Money();
+			Assert.Equal(before.Gold + rate.gold, after.Gold);
+			Assert.Equal(before.Diamond - rate.diamond, after.Diamond);
+			Object.Destroy(pop.gameObject);
+		}
+
+		[Fact]
+		public void ChosenLanguageRelabelsTheScreenAndIsRemembered()
+		{
+			GameObject labelObj = new GameObject("ShopLabel");
+			labelObj.transform.SetParent(Root.transform, false);
+			labelObj.AddComponent<Text>();
+			Label label = labelObj.AddComponent<Label>();
+			label.Key = "shop013";
+			string english = labelObj.GetComponent<Text>().text;
+			LanguageItem item = new GameObject("LanguageItem").AddComponent<LanguageItem>();
+			try
+			{
+				// SettingPage's language list: the row of "zh".
+				item.Init(Localization.Instance.GetLanguagesInfo("zh"), false);
+				item.OnClickChangeLanguage();
+				RunSeconds(0.6f);
+				Assert.Equal("zh", Localization.Instance.CurLanguage);
+				Assert.Equal("zh", PlayerPrefs.GetString("Language"));
+				Assert.NotEqual(english, labelObj.GetComponent<Text>().text);
+				Assert.Equal(Localization.Instance.GetText("shop013"), labelObj.GetComponent<Text>().text);
+			}
+			finally
+			{
+				Localization.Instance.SwitchLanguage("en");
+				Object.Destroy(labelObj);
+				Object.Destroy(item.gameObject);
+			}
+			Assert.Equal("Watch ad", Localization.Instance.GetText("shop013"));
+		}
+
+		[Fact]
+		public void TextsFallBackToTheirKeyAndAnUnknownLanguageKeepsTheCurrentOne()
+		{
+			string lang = Localization.Instance.CurLanguage;
+			Assert.Equal("no_such_key", Localization.Instance.GetText("no_such_key"));
+			Assert.Equal(string.Empty, Localization.Instance.GetText(null));
+			Assert.Equal(string.Format(Localization.Instance.GetText("mp013"), "1-3"), Localization.Instance.GetText("mp013", "1-3"));
+			Localization.Instance.SwitchLanguage("xx");
+			Assert.Equal(lang, Localization.Instance.CurLanguage);
+			Assert.NotEqual("shop013", Localization.Instance.GetText("shop013"));
+		}
+
+		[Fact]
+		public void EventsReachEachHandlerOnceAndAnswerWithTheLastResult()
+		{
+			const string name = "tmeta_event";
+			List<string> calls = new List<string>();
+			EventDispatcher.OnEvent quiet = (cb, o) => { calls.Add("quiet"); return null; };
+			EventDispatcher.OnEvent answers = (cb, o) => { calls.Add("answers:" + o[0]); return new object[] { "handled" }; };
+			EventDispatcher.OnEvent leaves = null;
+			leaves = (cb, o) => { calls.Add("leaves"); EventDispatcher.UnRegEvent(name, leaves); return null; };
+			EventDispatcher.RegEvent(name, quiet);
+			EventDispatcher.RegEvent(name, leaves);
+			EventDispatcher.RegEvent(name, answers);
+			EventDispatcher.RegEvent(name, quiet);
+
+			Assert.Equal(new object[] { "handled" }, EventDispatcher.SendEvent(name, 7));
+			Assert.Equal(new[] { "quiet", "leaves", "answers:7" }, calls);
+
+			calls.Clear();
+			EventDispatcher.UnRegEvent(name, answers);
+			// Nobody handled it: the back key then goes back a page.
+			Assert.Null(EventDispatcher.SendEvent(name, 8));
+			Assert.Equal(new[] { "quiet" }, calls);
+			EventDispatcher.UnRegEvent(name, quiet);
+			Assert.Null(EventDispatcher.SendEvent("tmeta_nobody_listens"));
+		}
+
+		[Fact]
+		public void CallbackEventsAnswerEveryKeptCallbackUntilRemoved()
+		{
+			const string name = "tmeta_callback";
+			bool sawCallback = false;
+			EventDispatcher.OnEvent handler = (cb, o) => { sawCallback = cb; return new object[] { o.Length }; };
+			EventDispatcher.RegEvent(name, handler);
+			List<object> first = new List<object>();
+			List<object> second = new List<object>();
+			EventDispatcher.OnEventCallBack cb1 = r => { first.Add(r[0]); return null; };
+			EventDispatcher.OnEventCallBack cb2 = r => { second.Add(r[0]); return null; };
+
+			EventDispatcher.SendEventWithCallBack(name, cb1, true, new object[] { 1 });
+			Assert.True(sawCallback);
+			EventDispatcher.SendEventWithCallBack(name, cb2, true, new object[] { 1, 2 });
+			EventDispatcher.UnRegCallBackEvent(name, cb1);
+			EventDispatcher.SendEventWithCallBack(name, cb2, true, new object[] { 1, 2, 3 });
+
+			Assert.Equal(new object[] { 1, 2 }, first);
+			Assert.Equal(new object[] { 2, 3 }, second);
+			EventDispatcher.UnRegCallBackEvent(name, cb2);
+			EventDispatcher.UnRegEvent(name, handler);
+		}
+
+		[Fact]
+		public void NetMessagesGoToTheFirstHandlerThatClaimsThem()
+		{
+			const int channel = 987654;
+			List<string> calls = new List<string>();
+			EventDispatcher.OnNetEvent declines = d => { calls.Add("declines"); return false; };
+			EventDispatcher.OnNetEvent claims = d => { calls.Add("claims:" + d._netID); return true; };
+			EventDispatcher.OnNetEvent late = d => { calls.Add("late"); return true; };
+			Assert.False(EventDispatcher.SendNetEvent(channel, new NTCommonData()));
+			EventDispatcher.RegNetEvent(channel, declines);
+			EventDispatcher.RegNetEvent(channel, claims);
+			EventDispatcher.RegNetEvent(channel, late);
+
+			Assert.True(EventDispatcher.SendNetEvent(channel, new NTCommonData { _netID = 5 }));
+			Assert.Equal(new[] { "declines", "claims:5" }, calls);
+
+			EventDispatcher.UnRegNetEvent(channel, claims);
+			EventDispatcher.UnRegNetEvent(channel, late);
+			Assert.False(EventDispatcher.SendNetEvent(channel, new NTCommonData()));
+			EventDispatcher.UnRegNetEvent(channel, declines);
+		}
+	}
+}
