@@ -136,6 +136,11 @@ INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDura
 INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, iEnemyBaseDamage, fEnemySkillFactor) VALUES
  (1002, 'Medkit', 'skill_1002', 1, 10, 200, 1, 100, 1, 100, 2);
 
+-- A campaign soldier bot (TaskLevel.Spawn): level 2, health factor 1.5, stats of BotProp 1, AI config 1.
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (101, 2, 'Soldier_Bot', 1, 'bot_101', 1, 1, 3, 1.5, 1, 1, 1, 1);
+INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (1, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 1);
+INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval) VALUES (1, 1, 2, 1, 1);
+
 -- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10.
 INSERT INTO EquipmentUpgrade (id, user_type, type, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT (i / 50 + 1) * 100000 + (i % 50 / 10 + 1) * 1000 + i % 10 + 1, i / 50 + 1, i % 50 / 10 + 1, i % 10 + 1, 100 * (i % 10 + 1), 1, 5001 FROM n;
 INSERT INTO EquipmentLevel (id, user_type, type, lv, hp, def, crit, reload_speed, prop_cold, prop_strength, move_speed, hit_ratio, hurt_avoid, atk_interval) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 109) SELECT (i / 55 + 1) * 100000 + (i % 55 / 11 + 1) * 1000 + i % 11, i / 55 + 1, i % 55 / 11 + 1, i % 11, 20 * (i % 11), 0.01 * (i % 11), 0.002 * (i % 11), 0.01 * (i % 11), 0.01 * (i % 11), i % 11, 0.005 * (i % 11), 0.005 * (i % 11), 0.005 * (i % 11), 0.005 * (i % 11) FROM n;
@@ -204,14 +209,15 @@ INSERT INTO Achivement (id, type, param1, param2, unlock_id, title, "desc", icon
  (12, 15, 2, 0, 0, 'achieve_costume_2', '', 'achieve', 1000, 500);
 INSERT INTO NewbieSignAward (id, item1_id, item1_num, item2_id, item2_num) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 7) SELECT i, 1000, 1000 * i, 1001, 10 * i FROM n;
 
+-- Read when the player's data loads: weapons' PVP balance, the PVP and army ranks, the challenge's score and drop tables.
 INSERT INTO PvpBalance (id, hp_base, hp_factor, type_1, type_2, type_3, type_4, quality_1, quality_2, quality_3, quality_4, quality_5) VALUES (1, 100, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 INSERT INTO PvpRankLevel (id, score, ladder_xp_limit, rank_xp_limit, pvpgold_match_limit, reward_match_limit, name) VALUES (1, 1000, 100, 100, 10, 10, 'pvp_rank_1'), (2, 1500, 100, 100, 10, 10, 'pvp_rank_2');
 INSERT INTO ArmyRankLevel (id, xp, name) VALUES (1, 100, 'army_rank_1'), (2, 300, 'army_rank_2');
 INSERT INTO LeveLScore (id, iSoldierLevel, fKilledScore, fShootHeadScore, fMultiKilledScore) VALUES (1, 1, 10, 20, 15);
 INSERT INTO ChallengeDropCfg (id, fProbability, iDropTypeNum, iItemType1, iItemID1, iRevID1, iItemWeight1) VALUES (1, 0.5, 1, 1, 3011, 0, 1);
--- Tasks: a daily challenge task (kill 3 in survival) and the first main task; sign-in: one reward a day of every month.
-INSERT INTO DailyTask (id, type, series, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1, 38, 1, 'task_daily_1', 'task_daily_1_desc', 'task_daily', 3, 1, 1000, 0, 100);
-INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1001, 1, 'task_main_1001', 'task_main_1001_desc', 'task_main', 1, 1, 1001, 0, 10);
+-- Tasks: daily challenge tasks (kill 3, a combo of 5 in survival) and the first main task; sign-in: one reward a day of every month.
+INSERT INTO DailyTask (id, type, series, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1, 38, 1, 'task_daily_1', 'task_daily_1_desc', 'task_daily', 3, 1, 1000, 0, 100), (2, 33, 1, 'task_daily_2', 'task_daily_2_desc', 'task_daily', 5, 1, 1000, 0, 200);
+INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1001, 1, 'task_main_1001', 'task_main_1001_desc', 'task_main', 1, 1, 3011, 0, 2);
 INSERT INTO SignAward (id, month, days, item_id, item_num) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 371) SELECT (i / 31 + 1) * 100 + i % 31 + 1, i / 31 + 1, i % 31 + 1, 1000, 100 * (i % 31 + 1) FROM n;
 INSERT INTO Announcement (id, type, title, hot, icon, content, gotype) VALUES (1, 1, 'announce_title_1', 'announce_hot_1', -1, 'announce_content_1', 0);
 INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');

@@ -2,7 +2,8 @@
 // the start object of each scene the game loads later, runs frames, and takes commands on standard input:
 //   frames N            run N frames
 //   tap PATH            a pointer tap on the object at PATH (down, up, click: a Button raises onClick)
-//   call PATH METHOD [ARGS...]  call a public method of a component on the object at PATH
+//   call PATH METHOD [ARGS...]  call a public method of a component on the object at PATH (else a private one,
+//                       as an animation event reaches it: "call PAGE PageBaseExitEnd" ends a page's exit clip)
 //   key NAME            press a key (Escape = back) and run a frame
 //   screen              print the active UI objects under MainUIRoot, with each Text's content
 //   quit                end
@@ -154,14 +155,15 @@ static class Program
 	}
 
 	/// <summary>Calls the first component method of that name that takes the given number of arguments, each
-	/// converted from its text to the parameter's type; prints what it returns.</summary>
+	/// converted from its text to the parameter's type, public ones first; prints what it returns.</summary>
 	static void Call(string path, string method, string[] texts)
 	{
 		var go = Find(path);
-		foreach (var c in go.GetComponents<Component>())
+		var found = new[] { BindingFlags.Public, BindingFlags.NonPublic }
+			.SelectMany(access => go.GetComponents<Component>().Select(c => (c, m: Methods(c.GetType(), access).FirstOrDefault(x => x.Name == method && Takes(x, texts.Length)))))
+			.Where(f => f.m != null);
+		foreach (var (c, m) in found)
 		{
-			var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == method && Takes(x, texts.Length));
-			if (m == null) continue;
 			var ps = m.GetParameters();
 			var values = new object[ps.Length];
 			for (int i = 0; i < ps.Length; i++)
@@ -179,7 +181,15 @@ static class Program
 			Console.WriteLine("called " + c.GetType().Name + "." + method + (m.ReturnType == typeof(void) ? "" : " -> " + (result ?? "null")));
 			return;
 		}
-		Console.WriteLine("no component at " + path + " has a public " + method + " taking " + texts.Length + " arguments");
+		Console.WriteLine("no component at " + path + " has a method " + method + " taking " + texts.Length + " arguments");
+	}
+
+	/// <summary>The instance methods of the type and its bases with that access, private ones of bases included.</summary>
+	static IEnumerable<MethodInfo> Methods(Type type, BindingFlags access)
+	{
+		for (var t = type; t != null; t = t.BaseType)
+			foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.DeclaredOnly | access))
+				yield return m;
 	}
 
 	static bool IsParams(ParameterInfo p) { return p.IsDefined(typeof(ParamArrayAttribute), false); }

@@ -491,7 +491,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A field's value in the copy: objects of the copied tree mapped to their copies, lists and
-		/// serializable objects copied, delegates and other collections left as the new object made them.</summary>
+		/// serializable objects copied, delegates, other collections and plain objects left as the new object made them.</summary>
 		static object CloneValue(object v, Dictionary<object, object> map, out bool skip)
 		{
 			skip = false;
@@ -520,7 +520,8 @@ namespace UnityEngine
 			}
 			if (type.Namespace != null && type.Namespace.StartsWith("System")) { skip = true; return null; }
 			var engine = type.Assembly == typeof(Engine).Assembly || type.Assembly.GetName().Name == "Plugins";
-			if (!engine && !type.IsSerializable) return v;
+			// Unity does not serialize an object of a plain class: the copy keeps what its own initializer made.
+			if (!engine && !type.IsSerializable) { skip = true; return null; }
 			return CopyObject(v, map);
 		}
 	}

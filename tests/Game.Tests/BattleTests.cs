@@ -28,7 +28,7 @@ namespace Game.Tests
 			return go;
 		}
 
-		/// <summary>Takes this test's soldiers, bots and guns out of the scene.</summary>
+		/// <summary>Takes this test's soldiers, bots and guns out of the scene and ends its stage.</summary>
 		public void Dispose()
 		{
 			foreach (GameObject go in made)
@@ -36,6 +36,8 @@ namespace Game.Tests
 				Object.Destroy(go);
 			}
 			made.Clear();
+			TaskManager.Instance.Clear();
+			PVEGameEvents.ClearEvents();
 			ActorManager.Instance.Clear();
 			Pawn.AlivedPawns.Clear();
 			Engine.RunFrame();
@@ -45,9 +47,11 @@ namespace Game.Tests
 		{
 			Assert.NotNull(DBManager.Instance);
 			DataStore.Instance.InitPlayerTables();
+			// A campaign stage: single-player, not PvP.
+			GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
+			PvpManager.IsPvPMode = false;
 			if (PVEUIManager.Instance == null)
 			{
-				// The battle UI prefab: its weapon-change button carries an Image, its hit score a Text.
 				// The battle UI prefab, shown as in battle: its weapon-change button carries an Image, the hit
 				// score and damage number prefabs a Text (and an Animator), the damage colours are set.
 				BattleIndicator indicator = Load<PVEUIManager>("Prefabs/Pve/PVEUIManager").indicator;
@@ -98,7 +102,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The local player as Soldier_PVE carries it: animation, mover, squad, weapons, AIPlayer and
+		/// <summary>The local player as Soldier_PVE carries it: animation, movers, squad, weapons, AIPlayer and
 		/// ActionController, woken together as a loaded prefab is; then its weapon manager is bound as OnBorn does.</summary>
 		static ActionController Player(ActorData data)
 		{
@@ -106,6 +110,7 @@ namespace Game.Tests
 			go.SetActive(false);
 			go.AddComponent<Animator>();
 			go.AddComponent<AniAgent>();
+			go.AddComponent<NavMeshAgent>();
 			go.AddComponent<PVEMoveAgent>();
 			go.AddComponent<LansquenetManager>();
 			go.AddComponent<PVEWeaponManager>();
@@ -118,32 +123,55 @@ namespace Game.Tests
 			return ac;
 		}
 
-		/// <summary>A campaign bot with a head and a chest hit box, alive in the level.</summary>
-		static ActionController Bot(ActorData data)
+		/// <summary>A part of a prefab: the blank asset Resources gives for a path, named by its last part.</summary>
+		static GameObject Part(string path, Transform parent)
 		{
-			GameObject go = Made(new GameObject("Bot"));
-			go.SetActive(false);
-			GameObject bone = new GameObject("Dummy001");
-			bone.transform.SetParent(go.transform, false);
-			bone = new GameObject("Bone001");
-			bone.transform.SetParent(go.transform.Find("Dummy001"), false);
-			bone.AddComponent<Rigidbody>();
+			GameObject part = (GameObject)Resources.Load(path);
+			part.transform.SetParent(parent, false);
+			return part;
+		}
+
+		/// <summary>The prefab Characters/Prefabs/Bots/Soldier_Bot (BotBase row 101): a rig with a ragdoll bone, a
+		/// head and a chest hit box, an HP panel over a UI point, and the bot's components in a prefab's order.</summary>
+		static GameObject BotPrefab()
+		{
+			const string path = "Characters/Prefabs/Bots/Soldier_Bot";
+			GameObject prefab = (GameObject)Resources.Load(path);
+			if (prefab.GetComponent<ActionController>() != null)
+			{
+				return prefab;
+			}
+			Part(path + "/Bone001", Part(path + "/Dummy001", prefab.transform).transform).AddComponent<Rigidbody>();
 			foreach (BodyType part in new[] { BodyType.Head, BodyType.Chest })
 			{
-				GameObject box = new GameObject(part.ToString());
-				box.transform.SetParent(go.transform, false);
+				GameObject box = Part(path + "/" + part, prefab.transform);
 				box.AddComponent<BoxCollider>();
 				box.AddComponent<HitTriggerAgent>().bodyType = part;
 			}
-			go.AddComponent<Animator>();
-			go.AddComponent<AniAgent>();
-			go.AddComponent<RagdollAgent>();
-			go.AddComponent<NavMeshAgent>();
-			go.AddComponent<BotMoveAgent>();
-			go.AddComponent<PVEWeaponManager>();
-			go.AddComponent<BotAgent>();
-			ActionController ac = go.AddComponent<ActionController>();
-			go.SetActive(true);
+			GameObject panel = (GameObject)Resources.Load("Prefabs/UI/BotHpPanel");
+			panel.AddComponent<RectTransform>();
+			GameObject mask = Part("Prefabs/UI/BotHpPanel/progress_mask", panel.transform);
+			mask.AddComponent<RectTransform>();
+			Part("Prefabs/UI/BotHpPanel/progress", mask.transform).AddComponent<RectTransform>();
+			panel.AddComponent<Ixvovik.ProgressBar>();
+			prefab.AddComponent<Animator>();
+			prefab.AddComponent<AniAgent>();
+			prefab.AddComponent<RagdollAgent>();
+			prefab.AddComponent<NavMeshAgent>();
+			prefab.AddComponent<BotMoveAgent>();
+			prefab.AddComponent<PVEWeaponManager>();
+			UIAgent ui = prefab.AddComponent<UIAgent>();
+			ui.panelPrefab = panel;
+			ui._uiPointTransform = Part(path + "/UIPoint", prefab.transform).transform;
+			prefab.AddComponent<BotAgent>();
+			prefab.AddComponent<ActionController>();
+			return prefab;
+		}
+
+		/// <summary>A campaign bot from its prefab, alive in the level.</summary>
+		static ActionController Bot(ActorData data)
+		{
+			ActionController ac = Made((GameObject)Object.Instantiate(BotPrefab())).GetComponent<ActionController>();
 			ac.InitWithData(data);
 			ActorManager.Instance.RegisterActor(ac, GROUP_ID.Enemy);
 			Pawn.AlivedPawns.Add(ac);
@@ -228,7 +256,6 @@ namespace Game.Tests
 		[InlineData(500f, 0.5f, true, 142)]
 		public void BotHitLosesArmourImmunityAndStrikeShare(float armor, float damagePercent, bool stricked, int lost)
 		{
-			Player(new ActorData { hp = 1000 });
 			ActorData data = BotData(1000, armor);
 			data.damagePercent = damagePercent;
 			data.st = 10;
@@ -249,7 +276,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void KillingShotCountsTheKillScoresAndPaysTheKillBonusOnce()
+		public void KillingShotCountsTheKillAndPaysTheKillBonusOnce()
 		{
 			ActionController player = ArmedPlayer();
 			ActionController bot = Bot(BotData(30));
@@ -315,21 +342,33 @@ namespace Game.Tests
 			Assert.Equal(20000, player.ConfigData.sp);
 		}
 
+		/// <summary>Stage 11010 begun as GameRoutine.StartGame begins it; the stage's results are listed as the
+		/// game events announce them (true a win).</summary>
+		static List<bool> StartStage()
+		{
+			List<bool> results = new List<bool>();
+			PVEGameEvents.Instance.OnGameWin += (s, a) => results.Add(true);
+			PVEGameEvents.Instance.OnGameLose += (s, a) => results.Add(false);
+			TaskManager.Instance.ResetTaskWithStageId(11010);
+			TaskLevel.Instance.StartSpawnEnemy();
+			TaskManager.Instance.OnGameStart(new TaskEventData());
+			return results;
+		}
+
+		static void Die(ActionController player)
+		{
+			player._hitPoint.Value = 0;
+			TaskManager.Instance.OnKill(new TaskEventData { victim = player });
+		}
+
 		/// <summary>Stage 11010's rows: clear the level (ctype 1), a headshot and a time star, death loses (ctype 2).</summary>
 		[Fact]
 		public void StageIsWonWhenAllBotsAreDeadAndLostWhenThePlayerDied()
 		{
 			ActionController player = Player(new ActorData { hp = 100 });
 			ActionController bot = Bot(BotData(10));
-			List<bool> results = new List<bool>();
-			PVEGameEvents.GameEventHandler win = (s, a) => results.Add(true);
-			PVEGameEvents.GameEventHandler lose = (s, a) => results.Add(false);
-			PVEGameEvents.Instance.OnGameWin += win;
-			PVEGameEvents.Instance.OnGameLose += lose;
-			TaskManager.Instance.ResetTaskWithStageId(11010);
+			List<bool> results = StartStage();
 			Assert.Equal(3, TaskManager.CurrentStageTaskList.Count);
-			TaskLevel.Instance.StartSpawnEnemy();
-			TaskManager.Instance.OnGameStart(new TaskEventData());
 
 			Frames(0.2f);
 			Assert.Empty(results);
@@ -337,15 +376,31 @@ namespace Game.Tests
 			Frames(0.2f);
 			Assert.Equal(new List<bool> { true }, results);
 
-			// Next round: the bots and the player die in the same frame; the loss decides.
+			// Next round: no bot is left but the player is dead too; a win needs a living player, so the
+			// loss further down the list decides.
 			TaskManager.Instance.ResetTaskWithStageId(11010);
 			TaskManager.Instance.OnGameStart(new TaskEventData());
-			player._hitPoint.Value = 0;
-			TaskManager.Instance.OnKill(new TaskEventData { victim = player });
+			Die(player);
 			Frames(0.2f);
-			PVEGameEvents.Instance.OnGameWin -= win;
-			PVEGameEvents.Instance.OnGameLose -= lose;
 			Assert.Equal(new List<bool> { true, false }, results);
+		}
+
+		[Fact]
+		public void RevivalReopensALostStage()
+		{
+			ActionController player = Player(new ActorData { hp = 100 });
+			ActionController bot = Bot(BotData(10));
+			List<bool> results = StartStage();
+			Die(player);
+			Frames(0.2f);
+
+			TaskManager.Instance.OnRevival();
+			player._hitPoint.Value = 100;
+			Frames(0.2f);
+			Assert.Equal(new List<bool> { false }, results);
+			bot.killSelf();
+			Frames(0.2f);
+			Assert.Equal(new List<bool> { false, true }, results);
 		}
 
 		/// <summary>Medkit row 1002 on a bot of skill power 50: first cool-down 1 s, then 10 s; after its 1 s
@@ -419,6 +474,46 @@ namespace Game.Tests
 			Frames(1.7f);
 			Assert.True(timer.IsFinished);
 			Assert.True(level.IsFinishSpawn);
+		}
+
+		/// <summary>A wave at level 1 of two soldiers of row 101 (level 2, health factor 1.5, BotProp 1), the second
+		/// a second later: each comes from its prefab with the stats of level 3.</summary>
+		[Fact]
+		public void WaveSpawnsItsBotsWithTheStatsOfTheirLevel()
+		{
+			Player(new ActorData { hp = 100 });
+			BotPrefab();
+			Object.Destroy(TaskLevel.Instance.gameObject);
+			Engine.RunFrame();
+			TaskLevel level = Load<TaskLevel>("Stage/TaskLevel");
+			Made(level.gameObject);
+			GameObject point = Made(new GameObject("SpawnPoint"));
+			SpawnWaveConfig wave = Wave(SpawnWaveActiveType.AUTO, 5, 0);
+			wave.incLevel = 1;
+			wave.spawnItems = new[]
+			{
+				new SpawnItem { _spawnPoint = point, _dbId = 101 },
+				new SpawnItem { _spawnPoint = point, _dbId = 101, _intervalTime = 1 },
+			};
+			level._waves = new[] { wave };
+			level.StartSpawnEnemy();
+
+			Frames(0.5f);
+			Assert.Single(Pawn.AlivedPawns);
+			Assert.False(level.IsFinishSpawn);
+			Frames(1);
+			List<Pawn> bots = new List<Pawn>(Pawn.AlivedPawns);
+			bots.ForEach(b => Made(b.gameObject));
+			Assert.Equal(2, bots.Count);
+			Assert.True(level.IsFinishSpawn);
+			ActorData data = bots[1].ConfigData;
+			Assert.Equal(3, data.level);
+			Assert.Equal((int)((100 + 10 * 3) * 1.5f), data.hp);
+			Assert.Equal(data.hp, bots[1]._hitPoint.Value);
+			Assert.Equal(50 + 5 * 3, data.armor);
+			Assert.Equal(10 + 2 * 3, data.weaponDamage);
+			Assert.Equal(60, data.aiHitPercent);
+			Assert.Contains((ActionController)bots[1], ActorManager.Instance.AllActorsDict[GROUP_ID.Enemy]);
 		}
 
 		/// <summary>Gun 101001 in a bot's hands: 8 shots a second, a clip of 30, 2 s to reload.</summary>
@@ -512,6 +607,32 @@ namespace Game.Tests
 			Assert.Equal(3, LevelScoreManager.killNum);
 			Assert.Equal(1, LevelScoreManager.HeadShootCount);
 			Assert.Equal("2,1", LevelScoreManager.CombosCountStringForSrv);
+		}
+
+		/// <summary>Stage 11010 scores its base 1000 plus 100 for each star done: five headshots, the level
+		/// cleared, and (the game not ended) the time star.</summary>
+		[Fact]
+		public void StageScoreAddsTheStarsDoneToTheBase()
+		{
+			ActionController player = ArmedPlayer();
+			HWeapon gun = Gun(player, 101001);
+			TaskManager.Instance.ResetTaskWithStageId(11010);
+			LevelScoreManager.Init(11010);
+			TaskLevel.Instance.StartSpawnEnemy();
+			TaskManager.Instance.OnGameStart(new TaskEventData());
+			Task headshots = TaskManager.CurrentStageTaskList.Find(t => t.ID == 1101002);
+
+			for (int i = 0; i < 4; i++)
+			{
+				gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
+			}
+			Engine.RunFrame();
+			Assert.False(headshots.IsComplete);
+			Assert.Equal(1000 + 200, LevelScoreManager.TotalScore);
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
+
+			Assert.True(headshots.IsComplete);
+			Assert.Equal(1000 + 300, LevelScoreManager.TotalScore);
 		}
 
 		[Fact]

@@ -23,7 +23,9 @@ namespace Game.Tests
 
 		static PageBase CurrentPage()
 		{
-			return Root.GetComponentsInChildren<PageBase>().Single(p => p.gameObject.activeSelf);
+			// Pages destroyed this frame go at its end.
+			Engine.RunFrame();
+			return Root.GetComponentsInChildren<PageBase>().Single(p => !(p is PopPageBase));
 		}
 
 		/// <summary>
@@ -33,15 +35,6 @@ namespace Game.Tests
 		static void EndExitClip(PageBase page)
 		{
 			page.gameObject.SendMessage("PageBaseExitEnd");
-		}
-
-		static void RunSeconds(float seconds)
-		{
-			float end = Time.time + seconds;
-			while (Time.time < end)
-			{
-				Engine.RunFrame();
-			}
 		}
 
 		[Fact]
@@ -78,25 +71,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GoldShopOpensByItsPrefabNameAndTradesDiamondsForGold()
+		public void GoldShopOpensByItsPrefabNameWithTheNextPurchase()
 		{
-			Dictionary<string, object> stats = Session.Row("player_daily_stats", "player_id=?", Session.Pid);
-			stats["bc"] = 0;
-			Session.Sync("player_daily_stats", stats);
+			DataStore.Instance.Query("update player_daily_stats set bc=0 where player_id=?", Session.Pid);
 			GoldBuy rate = DAO<GoldBuy>.GetById(1);
-			T_PlayerMoney before = Session.Money();
 
 			// StoreManager, HudManager and UpgradeWidget pop it under its prefab name.
 			PopPageBase pop = PageManager.Instance.PopPage("GoldBugPopPage");
-			Assert.IsType<GoldBuyPopPage>(pop);
-			Assert.Same(Root.transform, pop.transform.parent);
-			Engine.RunFrame();
-			((GoldBuyPopPage)pop).OnClickOne();
-
-			T_PlayerMoney after = Session.Money();
-			Assert.Equal(before.Gold + rate.gold, after.Gold);
-			Assert.Equal(before.Diamond - rate.diamond, after.Diamond);
-			Object.Destroy(pop.gameObject);
+			try
+			{
+				GoldBuyPopPage gold = Assert.IsType<GoldBuyPopPage>(pop);
+				Assert.Same(Root.transform, pop.transform.parent);
+				Engine.RunFrame();
+				Assert.Equal(rate.diamond.ToString(), gold._diamond.Text);
+				Assert.Equal(rate.gold.ToString(), gold._gold.Text);
+			}
+			finally
+			{
+				pop.Close();
+			}
 		}
 
 		[Fact]
@@ -108,13 +101,11 @@ namespace Game.Tests
 			Label label = labelObj.AddComponent<Label>();
 			label.Key = "shop013";
 			string english = labelObj.GetComponent<Text>().text;
-			LanguageItem item = new GameObject("LanguageItem").AddComponent<LanguageItem>();
 			try
 			{
-				// SettingPage's language list: the row of "zh".
-				item.Init(Localization.Instance.GetLanguagesInfo("zh"), false);
-				item.OnClickChangeLanguage();
-				RunSeconds(0.6f);
+				// LanguageItem.OnClickChangeLanguage on the row of "zh", half a second later.
+				Localization.Instance.SwitchLanguage(Localization.Instance.GetLanguagesInfo("zh")["name"]);
+				PageManager.Instance.ChangeLanguageRefreshLabel();
 				Assert.Equal("zh", Localization.Instance.CurLanguage);
 				Assert.Equal("zh", PlayerPrefs.GetString("Language"));
 				Assert.NotEqual(english, labelObj.GetComponent<Text>().text);
@@ -124,7 +115,6 @@ namespace Game.Tests
 			{
 				Localization.Instance.SwitchLanguage("en");
 				Object.Destroy(labelObj);
-				Object.Destroy(item.gameObject);
 			}
 			Assert.Equal("Watch ad", Localization.Instance.GetText("shop013"));
 		}

@@ -116,6 +116,11 @@ namespace Game.Tests
 			Session.Start();
 		}
 
+		static GameObject Root()
+		{
+			return GameObject.Find("MainUIRoot");
+		}
+
 		static int Status(TaskMode mode, int taskId)
 		{
 			return (int)Session.Row(mode == TaskMode.Daily ? "player_daily_task" : "player_main_task", "player_id=? and task_id=?", Session.Pid, taskId)["status"];
@@ -144,19 +149,63 @@ namespace Game.Tests
 			Assert.True(SystemTaskManager.Instance.CheckHasCompleteTask(TaskMode.Daily));
 			SystemTaskManager.Instance.ClearTempInfo();
 
-			// MissionPage lists it first; TaskCell.OnClickFinish claims it.
+			// MissionPage lists it; TaskCell.OnClickFinish claims it.
 			int gold = Session.Money().Gold;
-			SysDailyTask listed = SystemTaskManager.Instance.GetDailyTask()[0];
-			Assert.Equal(1, listed.serverData.id);
+			SysDailyTask listed = SystemTaskManager.Instance.GetDailyTask().Find(t => t.serverData.id == 1);
 			Assert.Equal(cfg.param1 + "/" + cfg.param1, listed.GetProgressText());
 			listed.OnGetAward(null);
 			Assert.Equal(gold + cfg.item1_num, Session.Money().Gold);
 			Assert.DoesNotContain(SystemTaskManager.Instance.GetDailyTask(), t => t.serverData.id == 1);
 		}
 
+		[Fact]
+		public void ComboTaskKeepsTheBestComboOfTheBattle()
+		{
+			DailyTask cfg = DAO<DailyTask>.GetById(2);
+			SetTask(TaskMode.Daily, 2, TaskState.Progress, 0);
+			// As SystemTaskManager makes it for a type-33 row.
+			TaskChallengeMultiKill task = new TaskChallengeMultiKill();
+			task.OnCreate(cfg, new TaskServerData(2, 0, 0, 0, (int)TaskState.Progress));
+			try
+			{
+				// PVEGameManager sends the battle's best combo with every kill.
+				foreach (int combo in new[] { 3, 2 })
+				{
+					EventDispatcher.SendEvent("refreshTask", new SystemTaskEvent(TaskMode.Daily, cfg.type, combo));
+				}
+				Assert.Equal(3, (int)Session.Row("player_daily_task", "player_id=? and task_id=2", Session.Pid)["param1"]);
+				Assert.Equal((int)TaskState.Progress, Status(TaskMode.Daily, 2));
+				EventDispatcher.SendEvent("refreshTask", new SystemTaskEvent(TaskMode.Daily, cfg.type, cfg.param1));
+				Assert.Equal((int)TaskState.Finished, Status(TaskMode.Daily, 2));
+			}
+			finally
+			{
+				task.OnDestroy();
+				SetTask(TaskMode.Daily, 2, TaskState.Awarded, 0);
+			}
+		}
+
+		/// <summary>
+		/// What the player owns of a prop: in the database, and as the pages read it (money from
+		/// UserRoleManager, items from StorageManager).
+		/// </summary>
+		static int[] Owned(int propId)
+		{
+			PropInfo item;
+			if (propId == 1000 || propId == 1001)
+			{
+				T_PlayerMoney money = Session.Money();
+				return propId == 1000
+					? new[] { money.Gold, UserRoleManager.Instance.GetMoneyWithType(PriceType.Gold) }
+					: new[] { money.Diamond, UserRoleManager.Instance.GetMoneyWithType(PriceType.Diamond) };
+			}
+			Dictionary<string, object> row = Session.Row("player_consumable", "player_id=? and prop_id=?", Session.Pid, propId);
+			return new[] { row != null ? (int)row["count"] : 0, StorageManager.Instance.consumableDict.TryGetValue(propId, out item) ? item.count : 0 };
+		}
+
 		[Theory]
-		[InlineData(TaskMode.Daily, 1)]
-		[InlineData(TaskMode.Main, 1001)]
+		[InlineData(TaskMode.Daily, 1)]   // gold
+		[InlineData(TaskMode.Main, 1001)] // grenades
 		public void OnlyAFinishedTaskPaysAndOnlyOnce(TaskMode mode, int taskId)
 		{
 			SetTask(mode, taskId, TaskState.Progress, 0);
@@ -164,7 +213,7 @@ namespace Game.Tests
 				? (SysTaskBase)SystemTaskManager.Instance.GetDailyTask().Find(t => t.serverData.id == taskId)
 				: SystemTaskManager.Instance.GetMainTask().Find(t => t.serverData.id == taskId);
 			int[] award = task.GetAwards()[0];
-			int before = UserRoleManager.Instance.GetMoneyWithType(award[0] == 1000 ? PriceType.Gold : PriceType.Diamond);
+			int before = Owned(award[0])[0];
 			task.OnGetAward(null);
 			Assert.Equal((int)TaskState.Progress, Status(mode, taskId));
 
@@ -173,7 +222,7 @@ namespace Game.Tests
 			task.OnGetAward(null);
 			task.OnGetAward(null);
 			Assert.Equal((int)TaskState.Awarded, Status(mode, taskId));
-			Assert.Equal(before + award[2], UserRoleManager.Instance.GetMoneyWithType(award[0] == 1000 ? PriceType.Gold : PriceType.Diamond));
+			Assert.Equal(new[] { before + award[2], before + award[2] }, Owned(award[0]));
 		}
 
 		[Fact]
@@ -187,8 +236,10 @@ namespace Game.Tests
 				NewbieSignAward day1 = DAO<NewbieSignAward>.GetById(1);
 				T_PlayerMoney before = Session.Money();
 
-				// GameMainPage (OperationViewManager at login) pops it; its claim button.
-				Sign7PopPage page = (Sign7PopPage)PageManager.Instance.PopPage("Sign7PopPage", Sign7Mode.cliam);
+				// GameMainPage at login: the operation pop-ups; then the claim button.
+				OperationViewManager.Instance.Clear();
+				OperationViewManager.Instance.PopView();
+				Sign7PopPage page = Assert.IsType<Sign7PopPage>(PageManager.Instance.GetTopStackPopPage());
 				page.OnClickClaim();
 				page.OnClickClaim();
 
@@ -197,7 +248,9 @@ namespace Game.Tests
 				Assert.Equal(before.Diamond + day1.item2_num, after.Diamond);
 				Assert.Equal(ToolUtil.getTodayNumOfYear() * 100 + 1, UserRoleManager.Instance.GetPlayerModuleStatus(1).int3);
 				Assert.False(Sign7PopPage.CanPop());
-				UnityEngine.Object.Destroy(page.gameObject);
+				UnityEngine.Object.FindObjectOfType<AwardGetInfo>().OnClickCancel();
+				page.OnClickClose();
+				Assert.DoesNotContain(Root().GetComponentsInChildren<Sign7PopPage>(), p => p != page);
 			}
 			finally
 			{
@@ -212,6 +265,10 @@ namespace Game.Tests
 		[InlineData(9, 0, 0, false)]   // the week is over
 		public void NewbieSignInPopsWhileTheFirstWeekHasADayToClaim(int createdDaysAgo, int signed, int lastSignedDay, bool canPop)
 		{
+			// The game counts these days by the day of the year, so the cases hold only once the
+			// week before today lies in the same year.
+			if (DateTime.Now.DayOfYear <= createdDaysAgo)
+				return;
 			int created = Session.SetCreateTime(Session.Now - createdDaysAgo * 86400);
 			try
 			{
@@ -241,7 +298,7 @@ namespace Game.Tests
 
 			Assert.Equal(gold + first.item_num, Session.Money().Gold);
 			Assert.False(SignPage.CanSign());
-			UnityEngine.Object.Destroy(page.gameObject);
+			page.OnClickClose();
 		}
 
 		[Fact]

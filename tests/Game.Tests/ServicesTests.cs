@@ -23,7 +23,7 @@ namespace Game.Tests
 	/// player; a test first sets the few values its rule depends on, since other tests change them.
 	/// </summary>
 	[Collection("Services")]
-	public class ServicesTests
+	public class ServicesTests : IDisposable
 	{
 		const int Pid = 39;
 
@@ -33,6 +33,32 @@ namespace Game.Tests
 			// loads the player tables' schema.
 			Assert.NotNull(DBManager.Instance);
 			DataStore.Instance.InitPlayerTables();
+		}
+
+		/// <summary>
+		/// Puts back the shipped player's level, money, gear, team and items, which the tests set, for
+		/// the other areas' tests that read them.
+		/// </summary>
+		public void Dispose()
+		{
+			Exec("BEGIN");
+			Exec("update player set level=5, exp=0, vip=0, hat=0, mask=0 where id=?", Pid);
+			SetMoney(50000, 500);
+			Exec("update player_weapon set star=1, level=1, exp=0, star_exp=0, appraise=1, locked=0, equiped=1 where id=1");
+			Exec("update player_skill set star=1, level=1, exp=0, locked=0, equiped=1 where id=2");
+			Exec("update player_force set \"primary\"=1, secondary=2, lv_helmet=1 where player_id=?", Pid);
+			Exec("update player_lansq set level=1, exp=0, star=1 where id=3");
+			Exec("update player_team set slot1=0, slot2=0, slot3=0, slot4=0 where player_id=?", Pid);
+			Exec("update player_lansq_force set \"primary\"=0 where player_lansq_id=3");
+			Exec("delete from player_weapon where id>=9900");
+			Exec("delete from player_skill where id>=9900");
+			Exec("delete from player_consumable where player_id=? and prop_id=3302", Pid);
+			SetCount("player_consumable", 3021, 3);
+			SetCount("player_consumable", 3101, 10);
+			SetCount("player_consumable", 3102, 10);
+			SetCount("player_consumable", 3301, 2);
+			SetCount("player_material", 5001, 20);
+			Exec("COMMIT");
 		}
 
 		/// <summary>
@@ -250,6 +276,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ShopPurchaseOfAWeaponMakesANewRowUnderTheNextId()
+		{
+			// Goods 5: weapon 101002 as its PropsRev 1011 (star, level, appraise) describes it.
+			SetMoney(1000000, 10000);
+			PurchaseItem goods = DAO<PurchaseItem>.GetById(5);
+			PropsRev rev = DAO<PropsRev>.GetById(goods.item1_rev_id);
+			int lastId = (int)DBManager.Instance.execute("select id from id_generator")[0]["id"];
+
+			Assert.True(Call(s => ShopPurchaseService.Instance.shopPurchase(Req("pid", "39", "id", "5=1"), s)).Ok);
+
+			Assert.Equal(10000 - goods.price, Money().Diamond);
+			Assert.Equal(lastId + 1, (int)DBManager.Instance.execute("select id from id_generator")[0]["id"]);
+			T_PlayerWeapon bought = Weapon(lastId + 1);
+			Assert.Equal(Pid, bought.playerId);
+			Assert.Equal(goods.item1_id, bought.weaponId);
+			Assert.Equal(rev.star, bought.star);
+			Assert.Equal(rev.id, bought.revId);
+			Assert.Equal(0, bought.equiped);
+		}
+
+		[Fact]
 		public void ShopPurchaseOfABoxDeliversOneItemOfItsLootPackage()
 		{
 			SetMoney(1000000, 10000);
@@ -347,12 +394,12 @@ namespace Game.Tests
 		public void SellingAWeaponDeletesItsRowAndPaysItsPrice()
 		{
 			// StorageManager.ReqWeaponSell: dbid is the weapon's row, id its weapon.
-			PutWeapon(901, 101002);
+			PutWeapon(9901, 101002);
 			int gold = Money().Gold;
 
-			Assert.True(Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "dbid", "901", "cnt", "1", "id", "101002"), s)).Ok);
+			Assert.True(Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "dbid", "9901", "cnt", "1", "id", "101002"), s)).Ok);
 
-			Assert.Null(Weapon(901));
+			Assert.Null(Weapon(9901));
 			Assert.Equal(gold + DAO<Props>.GetById(101002).price, Money().Gold);
 		}
 
@@ -360,12 +407,12 @@ namespace Game.Tests
 		[InlineData("3021", "0", "")]      // a count below one
 		[InlineData("3021", "99", "")]     // more than the player has
 		[InlineData("999999", "1", "")]    // no such item
-		[InlineData("101002", "1", "902")] // a locked weapon
+		[InlineData("101002", "1", "9902")] // a locked weapon
 		[InlineData("101001", "1", "1")]   // the weapon in hand
 		public void SellingRefusesIllegalCountsMissingItemsAndLockedOrEquippedWeapons(string id, string cnt, string dbid)
 		{
 			SetCount("player_consumable", 3021, 3);
-			PutWeapon(902, 101002, locked: 1);
+			PutWeapon(9902, 101002, locked: 1);
 			int gold = Money().Gold;
 
 			Reply r = Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "id", id, "cnt", cnt, "dbid", dbid), s));
@@ -373,7 +420,7 @@ namespace Game.Tests
 			Assert.False(r.Ok);
 			Assert.Equal(gold, Money().Gold);
 			Assert.Equal(3, Consumable(3021));
-			Assert.NotNull(Weapon(902));
+			Assert.NotNull(Weapon(9902));
 			Assert.NotNull(Weapon(1));
 		}
 
@@ -455,7 +502,7 @@ namespace Game.Tests
 		[Theory]
 		[InlineData("12", "1", "1")]  // a type other than 1 (weapon) and 7 (skill)
 		[InlineData("1", "1", "2")]   // an operation other than 0 and 1
-		[InlineData("1", "999", "1")] // a weapon row that doesn't exist
+		[InlineData("1", "-1", "1")] // a weapon row that doesn't exist
 		public void LockingRefusesIllegalTypesOperationsAndMissingWeapons(string type, string id, string oper)
 		{
 			Exec("update player_weapon set locked=0 where id=1");
@@ -466,8 +513,8 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(1, 903, 1)] // the primary weapon
-		[InlineData(7, 904, 2)] // the skill (secondary): the page's WeaponPosType.Secondary goes as 7
+		[InlineData(1, 9903, 1)] // the primary weapon
+		[InlineData(7, 9904, 2)] // the skill (secondary): the page's WeaponPosType.Secondary goes as 7
 		public void EquippingAWeaponSwapsItIntoThePlayersForce(int type, int newId, int oldId)
 		{
 			Exec("update player_force set \"primary\"=1, secondary=2 where player_id=?", Pid);
@@ -535,20 +582,21 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("1", "3101=99", 1)] // more cards than the player has
-		[InlineData("999", "3101=1", 1)] // a weapon row that doesn't exist
-		[InlineData("1", "3101=1", 10)] // the last level of its star (star 1 stops at 10)
-		public void WeaponUpgradeRefusesMissingCardsOrWeaponsAndTheStarsLevelCap(string id, string consume, int level)
+		[InlineData("1", "3101=99", 1, 1000000)] // more cards than the player has
+		[InlineData("-1", "3101=1", 1, 1000000)] // a weapon row that doesn't exist
+		[InlineData("1", "3101=1", 10, 1000000)] // the last level of its star (star 1 stops at 10)
+		[InlineData("1", "3101=1", 1, 49)]       // less gold than the card's 50
+		public void WeaponUpgradeRefusesMissingCardsGoldOrWeaponsAndTheStarsLevelCap(string id, string consume, int level, int gold)
 		{
 			Exec("update player_weapon set level=?, exp=0, star=1 where id=1", level);
 			SetCount("player_consumable", 3101, 10);
-			SetMoney(1000000, 10000);
+			SetMoney(gold, 10000);
 
 			Assert.False(Call(s => WeaponUpgradeService.Instance.weaponUpgrade(Req("id", id, "consume", consume, "weapon_type", "0"), s)).Ok);
 
 			Assert.Equal(level, Weapon(1).level);
 			Assert.Equal(10, Consumable(3101));
-			Assert.Equal(1000000, Money().Gold);
+			Assert.Equal(gold, Money().Gold);
 		}
 
 		[Fact]
@@ -556,20 +604,20 @@ namespace Game.Tests
 		{
 			// UpgradeWidget ("/weapon/star/upgrade"): consume lists the copies' rows.
 			Exec("update player_weapon set star=1, star_exp=0, appraise=1 where id=1");
-			PutWeapon(905, 101001);
+			PutWeapon(9905, 101001);
 			SetMoney(1000000, 10000);
 			WeaponStar star1 = DAO<WeaponStar>.GetById(1);
 
-			Assert.True(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", "905=1", "weapon_type", "0"), s)).Ok);
+			Assert.True(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", "9905=1", "weapon_type", "0"), s)).Ok);
 
-			Assert.Null(Weapon(905));
+			Assert.Null(Weapon(9905));
 			Assert.Equal(star1.star_exp, Weapon(1).starExp);
 			Assert.Equal(1, Weapon(1).star);
 			Assert.Equal(1000000 - star1.star_exp * 50, Money().Gold);
 
 			// A second copy reaches star 1's promote exp: the weapon goes to star 2.
-			PutWeapon(905, 101001);
-			Assert.True(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", "905=1", "weapon_type", "0"), s)).Ok);
+			PutWeapon(9905, 101001);
+			Assert.True(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", "9905=1", "weapon_type", "0"), s)).Ok);
 			Assert.Equal(2, Weapon(1).star);
 			Assert.Equal(2 * star1.star_exp - star1.promote_exp, Weapon(1).starExp);
 		}
@@ -581,18 +629,18 @@ namespace Game.Tests
 		public void WeaponStarUpRefusesOtherWeaponsMissingCopiesAndTheTopStar(int copyOf, int star)
 		{
 			Exec("update player_weapon set star=?, star_exp=0, appraise=1 where id=1", star);
-			Exec("delete from player_weapon where id=906");
+			Exec("delete from player_weapon where id=9906");
 			if (copyOf != 0)
 			{
-				PutWeapon(906, copyOf);
+				PutWeapon(9906, copyOf);
 			}
 			int gold = Money().Gold;
 
-			Assert.False(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", "906=1", "weapon_type", "0"), s)).Ok);
+			Assert.False(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", "9906=1", "weapon_type", "0"), s)).Ok);
 
 			Assert.Equal(star, Weapon(1).star);
 			Assert.Equal(0, Weapon(1).starExp);
-			Assert.Equal(copyOf != 0, Weapon(906) != null);
+			Assert.Equal(copyOf != 0, Weapon(9906) != null);
 			Assert.Equal(gold, Money().Gold);
 		}
 
@@ -643,17 +691,20 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("1", 5, 20)] // the slot has reached the player's level
-		[InlineData("1", 1, 0)]  // no parts
-		[InlineData("6", 1, 20)] // no slot 6
-		public void EquipmentUpgradeRefusesAtThePlayersLevelWithoutPartsOrForAnUnknownSlot(string type, int helmet, int parts)
+		[InlineData("1", 5, 20, 1000000)] // the slot has reached the player's level
+		[InlineData("1", 1, 0, 1000000)]  // no parts
+		[InlineData("1", 1, 20, 99)]      // less gold than the level's 100
+		[InlineData("6", 1, 20, 1000000)] // no slot 6
+		public void EquipmentUpgradeRefusesAtThePlayersLevelWithoutPartsOrGoldOrForAnUnknownSlot(string type, int helmet, int parts, int gold)
 		{
 			SetHelmet(5, helmet, parts);
+			SetMoney(gold, 10000);
 
 			Assert.False(Call(s => EquipUpgradeService.Instance.equipUpgrade(Req("type", type, "op", "0", "pid", "39"), s)).Ok);
 
 			Assert.Equal(helmet, Force().LvHelmet);
-			Assert.Equal(1000000, Money().Gold);
+			Assert.Equal(gold, Money().Gold);
+			Assert.Equal(parts, Material(5001).Count);
 		}
 
 		static void SetMercenary(int playerLevel, int level)
@@ -685,18 +736,21 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(5, 5, "3102=1")]  // the mercenary has reached the player's level
-		[InlineData(5, 1, "3102=99")] // more cards than the player has
-		[InlineData(10, 6, "3102=1")] // the last level of its star (star 1 stops at 6)
-		public void MercenaryUpgradeRefusesAtThePlayersLevelWithoutCardsOrAtTheStarsCap(int playerLevel, int level, string consume)
+		[InlineData(5, 5, "3102=1", 10000)]  // the mercenary has reached the player's level
+		[InlineData(5, 1, "3102=99", 10000)] // more cards than the player has
+		[InlineData(10, 6, "3102=1", 10000)] // the last level of its star (star 1 stops at 6)
+		[InlineData(5, 1, "3102=1", 2)]      // fewer diamonds than levels 1 and 2 cost
+		public void MercenaryUpgradeRefusesAtThePlayersLevelWithoutCardsOrDiamondsOrAtTheStarsCap(int playerLevel, int level, string consume, int diamonds)
 		{
 			SetMercenary(playerLevel, level);
+			SetMoney(1000000, diamonds);
 
 			Assert.False(Call(s => LansqUpgradeService.Instance.lansqUpgrade(Req("id", "3", "consume", consume), s)).Ok);
 
 			Assert.Equal(level, Lansq(3).Level);
 			Assert.Equal(10, Consumable(3102));
 			Assert.Equal(1000000, Money().Gold);
+			Assert.Equal(diamonds, Money().Diamond);
 		}
 
 		[Fact]
@@ -711,7 +765,7 @@ namespace Game.Tests
 
 			// The same mercenary in a second slot, a mercenary the player lacks, a fifth slot.
 			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "1", "id", "3"), s)).Ok);
-			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "1", "id", "999"), s)).Ok);
+			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "1", "id", "-1"), s)).Ok);
 			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "4", "id", "3"), s)).Ok);
 			Assert.Equal(0, team().slot2);
 			Assert.Equal(0, team().slot4);
@@ -722,14 +776,14 @@ namespace Game.Tests
 		{
 			// RobotrWidgets.RemoveLansq: id 0 clears the slot.
 			Exec("update player_team set slot1=3, slot2=0, slot3=0, slot4=0 where player_id=?", Pid);
-			PutWeapon(907, 101002, equiped: 3);
-			Exec("update player_lansq_force set \"primary\"=907 where player_lansq_id=3");
+			PutWeapon(9907, 101002, equiped: 3);
+			Exec("update player_lansq_force set \"primary\"=9907 where player_lansq_id=3");
 
 			Assert.True(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "0", "id", "0"), s)).Ok);
 
 			Assert.Equal(0, DAO<T_PlayerTeam>.GetInfoWithCondition("player_team", "player_id", Pid).slot1);
 			Assert.Equal(0, DAO<T_PlayerLansqForce>.GetInfoWithCondition("player_lansq_force", "player_lansq_id", 3).PrimaryWeapon);
-			Assert.Equal(0, Weapon(907).equiped);
+			Assert.Equal(0, Weapon(9907).equiped);
 		}
 
 		// ---------------- Stages ----------------
@@ -779,6 +833,31 @@ namespace Game.Tests
 			Assert.Equal(2, Consumable(3021));
 			Assert.Equal(grenades + 1, Consumable(3011));
 			Assert.Contains(r.Data["awards"].Cast<JsonData>(), a => (int)a["id"] == 1000 && (int)a["count"] == pass.gold + hs.gold + stageGold);
+		}
+
+		[Fact]
+		public void StageEndLevelsThePlayerUpAndAnnouncesIt()
+		{
+			ActorUpgrade lv5 = DAO<ActorUpgrade>.GetById(5);
+			Exec("update player set level=5, exp=? where id=?", lv5.exp - 10, Pid);
+			Exec("replace into player_stage_level (player_id, stage_level_id, status, stars, score) values (?, 11010, 0, '', 0)", Pid);
+			int gained = DAO<LevelResult>.GetById(1101001).exp + DAO<LevelResult>.GetById(1101002).exp;
+			JsonData levelup = null;
+			EventDispatcher.OnEvent listen = (cb, o) => { levelup = (JsonData)o[0]; return null; };
+			EventDispatcher.RegEvent(ServerEventManager.KeyPrefix + "player.levelup", listen);
+			try
+			{
+				Assert.True(Call(s => StageEndService.Instance.stageEnd(StageEndRequest("1", ""), s)).Ok);
+			}
+			finally
+			{
+				EventDispatcher.UnRegEvent(ServerEventManager.KeyPrefix + "player.levelup", listen);
+			}
+
+			Assert.Equal(6, Player().level);
+			Assert.Equal(gained - 10, Player().exp);
+			Assert.Equal(5, (int)levelup["from"]);
+			Assert.Equal(6, (int)levelup["to"]);
 		}
 
 		[Theory]

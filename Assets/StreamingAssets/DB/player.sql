@@ -53,7 +53,7 @@ INSERT INTO player_decoration (player_id, prop_id, count) VALUES (39, 8001, 1);
 INSERT INTO player_module_status (player_id, type) VALUES (39, 1), (39, 2), (39, 6), (39, 20);
 INSERT INTO player_stage_level (player_id, stage_level_id, status) VALUES (39, 11010, 0);
 INSERT INTO player_achivement (player_id, achive_id, status) VALUES (39, 1, 1), (39, 3, 1), (39, 4, 1);
-INSERT INTO player_daily_task (player_id, task_id, series, status, param1) VALUES (39, 1, 1, 1, 0);
+INSERT INTO player_daily_task (player_id, task_id, series, status, param1) VALUES (39, 1, 1, 1, 0), (39, 2, 1, 3, 0);
 INSERT INTO player_main_task (player_id, task_id, series, status, param1) VALUES (39, 1001, 0, 2, 1);
 INSERT INTO id_generator (id) VALUES (100);
 COMMIT;

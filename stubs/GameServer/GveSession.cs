@@ -1,0 +1,150 @@
+// Stand-in for the game's server: co-op sessions (stype 7). Auto-match gathers players of a stage; a session's
+// broadcasts (103) go to the other members as 104, to the sender too when it asks; the host's stage report is
+// answered with each member's loots (108); a leaving member is told to the rest with the new host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixvovik.Protocol;
+
+namespace GameServer
+{
+	/// <summary>A co-op session: its members by member id, the host (owner) and the stage.</summary>
+	public class GveSession
+	{
+		const int Stype = 7;
+		const int MaxMembers = 4;
+
+		readonly List<Connection> members = new List<Connection>();
+		public int Id, Stage;
+		int ownerMemId;
+
+		public static void Handle(Server s, Connection c, int dtype, byte[] data)
+		{
+			switch ((DataMapping)dtype)
+			{
+				case DataMapping.CMatchGveRandomReq:
+					{
+						MatchGveRandomReq req = Server.Decode<MatchGveRandomReq>(data);
+						if (c.Pid == 0) c.Pid = req.id;
+						s.LeaveQueues(c);
+						List<Connection> queue;
+						if (!s.GveWaiting.TryGetValue(req.mode, out queue))
+						{
+							s.GveWaiting[req.mode] = queue = new List<Connection>();
+						}
+						queue.Add(c);
+						s.WaitingSince[c] = DateTime.UtcNow;
+						if (queue.Count >= MaxMembers)
+						{
+							Start(s, queue.Take(MaxMembers).ToList(), req.mode);
+						}
+					}
+					break;
+				case DataMapping.CMatchBroadcastReq:
+					{
+						MatchBroadcastReq req = Server.Decode<MatchBroadcastReq>(data);
+						MatchBroadcastNtf ntf = new MatchBroadcastNtf();
+						ntf.common = req.common;
+						ntf.dtype = req.dtype;
+						ntf.body = req.body;
+						IEnumerable<Connection> to = c.Gve != null ? c.Gve.members : new List<Connection> { c };
+						foreach (Connection m in to.Where(m => m != c || req.includeSelf).ToList())
+						{
+							m.Send(Stype, (int)DataMapping.CMatchBroadcastNtf, ntf);
+						}
+					}
+					break;
+				case DataMapping.CMatchGveReportReq:
+					{
+						MatchGveReportReq req = Server.Decode<MatchGveReportReq>(data);
+						MatchGveReportNtf ntf = new MatchGveReportNtf();
+						foreach (UnitScore score in req.scores)
+						{
+							MatchGveMemberLoots loots = new MatchGveMemberLoots();
+							loots.mid = score.unitId;
+							ntf.loots.Add(loots);
+						}
+						IEnumerable<Connection> to = c.Gve != null ? c.Gve.members : new List<Connection> { c };
+						foreach (Connection m in to.ToList())
+						{
+							m.Send(Stype, (int)DataMapping.CMatchGveReportNtf, ntf);
+						}
+					}
+					break;
+				case DataMapping.CMatchGveCompleteReq:
+					if (c.Gve != null)
+					{
+						foreach (Connection m in c.Gve.members.ToList()) m.Gve = null;
+					}
+					break;
+				case DataMapping.CMatchSomeoneQuitReq:
+					if (c.Gve != null) c.Gve.Quit(c);
+					break;
+			}
+		}
+
+		/// <summary>A stage queue whose first player has waited long enough starts with those waiting.</summary>
+		public static void Tick(Server s)
+		{
+			foreach (KeyValuePair<int, List<Connection>> q in s.GveWaiting.ToArray())
+			{
+				if (q.Value.Count > 0 && (DateTime.UtcNow - s.WaitingSince[q.Value[0]]).TotalSeconds >= s.MatchWaitSeconds)
+				{
+					Start(s, q.Value.Take(MaxMembers).ToList(), q.Key);
+				}
+			}
+		}
+
+		/// <summary>Starts a session of the players for the stage; the first is the host. Members are numbered from 0.</summary>
+		public static void Start(Server s, List<Connection> players, int stage)
+		{
+			GveSession g = new GveSession();
+			g.Id = s.NewId();
+			g.Stage = stage;
+			MatchGveStartNtf ntf = new MatchGveStartNtf();
+			ntf.sessId = g.Id;
+			ntf.ownerId = 0;
+			for (int i = 0; i < players.Count; i++)
+			{
+				s.LeaveQueues(players[i]);
+				if (players[i].Gve != null) players[i].Gve.Quit(players[i]);
+				players[i].Gve = g;
+				players[i].MemId = i;
+				g.members.Add(players[i]);
+				MatchGveMember m = new MatchGveMember();
+				m.memId = i;
+				m.playerId = players[i].Pid;
+				m.name = s.NameOf(players[i].Pid);
+				ntf.members.Add(m);
+			}
+			foreach (Connection c in g.members)
+			{
+				c.Send(Stype, (int)DataMapping.CMatchGveStartNtf, ntf);
+			}
+		}
+
+		/// <summary>A member leaves; the rest are told (param1 its member id, param2 the host's).</summary>
+		public void Quit(Connection c)
+		{
+			c.Gve = null;
+			if (!members.Remove(c) || members.Count == 0)
+			{
+				return;
+			}
+			if (c.MemId == ownerMemId)
+			{
+				ownerMemId = members[0].MemId;
+			}
+			MatchEventNtf e = new MatchEventNtf();
+			e.common = new NTCommon();
+			e.common.netId = c.MemId;
+			e.eventId = (int)EventMapping.CEventMatchQuit;
+			e.param1 = c.MemId;
+			e.param2 = ownerMemId;
+			foreach (Connection m in members)
+			{
+				m.Send(Stype, (int)DataMapping.CMatchEventNtf, e);
+			}
+		}
+	}
+}

@@ -1,0 +1,345 @@
+// Stand-in for the game's server: PVP matchmaking and one match (stype 1). Requests are relayed to every player
+// of the match as their notification (dtype + 1), the sender included; hp is tracked from the damage that shots
+// and skills report, and deaths, rebirths, the game over and the result are made from it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixvovik.Protocol;
+
+namespace GameServer
+{
+	/// <summary>A PVP match: its actors (players and bots) by net id, sides, scores and who has loaded.</summary>
+	public class PvpMatch
+	{
+		const int Stype = 1;
+		/// <summary>Requests relayed as their notification; 21 is not, since clients reject 22.</summary>
+		static readonly HashSet<int> Relayed = new HashSet<int> { 8, 10, 12, 14, 17, 19, 23, 26, 28, 32, 34, 36, 40, 42 };
+
+		class Actor
+		{
+			public int NetId, Side, Pos, Pid, BotId, Hp, Kills, Dead, WeaponId;
+			public string Name;
+			public bool Alive = true;
+			public Connection Conn;
+		}
+
+		readonly Server server;
+		readonly List<Actor> actors = new List<Actor>();
+		readonly HashSet<Connection> loaded = new HashSet<Connection>();
+		readonly int[] score = new int[2];
+		int hostNetId;
+		bool started, over;
+
+		PvpMatch(Server server)
+		{
+			this.server = server;
+		}
+
+		static int Capacity(int mode)
+		{
+			return mode == (int)RoomMode.RoomMode_2v2 ? 4 : 2;
+		}
+
+		public static void Handle(Server s, Connection c, int dtype, byte[] data)
+		{
+			if (dtype == (int)DataMapping.CMatchRandomReq)
+			{
+				MatchRandomReq req = Server.Decode<MatchRandomReq>(data);
+				if (c.Pid == 0)
+				{
+					c.Pid = req.userID;
+				}
+				Enqueue(s, c, req.mode);
+				return;
+			}
+			PvpMatch m = c.Match;
+			if (m == null)
+			{
+				return;
+			}
+			switch ((DataMapping)dtype)
+			{
+				case DataMapping.CMatchInitCompleteReq:
+					m.loaded.Add(c);
+					m.CheckStart();
+					break;
+				case DataMapping.CMatchEotAttributeReq:
+					{
+						MatchEotAttributeReq req = Server.Decode<MatchEotAttributeReq>(data);
+						MatchEotAttributeNtf ntf = new MatchEotAttributeNtf();
+						ntf.netID.AddRange(req.netID);
+						ntf.value.AddRange(req.value);
+						m.Broadcast((int)DataMapping.CMatchEotAttributeNtf, ntf);
+					}
+					break;
+				case DataMapping.CMatchSomeoneQuitReq:
+					m.Quit(c);
+					break;
+				default:
+					if (Relayed.Contains(dtype))
+					{
+						m.Relay(dtype, data);
+					}
+					break;
+			}
+		}
+
+		static void Enqueue(Server s, Connection c, int mode)
+		{
+			s.LeaveQueues(c);
+			if (c.Match != null)
+			{
+				c.Match.Quit(c);
+			}
+			List<Connection> queue;
+			if (!s.PvpWaiting.TryGetValue(mode, out queue))
+			{
+				s.PvpWaiting[mode] = queue = new List<Connection>();
+			}
+			queue.Add(c);
+			s.WaitingSince[c] = DateTime.UtcNow;
+			if (queue.Count >= Capacity(mode))
+			{
+				Start(s, queue.Take(Capacity(mode)).ToList(), mode);
+			}
+		}
+
+		/// <summary>A queue whose first player has waited long enough starts with the bots that fill it.</summary>
+		public static void Tick(Server s)
+		{
+			foreach (KeyValuePair<int, List<Connection>> q in s.PvpWaiting.ToArray())
+			{
+				if (q.Value.Count > 0 && (DateTime.UtcNow - s.WaitingSince[q.Value[0]]).TotalSeconds >= s.MatchWaitSeconds)
+				{
+					Start(s, q.Value.Take(Capacity(q.Key)).ToList(), q.Key);
+				}
+			}
+		}
+
+		/// <summary>Starts a match of the players (from the queue or a room), sides alternating, bots filling the
+		/// free places; the first player is the host, who drives the bots. Each player gets its own net id.</summary>
+		public static void Start(Server s, List<Connection> players, int mode)
+		{
+			PvpMatch m = new PvpMatch(s);
+			for (int i = 0; i < Capacity(mode); i++)
+			{
+				Actor a = new Actor();
+				a.NetId = 1001 + i;
+				a.Side = i % 2;
+				a.Pos = i / 2;
+				a.Hp = s.StartHp;
+				if (i < players.Count)
+				{
+					a.Conn = players[i];
+					a.Pid = players[i].Pid;
+					a.Name = s.NameOf(a.Pid);
+					s.LeaveQueues(players[i]);
+					players[i].Match = m;
+					players[i].NetId = a.NetId;
+				}
+				else
+				{
+					a.BotId = i;
+					a.Name = "Bot" + a.NetId;
+				}
+				m.actors.Add(a);
+			}
+			m.hostNetId = m.actors[0].NetId;
+			int seed = s.Rng.Next(0, 1000);
+			foreach (Actor a in m.actors.Where(x => x.Conn != null))
+			{
+				MatchRandomNtf ntf = new MatchRandomNtf();
+				ntf.common = new NTCommon();
+				ntf.common.netId = a.NetId;
+				ntf.hostNetId = m.hostNetId;
+				ntf.randomPos = a.Pos;
+				ntf.stageSeed = seed;
+				foreach (Actor e in m.actors)
+				{
+					MatchEnemy me = new MatchEnemy();
+					me.netId = e.NetId;
+					me.name = e.Name;
+					me.pid = e.Pid;
+					me.botId = e.BotId;
+					me.side = e.Side;
+					me.randomPos = e.Pos;
+					me.hp = e.Hp;
+					me.pvpLevel = 1;
+					ntf.enemies.Add(me);
+				}
+				a.Conn.Send(Stype, (int)DataMapping.CMatchRandomNtf, ntf);
+			}
+		}
+
+		/// <summary>Once every player still in the match has loaded it, all are told to start.</summary>
+		void CheckStart()
+		{
+			if (!started && actors.Where(a => a.Conn != null).All(a => loaded.Contains(a.Conn)))
+			{
+				started = true;
+				Broadcast((int)DataMapping.CMatchStartNtf, new MatchStartNtf());
+			}
+		}
+
+		void Relay(int dtype, byte[] data)
+		{
+			List<Action> after = new List<Action>();
+			if (dtype == (int)DataMapping.CMatchShotReq)
+			{
+				MatchShotReq req = Server.Decode<MatchShotReq>(data);
+				foreach (MatchShotData d in req.shotData)
+				{
+					after.Add(Damage(req.common.netId, d.hitNetID, d.finalDamage, d.hitPart));
+				}
+			}
+			else if (dtype == (int)DataMapping.CMatchSkillFireReq)
+			{
+				MatchSkillFireReq req = Server.Decode<MatchSkillFireReq>(data);
+				foreach (MatchSkillData d in req.skillDatas)
+				{
+					after.Add(Damage(req.common.netId, d.hitNetID, d.finalValue, d.hitPart));
+				}
+			}
+			else if (dtype == (int)DataMapping.CMatchSwitchWeaponReq)
+			{
+				MatchSwitchWeaponReq req = Server.Decode<MatchSwitchWeaponReq>(data);
+				Actor a = Find(req.common.netId);
+				if (a != null) a.WeaponId = req.weaponId;
+			}
+			foreach (Actor a in actors.Where(x => x.Conn != null))
+			{
+				a.Conn.SendRaw(Stype, dtype + 1, data);
+			}
+			foreach (Action a in after)
+			{
+				if (a != null) a();
+			}
+		}
+
+		Actor Find(int netId)
+		{
+			return actors.FirstOrDefault(a => a.NetId == netId);
+		}
+
+		/// <summary>Takes the damage off the target actor's hp (hits on bunkers and barrels are not the server's);
+		/// returns what the death sends, to go out after the relayed hit.</summary>
+		Action Damage(int shooter, int target, int damage, int hitPart)
+		{
+			Actor t = Find(target);
+			if (over || t == null || !t.Alive || damage <= 0)
+			{
+				return null;
+			}
+			t.Hp -= damage;
+			if (t.Hp > 0)
+			{
+				return null;
+			}
+			t.Alive = false;
+			t.Dead++;
+			Actor k = Find(shooter);
+			bool win = false;
+			if (k != null && k.Side != t.Side)
+			{
+				k.Kills++;
+				score[k.Side]++;
+				win = score[k.Side] >= server.KillsToWin;
+			}
+			if (win)
+			{
+				over = true;
+			}
+			return () =>
+			{
+				MatchDieNtf die = new MatchDieNtf();
+				die.common = new NTCommon();
+				die.common.netId = t.NetId;
+				die.killer = shooter;
+				die.weaponId = k != null ? k.WeaponId : 0;
+				die.hitpart = hitPart;
+				Broadcast((int)DataMapping.CMatchDieNtf, die);
+				if (win)
+				{
+					GameOver(k.Side, t.NetId);
+				}
+				else
+				{
+					t.Hp = server.StartHp;
+					t.Alive = true;
+					Broadcast((int)DataMapping.CMatchEventNtf, Event(t.NetId, EventMapping.CEventReborn, t.Pos, 0));
+				}
+			};
+		}
+
+		static MatchEventNtf Event(int netId, EventMapping id, int param1, int param2)
+		{
+			MatchEventNtf e = new MatchEventNtf();
+			e.common = new NTCommon();
+			e.common.netId = netId;
+			e.eventId = (int)id;
+			e.param1 = param1;
+			e.param2 = param2;
+			return e;
+		}
+
+		void GameOver(int winSide, int deadId)
+		{
+			Broadcast((int)DataMapping.CMatchEventNtf, Event(0, EventMapping.CEventGameover, score[winSide], deadId));
+			foreach (Actor a in actors.Where(x => x.Conn != null))
+			{
+				MatchResultNtf r = new MatchResultNtf();
+				r.result = a.Side == winSide ? 1 : 0;
+				r.winSide = winSide;
+				r.score.AddRange(score);
+				foreach (Actor p in actors)
+				{
+					MatchPlayer mp = new MatchPlayer();
+					mp.netID = p.NetId;
+					mp.side = p.Side;
+					mp.kills = p.Kills;
+					mp.dead = p.Dead;
+					r.players.Add(mp);
+				}
+				a.Conn.Send(Stype, (int)DataMapping.CMatchResultNtf, r);
+			}
+			foreach (Actor a in actors.Where(x => x.Conn != null))
+			{
+				a.Conn.Match = null;
+				a.Conn = null;
+			}
+		}
+
+		/// <summary>A player leaves; the others are told, with the new host when the host left. Its actor stays,
+		/// driven by the host.</summary>
+		public void Quit(Connection c)
+		{
+			Actor a = actors.FirstOrDefault(x => x.Conn == c);
+			c.Match = null;
+			if (a == null)
+			{
+				return;
+			}
+			a.Conn = null;
+			loaded.Remove(c);
+			Actor next = actors.FirstOrDefault(x => x.Conn != null);
+			if (next == null)
+			{
+				return;
+			}
+			if (hostNetId == a.NetId)
+			{
+				hostNetId = next.NetId;
+			}
+			Broadcast((int)DataMapping.CMatchEventNtf, Event(a.NetId, EventMapping.CEventMatchQuit, hostNetId, 0));
+			CheckStart();
+		}
+
+		void Broadcast(int dtype, ProtoBuf.IExtensible msg)
+		{
+			foreach (Actor a in actors.Where(x => x.Conn != null))
+			{
+				a.Conn.Send(Stype, dtype, msg);
+			}
+		}
+	}
+}

@@ -1,0 +1,507 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Ixvovik;
+using Ixvovik.Protocol;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	using Assert = Xunit.Assert;
+
+	/// <summary>
+	/// The online parts against the game server's stand-in (stubs/GameServer), started in-process on free ports:
+	/// the game's HTTP setting points at it, the version reply gives its TCP region, and the main TCP session is
+	/// opened as after login (NetworkManager.CreateInstance). Every wait is bounded.
+	/// </summary>
+	public class NetworkTests
+	{
+		const string Sid = "1";
+		static GameServer.Server server;
+
+		public NetworkTests()
+		{
+			Session.Start();
+			if (server == null)
+			{
+				server = GameServer.Server.Start(0, 0);
+				server.MatchWaitSeconds = 0.1f;
+				// The game's "server=" setting, as HttpManager.Init reads it.
+				HttpManager.Instance.ServerBase = server.HttpBase;
+				bool done = false;
+				LoginManager.Instance.GameVersionInfoRequest(d => done = true, (ec, msg) => done = true);
+				Until(() => done);
+			}
+		}
+
+		static void Until(Func<bool> condition, double seconds = 5)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!condition())
+			{
+				Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out");
+				Engine.RunFrame();
+				Thread.Sleep(2);
+			}
+		}
+
+		/// <summary>The main session, as the game opens it after login.</summary>
+		static void Connect()
+		{
+			if (NetworkManager.Instance == null)
+			{
+				NetworkManager.CreateInstance(int.Parse(Sid), Session.Pid, "token");
+			}
+			Until(() => NetworkManager.Instance.IsConnect(Sid));
+		}
+
+		/// <summary>A handler on a net channel that claims and keeps what arrives there.</summary>
+		sealed class Inbox : IDisposable
+		{
+			readonly int netId;
+			readonly List<NTCommonData> got = new List<NTCommonData>();
+
+			public Inbox(int netId)
+			{
+				this.netId = netId;
+				EventDispatcher.RegNetEvent(netId, OnNet);
+			}
+
+			bool OnNet(NTCommonData data)
+			{
+				got.Add(data);
+				return true;
+			}
+
+			public NTCommonData Wait(DataMapping id, Func<NTCommonData, bool> where = null)
+			{
+				NTCommonData found = null;
+				Until(() => (found = got.FirstOrDefault(d => d._dataID == (int)id && (where == null || where(d)))) != null);
+				return found;
+			}
+
+			public void Dispose()
+			{
+				EventDispatcher.UnRegNetEvent(netId, OnNet);
+			}
+		}
+
+		/// <summary>PKSelectPage's random match: RoomManager sends MatchRandomReq; the stand-in fills the match with a
+		/// bot. The test claims the reply on the room channel before RoomManager, which would load the battle scene.</summary>
+		static MatchRandomNtf RandomMatch()
+		{
+			Connect();
+			using (Inbox room = new Inbox((int)ManagerNetID.roomManger))
+			{
+				RoomManager.Instance.SendRandomReq(RoomMode.RoomMode_1v1);
+				MatchRandomNtf ntf = (MatchRandomNtf)room.Wait(DataMapping.CMatchRandomNtf)._data;
+				RoomManager.Instance.DetachEvent();
+				RoomManager.Instance.PPState = RoomManager.PvpProcessState.None;
+				return ntf;
+			}
+		}
+
+		[Fact]
+		public void TheVersionReplyListsTheServersAndTheirTcpRegion()
+		{
+			ServerInfo recommended = LoginManager.Instance.GetServerRecommended();
+			Assert.Equal(1, recommended.serverId);
+			RegionPart region = LoginManager.Instance.GetServerRegionPart(recommended.serverId);
+			Assert.Equal("127.0.0.1", region.host);
+			Assert.Equal(server.TcpPort, region.port);
+			Assert.Equal(server.HttpBase + "/cdn", HttpManager.Instance.CdnBase);
+		}
+
+		[Fact]
+		public void HttpRepliesReachSuccFailOrSysFailThroughHandleData()
+		{
+			JsonData data = null;
+			int ec = 0, sys = 0;
+			HttpManager.Instance.Send(UIURLDefs.RankZone, "get", new Dictionary<string, string> { { "type", "2" } }, d => data = d, e => ec = e, e => sys = e);
+			Until(() => data != null || ec != 0 || sys != 0);
+			Assert.Equal(2, (int)data["type"]);
+			Assert.True(data["list"].IsArray);
+
+			bool succ = false;
+			HttpManager.Instance.Send(UIURLDefs.PlayerDetail, "get", new Dictionary<string, string> { { "id", "-1" } }, d => succ = true, e => ec = e, e => sys = e);
+			Until(() => succ || ec != 0 || sys != 0);
+			Assert.Equal(GameServer.HttpApi.EcNoPlayer, ec);
+
+			ec = 0;
+			HttpManager.Instance.Send("/no/such/path", "post", null, d => succ = true, e => ec = e, e => sys = e);
+			Until(() => succ || ec != 0 || sys != 0);
+			Assert.False(succ);
+			Assert.Equal(0, ec);
+			Assert.Equal(404, sys);
+		}
+
+		[Fact]
+		public void ADeviceLoginIsKeptAsAnAnonymousAccountThatLogsInAgainWithTheServersToken()
+		{
+			AccountInfo before = LoginManager.Instance.GetAccountInfo();
+			try
+			{
+				bool done = false;
+				int failed = 0;
+				LoginManager.Instance.AccountLoginRequest(AccountType.Device, "device-" + Guid.NewGuid(), "", "", () => done = true, (ec, msg) => failed = ec);
+				Until(() => done || failed != 0);
+				AccountInfo first = LoginManager.Instance.GetAccountInfo();
+				Assert.Equal(AccountType.Anonymous, first.type);
+				Assert.False(string.IsNullOrEmpty(first.token));
+
+				// EnterPage's auto login replays the stored account as Anonymous.
+				done = false;
+				LoginManager.Instance.AccountLoginRequest(AccountType.Anonymous, first.token, "", "", () => done = true, (ec, msg) => failed = ec);
+				Until(() => done || failed != 0);
+				Assert.Equal(0, failed);
+				Assert.Equal(first.token, LoginManager.Instance.GetAccountInfo().token);
+				Assert.Equal(AccountType.Anonymous, LoginManager.Instance.GetAccountInfo().type);
+			}
+			finally
+			{
+				if ((int)before.type == -1)
+				{
+					LocalDataManager.Instance.ClearAccount();
+				}
+				else
+				{
+					LocalDataManager.Instance.SaveAccount(before.type, before.token);
+				}
+			}
+		}
+
+		[Fact]
+		public void TheSessionAuthenticatesAndThePingEchoMeasuresTheLatency()
+		{
+			Connect();
+			Until(() => NetworkManager.Instance.GetPingValue(Sid) != 50);
+			lock (server.Sync)
+			{
+				Assert.True(server.Online.ContainsKey(Session.Pid));
+			}
+		}
+
+		[Fact]
+		public void ARandomMatchGivesEachPlayerItsNetIdThenStartsWhenAllHaveLoaded()
+		{
+			MatchRandomNtf ntf = RandomMatch();
+			MatchEnemy self = ntf.enemies.Single(e => e.netId == ntf.common.netId);
+			Assert.Equal(Session.Pid, self.pid);
+			MatchEnemy bot = ntf.enemies.Single(e => e != self);
+			Assert.True(bot.botId > 0);
+			Assert.NotEqual(self.side, bot.side);
+			// The only player is the host, who drives the bot.
+			Assert.Equal(self.netId, ntf.hostNetId);
+
+			using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
+			{
+				// PvpManager.SendInitCompleteReq once the battle scene has loaded.
+				MatchInitCompleteReq req = new MatchInitCompleteReq();
+				req.common = new NTCommon();
+				req.common.netId = self.netId;
+				NTCommonData ntd = new NTCommonData();
+				ntd._dataID = (int)DataMapping.CMatchInitCompleteReq;
+				ntd._data = req;
+				NetworkManager.Instance.SendCurrentConnectDataToPvp(ntd);
+				Assert.IsType<MatchStartNtf>(pvp.Wait(DataMapping.CMatchStartNtf)._data);
+			}
+		}
+
+		[Fact]
+		public void ShotsBatchedByActionSenderComeBackDecodedToTheShootersNetId()
+		{
+			MatchRandomNtf match = RandomMatch();
+			int bot = match.enemies.Single(e => e.netId != match.common.netId).netId;
+			ActionSender sender = new ActionSender();
+			sender.SelfID = match.common.netId;
+			PvpManager.IsPvPMode = true;
+			try
+			{
+				using (Inbox actor = new Inbox(sender.SelfID))
+				{
+					sender.SendShootData(new Vector3(0, 0, 1), bot, BodyType.Head, new Vector3(1, 2, 3), 10, 90f);
+					sender.SendShootData(new Vector3(0, 1, 0), -1, BodyType.None, Vector3.zero, 0, 90f);
+					sender.SendShootData(new Vector3(1, 0, 0), bot, BodyType.Chest, new Vector3(4, 5, 6), 20, 90f);
+					MatchShotNtf shot = (MatchShotNtf)actor.Wait(DataMapping.CMatchShotNtf)._data;
+					Assert.Equal(sender.SelfID, shot.common.netId);
+					Assert.Equal(3, shot.count);
+					Assert.Equal(new[] { 10, 0, 20 }, shot.shotData.Select(d => d.finalDamage));
+					Assert.Equal(new[] { bot, -1, bot }, shot.shotData.Select(d => d.hitNetID));
+					Assert.Equal((int)BodyType.Chest, shot.shotData[2].hitPart);
+					Assert.Equal(5f, shot.shotData[2].hitPos.y);
+					// The batch carries the shooter's yaw.
+					Assert.Equal(90f, ((MatchAIRotateNtf)actor.Wait(DataMapping.CMatchAIRotateNtf)._data).angleY);
+				}
+			}
+			finally
+			{
+				PvpManager.IsPvPMode = false;
+			}
+		}
+
+		[Fact]
+		public void DamageReportedInShotsKillsOnTheServerAndTheDeathReachesTheDeadAndTheMatchChannel()
+		{
+			MatchRandomNtf match = RandomMatch();
+			int self = match.common.netId;
+			int bot = match.enemies.Single(e => e.netId != self).netId;
+			ActionSender sender = new ActionSender();
+			sender.SelfID = self;
+			PvpManager.IsPvPMode = true;
+			try
+			{
+				using (Inbox dead = new Inbox(bot))
+				using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
+				{
+					sender.SendSwitchWeapon(7);
+					sender.SendShootData(Vector3.forward, bot, BodyType.Limb, Vector3.zero, server.StartHp - 1, 0f);
+					sender.SendShootData(Vector3.forward, bot, BodyType.Head, Vector3.zero, 1, 0f);
+					sender.SendShootData(Vector3.forward, bot, BodyType.Head, Vector3.zero, 5, 0f);
+					MatchDieNtf die = (MatchDieNtf)dead.Wait(DataMapping.CMatchDieNtf)._data;
+					Assert.Equal(bot, die.common.netId);
+					Assert.Equal(self, die.killer);
+					Assert.Equal(7, die.weaponId);
+					Assert.Equal((int)BodyType.Head, die.hitpart);
+					// NetworkTcpSession hands a death to the match channel too.
+					Assert.Same(die, pvp.Wait(DataMapping.CMatchDieNtf)._data);
+					MatchEventNtf reborn = (MatchEventNtf)pvp.Wait(DataMapping.CMatchEventNtf)._data;
+					Assert.Equal((int)EventMapping.CEventReborn, reborn.eventId);
+					Assert.Equal(bot, reborn.common.netId);
+				}
+			}
+			finally
+			{
+				PvpManager.IsPvPMode = false;
+			}
+		}
+
+		[Fact]
+		public void TheWinningKillEndsTheMatchWithTheResultOnTheMatchChannel()
+		{
+			MatchRandomNtf match = RandomMatch();
+			MatchEnemy self = match.enemies.Single(e => e.netId == match.common.netId);
+			int bot = match.enemies.Single(e => e != self).netId;
+			ActionSender sender = new ActionSender();
+			sender.SelfID = self.netId;
+			int kills = server.KillsToWin;
+			server.KillsToWin = 1;
+			PvpManager.IsPvPMode = true;
+			try
+			{
+				using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
+				{
+					sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = bot, hitPart = (int)BodyType.Chest, finalValue = server.StartHp });
+					sender.SendSkillFire(1105, Vector3.zero);
+					MatchEventNtf over = (MatchEventNtf)pvp.Wait(DataMapping.CMatchEventNtf)._data;
+					Assert.Equal((int)EventMapping.CEventGameover, over.eventId);
+					Assert.Equal(bot, over.param2);
+					MatchResultNtf result = (MatchResultNtf)pvp.Wait(DataMapping.CMatchResultNtf)._data;
+					Assert.Equal(self.side, result.winSide);
+					Assert.Equal(1, result.score[self.side]);
+					Assert.Equal(1, result.players.Single(p => p.netID == self.netId).kills);
+					Assert.Equal(1, result.players.Single(p => p.netID == bot).dead);
+				}
+			}
+			finally
+			{
+				server.KillsToWin = kills;
+				PvpManager.IsPvPMode = false;
+			}
+		}
+
+		[Fact]
+		public void ACoopAutoMatchStartsTheSessionAndItsBroadcastsReachThePlayerManager()
+		{
+			Connect();
+			try
+			{
+				// GvEMatchWaitPopPage's auto-match: GveRandomReq; GveStartNtf goes to GVERoomManager, which starts
+				// GVEManager with the members.
+				GVERoomManager.Instance.InitWithoutRoom(1);
+				GVERoomManager.Instance.AutoMatchTeamMate();
+				GVEPlayer self = null;
+				Until(() => (self = GVEPlayerManager.Instance.Members.FirstOrDefault(m => m != null && m.IsLocal)) != null);
+				Assert.True(GVEManager.Instance.IsRoomHost);
+				Assert.Equal(self.Id, GVEPlayerManager.Instance.LocalId);
+
+				// The loading progress goes out as a broadcast that includes the sender and comes back through
+				// GVEManager to the player manager.
+				new GVEActionSender().SendLoadingProgress(0.5f);
+				Until(() => self.progress == 0.5f);
+			}
+			finally
+			{
+				GVERoomManager.Instance.Clear();
+			}
+		}
+
+		[Fact]
+		public void ACreatedRoomOpensItsPageWithTheCreatorAsOwnerAndItsBackButtonLeavesIt()
+		{
+			Connect();
+			GameObject root = GameObject.Find("MainUIRoot");
+			PageBase start = root.GetComponentsInChildren<PageBase>().Single(p => p.gameObject.activeSelf);
+			string startName = PageManager.Instance.GetCurPageName();
+			GlobalMiscData.GameMode mode = GlobalMiscData.Instance._gameMode;
+			try
+			{
+				// PKSelectPage's invite room: the join notification creates the room, which opens PvpRoomPage.
+				RoomManager.Instance.SendCreateRoomInvite(RoomMode.RoomMode_1v1, Session.Pid);
+				int roomId = 0;
+				Room room = null;
+				Until(() =>
+				{
+					lock (server.Sync)
+					{
+						roomId = server.Rooms.Values.Select(r => r.Id).LastOrDefault();
+					}
+					return (room = RoomManager.Instance.GetRoom(roomId)) != null;
+				});
+				Assert.Equal(RoomMode.RoomMode_1v1, room.RoomMode);
+				Assert.Equal(Session.Pid, room.GetMemberWithMemID(room.RoomOwnerIdx).member.playerId);
+				Assert.Equal(GlobalMiscData.GameMode.PVP, GlobalMiscData.Instance._gameMode);
+				// The page's exit clip ends with the PageBaseExitEnd animation event.
+				start.gameObject.SendMessage("PageBaseExitEnd");
+				Assert.Equal("PvpRoomPage", PageManager.Instance.GetCurPageName());
+
+				PvpRoomPage page = root.GetComponentInChildren<PvpRoomPage>();
+				page.OnClickBack();
+				page.gameObject.SendMessage("PageBaseExitEnd");
+				Assert.Equal(startName, PageManager.Instance.GetCurPageName());
+				Assert.Null(RoomManager.Instance.GetRoom(roomId));
+				Until(() =>
+				{
+					lock (server.Sync)
+					{
+						return !server.Rooms.ContainsKey(roomId);
+					}
+				});
+			}
+			finally
+			{
+				GlobalMiscData.Instance._gameMode = mode;
+			}
+		}
+
+		[Fact]
+		public void JoiningAMissingRoomTellsThePlayer()
+		{
+			Connect();
+			RoomManager.Instance.SendJoinRoom(-5, Session.Pid);
+			try
+			{
+				Until(() => UnityEngine.Object.FindObjectsOfType<SimpleAlertWidget>().SelectMany(w => w.GetComponentsInChildren<Text>()).Any(t => t.text == "Room not Found"));
+			}
+			finally
+			{
+				RoomManager.Instance.DetachEvent();
+			}
+		}
+
+		static byte[] Frame(int length, byte fill)
+		{
+			byte[] frame = new byte[length + 2];
+			BitConverter.GetBytes((short)length).CopyTo(frame, 0);
+			for (int i = 2; i < frame.Length; i++) frame[i] = fill;
+			return frame;
+		}
+
+		/// <summary>As NetworkTcp's read thread fills it: never more than the room left, which grows when full.</summary>
+		static void Feed(NetworkBuffer buffer, byte[] bytes)
+		{
+			for (int done = 0; done < bytes.Length;)
+			{
+				int n = Math.Min(bytes.Length - done, buffer.NoUseOfBufferSize());
+				Buffer.BlockCopy(bytes, done, buffer._buffer, buffer._endIndex, n);
+				buffer.ReadEnd(n);
+				done += n;
+			}
+		}
+
+		[Fact]
+		public void TheReadBufferYieldsWholeFramesFromSplitAndMergedReads()
+		{
+			NetworkBuffer buffer = new NetworkBuffer();
+			buffer.Init(64);
+			byte[] a = Frame(5, 1), b = Frame(3, 2), c = Frame(60, 3);
+			byte[] data;
+			// A frame split across reads waits for its last byte.
+			Feed(buffer, a.Take(4).ToArray());
+			Assert.False(buffer.GetPacket(out data));
+			// The rest of it arrives merged with the next frame and the start of a third.
+			Feed(buffer, a.Skip(4).Concat(b).Concat(c.Take(10)).ToArray());
+			Assert.True(buffer.GetPacket(out data));
+			Assert.Equal(new byte[] { 1, 1, 1, 1, 1 }, data);
+			Assert.True(buffer.GetPacket(out data));
+			Assert.Equal(new byte[] { 2, 2, 2 }, data);
+			Assert.False(buffer.GetPacket(out data));
+			// The third outgrows the buffer, which grows.
+			Feed(buffer, c.Skip(10).ToArray());
+			Assert.True(buffer.GetPacket(out data));
+			Assert.Equal(128, buffer._buffer.Length);
+			Assert.Equal(60, data.Length);
+			Assert.All(data, x => Assert.Equal(3, x));
+		}
+
+		static NTProtocol Proto(DataMapping dtype, ProtoBuf.IExtensible msg)
+		{
+			MemoryStream ms = new MemoryStream();
+			ProtoBuf.Serializer.Serialize(ms, msg);
+			NTProtocol p = new NTProtocol();
+			p.stype = 1;
+			p.dtype = (int)dtype;
+			p.data = ms.ToArray();
+			return p;
+		}
+
+		public static IEnumerable<object[]> BadMatchMessages()
+		{
+			MatchMoveToNtf move = new MatchMoveToNtf();
+			move.common = new NTCommon();
+			move.obstacleId = -1;
+			MatchEventNtf unknownEvent = new MatchEventNtf();
+			unknownEvent.common = new NTCommon();
+			unknownEvent.eventId = (int)EventMapping.CEventRoomFull;
+			MatchShotNtf noShots = new MatchShotNtf();
+			noShots.common = new NTCommon();
+			noShots.count = 1;
+			yield return new object[] { Proto(DataMapping.CMatchAIMoveToObsNtf, new MatchAIMoveToObsNtf()), PVPMsgExceptionCode.CommandErr };
+			yield return new object[] { Proto(DataMapping.CMatchMoveToNtf, move), PVPMsgExceptionCode.MovetoErr };
+			yield return new object[] { Proto(DataMapping.CMatchEventNtf, unknownEvent), PVPMsgExceptionCode.CommandErr };
+			yield return new object[] { Proto(DataMapping.CMatchShotNtf, noShots), PVPMsgExceptionCode.ShootErr };
+			yield return new object[] { Proto(DataMapping.CMatchResultNtf, new MatchResultNtf()), PVPMsgExceptionCode.ResultErr };
+		}
+
+		[Theory]
+		[MemberData(nameof(BadMatchMessages))]
+		public void TheMatchMappingRejectsMessagesItCannotRoute(NTProtocol proto, PVPMsgExceptionCode code)
+		{
+			PVPMsgException e = Assert.Throws<PVPMsgException>(() => new PvpNetworkDataMapping().GetCommonDataWithType(proto));
+			Assert.Equal(code, e.ErrCode);
+		}
+
+		[Fact]
+		public void TheMessageMappingRoutesNoticesByTheirTypeAndLeavesUnknownOnesEmpty()
+		{
+			MessageNtf notice = new MessageNtf();
+			notice.type = 2;
+			notice.data = "{}";
+			NTProtocol proto = Proto(DataMapping.CMessageNtf, notice);
+			proto.stype = 5;
+			NTCommonData routed = new NetworkMsgDataMapping().GetNetworkMsgDataWithType(proto);
+			Assert.Equal((int)ManagerNetID.notifyMsgManager, routed._netID);
+			Assert.Equal(2, routed._dataID);
+			Assert.Equal("{}", ((MessageNtf)routed._data).data);
+
+			NTCommonData unknown = new NetworkMsgDataMapping().GetNetworkMsgDataWithType(Proto(DataMapping.CMatchCreateRoomNtf, new MatchCreateRoomNtf()));
+			Assert.Null(unknown._data);
+			Assert.Equal(0, unknown._netID);
+		}
+	}
+}
