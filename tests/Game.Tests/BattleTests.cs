@@ -580,7 +580,6 @@ namespace Game.Tests
 			Assert.Equal(0, data.sp);
 			Assert.Equal(20000, data.totalSp);
 			Assert.Same(role.GetPrimaryWeapon(), data.playerWeapons[0]);
-			Assert.Equal(role.GetPrimaryWeapon().props.weapon_id, data.playerWeapons[0].props.weapon_id);
 			Assert.Equal(role.GetSecondaryWeapon().props.weapon_id, data.weaponSkill[0].skillId);
 			// Offline the soldier carries three grenades (1003) and three of item 1007.
 			Assert.Equal(new[] { 1003, 1007 }, data.skills.ConvertAll(k => k.skillId));
