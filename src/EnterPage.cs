@@ -58,6 +58,7 @@ public class EnterPage : PageBase {
 
     void Start() {
 
+        AttachEvent();
         StartAnim.SetActive(false);
         StartCoroutine(this.download());
         UIAudioManager.Instance.PlayBgMusic(UIAudioDefs.Fire_BG, 0.5f, true);

@@ -176,6 +176,10 @@ INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, ser
  (11010, 1, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
  (11020, 2, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
  (21010, 3, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '', '', '', '', '', '');
+-- Chapter 1's first stage on the hard and nightmare difficulties: the survival page asks whether they are unlocked.
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times) VALUES
+ (12010, 1, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
+ (13010, 1, 1, 1, 0, 3, 3, 'Level_1_1', 12010, 1, 7, 200, 200, 5, 2000, 2000, 60, 300, 10);
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1101001, 11010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
  (1101002, 11010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),

@@ -48,11 +48,11 @@ namespace Ixvovik
 		public StageData stage;
 
 		/// <summary>
-		/// The reply is a JSON array of players.
+		/// The reply is a JSON array of players; the empty object the offline start passes holds none.
 		/// </summary>
 		public static FriendInfoData[] CreateWithSrvJsonData(JsonData data)
 		{
-			return JsonMapper.ToObject<FriendInfoData[]>(data.ToJson());
+			return data.IsArray ? JsonMapper.ToObject<FriendInfoData[]>(data.ToJson()) : new FriendInfoData[0];
 		}
 	}
 }

@@ -3,7 +3,7 @@
 //   frames N            run N frames
 //   tap PATH            a pointer tap on the object at PATH (down, up, click: a Button raises onClick)
 //   call PATH METHOD [ARGS...]  call a public method of a component on the object at PATH (else a private one,
-//                       as an animation event reaches it: "call PAGE PageBaseExitEnd" ends a page's exit clip)
+//                       as a message reaches it)
 //   key NAME            press a key (Escape = back) and run a frame
 //   screen              print the active UI objects under MainUIRoot, with each Text's content
 //   quit                end
@@ -34,6 +34,8 @@ static class Program
 	static int Main()
 	{
 		Engine.SceneStart = StartScene;
+		// The game's scripts are loaded before the first scene, whose objects carry them.
+		System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(Booter).Module.ModuleHandle);
 		Engine.LoadScene("UIScene");
 		var lines = new BlockingCollection<string>();
 		new Thread(() =>
@@ -58,14 +60,8 @@ static class Program
 	/// <summary>Creates the start object of a scene that was loaded by name.</summary>
 	static void StartScene(string scene)
 	{
-		if (scene == "UIScene")
-		{
-			var root = new GameObject("MainUIRoot");
-			root.AddComponent<RectTransform>();
-			root.AddComponent<Canvas>();
-			root.AddComponent<Booter>();
-			return;
-		}
+		// UIScene's objects, MainUIRoot carrying Booter among them, are listed in Assets/Scenes/UIScene.txt.
+		if (scene == "UIScene") return;
 		var name = sceneScripts.TryGetValue(scene, out var s) ? s : scene;
 		var type = typeof(Booter).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
 		if (type == null)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine: Animator and Animation keep their parameters, states and clips and move nothing.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -14,9 +15,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>A state machine of animations: it keeps parameters, layer weights and each layer's state and
-	/// the time it started. With no controller asset here it knows no states of its own.</summary>
+	/// the time it started. Its controller's states are the ones a prefab list gives it (Resources), each with its
+	/// clip's length and the animation event the clip sends at its end.</summary>
 	public class Animator : Behaviour
 	{
+		internal List<(int hash, float length, string endEvent)> controller = new List<(int, float, string)>();
+		readonly Dictionary<int, (string endEvent, float due, int frame)> ending = new Dictionary<int, (string, float, int)>();
 		readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 		readonly HashSet<int> triggers = new HashSet<int>();
 		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
@@ -42,7 +46,13 @@ namespace UnityEngine
 		public void SetInteger(int id, int value) { ints[id] = value; }
 		public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
 		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-		public bool HasState(int layerIndex, int stateID) { return false; }
+		/// <summary>A base-layer state, known by its name or its full path ("Base Layer.Name").</summary>
+		internal void AddState(string name, float length, string endEvent)
+		{
+			controller.Add((StringToHash(name), length, endEvent));
+			controller.Add((StringToHash("Base Layer." + name), length, endEvent));
+		}
+		public bool HasState(int layerIndex, int stateID) { return layerIndex == 0 && controller.Exists(c => c.hash == stateID); }
 		public bool IsInTransition(int layerIndex) { return false; }
 
 		public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
@@ -52,6 +62,17 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			states[layer < 0 ? 0 : layer] = (stateNameHash, Time.time - normalizedTime);
+			ending.Remove(layer < 0 ? 0 : layer);
+			var clip = controller.Find(c => c.hash == stateNameHash);
+			if (clip.endEvent != null) ending[layer < 0 ? 0 : layer] = (clip.endEvent, Time.time + clip.length * (1f - normalizedTime), Time.frameCount);
+		}
+
+		/// <summary>Sends the end event of each layer's clip to the object's scripts once the clip has played out (a
+		/// zero-length clip the next frame), as Unity calls an animation event.</summary>
+		internal override void Tick()
+		{
+			foreach (var e in ending.ToArray())
+				if (e.Value.frame < Time.frameCount && e.Value.due <= Time.time && ending.Remove(e.Key)) gameObject.SendMessage(e.Value.endEvent);
 		}
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
 		{
@@ -64,6 +85,7 @@ namespace UnityEngine
 		public void Rebind()
 		{
 			states.Clear();
+			ending.Clear();
 			ints.Clear();
 			triggers.Clear();
 		}

@@ -374,14 +374,37 @@ namespace UnityEngine
 
 		internal static void QueueScene(string name, AsyncOperation op) { pendingScenes.Add(new KeyValuePair<string, AsyncOperation>(name, op)); }
 
-		/// <summary>Destroys what DontDestroyOnLoad did not keep, records the name, and lets the host create the start object.</summary>
+		/// <summary>Destroys what DontDestroyOnLoad did not keep, records the name, builds the scene's listed objects
+		/// and lets the host create the start object.</summary>
 		static void LoadSceneNow(string name)
 		{
 			foreach (var r in Roots().ToArray())
 				if (!kept.Contains(r)) DestroyNow(r);
 			ActiveScene = name;
 			Debug.Log("Scene loaded: " + name);
+			BuildScene(name);
 			SceneStart?.Invoke(name);
+		}
+
+		/// <summary>The objects a scene holds, as Assets/Scenes/NAME.txt lists them (scene files are engine data that is
+		/// not here): a path of names a line, then " : " and the components, engine or game scripts, its last object carries.</summary>
+		static void BuildScene(string name)
+		{
+			var file = System.IO.Path.Combine(Application.dataPath, "Scenes", name + ".txt");
+			if (!System.IO.File.Exists(file)) return;
+			foreach (var line in System.IO.File.ReadAllLines(file).Where(l => l.Trim().Length > 0 && !l.StartsWith("#")))
+			{
+				var parts = line.Split(new[] { " : " }, StringSplitOptions.None);
+				Transform t = null;
+				foreach (var n in parts[0].Split('/'))
+				{
+					var next = t == null ? Roots().FirstOrDefault(r => r.name == n && !kept.Contains(r))?.transform : t.Find(n);
+					if (next == null && (next = new GameObject(n).transform) != null && t != null) next.SetParent(t, false);
+					t = next;
+				}
+				foreach (var c in parts.Length > 1 ? parts[1].Split((char[])null, StringSplitOptions.RemoveEmptyEntries) : new string[0])
+					t.gameObject.AddComponent(typeof(Engine).Assembly.GetTypes().FirstOrDefault(x => x.Name == c && typeof(Component).IsAssignableFrom(x)) ?? Resources.GameType(c));
+			}
 		}
 
 		/// <summary>Sends OnApplicationQuit to the scene's behaviours.</summary>

@@ -29,12 +29,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A page prefab's exit clip ends with the PageBaseExitEnd animation event; the clip is engine
-		/// data that is not here, so the test plays its part.
+		/// A page prefab's exit clip ends with the PageBaseExitEnd animation event, which the engine
+		/// sends the next frame (the prefab's clip has no length here).
 		/// </summary>
 		static void EndExitClip(PageBase page)
 		{
-			page.gameObject.SendMessage("PageBaseExitEnd");
+			Engine.RunFrame();
 		}
 
 		[Fact]

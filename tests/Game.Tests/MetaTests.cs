@@ -38,10 +38,8 @@ namespace Game.Tests
 			Assert.NotNull(DBManager.Instance);
 			if (PageManager.Instance.GetCurPageName() == null)
 			{
-				GameObject root = new GameObject("MainUIRoot");
-				root.AddComponent<RectTransform>();
-				root.AddComponent<Canvas>();
-				root.AddComponent<Booter>();
+				// Its objects, MainUIRoot carrying Booter among them, as Assets/Scenes/UIScene.txt lists them.
+				Engine.LoadScene("UIScene");
 				Engine.RunFrame();
 			}
 			DataStore.Instance.InitPlayerTables();

@@ -366,13 +366,13 @@ namespace Game.Tests
 				Assert.Equal(RoomMode.RoomMode_1v1, room.RoomMode);
 				Assert.Equal(Session.Pid, room.GetMemberWithMemID(room.RoomOwnerIdx).member.playerId);
 				Assert.Equal(GlobalMiscData.GameMode.PVP, GlobalMiscData.Instance._gameMode);
-				// The page's exit clip ends with the PageBaseExitEnd animation event.
-				start.gameObject.SendMessage("PageBaseExitEnd");
+				// The page's exit clip ends with the PageBaseExitEnd animation event the next frame.
+				Engine.RunFrame();
 				Assert.Equal("PvpRoomPage", PageManager.Instance.GetCurPageName());
 
 				PvpRoomPage page = root.GetComponentInChildren<PvpRoomPage>();
 				page.OnClickBack();
-				page.gameObject.SendMessage("PageBaseExitEnd");
+				Engine.RunFrame();
 				Assert.Equal(startName, PageManager.Instance.GetCurPageName());
 				Assert.Null(RoomManager.Instance.GetRoom(roomId));
 				Until(() =>
