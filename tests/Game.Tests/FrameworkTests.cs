@@ -30,11 +30,14 @@ namespace Game.Tests
 
 		/// <summary>
 		/// A page prefab's exit clip ends with the PageBaseExitEnd animation event, which the engine
-		/// sends the next frame (the prefab's clip has no length here).
+		/// sends a frame after the clip starts (the prefab's clip has no length here); a page made
+		/// this frame starts its clips the next one.
 		/// </summary>
 		static void EndExitClip(PageBase page)
 		{
-			Engine.RunFrame();
+			string name = PageManager.Instance.GetCurPageName();
+			for (int i = 0; i < 5 && PageManager.Instance.GetCurPageName() == name; i++)
+				Engine.RunFrame();
 		}
 
 		[Fact]
