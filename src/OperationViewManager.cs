@@ -86,9 +86,13 @@ public class OperationViewManager : MonoBehaviour
 
     void PopViewNext()
     {
-        // Every close leads to PopSign7, so the chain steps after it are not reached through this
-        // method.
-        PopSign7();
+        switch (_status)
+        {
+            case Status.sign7: PopSign7(); break;
+            case Status.sign: PopSign(); break;
+            case Status.announcement: PopAnnouncement(); break;
+            case Status.bindFB: PopBindFB(); break;
+        }
     }
 
     bool IsUnLock()

@@ -249,6 +249,16 @@ namespace Game.Tests
 				UnityEngine.Object.FindObjectOfType<AwardGetInfo>().OnClickCancel();
 				page.OnClickClose();
 				Assert.DoesNotContain(Root().GetComponentsInChildren<Sign7PopPage>(), p => p != page);
+				// The login pop-ups go on: the month's sign-in when it can be signed, then the
+				// announcement; closing the announcement ends them.
+				PopPageBase next = PageManager.Instance.GetTopStackPopPage();
+				if (next is SignPage)
+				{
+					((SignPage)next).OnClickClose();
+					next = PageManager.Instance.GetTopStackPopPage();
+				}
+				Assert.IsType<AnnouncePage>(next).OnBack();
+				Assert.Null(PageManager.Instance.GetTopStackPopPage());
 			}
 			finally
 			{
