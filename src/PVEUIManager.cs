@@ -601,7 +601,9 @@ public class PVEUIManager : MonoBehaviour
 
     public void OnDestroy()
     {
-        _instance = null;
+        // A duplicate removed in Awake leaves the first instance in place.
+        if (_instance == this)
+            _instance = null;
     }
 
     public void EnableAwardMode(bool isAward)

@@ -130,14 +130,15 @@ INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELE
 INSERT INTO WeaponAppraise (id, appraise, appraise_ratio, decrease_Maxstar, fire_factor, hurt_factor) VALUES (1, 'B', 1, 0, 0, 1), (2, 'A', 1.2, 0, 10, 1.1);
 INSERT INTO WeaponWidgetUpgrade (id, type, wtype, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 60) SELECT 100000 + i, (i - 1) / 10 + 1, 1, (i - 1) % 10 + 1, 100 * ((i - 1) % 10 + 1), 1, 5001 FROM n;
 INSERT INTO StoreWeaponPreview (id, color, weapon_id) VALUES (1, 2, 101001), (2, 2, 101002);
-INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId) VALUES
- (1201, 'Skill/GrenadeLauncher', 'skill_1201', 1, 10, 0, 200, 1, 100, 1, 40, 5, 1201),
- (1004, 'Skill/Grenade', 'skill_1004', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0);
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId, skill_attribute) VALUES
+ (1201, 'Skill/GrenadeLauncher', 'skill_1201', 1, 10, 0, 200, 1, 100, 1, 40, 5, 1201, 1),
+ (1004, 'Skill/Grenade', 'skill_1004', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0, 0);
 INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, iEnemyBaseDamage, fEnemySkillFactor) VALUES
  (1002, 'Medkit', 'skill_1002', 1, 10, 200, 1, 100, 1, 100, 2);
 
 -- A campaign soldier bot (TaskLevel.Spawn): level 2, health factor 1.5, stats of BotProp 1, AI config 1.
-INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (101, 2, 'Soldier_Bot', 1, 'bot_101', 1, 1, 3, 1.5, 1, 1, 1, 1);
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (101, 2, 'Soldier_Bot', 1, 'bot_101', 1, 1, 3, 1.5, 1, 1, 1, 1),
+ (102, 1, 'Soldier_Rifle', 1, 'bot_102', 1, 1, 3, 1, 1, 1, 1, 1);
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (1, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 1);
 INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval) VALUES (1, 1, 2, 1, 1);
 

@@ -60,8 +60,8 @@ static class Program
 	/// <summary>Creates the start object of a scene that was loaded by name.</summary>
 	static void StartScene(string scene)
 	{
-		// UIScene's objects, MainUIRoot carrying Booter among them, are listed in Assets/Scenes/UIScene.txt.
-		if (scene == "UIScene") return;
+		// A scene listed in Assets/Scenes/NAME.txt (UIScene: MainUIRoot carrying Booter; Loading; a level) has its objects built by the engine.
+		if (System.IO.File.Exists(System.IO.Path.Combine(Application.dataPath, "Scenes", scene + ".txt"))) return;
 		var name = sceneScripts.TryGetValue(scene, out var s) ? s : scene;
 		var type = typeof(Booter).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
 		if (type == null)

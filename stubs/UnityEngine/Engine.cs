@@ -387,7 +387,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>The objects a scene holds, as Assets/Scenes/NAME.txt lists them (scene files are engine data that is
-		/// not here): a path of names a line, then " : " and the components, engine or game scripts, its last object carries.</summary>
+		/// not here): a path of names a line, then " : " and the components, engine or game scripts, its last object carries,
+		/// each followed by any "path=value" the scene sets on it (as Assets/PrefabParts.txt sets one).</summary>
 		static void BuildScene(string name)
 		{
 			var file = System.IO.Path.Combine(Application.dataPath, "Scenes", name + ".txt");
@@ -402,8 +403,21 @@ namespace UnityEngine
 					if (next == null && (next = new GameObject(n).transform) != null && t != null) next.SetParent(t, false);
 					t = next;
 				}
+				Component added = null;
 				foreach (var c in parts.Length > 1 ? parts[1].Split((char[])null, StringSplitOptions.RemoveEmptyEntries) : new string[0])
-					t.gameObject.AddComponent(typeof(Engine).Assembly.GetTypes().FirstOrDefault(x => x.Name == c && typeof(Component).IsAssignableFrom(x)) ?? Resources.GameType(c));
+				{
+					if (c.Contains('='))
+					{
+						// path=value: a value the scene sets on the component named before it, as Assets/PrefabParts.txt sets one.
+						Resources.Set((MonoBehaviour)added, added, c, false);
+						continue;
+					}
+					added = t.gameObject.AddComponent(typeof(Engine).Assembly.GetTypes().FirstOrDefault(x => x.Name == c && typeof(Component).IsAssignableFrom(x)) ?? Resources.GameType(c));
+					// A serialized array or list that the scene leaves unset is empty, never null.
+					foreach (var f in added.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(added) == null))
+						if (f.FieldType.IsArray) f.SetValue(added, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(added, Activator.CreateInstance(f.FieldType));
+				}
 			}
 		}
 

@@ -137,5 +137,83 @@ namespace Game.Tests
 			Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
 			Assert.NotNull(Root.GetComponentInChildren<GameMainPage>());
 		}
+
+		/// <summary>
+		/// The campaign's first stage as the player plays it from the hub: the survival page's Attack opens
+		/// WeaponReplace, whose battle button (after the chapter's story) loads Loading and then the stage's
+		/// scene, Level_1_1, built from its list. The player is created and a wave spawns its enemy; killing
+		/// it wins (TaskManager), the close-up plays, the win page shows, and its OK returns to the hub.
+		/// </summary>
+		[Fact]
+		public void CampaignStageRunsFromTheHubToItsWinAndBack()
+		{
+			bool finishTutorial = GlobalMiscData.FinishTutorial;
+			int stage = SectionManager.Instance.CurLevelId;
+			// As the tutorials leave the player (the first stage's tutorial variant is done).
+			GlobalMiscData.FinishTutorial = true;
+			try
+			{
+				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+				{
+					Play();
+				}
+				ClosePopPages();
+				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(3);
+				Frames(2);
+				// The stage's widget on the page, tapped.
+				EventDispatcher.SendEvent(UIEventKeyDef.UI_SLP_LevelSelected, DAO<Ixvovik.StageLevel>.GetById(11010));
+				Root.GetComponentInChildren<SurvivalModePage>().AttackBtnClicked();
+				Frames(2);
+				Assert.Equal(11010, SectionManager.Instance.CurLevelId);
+				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				Frames(1);
+				// A chapter's first stage tells its story first; the player taps through it.
+				ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
+				if (story != null)
+				{
+					story.OnClickEvent(null);
+				}
+				for (int i = 0; i < 60 && Pawn.AlivedPawns.Count == 0; i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal("Level_1_1", Engine.ActiveScene);
+				ActionController player = ActorManager.Instance.LocalPlayer;
+				Assert.Equal("Soldier", player.name);
+				Assert.Equal(player.ConfigData.hp, player._hitPoint.Value);
+				Assert.NotEmpty(Pawn.AlivedPawns);
+
+				// The player's gun hits each enemy in the head until the level is won and its win page shows.
+				HWeapon gun = player._aiAgent._weaponManager.MasterWeapon;
+				WinPage win = null;
+				for (int i = 0; i < 600 && win == null; i++)
+				{
+					foreach (Pawn bot in Pawn.AlivedPawns.ToArray())
+					{
+						Collider head = bot.transform.Find("Head").GetComponent<Collider>();
+						gun.OnHitPawn(new RaycastHit { collider = head, distance = 10, point = head.transform.position }, Vector3.forward, false);
+					}
+					Frames(1);
+					win = UnityEngine.Object.FindObjectOfType<WinPage>();
+				}
+				Assert.NotNull(win);
+				Assert.Empty(Pawn.AlivedPawns);
+
+				win.OnClickOK();
+				for (int i = 0; i < 10 && PageManager.Instance.GetCurPageName() == null; i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal("UIScene", Engine.ActiveScene);
+				Assert.Equal("SurvivalModePage", PageManager.Instance.GetCurPageName());
+				Assert.NotNull(Root.GetComponentInChildren<SurvivalModePage>());
+			}
+			finally
+			{
+				GlobalMiscData.FinishTutorial = finishTutorial;
+				// The stage the other areas' tests found selected.
+				SectionManager.Instance.SetSubLevelId(stage);
+			}
+		}
 	}
 }
