@@ -158,6 +158,9 @@ namespace Game.Tests
 					Play();
 				}
 				ClosePopPages();
+				// After the first stage a player who hasn't played the second goes back to the hub
+				// (PVEUIManager.CheckTutorialPhase), otherwise to the page the stage was chosen on.
+				string back = StageManager.Instance.IsStageLevelPlayed(11020) ? "SurvivalModePage" : "GameMainPage";
 				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(3);
 				Frames(2);
 				// The stage's widget on the page, tapped.
@@ -200,13 +203,12 @@ namespace Game.Tests
 				Assert.Empty(Pawn.AlivedPawns);
 
 				win.OnClickOK();
-				for (int i = 0; i < 10 && PageManager.Instance.GetCurPageName() == null; i++)
+				for (int i = 0; i < 10 && PageManager.Instance.GetCurPageName() != back; i++)
 				{
 					Frames(1);
 				}
 				Assert.Equal("UIScene", Engine.ActiveScene);
-				Assert.Equal("SurvivalModePage", PageManager.Instance.GetCurPageName());
-				Assert.NotNull(Root.GetComponentInChildren<SurvivalModePage>());
+				Assert.Equal(back, PageManager.Instance.GetCurPageName());
 			}
 			finally
 			{
