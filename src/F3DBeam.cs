@@ -27,12 +27,18 @@ public class F3DBeam : MonoBehaviour
 		_line.enabled = false;
 	}
 
-	/// <summary>
-	/// A local player aims where the camera looks, anyone else at target (a world point).
-	/// </summary>
 	public void Fire(out RaycastHit hitPoint, out bool ishit, AIAgent owner, Vector3 target)
 	{
-		Vector3 origin = transform.position;
+		_line.SetPosition(0, transform.position);
+		_line.SetPosition(1, Cast(transform.position, owner, target, maxLength, out hitPoint, out ishit));
+	}
+
+	/// <summary>
+	/// Casts a beam from origin up to maxLength and gives where it ends: a local player aims where
+	/// the camera looks, anyone else at target (a world point).
+	/// </summary>
+	public static Vector3 Cast(Vector3 origin, AIAgent owner, Vector3 target, float maxLength, out RaycastHit hitPoint, out bool ishit)
+	{
 		Vector3 aim = target;
 		if (owner.IsLocalPlayer && PVECameraController.Instance != null)
 		{
@@ -42,8 +48,7 @@ public class F3DBeam : MonoBehaviour
 		}
 		Vector3 direction = aim - origin;
 		ishit = Physics.Raycast(origin, direction, out hitPoint, maxLength, BeamMask());
-		_line.SetPosition(0, origin);
-		_line.SetPosition(1, ishit ? hitPoint.point : origin + direction.normalized * maxLength);
+		return ishit ? hitPoint.point : origin + direction.normalized * maxLength;
 	}
 
 	/// <summary>

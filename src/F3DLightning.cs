@@ -32,16 +32,7 @@ public class F3DLightning : MonoBehaviour
 	public void Fire(out RaycastHit hitPoint, out bool ishit, AIAgent owner, Vector3 target)
 	{
 		Vector3 origin = transform.position;
-		Vector3 aim = target;
-		if (owner.IsLocalPlayer && PVECameraController.Instance != null)
-		{
-			Transform view = PVECameraController.Instance.Core.transform;
-			RaycastHit viewHit;
-			aim = Physics.Raycast(view.position, view.forward, out viewHit, maxLength, F3DBeam.BeamMask()) ? viewHit.point : view.position + view.forward * maxLength;
-		}
-		Vector3 direction = aim - origin;
-		ishit = Physics.Raycast(origin, direction, out hitPoint, maxLength, F3DBeam.BeamMask());
-		Vector3 end = ishit ? hitPoint.point : origin + direction.normalized * maxLength;
+		Vector3 end = F3DBeam.Cast(origin, owner, target, maxLength, out hitPoint, out ishit);
 
 		int count = Mathf.Max(2, segments);
 		_line.SetVertexCount(count);
