@@ -387,8 +387,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>The objects a scene holds, as Assets/Scenes/NAME.txt lists them (scene files are engine data that is
-		/// not here): a path of names a line, then " : " and the components, engine or game scripts, its last object carries,
-		/// each followed by any "path=value" the scene sets on it (as Assets/PrefabParts.txt sets one).</summary>
+		/// not here): a path of names a line, then " : " and the components, engine, plugin or game scripts, its last object
+		/// carries, each followed by any "path=value" the scene sets on it (as Assets/PrefabParts.txt sets one); "pos=x,y,z",
+		/// "tag=Name" and "layer=N" anywhere after " : " place the object itself.</summary>
 		static void BuildScene(string name)
 		{
 			var file = System.IO.Path.Combine(Application.dataPath, "Scenes", name + ".txt");
@@ -409,10 +410,10 @@ namespace UnityEngine
 					if (c.Contains('='))
 					{
 						// path=value: a value the scene sets on the component named before it, as Assets/PrefabParts.txt sets one.
-						Resources.Set((MonoBehaviour)added, added, c, false);
+						if (!Resources.Place(t.gameObject, c)) Resources.Set(added, added, c, false);
 						continue;
 					}
-					added = t.gameObject.AddComponent(typeof(Engine).Assembly.GetTypes().FirstOrDefault(x => x.Name == c && typeof(Component).IsAssignableFrom(x)) ?? Resources.GameType(c));
+					added = t.gameObject.AddComponent(Resources.ComponentType(c));
 					// A serialized array or list that the scene leaves unset is empty, never null.
 					foreach (var f in added.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(added) == null))
 						if (f.FieldType.IsArray) f.SetValue(added, Array.CreateInstance(f.FieldType.GetElementType(), 0));
