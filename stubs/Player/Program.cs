@@ -2,8 +2,12 @@
 // the start object of each scene the game loads later, runs frames, and takes commands on standard input:
 //   frames N            run N frames
 //   tap PATH            a pointer tap on the object at PATH (down, up, click: a Button raises onClick)
+//   down PATH           press the pointer on the object at PATH and hold it (pointer-down)
+//   up PATH             release it (pointer-up; a click too when it is released on the object it went down on)
 //   call PATH METHOD [ARGS...]  call a public method of a component on the object at PATH (else a private one,
-//                       as a message reaches it)
+//                       as a message reaches it); an argument for a GameObject or Component parameter is a path
+//                       (that object, or its component of the parameter's type), for an event data parameter a path
+//                       (pointer data on that object); "null" passes null
 //   key NAME            press a key (Escape = back) and run a frame
 //   screen              print the active UI objects under MainUIRoot, with each Text's content
 //   quit                end
@@ -90,6 +94,12 @@ static class Program
 				case "tap":
 					Tap(Need(args, 1));
 					break;
+				case "down":
+					Down(Need(args, 1));
+					break;
+				case "up":
+					Up(Need(args, 1));
+					break;
 				case "call":
 					Call(Need(args, 1), Need(args, 2), args.Skip(3).ToArray());
 					break;
@@ -150,6 +160,41 @@ static class Program
 		Console.WriteLine("nothing at " + path + " takes a tap");
 	}
 
+	static PointerEventData press;
+
+	/// <summary>The nearest object (itself or a parent) that takes the pointer: one with a down or click handler.</summary>
+	static Transform Pressable(string path)
+	{
+		for (var t = Find(path).transform; t != null; t = t.parent)
+			if (t.GetComponents<IPointerDownHandler>().Length > 0 || t.GetComponents<IPointerClickHandler>().Length > 0) return t;
+		Console.WriteLine("nothing at " + path + " takes the pointer");
+		return null;
+	}
+
+	/// <summary>The pointer goes down on the object and stays down until "up".</summary>
+	static void Down(string path)
+	{
+		var t = Pressable(path);
+		if (t == null) return;
+		press = new PointerEventData { pointerPress = t.gameObject };
+		foreach (var h in t.GetComponents<IPointerDownHandler>()) h.OnPointerDown(press);
+		Console.WriteLine("down " + Path(t));
+	}
+
+	/// <summary>The pointer comes up on the object: pointer-up, and a click when it went down on the same object.</summary>
+	static void Up(string path)
+	{
+		var t = Pressable(path);
+		if (t == null) return;
+		var data = press != null && press.pointerPress == t.gameObject ? press : new PointerEventData();
+		press = null;
+		foreach (var h in t.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+		if (data.pointerPress == t.gameObject)
+			foreach (var h in t.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+		data.pointerPress = null;
+		Console.WriteLine("up " + Path(t));
+	}
+
 	/// <summary>Calls the first component method of that name that takes the given number of arguments, each
 	/// converted from its text to the parameter's type, public ones first; prints what it returns.</summary>
 	static void Call(string path, string method, string[] texts)
@@ -201,6 +246,15 @@ static class Program
 	static object Convert(string text, Type type)
 	{
 		if (type == typeof(string)) return text;
+		if (text == "null" && !type.IsValueType) return null;
+		if (type == typeof(GameObject)) return Find(text);
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			var c = Find(text).GetComponent(type);
+			if (c == null) throw new ArgumentException("the object at " + text + " has no " + type.Name);
+			return c;
+		}
+		if (typeof(BaseEventData).IsAssignableFrom(type)) return new PointerEventData { pointerPress = Find(text) };
 		if (type.IsEnum) return Enum.Parse(type, text, true);
 		if (type == typeof(object)) return text;
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
