@@ -9,7 +9,10 @@
 //                       (that object, or its component of the parameter's type), for an event data parameter a path
 //                       (pointer data on that object); "null" passes null
 //   key NAME            press a key (Escape = back) and run a frame
-//   screen              print the active UI objects under MainUIRoot, with each Text's content
+//   screen              print every active root object that holds UI (a RectTransform or Canvas root) and what is
+//                       under it, with each Text's content; same-named siblings after the first are numbered "name#2", ...
+// A PATH is a path of object names from a root ("MainUIRoot/GameMainPage_zy(Clone)/teamButton"); "name#N" picks the Nth
+// active object of that name among its siblings, as screen numbers them.
 //   quit                end
 // While no command comes it runs frames at the game's pace; it ends when standard input closes.
 using System;
@@ -134,9 +137,22 @@ static class Program
 		return args[i];
 	}
 
+	/// <summary>The active object at the path from a root, "name#N" the Nth active sibling of that name; else, for a path
+	/// without numbers, the object GameObject.Find finds.</summary>
 	static GameObject Find(string path)
 	{
-		var go = GameObject.Find(path);
+		Transform found = null;
+		foreach (var part in path.Split('/'))
+		{
+			var hash = part.LastIndexOf('#');
+			var n = 1;
+			var name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
+			if (hash <= 0 || name == part) n = 1;
+			var level = found == null ? Engine.Roots().Select(r => r.transform) : Enumerable.Range(0, found.childCount).Select(found.GetChild);
+			found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+			if (found == null) break;
+		}
+		var go = found != null ? found.gameObject : path.Contains('#') ? null : GameObject.Find(path);
 		if (go == null) throw new ArgumentException("no active object at " + path);
 		return go;
 	}
@@ -260,35 +276,41 @@ static class Program
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The active objects under MainUIRoot, indented by depth; a Text's content in quotes, and a mark
-	/// on objects that take taps.</summary>
+	/// <summary>The active root objects that hold UI and what is under them, indented by depth; a Text's content in
+	/// quotes, and a mark on objects that take taps.</summary>
 	static void PrintScreen()
 	{
-		var root = GameObject.Find("MainUIRoot");
-		if (root == null)
-		{
-			Console.WriteLine("(no MainUIRoot; scene " + Engine.ActiveScene + ", roots: " + string.Join(", ", Engine.Roots().Where(r => r.activeInHierarchy).Select(r => r.name)) + ")");
-			return;
-		}
-		Print(root.transform, 0);
+		var roots = Engine.Roots().Where(r => r.activeInHierarchy && (r.transform is RectTransform || r.GetComponent<Canvas>() != null)).Select(r => r.transform).ToList();
+		if (roots.Count == 0) Console.WriteLine("(no UI; scene " + Engine.ActiveScene + ", roots: " + string.Join(", ", Engine.Roots().Where(r => r.activeInHierarchy).Select(r => r.name)) + ")");
+		foreach (var t in roots) Print(t, Numbered(t, roots), 0);
 		Console.WriteLine("--");
 	}
 
-	static void Print(Transform t, int depth)
+	/// <summary>The object's name, "#N" added when it is the Nth active one of that name among its siblings (N > 1).</summary>
+	static string Numbered(Transform t, IList<Transform> siblings)
 	{
-		if (!t.gameObject.activeInHierarchy) return;
-		var line = new string(' ', depth * 2) + t.name;
+		var n = siblings.TakeWhile(s => s != t).Count(s => s.name == t.name && s.gameObject.activeInHierarchy) + 1;
+		return n > 1 ? t.name + "#" + n : t.name;
+	}
+
+	static void Print(Transform t, string name, int depth)
+	{
+		var line = new string(' ', depth * 2) + name;
 		var text = t.GetComponent<Text>();
 		if (text != null && text.enabled) line += " \"" + (text.text ?? "").Replace("\n", "\\n") + "\"";
 		var input = t.GetComponent<InputField>();
 		if (input != null) line += " [input \"" + input.text + "\"]";
 		if (t.GetComponents<IPointerClickHandler>().Length > 0) line += " [tap]";
 		Console.WriteLine(line);
-		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
+		var children = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy).ToList();
+		foreach (var c in children) Print(c, Numbered(c, children), depth + 1);
 	}
 
+	/// <summary>The object's path as commands take it, numbered names included.</summary>
 	static string Path(Transform t)
 	{
-		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+		var siblings = t.parent == null ? Engine.Roots().Select(r => r.transform).ToList() : Enumerable.Range(0, t.parent.childCount).Select(t.parent.GetChild).ToList();
+		var name = Numbered(t, siblings);
+		return t.parent == null ? name : Path(t.parent) + "/" + name;
 	}
 }
