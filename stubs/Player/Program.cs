@@ -4,6 +4,8 @@
 //   tap PATH            a pointer tap on the object at PATH (down, up, click: a Button raises onClick)
 //   down PATH           press the pointer on the object at PATH and hold it (pointer-down)
 //   up PATH             release it (pointer-up; a click too when it is released on the object it went down on)
+//   drag PATH DX DY     drag a finger DX, DY pixels (right, up) from the screen's centre on the object at PATH: a drag
+//                       event carrying the move, a frame, then the end of the drag
 //   call PATH METHOD [ARGS...]  call a public method of a component on the object at PATH (else a private one,
 //                       as a message reaches it); an argument for a GameObject or Component parameter is a path
 //                       (that object, or its component of the parameter's type), for an event data parameter a path
@@ -102,6 +104,9 @@ static class Program
 					break;
 				case "up":
 					Up(Need(args, 1));
+					break;
+				case "drag":
+					Drag(Need(args, 1), float.Parse(Need(args, 2), CultureInfo.InvariantCulture), float.Parse(Need(args, 3), CultureInfo.InvariantCulture));
 					break;
 				case "call":
 					Call(Need(args, 1), Need(args, 2), args.Skip(3).ToArray());
@@ -209,6 +214,26 @@ static class Program
 			foreach (var h in t.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
 		data.pointerPress = null;
 		Console.WriteLine("up " + Path(t));
+	}
+
+	/// <summary>A drag as the event system delivers it to the nearest object (itself or a parent) that handles drags.</summary>
+	static void Drag(string path, float dx, float dy)
+	{
+		for (var t = Find(path).transform; t != null; t = t.parent)
+		{
+			var drags = t.GetComponents<IDragHandler>();
+			if (drags.Length == 0) continue;
+			var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			var move = new Vector2(dx, dy);
+			var data = new PointerEventData { pointerPress = t.gameObject, pressPosition = start, position = start + move, delta = move };
+			UnityEngine.Input.Touch(data.position);
+			foreach (var h in drags) h.OnDrag(data);
+			Engine.RunFrame();
+			foreach (var h in t.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+			Console.WriteLine("dragged " + Path(t));
+			return;
+		}
+		Console.WriteLine("nothing at " + path + " takes a drag");
 	}
 
 	/// <summary>Calls the first component method of that name that takes the given number of arguments, each

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Screen, and Input fed by the host (keys it presses; no mouse or touch here).
+// Stand-in for Unity's engine: Screen, and Input fed by the host (keys it presses, the finger it drags; no mouse here).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,11 +18,15 @@ namespace UnityEngine
 		public static int height { get; } = 720;
 	}
 
-	/// <summary>Keys the host presses count as down during the next frame; no pointer is ever down.</summary>
+	/// <summary>Keys the host presses count as down during the next frame; the first touch is where the host's drag put it.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		static int pressFrame = -1;
+		static Vector2 touch;
+
+		/// <summary>Called by the host: the first finger is at that screen point.</summary>
+		public static void Touch(Vector2 position) { touch = position; }
 
 		/// <summary>Called by the host: the key is down in the frame that runs next.</summary>
 		public static void Press(KeyCode key)
@@ -35,6 +39,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return pressFrame == Time.frameCount && pressed.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static Touch GetTouch(int index) { return new Touch(); }
+		public static Touch GetTouch(int index) { return new Touch { position = touch }; }
 	}
 }
