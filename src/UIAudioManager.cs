@@ -40,7 +40,7 @@ public class UIAudioManager : MonoBehaviour
 		AudioClip clip;
 		if (!_clips.TryGetValue(path, out clip))
 		{
-			clip = Resources.Load(path) as AudioClip;
+			clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
 			_clips[path] = clip;
 		}
 		return clip;
