@@ -17,6 +17,8 @@
 // active object of that name among its siblings, as screen numbers them.
 //   quit                end
 // While no command comes it runs frames at the game's pace; it ends when standard input closes.
+// Option: --online   play the online mode (GameRoot.netStatVersion = 1: the game server of stubs/GameServer) instead of the
+//                    game being its own server.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -40,8 +42,9 @@ static class Program
 		{ "LoadingGVE", "GVELoadingPage" },
 	};
 
-	static int Main()
+	static int Main(string[] options)
 	{
+		if (options.Contains("--online")) GameRoot.netStatVersion = 1;
 		Engine.SceneStart = StartScene;
 		// The game's scripts are loaded before the first scene, whose objects carry them.
 		System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(Booter).Module.ModuleHandle);
