@@ -91,6 +91,8 @@ namespace Game.Tests
 			{
 				Play();
 				Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
+				// Play starts the game's background music (UIAudioManager, on GameRoot).
+				Assert.Contains(GameRoot.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Bg_Game");
 				Assert.NotNull(Root.GetComponentInChildren<GameMainPage>());
 				Assert.Null(Root.GetComponentInChildren<EnterPage>());
 				UserRoleSrvData player = UserRoleManager.Instance.userRoleInfo.srvData;
