@@ -13,9 +13,9 @@
 //   key NAME            press a key (Escape = back) and run a frame
 //   screen              print every active root object that holds UI (a RectTransform or Canvas root) and what is
 //                       under it, with each Text's content; same-named siblings after the first are numbered "name#2", ...
+//   quit                end
 // A PATH is a path of object names from a root ("MainUIRoot/GameMainPage_zy(Clone)/teamButton"); "name#N" picks the Nth
 // active object of that name among its siblings, as screen numbers them.
-//   quit                end
 // While no command comes it runs frames at the game's pace; it ends when standard input closes.
 // Option: --online   play the online mode (GameRoot.netStatVersion = 1: the game server of stubs/GameServer) instead of the
 //                    game being its own server.
@@ -155,9 +155,8 @@ static class Program
 			var hash = part.LastIndexOf('#');
 			var n = 1;
 			var name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
-			if (hash <= 0 || name == part) n = 1;
 			var level = found == null ? Engine.Roots().Select(r => r.transform) : Enumerable.Range(0, found.childCount).Select(found.GetChild);
-			found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+			found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(name == part ? 0 : n - 1).FirstOrDefault();
 			if (found == null) break;
 		}
 		var go = found != null ? found.gameObject : path.Contains('#') ? null : GameObject.Find(path);
@@ -310,7 +309,7 @@ static class Program
 	{
 		var roots = Engine.Roots().Where(r => r.activeInHierarchy && (r.transform is RectTransform || r.GetComponent<Canvas>() != null)).Select(r => r.transform).ToList();
 		if (roots.Count == 0) Console.WriteLine("(no UI; scene " + Engine.ActiveScene + ", roots: " + string.Join(", ", Engine.Roots().Where(r => r.activeInHierarchy).Select(r => r.name)) + ")");
-		foreach (var t in roots) Print(t, Numbered(t, roots), 0);
+		foreach (var t in roots) Print(t, Numbered(t, Engine.Roots().Select(r => r.transform).ToList()), 0);
 		Console.WriteLine("--");
 	}
 
