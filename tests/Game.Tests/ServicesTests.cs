@@ -74,6 +74,11 @@ namespace Game.Tests
 		{
 			Reply r = new Reply();
 			service(d => { r.Ok = true; r.Data = d; });
+			// A refusal shows the game's error notice; the player closes it with its button.
+			while (PageManager.Instance.GetTopStackPopPage() is SimplePopPage notice)
+			{
+				notice.BtnClicked(1);
+			}
 			return r;
 		}
 
