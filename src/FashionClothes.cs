@@ -221,7 +221,7 @@ public class FashionClothes : WidgetBase {
         SimplePopPage.Options options = new SimplePopPage.Options();
         options.style = SimplePopPage.Style.TwoBtn;
 
-        options.title = Localization.Instance.GetText("warn031");
+        options.title = Localization.Instance.GetText("warn001");
         options.content = updateDesc;
         options.ignorAndroidBack = true;
         options.tipLBtn = Localization.Instance.GetText("button001");
@@ -241,7 +241,7 @@ public class FashionClothes : WidgetBase {
         SimplePopPage.Options options = new SimplePopPage.Options();
         options.style = SimplePopPage.Style.TwoBtn;
 
-        options.title = Localization.Instance.GetText("warn031");
+        options.title = Localization.Instance.GetText("warn001");
         options.content = updateDesc;
         options.ignorAndroidBack = true;
         options.tipLBtn = Localization.Instance.GetText("button001");

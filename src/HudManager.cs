@@ -540,7 +540,7 @@ public class HudManager : MonoBehaviour
         option.style = SimplePopPage.Style.TwoBtn;
         option.title = Localization.Instance.GetText("warn001");
         option.content = Localization.Instance.GetText("warn011");
-        option.tipRBtn = Localization.Instance.GetText("button001");
+        option.tipRBtn = Localization.Instance.GetText("button003");
         option.title = Localization.Instance.GetText("warn001");
         option.tipLBtn = Localization.Instance.GetText("shop013");
         option.needX = true;
@@ -561,7 +561,7 @@ public class HudManager : MonoBehaviour
         option.style = SimplePopPage.Style.TwoBtn;
         option.title = Localization.Instance.GetText("warn001");
         option.content = Localization.Instance.GetText("warn008");
-        option.tipRBtn = Localization.Instance.GetText("button001");
+        option.tipRBtn = Localization.Instance.GetText("button006");
         option.tipLBtn = Localization.Instance.GetText("shop013");
         option.actionRBtn = () =>
         {
