@@ -2,10 +2,19 @@
 // the start object of each scene the game loads later, runs frames, and takes commands on standard input:
 //   frames N            run N frames
 //   tap PATH            a pointer tap on the object at PATH (down, up, click: a Button raises onClick)
+//   down PATH           press the pointer on the object at PATH and hold it (pointer-down)
+//   up PATH             release it (pointer-up; a click too when it is released on the object it went down on)
+//   drag PATH DX DY     drag a finger DX, DY pixels (right, up) from the screen's centre on the object at PATH: a drag
+//                       event carrying the move, a frame, then the end of the drag
 //   call PATH METHOD [ARGS...]  call a public method of a component on the object at PATH (else a private one,
-//                       as a message reaches it)
+//                       as a message reaches it); an argument for a GameObject or Component parameter is a path
+//                       (that object, or its component of the parameter's type), for an event data parameter a path
+//                       (pointer data on that object); "null" passes null
 //   key NAME            press a key (Escape = back) and run a frame
-//   screen              print the active UI objects under MainUIRoot, with each Text's content
+//   screen              print every active root object that holds UI (a RectTransform or Canvas root) and what is
+//                       under it, with each Text's content; same-named siblings after the first are numbered "name#2", ...
+// A PATH is a path of object names from a root ("MainUIRoot/GameMainPage_zy(Clone)/teamButton"); "name#N" picks the Nth
+// active object of that name among its siblings, as screen numbers them.
 //   quit                end
 // While no command comes it runs frames at the game's pace; it ends when standard input closes.
 using System;
@@ -90,6 +99,15 @@ static class Program
 				case "tap":
 					Tap(Need(args, 1));
 					break;
+				case "down":
+					Down(Need(args, 1));
+					break;
+				case "up":
+					Up(Need(args, 1));
+					break;
+				case "drag":
+					Drag(Need(args, 1), float.Parse(Need(args, 2), CultureInfo.InvariantCulture), float.Parse(Need(args, 3), CultureInfo.InvariantCulture));
+					break;
 				case "call":
 					Call(Need(args, 1), Need(args, 2), args.Skip(3).ToArray());
 					break;
@@ -124,9 +142,22 @@ static class Program
 		return args[i];
 	}
 
+	/// <summary>The active object at the path from a root, "name#N" the Nth active sibling of that name; else, for a path
+	/// without numbers, the object GameObject.Find finds.</summary>
 	static GameObject Find(string path)
 	{
-		var go = GameObject.Find(path);
+		Transform found = null;
+		foreach (var part in path.Split('/'))
+		{
+			var hash = part.LastIndexOf('#');
+			var n = 1;
+			var name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
+			if (hash <= 0 || name == part) n = 1;
+			var level = found == null ? Engine.Roots().Select(r => r.transform) : Enumerable.Range(0, found.childCount).Select(found.GetChild);
+			found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+			if (found == null) break;
+		}
+		var go = found != null ? found.gameObject : path.Contains('#') ? null : GameObject.Find(path);
 		if (go == null) throw new ArgumentException("no active object at " + path);
 		return go;
 	}
@@ -148,6 +179,61 @@ static class Program
 			return;
 		}
 		Console.WriteLine("nothing at " + path + " takes a tap");
+	}
+
+	static PointerEventData press;
+
+	/// <summary>The nearest object (itself or a parent) that takes the pointer: one with a down or click handler.</summary>
+	static Transform Pressable(string path)
+	{
+		for (var t = Find(path).transform; t != null; t = t.parent)
+			if (t.GetComponents<IPointerDownHandler>().Length > 0 || t.GetComponents<IPointerClickHandler>().Length > 0) return t;
+		Console.WriteLine("nothing at " + path + " takes the pointer");
+		return null;
+	}
+
+	/// <summary>The pointer goes down on the object and stays down until "up".</summary>
+	static void Down(string path)
+	{
+		var t = Pressable(path);
+		if (t == null) return;
+		press = new PointerEventData { pointerPress = t.gameObject };
+		foreach (var h in t.GetComponents<IPointerDownHandler>()) h.OnPointerDown(press);
+		Console.WriteLine("down " + Path(t));
+	}
+
+	/// <summary>The pointer comes up on the object: pointer-up, and a click when it went down on the same object.</summary>
+	static void Up(string path)
+	{
+		var t = Pressable(path);
+		if (t == null) return;
+		var data = press != null && press.pointerPress == t.gameObject ? press : new PointerEventData();
+		press = null;
+		foreach (var h in t.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+		if (data.pointerPress == t.gameObject)
+			foreach (var h in t.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+		data.pointerPress = null;
+		Console.WriteLine("up " + Path(t));
+	}
+
+	/// <summary>A drag as the event system delivers it to the nearest object (itself or a parent) that handles drags.</summary>
+	static void Drag(string path, float dx, float dy)
+	{
+		for (var t = Find(path).transform; t != null; t = t.parent)
+		{
+			var drags = t.GetComponents<IDragHandler>();
+			if (drags.Length == 0) continue;
+			var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			var move = new Vector2(dx, dy);
+			var data = new PointerEventData { pointerPress = t.gameObject, pressPosition = start, position = start + move, delta = move };
+			UnityEngine.Input.Touch(data.position);
+			foreach (var h in drags) h.OnDrag(data);
+			Engine.RunFrame();
+			foreach (var h in t.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+			Console.WriteLine("dragged " + Path(t));
+			return;
+		}
+		Console.WriteLine("nothing at " + path + " takes a drag");
 	}
 
 	/// <summary>Calls the first component method of that name that takes the given number of arguments, each
@@ -201,40 +287,55 @@ static class Program
 	static object Convert(string text, Type type)
 	{
 		if (type == typeof(string)) return text;
+		if (text == "null" && !type.IsValueType) return null;
+		if (type == typeof(GameObject)) return Find(text);
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			var c = Find(text).GetComponent(type);
+			if (c == null) throw new ArgumentException("the object at " + text + " has no " + type.Name);
+			return c;
+		}
+		if (typeof(BaseEventData).IsAssignableFrom(type)) return new PointerEventData { pointerPress = Find(text) };
 		if (type.IsEnum) return Enum.Parse(type, text, true);
 		if (type == typeof(object)) return text;
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The active objects under MainUIRoot, indented by depth; a Text's content in quotes, and a mark
-	/// on objects that take taps.</summary>
+	/// <summary>The active root objects that hold UI and what is under them, indented by depth; a Text's content in
+	/// quotes, and a mark on objects that take taps.</summary>
 	static void PrintScreen()
 	{
-		var root = GameObject.Find("MainUIRoot");
-		if (root == null)
-		{
-			Console.WriteLine("(no MainUIRoot; scene " + Engine.ActiveScene + ", roots: " + string.Join(", ", Engine.Roots().Where(r => r.activeInHierarchy).Select(r => r.name)) + ")");
-			return;
-		}
-		Print(root.transform, 0);
+		var roots = Engine.Roots().Where(r => r.activeInHierarchy && (r.transform is RectTransform || r.GetComponent<Canvas>() != null)).Select(r => r.transform).ToList();
+		if (roots.Count == 0) Console.WriteLine("(no UI; scene " + Engine.ActiveScene + ", roots: " + string.Join(", ", Engine.Roots().Where(r => r.activeInHierarchy).Select(r => r.name)) + ")");
+		foreach (var t in roots) Print(t, Numbered(t, roots), 0);
 		Console.WriteLine("--");
 	}
 
-	static void Print(Transform t, int depth)
+	/// <summary>The object's name, "#N" added when it is the Nth active one of that name among its siblings (N > 1).</summary>
+	static string Numbered(Transform t, IList<Transform> siblings)
 	{
-		if (!t.gameObject.activeInHierarchy) return;
-		var line = new string(' ', depth * 2) + t.name;
+		var n = siblings.TakeWhile(s => s != t).Count(s => s.name == t.name && s.gameObject.activeInHierarchy) + 1;
+		return n > 1 ? t.name + "#" + n : t.name;
+	}
+
+	static void Print(Transform t, string name, int depth)
+	{
+		var line = new string(' ', depth * 2) + name;
 		var text = t.GetComponent<Text>();
 		if (text != null && text.enabled) line += " \"" + (text.text ?? "").Replace("\n", "\\n") + "\"";
 		var input = t.GetComponent<InputField>();
 		if (input != null) line += " [input \"" + input.text + "\"]";
 		if (t.GetComponents<IPointerClickHandler>().Length > 0) line += " [tap]";
 		Console.WriteLine(line);
-		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
+		var children = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy).ToList();
+		foreach (var c in children) Print(c, Numbered(c, children), depth + 1);
 	}
 
+	/// <summary>The object's path as commands take it, numbered names included.</summary>
 	static string Path(Transform t)
 	{
-		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+		var siblings = t.parent == null ? Engine.Roots().Select(r => r.transform).ToList() : Enumerable.Range(0, t.parent.childCount).Select(t.parent.GetChild).ToList();
+		var name = Numbered(t, siblings);
+		return t.parent == null ? name : Path(t.parent) + "/" + name;
 	}
 }
