@@ -226,4 +226,15 @@ INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, it
 INSERT INTO SignAward (id, month, days, item_id, item_num) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 371) SELECT (i / 31 + 1) * 100 + i % 31 + 1, i / 31 + 1, i % 31 + 1, 1000, 100 * (i % 31 + 1) FROM n;
 INSERT INTO Announcement (id, type, title, hot, icon, content, gotype) VALUES (1, 1, 'announce_title_1', 'announce_hot_1', -1, 'announce_content_1', 0);
 INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');
+-- Costumes (Props type 8: sub_type 1 skin, 2 hat, 3 mask) and the store's costume goods (store_type 1, shop_type 4)
+-- that FashionShowPage lists and the storage's costume tab reads (the default skin 205001).
+INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES
+ (205001, 'skin_205001', 8, 1, 0, 0, 'skin_205001', 1, '', 0),
+ (8002, 'hat_8002', 8, 2, 0, 0, 'hat_8002', 2, '', 0),
+ (8101, 'mask_8101', 8, 3, 0, 0, 'mask_8101', 2, '', 0);
+INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
+ (401, 1, 4, 0, 0, 0, 'skin_205001', '', 'skin_205001', 1, 1, 1, 0, 205001, 1, 0),
+ (402, 1, 4, 0, 0, 0, 'hat_8001', '', 'hat_8001', 1, 2, 1, 2000, 8001, 1, 0),
+ (403, 1, 4, 0, 0, 0, 'hat_8002', '', 'hat_8002', 1, 3, 2, 50, 8002, 1, 0),
+ (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 0);
 COMMIT;

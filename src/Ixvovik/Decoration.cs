@@ -1,11 +1,12 @@
+using System;
 using System.Collections.Generic;
 
 namespace Ixvovik
 {
 	/// <summary>
-	/// A costume, read from the props table: its slot (sub_type) and icon.
+	/// A costume, read from the props table: its slot (sub_type) and icon; lists of them sort by id.
 	/// </summary>
-	public class Decoration : SqlDataBase
+	public class Decoration : SqlDataBase, IComparable<Decoration>
 	{
 		public int id;
 		public int sub_type;
@@ -17,6 +18,11 @@ namespace Ixvovik
 			this.sub_type = System.Convert.ToInt32(data["sub_type"]);
 			this.icon = System.Convert.ToString(data["icon"]);
 			return this;
+		}
+
+		public int CompareTo(Decoration other)
+		{
+			return id.CompareTo(other.id);
 		}
 	}
 }
