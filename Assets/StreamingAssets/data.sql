@@ -237,4 +237,6 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (402, 1, 4, 0, 0, 0, 'hat_8001', '', 'hat_8001', 1, 2, 1, 2000, 8001, 1, 0),
  (403, 1, 4, 0, 0, 0, 'hat_8002', '', 'hat_8002', 1, 3, 2, 50, 8002, 1, 0),
  (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 0);
+-- A weapon component (Props type 4, sub_type 5 and above), which the storage's fragment tab lists beside the fragments.
+INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
 COMMIT;
