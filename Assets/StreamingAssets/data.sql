@@ -239,4 +239,6 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 0);
 -- A weapon component (Props type 4, sub_type 5 and above), which the storage's fragment tab lists beside the fragments.
 INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
+-- Where the armour upgrade material drops (EquipmentUpgradePage lists the stages): the helmet part in stage 1-1.
+INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
 COMMIT;
