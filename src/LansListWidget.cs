@@ -62,10 +62,7 @@ public class LansListWidget : WidgetBase
         foreach (var VARIABLE in StorageManager.Instance.lansquenetDict)
         {
             LansquenetRoleInfo info = VARIABLE.Value;
-            if (info.slotType != SlotType.None)
-            {
-                _lansList.Add(info);
-            }
+            _lansList.Add(info);
         }
     }
 

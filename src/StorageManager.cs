@@ -693,7 +693,7 @@ public class StorageManager : MonoBehaviour
 			// 1000 is the ceiling for the cheapest item's exp; if no upgrade item is owned, the
 			// minimum gold check below uses 1000 / 10 = 100.
 			int minExp = 1000;
-			List<Ixvovik.Props> newList = DAO<Ixvovik.Props>.GetInfosWithCondition ("Props", "type", (Int32)ItemType.Consumable, "sub_type", (int)ComsumableSubType.WeaponUpgradeItem);
+			List<Ixvovik.Props> newList = DAO<Ixvovik.Props>.GetInfosWithCondition ("Props", "type", (Int32)ItemType.Consumable, "sub_type", (int)ConsumableSubType.WeaponExp);
 			for (int i = 0; i < newList.Count; i++) {
 				PropInfo tmpInfo = GetPropInfoWithType (PropType.Consumable, newList [i].id);
 				if (tmpInfo != null && tmpInfo.count > 0) {
@@ -757,7 +757,7 @@ public class StorageManager : MonoBehaviour
 			}
 			int allCount = 0;
 			int minExp = 1000;
-			List<Ixvovik.Props> newList = DAO<Ixvovik.Props>.GetInfosWithCondition ("Props", "type", (Int32)Ixvovik.ItemType.Consumable, "sub_type", (int)ComsumableSubType.AidUpgrade);
+			List<Ixvovik.Props> newList = DAO<Ixvovik.Props>.GetInfosWithCondition ("Props", "type", (Int32)Ixvovik.ItemType.Consumable, "sub_type", (int)ConsumableSubType.AideExp);
 			for (int i = 0; i < newList.Count; i++) {
 				PropInfo tmpInfo = GetPropInfoWithType (PropType.Consumable, newList [i].id);
 				if (tmpInfo != null && tmpInfo.count > 0) {

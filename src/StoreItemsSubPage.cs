@@ -85,9 +85,6 @@ public class StoreItemsSubPage : WidgetBase
             return;
         }
 
-        // The page hides itself before it raises the change event.
-        gameObject.SetActive(false);
-
         _preBtnTag = _curBtnTag;
         _curBtnTag = (WidgetBtnTag)tag;
 

@@ -105,8 +105,8 @@ INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", co
  (3021, 'firstaid', 3, 3, 10, 0, 'firstaid', 1, '', 0),
  (3031, 'skill_item', 3, 6, 10, 0, 'skill_item', 1, '', 0),
  (3201, 'revival', 3, 1, 10, 0, 'revival', 1, '', 0),
- (3101, 'weapon_card', 3, 24, 10, 100, 'weapon_card', 1, '', 0),
- (3102, 'aide_card', 3, 25, 10, 100, 'aide_card', 1, '', 0),
+ (3101, 'weapon_card', 3, 5, 10, 100, 'weapon_card', 1, '', 0),
+ (3102, 'aide_card', 3, 6, 10, 100, 'aide_card', 1, '', 0),
  (3301, 'gift_pack', 3, 22, 0, 0, 'gift_pack', 2, '', 0),
  (3302, 'star_pack', 3, 23, 0, 0, 'star_pack', 2, '', 3),
  (4001, 'fragment_101001', 4, 1, 5, 0, 'fragment', 2, '', 0),
@@ -124,8 +124,8 @@ INSERT INTO WeaponBulletInfo (id, head_scale, head_scale_crit, chest_scale, ches
  (10100101, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 20, 60, 0.5, 1),
  (10100201, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 20, 60, 0.5, 1),
  (120101, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 20, 40, 0.5, 1);
-INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 100 * i, 200 * i, 100 * i * (i + 1), 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
-INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, i, i, i FROM n;
+INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 2, 4, 4 * i, 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
+INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 2, 1, i FROM n;
 INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 50) SELECT i, i, 100 * i, 50 * i * (i + 1) FROM n;
 INSERT INTO WeaponAppraise (id, appraise, appraise_ratio, decrease_Maxstar, fire_factor, hurt_factor) VALUES (1, 'B', 1, 0, 0, 1), (2, 'A', 1.2, 0, 10, 1.1);
 INSERT INTO WeaponWidgetUpgrade (id, type, wtype, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 60) SELECT 100000 + i, (i - 1) / 10 + 1, 1, (i - 1) % 10 + 1, 100 * ((i - 1) % 10 + 1), 1, 5001 FROM n;

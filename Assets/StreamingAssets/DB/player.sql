@@ -50,7 +50,7 @@ INSERT INTO player_lansq_force (player_lansq_id, player_id) VALUES (3, 39);
 INSERT INTO player_consumable (player_id, prop_id, count) VALUES (39, 3011, 5), (39, 3021, 3), (39, 3101, 10), (39, 3102, 10), (39, 3301, 2);
 INSERT INTO player_material (player_id, prop_id, count) VALUES (39, 5001, 20);
 INSERT INTO player_decoration (player_id, prop_id, count) VALUES (39, 8001, 1);
-INSERT INTO player_module_status (player_id, type) VALUES (39, 1), (39, 2), (39, 6), (39, 20);
+INSERT INTO player_module_status (player_id, type) VALUES (39, 1), (39, 2), (39, 6);
 INSERT INTO player_stage_level (player_id, stage_level_id, status) VALUES (39, 11010, 0);
 INSERT INTO player_achivement (player_id, achive_id, status) VALUES (39, 1, 1), (39, 3, 1), (39, 4, 1);
 INSERT INTO player_daily_task (player_id, task_id, series, status, param1) VALUES (39, 1, 1, 1, 0), (39, 2, 1, 3, 0);
