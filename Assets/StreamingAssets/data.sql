@@ -111,7 +111,8 @@ INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", co
  (3302, 'star_pack', 3, 23, 0, 0, 'star_pack', 2, '', 3),
  (4001, 'fragment_101001', 4, 1, 5, 0, 'fragment', 2, '', 0),
  (5001, 'helmet_part', 5, 1, 5, 0, 'helmet_part', 1, '', 0),
- (8001, 'hat_8001', 8, 2, 0, 0, 'hat_8001', 1, '', 0);
+ (8001, 'hat_8001', 8, 2, 0, 0, 'hat_8001', 1, '', 0),
+ (9001, 'box', 3, 22, 0, 0, 'box', 2, '', 0);
 INSERT INTO PropsRev (id, star, appraise, level, widget_level) VALUES (1011, 1, 1, 1, 1);
 INSERT INTO FragmentCompose (id, source_id, target_id, rev_id, count) VALUES (1, 4001, 101001, 1011, 10);
 
@@ -142,9 +143,11 @@ INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrTy
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (1, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 1);
 INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval) VALUES (1, 1, 2, 1, 1);
 
--- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10.
+-- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10; a mercenary's gear
+-- levels reach its top level (30), which its shop card shows.
 INSERT INTO EquipmentUpgrade (id, user_type, type, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT (i / 50 + 1) * 100000 + (i % 50 / 10 + 1) * 1000 + i % 10 + 1, i / 50 + 1, i % 50 / 10 + 1, i % 10 + 1, 100 * (i % 10 + 1), 1, 5001 FROM n;
 INSERT INTO EquipmentLevel (id, user_type, type, lv, hp, def, crit, reload_speed, prop_cold, prop_strength, move_speed, hit_ratio, hurt_avoid, atk_interval) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 109) SELECT (i / 55 + 1) * 100000 + (i % 55 / 11 + 1) * 1000 + i % 11, i / 55 + 1, i % 55 / 11 + 1, i % 11, 20 * (i % 11), 0.01 * (i % 11), 0.002 * (i % 11), 0.01 * (i % 11), 0.01 * (i % 11), i % 11, 0.005 * (i % 11), 0.005 * (i % 11), 0.005 * (i % 11), 0.005 * (i % 11) FROM n;
+INSERT INTO EquipmentLevel (id, user_type, type, lv, hp, def, crit, reload_speed, prop_cold, prop_strength, move_speed, hit_ratio, hurt_avoid, atk_interval) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT 200000 + (i / 20 + 1) * 1000 + i % 20 + 11, 2, i / 20 + 1, i % 20 + 11, 20 * (i % 20 + 11), 0.01 * (i % 20 + 11), 0.002 * (i % 20 + 11), 0.01 * (i % 20 + 11), 0.01 * (i % 20 + 11), i % 20 + 11, 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11) FROM n;
 
 -- Mercenaries.
 INSERT INTO LansquenetInfo (id, name, status, lans_type, weapon_type, star_max, hp, hp_growth, atk, atk_factor, def, crit, dodge, hit_ratio, move_speed, reload_speed, atk_interval, aim_time, stop_fire, avoid_skill) VALUES (2001, 'lansq_2001', 1, 1, 1, 5, 800, 40, 50, 1, 0.05, 0.05, 0.05, 0.8, 1, 1, 1, 1, 1, 0);
@@ -162,13 +165,18 @@ INSERT INTO LootItem (id, pkg_id, item_id, item_rev_id, min, max, mode, chance, 
  (4, 9001, 3101, 0, 2, 5, 0, 40, 'weapon_card'),
  (5, 9101, 1000, 0, 50, 100, 1, 100, 'gold');
 
--- Store: gold goods (price_type 1), diamond goods (2), a box (shop_type 7) opening loot package 9001.
+-- Store: gold goods (price_type 1), diamond goods (2); the mall's (store_type 1) tabs: weapons (shop_type 1), the
+-- mercenary card (2), consumables (3), a box (7) opening loot package 9001; goods 5 is the PVP store's.
 INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
- (1, 1, 1, 0, 0, 0, 'grenade', '', 'grenade', 1, 1, 1, 100, 3011, 1, 0),
- (2, 1, 1, 0, 0, 0, 'firstaid', '', 'firstaid', 1, 2, 1, 100, 3021, 1, 0),
- (3, 1, 2, 5, 0, 2000000000, 'weapon_card', '', 'weapon_card', 1, 1, 2, 10, 3101, 5, 0),
+ (1, 1, 3, 0, 0, 0, 'grenade', '', 'grenade', 1, 1, 1, 100, 3011, 1, 0),
+ (2, 1, 3, 0, 0, 0, 'firstaid', '', 'firstaid', 1, 2, 1, 100, 3021, 1, 0),
+ (3, 1, 3, 5, 0, 2000000000, 'weapon_card', '', 'weapon_card', 1, 1, 2, 10, 3101, 5, 0),
  (4, 1, 7, 0, 0, 0, 'box', '', 'box', 1, 1, 2, 50, 9001, 1, 0),
- (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011);
+ (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011),
+ (6, 1, 1, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 1, 1, 1, 5000, 101001, 1, 1011),
+ (7, 1, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 2, 2, 300, 101002, 1, 1011),
+ (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 1, 1, 2, 100, 2001, 1, 1011),
+ (9, 1, 3, 0, 0, 0, 'aide_card', '', 'aide_card', 1, 4, 1, 100, 3102, 5, 0);
 
 -- Campaign: chapter 1, two stages (id = chapter*10000 + level*1000 + stage*10), three result goals each.
 INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 'chapter_' || i FROM n;
@@ -190,6 +198,16 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
  (1102002, 11020, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
  (1102003, 11020, 'result_time', 2, 120, 0, 100, 10, 50, 3),
  (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
+
+-- Stage 1-3, whose win opens the store and selling; it plays on the first stage's scene.
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (13, 1, 3, 0, 1, 'stage_1_3', '', 'stage');
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
+ (11030, 13, 1, 3, 0, 1, 1, 'Level_1_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3101;100;1');
+INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
+ (1103001, 11030, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
+ (1103002, 11030, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
+ (1103003, 11030, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (1103004, 11030, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Challenge (survival): four rounds over one level.
 INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
