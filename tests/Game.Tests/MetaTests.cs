@@ -335,6 +335,33 @@ namespace Game.Tests
 			Assert.Equal(diamonds + 5, Session.Money().Diamond);
 		}
 
+		/// <summary>
+		/// The level-up checks (WeaponInfoPage's upgrade state, a mercenary's upgrade mark) count the exp cards
+		/// that the level-up pickers list: consumables of sub type WeaponExp and AideExp.
+		/// </summary>
+		[Fact]
+		public void LevelUpChecksCountTheExpCardsThePickersList()
+		{
+			Dictionary<string, object> weapon = Session.Row("player_weapon", "id=?", 1);
+			weapon["level"] = 1;
+			weapon["exp"] = 0;
+			weapon["star"] = 1;
+			Session.Sync("player_weapon", weapon);
+			Dictionary<string, object> lansq = Session.Row("player_lansq", "id=?", 3);
+			lansq["level"] = 1;
+			lansq["exp"] = 0;
+			Session.Sync("player_lansq", lansq);
+			foreach (int card in new[] { 3101, 3102 })
+			{
+				Session.Sync("player_consumable", new Dictionary<string, object> { { "player_id", Session.Pid }, { "prop_id", card }, { "count", 10 } });
+			}
+
+			Assert.Equal((int)ConsumableSubType.WeaponExp, StorageManager.Instance.consumableDict[3101].propCfg.sub_type);
+			Assert.Equal((int)ConsumableSubType.AideExp, StorageManager.Instance.consumableDict[3102].propCfg.sub_type);
+			Assert.Equal(StorageManager.UpgradeErrorCode.noError, StorageManager.Instance.WeaponUpgradeIsEnough(1));
+			Assert.Equal(StorageManager.UpgradeErrorCode.noError, StorageManager.Instance.LansquenetUpgradeIsEnough(3));
+		}
+
 		[Fact]
 		public void FeaturesUnlockWithTheStageThatOpensThem()
 		{

@@ -622,6 +622,27 @@ namespace Game.Tests
 			Assert.Equal(2 * star1.star_exp - star1.promote_exp, Weapon(1).starExp);
 		}
 
+		[Fact]
+		public void WeaponStarUpWithTheCopiesTheAutoFillPicksReachesTheNextStar()
+		{
+			// UpgradeWidget's auto-fill picks star_exp × appraise_ratio copies (as a count); the service adds
+			// each copy's star_exp × ratio (as exp) against promote_exp × ratio.
+			Exec("update player_weapon set star=1, star_exp=0, appraise=1 where id=1");
+			SetMoney(1000000, 10000);
+			int copies = (int)(DAO<WeaponStar>.GetById(1).star_exp * DAO<WeaponAppraise>.GetById(1).appraise_ratio);
+			Assert.InRange(copies, 1, 5);
+			List<string> consume = new List<string>();
+			for (int i = 0; i < copies; i++)
+			{
+				PutWeapon(9910 + i, 101001);
+				consume.Add((9910 + i) + "=1");
+			}
+
+			Assert.True(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", string.Join(",", consume), "weapon_type", "0"), s)).Ok);
+
+			Assert.Equal(2, Weapon(1).star);
+		}
+
 		[Theory]
 		[InlineData(101002, 1)] // a copy of another weapon
 		[InlineData(0, 1)]      // a copy that doesn't exist

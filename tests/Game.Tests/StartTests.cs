@@ -217,5 +217,43 @@ namespace Game.Tests
 				SectionManager.Instance.SetSubLevelId(stage);
 			}
 		}
+
+		/// <summary>
+		/// The hub's Facebook share (FBshareClick): a player who has never shared has no module row 20 and
+		/// is paid 30 diamonds for the first share; after that the button only shares.
+		/// </summary>
+		[Fact]
+		public void HubFacebookSharePaysThirtyDiamondsTheFirstTimeOnly()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			// A row that isn't a claimed share makes the button do nothing.
+			PlayerModuleStatus shared = UserRoleManager.Instance.GetPlayerModuleStatus(20);
+			Assert.True(shared == null || shared.int1 == 1);
+			// As a player who has never shared (another test may have shared).
+			UserRoleManager.Instance.PlayerMoudleStatus.Remove(20);
+			DataStore.Instance.Query("delete from player_module_status where player_id=? and type=20", Session.Pid);
+			int diamonds = Session.Money().Diamond;
+			GameMainPage hub = Root.GetComponentInChildren<GameMainPage>();
+			try
+			{
+				hub.FBshareClick();
+				Assert.Equal(diamonds + 30, Session.Money().Diamond);
+				Assert.Equal(1, UserRoleManager.Instance.GetPlayerModuleStatus(20).int1);
+
+				hub.FBshareClick();
+				Assert.Equal(diamonds + 30, Session.Money().Diamond);
+			}
+			finally
+			{
+				ClosePopPages();
+				UserRoleManager.Instance.PlayerMoudleStatus.Remove(20);
+				DataStore.Instance.Query("delete from player_module_status where player_id=? and type=20", Session.Pid);
+				DBManager.Instance.executeUpdate("update player_money set diamond=? where player_id=?", diamonds, Session.Pid);
+			}
+		}
 	}
 }
