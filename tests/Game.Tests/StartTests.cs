@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Ixvovik;
 using UnityEngine;
 using Xunit;
@@ -253,6 +255,47 @@ namespace Game.Tests
 				UserRoleManager.Instance.PlayerMoudleStatus.Remove(20);
 				DataStore.Instance.Query("delete from player_module_status where player_id=? and type=20", Session.Pid);
 				DBManager.Instance.executeUpdate("update player_money set diamond=? where player_id=?", diamonds, Session.Pid);
+			}
+		}
+
+		/// <summary>
+		/// The team page's join button on an empty mercenary slot opens SelectLansquenetPage, whose list is the
+		/// player's roster ("N/300"); picking the hired mercenary there puts it in the slot.
+		/// </summary>
+		[Fact]
+		public void MercenaryJoinsAnEmptySlotFromTheRoster()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			Dictionary<string, object> team = Session.Row("player_team", "player_id=?", Session.Pid);
+			team["slot1"] = 0;
+			Session.Sync("player_team", team);
+			// The team's members switch once 1-1 is won.
+			Session.SetStageStatus(11010, 1);
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				Frames(2);
+				CommandoPage teamPage = Root.GetComponentInChildren<CommandoPage>();
+				teamPage.UpgradeChange(2);
+				teamPage.UpBtnClicked();
+				Frames(2);
+				SelectLansquenetPage page = Root.GetComponentInChildren<SelectLansquenetPage>();
+				Assert.Equal(StorageManager.Instance.lansquenetDict.Count + "/300", page.lansListWidget.num.Text);
+
+				page.GetComponentsInChildren<LansquenetItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
+				page.ReplaceBtnClicked();
+				Frames(2);
+				Assert.Equal(3, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
+			}
+			finally
+			{
+				team["slot1"] = 0;
+				Session.Sync("player_team", team);
+				Session.SetStageStatus(11010, 0);
 			}
 		}
 	}
