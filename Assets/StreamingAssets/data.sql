@@ -168,15 +168,15 @@ INSERT INTO LootItem (id, pkg_id, item_id, item_rev_id, min, max, mode, chance, 
 -- Store: gold goods (price_type 1), diamond goods (2); the mall's (store_type 1) tabs: weapons (shop_type 1), the
 -- mercenary card (2), consumables (3), a box (7) opening loot package 9001; goods 5 is the PVP store's.
 INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
- (1, 1, 3, 0, 0, 0, 'grenade', '', 'grenade', 1, 1, 1, 100, 3011, 1, 0),
- (2, 1, 3, 0, 0, 0, 'firstaid', '', 'firstaid', 1, 2, 1, 100, 3021, 1, 0),
- (3, 1, 3, 5, 0, 2000000000, 'weapon_card', '', 'weapon_card', 1, 1, 2, 10, 3101, 5, 0),
- (4, 1, 7, 0, 0, 0, 'box', '', 'box', 1, 1, 2, 50, 9001, 1, 0),
- (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011),
- (6, 1, 1, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 1, 1, 1, 5000, 101001, 1, 1011),
- (7, 1, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 2, 2, 300, 101002, 1, 1011),
- (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 1, 1, 2, 100, 2001, 1, 1011),
- (9, 1, 3, 0, 0, 0, 'aide_card', '', 'aide_card', 1, 4, 1, 100, 3102, 5, 0);
+ (1, 1, 3, 0, 0, 0, 'grenade', '', 'grenade', 0, 1, 1, 100, 3011, 1, 0),
+ (2, 1, 3, 0, 0, 0, 'firstaid', '', 'firstaid', 0, 2, 1, 100, 3021, 1, 0),
+ (3, 1, 3, 5, 0, 2000000000, 'weapon_card', '', 'weapon_card', 0, 1, 2, 10, 3101, 5, 0),
+ (4, 1, 7, 0, 0, 0, 'box', '', 'box', 0, 1, 2, 50, 9001, 1, 0),
+ (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 1, 2, 300, 101002, 1, 1011),
+ (6, 1, 1, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 0, 1, 1, 5000, 101001, 1, 1011),
+ (7, 1, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 2, 2, 300, 101002, 1, 1011),
+ (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 0, 1, 2, 100, 2001, 1, 1011),
+ (9, 1, 3, 0, 0, 0, 'aide_card', '', 'aide_card', 0, 4, 1, 100, 3102, 5, 0);
 
 -- Campaign: chapter 1, two stages (id = chapter*10000 + level*1000 + stage*10), three result goals each.
 INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 'chapter_' || i FROM n;

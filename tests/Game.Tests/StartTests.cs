@@ -298,5 +298,43 @@ namespace Game.Tests
 				Session.SetStageStatus(11010, 0);
 			}
 		}
+
+		/// <summary>
+		/// The store from the hub once 1-3 is won: switching StoreItemsSubPage's tab to the consumables keeps the
+		/// page up and lists the mall's consumables; buying one pays its price and delivers it.
+		/// </summary>
+		[Fact]
+		public void StoreTabShowsTheConsumablesAndBuysOne()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			Session.SetStageStatus(11030, 1);
+			T_PlayerMoney money = Session.Money();
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(5);
+				Frames(2);
+				StoreItemsSubPage items = Root.GetComponentInChildren<StoreItemsSubPage>();
+				items.SubWidgetBtnClicked(3);
+				Frames(2);
+				Assert.True(items.gameObject.activeInHierarchy);
+				StoreConsumableItem grenade = items.GetComponentsInChildren<StoreConsumableItem>().First(c => c.gameObject.name.EndsWith("(Clone)"));
+				PurchaseItem goods = DAO<PurchaseItem>.GetById(1);
+				int count = StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, goods.item1_id).count;
+
+				grenade.BuyBtnClicked();
+
+				Assert.Equal(money.Gold - goods.price, Session.Money().Gold);
+				Assert.Equal(count + goods.item1_num, StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, goods.item1_id).count);
+			}
+			finally
+			{
+				Session.SetStageStatus(11030, 0);
+				DBManager.Instance.executeUpdate("update player_money set gold=? where player_id=?", money.Gold, Session.Pid);
+			}
+		}
 	}
 }
