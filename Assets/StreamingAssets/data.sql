@@ -175,7 +175,7 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 1, 2, 300, 101002, 1, 1011),
  (6, 1, 1, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 0, 1, 1, 5000, 101001, 1, 1011),
  (7, 1, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 2, 1, 60000, 101002, 1, 1011),
- (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 0, 1, 2, 100, 2001, 1, 1011),
+ (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 0, 1, 2, 1000, 2001, 1, 1011),
  (9, 1, 3, 0, 0, 0, 'aide_card', '', 'aide_card', 0, 4, 1, 100, 3102, 5, 0);
 
 -- Campaign: chapter 1, two stages (id = chapter*10000 + level*1000 + stage*10), three result goals each.
