@@ -199,10 +199,11 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
  (1102003, 11020, 'result_time', 2, 120, 0, 100, 10, 50, 3),
  (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
--- Stage 1-3, whose win opens the store and selling; it plays on the first stage's scene.
-INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (13, 1, 3, 0, 1, 'stage_1_3', '', 'stage');
+-- Stage 1-3, whose win opens the store and selling; it plays on the first stage's scene. Its Stage row's id is the
+-- one TollgateInfoWidget and FriendIconsPopPage make of the stage level id (11030 -> 1030).
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1030, 1, 3, 0, 1, 'stage_1_3', '', 'stage');
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
- (11030, 13, 1, 3, 0, 1, 1, 'Level_1_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3101;100;1');
+ (11030, 1030, 1, 3, 0, 1, 1, 'Level_1_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3101;100;1');
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1103001, 11030, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
  (1103002, 11030, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
