@@ -363,9 +363,9 @@ namespace Game.Tests
 			Assert.Equal(diamonds, Money().Diamond);
 
 			// The store page lists the goods with what the player has bought of them.
-			Reply list = Call(s => GetShopListService.Instance.shopList(Req("pid", "39", "type", "1", "stype", "1,2"), s));
+			Reply list = Call(s => GetShopListService.Instance.shopList(Req("pid", "39", "type", "1", "stype", "3"), s));
 			List<int[]> rows = JsonMapper.ToObject<List<int[]>>(list.Data.ToJson());
-			Assert.Equal(new[] { 1, 2, 3 }, rows.Select(x => x[0]).OrderBy(x => x));
+			Assert.Equal(new[] { 1, 2, 3, 9 }, rows.Select(x => x[0]).OrderBy(x => x));
 			Assert.Equal(goods.limit, rows.Single(x => x[0] == 3)[1]);
 			Assert.Equal(0, rows.Single(x => x[0] == 1)[1]);
 		}
@@ -625,6 +625,27 @@ namespace Game.Tests
 			Assert.True(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", "9905=1", "weapon_type", "0"), s)).Ok);
 			Assert.Equal(2, Weapon(1).star);
 			Assert.Equal(2 * star1.star_exp - star1.promote_exp, Weapon(1).starExp);
+		}
+
+		[Fact]
+		public void WeaponStarUpWithTheCopiesTheAutoFillPicksReachesTheNextStar()
+		{
+			// UpgradeWidget's auto-fill picks star_exp × appraise_ratio copies (as a count); the service adds
+			// each copy's star_exp × ratio (as exp) against promote_exp × ratio.
+			Exec("update player_weapon set star=1, star_exp=0, appraise=1 where id=1");
+			SetMoney(1000000, 10000);
+			int copies = (int)(DAO<WeaponStar>.GetById(1).star_exp * DAO<WeaponAppraise>.GetById(1).appraise_ratio);
+			Assert.InRange(copies, 1, 5);
+			List<string> consume = new List<string>();
+			for (int i = 0; i < copies; i++)
+			{
+				PutWeapon(9910 + i, 101001);
+				consume.Add((9910 + i) + "=1");
+			}
+
+			Assert.True(Call(s => WeaponStarUpgradeService.Instance.weaponStarUpgrade(Req("id", "1", "consume", string.Join(",", consume), "weapon_type", "0"), s)).Ok);
+
+			Assert.Equal(2, Weapon(1).star);
 		}
 
 		[Theory]

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Ixvovik;
 using UnityEngine;
 using Xunit;
@@ -217,6 +219,123 @@ namespace Game.Tests
 				GlobalMiscData.FinishTutorial = finishTutorial;
 				// The stage the other areas' tests found selected.
 				SectionManager.Instance.SetSubLevelId(stage);
+			}
+		}
+
+		/// <summary>
+		/// The hub's Facebook share (FBshareClick): a player who has never shared has no module row 20 and
+		/// is paid 30 diamonds for the first share; after that the button only shares.
+		/// </summary>
+		[Fact]
+		public void HubFacebookSharePaysThirtyDiamondsTheFirstTimeOnly()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			// A row that isn't a claimed share makes the button do nothing.
+			PlayerModuleStatus shared = UserRoleManager.Instance.GetPlayerModuleStatus(20);
+			Assert.True(shared == null || shared.int1 == 1);
+			// As a player who has never shared (another test may have shared).
+			UserRoleManager.Instance.PlayerMoudleStatus.Remove(20);
+			DataStore.Instance.Query("delete from player_module_status where player_id=? and type=20", Session.Pid);
+			int diamonds = Session.Money().Diamond;
+			GameMainPage hub = Root.GetComponentInChildren<GameMainPage>();
+			try
+			{
+				hub.FBshareClick();
+				Assert.Equal(diamonds + 30, Session.Money().Diamond);
+				Assert.Equal(1, UserRoleManager.Instance.GetPlayerModuleStatus(20).int1);
+
+				hub.FBshareClick();
+				Assert.Equal(diamonds + 30, Session.Money().Diamond);
+			}
+			finally
+			{
+				ClosePopPages();
+				UserRoleManager.Instance.PlayerMoudleStatus.Remove(20);
+				DataStore.Instance.Query("delete from player_module_status where player_id=? and type=20", Session.Pid);
+				DBManager.Instance.executeUpdate("update player_money set diamond=? where player_id=?", diamonds, Session.Pid);
+			}
+		}
+
+		/// <summary>
+		/// The team page's join button on an empty mercenary slot opens SelectLansquenetPage, whose list is the
+		/// player's roster ("N/300"); picking the hired mercenary there puts it in the slot.
+		/// </summary>
+		[Fact]
+		public void MercenaryJoinsAnEmptySlotFromTheRoster()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			Dictionary<string, object> team = Session.Row("player_team", "player_id=?", Session.Pid);
+			team["slot1"] = 0;
+			Session.Sync("player_team", team);
+			// The team's members switch once 1-1 is won.
+			Session.SetStageStatus(11010, 1);
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				Frames(2);
+				CommandoPage teamPage = Root.GetComponentInChildren<CommandoPage>();
+				teamPage.UpgradeChange(2);
+				teamPage.UpBtnClicked();
+				Frames(2);
+				SelectLansquenetPage page = Root.GetComponentInChildren<SelectLansquenetPage>();
+				Assert.Equal(StorageManager.Instance.lansquenetDict.Count + "/300", page.lansListWidget.num.Text);
+
+				page.GetComponentsInChildren<LansquenetItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
+				page.ReplaceBtnClicked();
+				Frames(2);
+				Assert.Equal(3, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
+			}
+			finally
+			{
+				team["slot1"] = 0;
+				Session.Sync("player_team", team);
+				Session.SetStageStatus(11010, 0);
+			}
+		}
+
+		/// <summary>
+		/// The store from the hub once 1-3 is won: switching StoreItemsSubPage's tab to the consumables keeps the
+		/// page up and lists the mall's consumables; buying one pays its price and delivers it.
+		/// </summary>
+		[Fact]
+		public void StoreTabShowsTheConsumablesAndBuysOne()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			Session.SetStageStatus(11030, 1);
+			T_PlayerMoney money = Session.Money();
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(5);
+				Frames(2);
+				StoreItemsSubPage items = Root.GetComponentInChildren<StoreItemsSubPage>();
+				items.SubWidgetBtnClicked(3);
+				Frames(2);
+				Assert.True(items.gameObject.activeInHierarchy);
+				StoreConsumableItem grenade = items.GetComponentsInChildren<StoreConsumableItem>().First(c => c.gameObject.name.EndsWith("(Clone)"));
+				PurchaseItem goods = DAO<PurchaseItem>.GetById(1);
+				int count = StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, goods.item1_id).count;
+
+				grenade.BuyBtnClicked();
+
+				Assert.Equal(money.Gold - goods.price, Session.Money().Gold);
+				Assert.Equal(count + goods.item1_num, StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, goods.item1_id).count);
+			}
+			finally
+			{
+				Session.SetStageStatus(11030, 0);
+				DBManager.Instance.executeUpdate("update player_money set gold=? where player_id=?", money.Gold, Session.Pid);
 			}
 		}
 	}
