@@ -3,26 +3,19 @@ using Ixvovik;
 
 /// <summary>
 /// The player's challenge record as the challenge pages show it: best score and stage, this
-/// week's tier and score, the gold and challenge coins earned today against their daily caps, and
-/// the level and experience the player entered with. Init reads it again from the player's
-/// challenge row.
+/// week's tier and score, the gold and challenge coins earned today, and the level and experience
+/// the player entered with. Init reads it again from the player's challenge row.
 /// </summary>
 public class ChallengeDataManager : MonoBehaviour
 {
-	/// <summary>
-	/// Daily caps of the gold and the challenge coins that challenge runs pay out.
-	/// </summary>
-	const int GoldLimitPerDay = 50000;
-	const int ClgGoldLimitPerDay = 500;
-
 	public int maxScore;
 	public int maxStage;
 	public int maxIndex;
 	public int weekScore;
 	public int gold;
-	public int goldLimit = GoldLimitPerDay;
+	public int goldLimit;
 	public int clgGold;
-	public int clgGoldLimit = ClgGoldLimitPerDay;
+	public int clgGoldLimit;
 	public int oldLevel;
 	public float oldExpPercent;
 
