@@ -751,7 +751,7 @@ public class ChallengeManager : MonoBehaviour
                     int idx = _lastLevelIndex + 1;
                     float scale = (3 - idx) / 3f;
                     int newGold = totalGold - (int)Mathf.Round(scale * Gold) - AwardGold;
-                    PVEUIManager.Instance.ShowChallengeResult(totalScore, Gold, totalChlgGold - ChlgGold, _stageReward);
+                    PVEUIManager.Instance.ShowChallengeResult(totalScore, newGold, totalChlgGold - ChlgGold, _stageReward);
                 }, 
                 (int code) =>
                 {

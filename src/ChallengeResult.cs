@@ -189,6 +189,7 @@ public class ChallengeResult : MonoBehaviour
    
         expBar.SetInitProgress(_levelUpData.oldExpPercent);
 
+        _goldText.text = gold.ToString();
         _chlgGold.text = chlgGold.ToString();
         _stageText.text = ChallengeManager.Instance.TotalStage.ToString();
         _scoreText.text = score.ToString();

@@ -194,6 +194,11 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
 -- Challenge (survival): four rounds over one level.
 INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
 INSERT INTO ChallengeLevel (id, scene_id, lv_bunker, levelType, duration_factor, min_duration, max_duration, pkg1, scenename) VALUES (1, 1, 1, 1, 1, 60, 300, 9101, 'Challenge_1');
+-- The challenge level's bunkers (lv_bunker 1) and its stage results: clearing the wave wins (ctype 1), death loses (ctype 2).
+INSERT INTO BunkerConfig (id, iPlayerBunkerHP, iEnemyBunkerHP, iBarrelHP, iBarrelDemage) VALUES (1, 1000, 1000, 100, 200);
+INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
+ (101, 1, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
+ (102, 1, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 INSERT INTO RevivalNeeds (id, times, price) VALUES (1, 1, 10), (2, 2, 20), (3, 3, 40);
 
 -- Achievements: weapon level (type 9, unlocking 2), series 1 cleared with three stars (11), watching ads (16),

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixvovik;
 using UnityEngine;
 using Xunit;
@@ -215,6 +216,125 @@ namespace Game.Tests
 				GlobalMiscData.FinishTutorial = finishTutorial;
 				// The stage the other areas' tests found selected.
 				SectionManager.Instance.SetSubLevelId(stage);
+			}
+		}
+
+		/// <summary>
+		/// A challenge as the player plays it from the hub: the overview's battle button opens WeaponReplace, whose
+		/// battle button pays the entry gold and loads Challenge_1. Clearing the wave ends the stage (its gold paid
+		/// by ChallengeEndService) and loads the next; the player's death offers a revival for diamonds, refused
+		/// when they are too few and paid otherwise; the second death ends the run on the result page, whose OK
+		/// returns to the overview showing the stored best score.
+		/// </summary>
+		[Fact]
+		public void ChallengeRunsFromTheOverviewToItsResult()
+		{
+			Dictionary<string, object> money = Session.Row(Constant.tbl_player_money, "player_id=?", Session.Pid);
+			Dictionary<string, object> record = Session.Row(Constant.tbl_player_challenge, "player_id=?", Session.Pid);
+			try
+			{
+				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+				{
+					Play();
+				}
+				ClosePopPages();
+				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(2);
+				Frames(2);
+				Root.GetComponentInChildren<ChallengeOverviewPage>().OnBattleBtnClicked();
+				Frames(2);
+				int lv = UserRoleManager.Instance.userRoleInfo.srvData.lv;
+				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				int gold = (int)money["gold"] - (500 + 5 * lv * lv);
+				Assert.Equal(gold, Session.Money().Gold);
+				for (int i = 0; i < 60 && Pawn.AlivedPawns.Count == 0; i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal("Challenge_1", Engine.ActiveScene);
+				ActionController player = ActorManager.Instance.LocalPlayer;
+
+				// The player's gun hits each enemy in the head until the stage is won; the next stage loads.
+				HWeapon gun = player._aiAgent._weaponManager.MasterWeapon;
+				for (int i = 0; i < 600 && ChallengeManager.Instance.TotalStage == 0; i++)
+				{
+					foreach (Pawn bot in Pawn.AlivedPawns.ToArray())
+					{
+						Collider head = bot.transform.Find("Head").GetComponent<Collider>();
+						gun.OnHitPawn(new RaycastHit { collider = head, distance = 10, point = head.transform.position }, Vector3.forward, false);
+					}
+					Frames(1);
+				}
+				Assert.Equal(1, ChallengeManager.Instance.TotalStage);
+				Assert.True(Session.Money().Gold >= gold + DAO<Challenge>.GetById(1).gold);
+				for (int i = 0; i < 900 && (ActorManager.Instance.LocalPlayer == player || Pawn.AlivedPawns.Count == 0); i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal("Challenge_1", Engine.ActiveScene);
+				Assert.NotEqual(player, ActorManager.Instance.LocalPlayer);
+				Assert.NotEmpty(Pawn.AlivedPawns);
+
+				// An enemy's hits kill the player: the revival page asks the price of the run's first revival.
+				player = ActorManager.Instance.LocalPlayer;
+				Pawn enemy = Pawn.AlivedPawns[0];
+				RevivalPage revival = PVEUIManager.Instance.gameObject.GetComponentInChildren<RevivalPage>(true);
+				player._aiAgent.OnHit(enemy, player.ConfigData.hp * 100f, player.transform.position, Vector3.forward);
+				for (int i = 0; i < 900 && !revival.gameObject.activeSelf; i++)
+				{
+					Frames(1);
+				}
+				Assert.True(revival.gameObject.activeSelf);
+				int price = DAO<RevivalNeeds>.GetInfoWithCondition("RevivalNeeds", "times", 1).price;
+				Assert.Equal(price.ToString(), revival._priceText.text);
+
+				Dictionary<string, object> poor = new Dictionary<string, object>(money);
+				poor["gold"] = Session.Money().Gold;
+				poor["diamond"] = price - 1;
+				Session.Sync(Constant.tbl_player_money, poor);
+				revival.OnClickRevive();
+				Frames(1);
+				Assert.True(revival.gameObject.activeSelf);
+				Assert.False(player.IsAlived);
+				Assert.Equal(price - 1, Session.Money().Diamond);
+
+				poor["diamond"] = price;
+				Session.Sync(Constant.tbl_player_money, poor);
+				revival.OnClickRevive();
+				Frames(1);
+				Assert.False(revival.gameObject.activeSelf);
+				Assert.True(player.IsAlived);
+				Assert.Equal(0, Session.Money().Diamond);
+
+				// The enemy hits again once the revival's invincibility is over; the second death has no revival
+				// left and the run ends on its result page.
+				ChallengeResult result = PVEUIManager.Instance.gameObject.GetComponentInChildren<ChallengeResult>(true);
+				for (int i = 0; i < 900 && !result.gameObject.activeSelf; i++)
+				{
+					player._aiAgent.OnHit(enemy, player.ConfigData.hp * 100f, player.transform.position, Vector3.forward);
+					Frames(1);
+				}
+				Assert.True(result.gameObject.activeSelf);
+				int score = ChallengeBattleDataManager.Instance.TotalScore;
+				Assert.True(score > 0);
+				Assert.Equal("1", result._stageText.text);
+				Assert.Equal(score.ToString(), result._scoreText.text);
+				// The gold of the stage won, less the share a first stage of three withholds.
+				int stageGold = DAO<Challenge>.GetById(1).gold;
+				Assert.Equal((stageGold - (int)Mathf.Round(stageGold * 2 / 3f)).ToString(), result._goldText.text);
+
+				result.OnClickOK();
+				for (int i = 0; i < 20 && PageManager.Instance.GetCurPageName() != "ChallengeOverviewPage"; i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal("ChallengeOverviewPage", PageManager.Instance.GetCurPageName());
+				Assert.Equal(score, (int)Session.Row(Constant.tbl_player_challenge, "player_id=?", Session.Pid)["max_score"]);
+				Assert.Equal(score.ToString(), Root.GetComponentInChildren<ChallengeOverviewPage>().record.Text);
+			}
+			finally
+			{
+				Session.Sync(Constant.tbl_player_money, money);
+				Session.Sync(Constant.tbl_player_challenge, record);
 			}
 		}
 	}
