@@ -223,9 +223,9 @@ namespace Game.Tests
 			WeaponBulletInfo bullet = DAO<WeaponBulletInfo>.GetInfoWithCondition("WeaponBulletInfo", "id", 10100101);
 			int damageBefore = PVEGameManager.Instance.DataManager.UserDamage;
 
-			gun.OnHitPawn(HitOn(bot, BodyType.Head, 100), Vector3.forward, false);
+			gun.OnHitPawn(HitOn(bot, BodyType.Head, 10), Vector3.forward, false);
 
-			// hurt 30 x head 2 at full range = 60; armour 500 leaves (int)(60 * 10000 / 10500) = 57.
+			// hurt 30 x head 2 within full-damage range = 60; armour 500 leaves (int)(60 * 10000 / 10500) = 57.
 			Assert.Equal(60f, bullet.head_scale * gun.WeaponManager);
 			Assert.Equal(1000 - 57, bot._hitPoint.Value);
 			Assert.Equal(57, PVEGameManager.Instance.DataManager.UserDamage - damageBefore);
@@ -233,12 +233,12 @@ namespace Game.Tests
 			Assert.Contains(bot, Pawn.AlivedPawns);
 		}
 
-		/// <summary>Row 10100101: head 2 / 3 crit, chest 1, limb 0.8; full damage from 60 on, half at 20 and nearer.</summary>
+		/// <summary>Row 10100101: head 2 / 3 crit, chest 1, limb 0.8; full damage up to 20, half at 60 and beyond.</summary>
 		[Theory]
-		[InlineData(BodyType.Head, false, 60f, 2f)]
-		[InlineData(BodyType.Head, true, 100f, 3f)]
+		[InlineData(BodyType.Head, false, 20f, 2f)]
+		[InlineData(BodyType.Head, true, 100f, 1.5f)]
 		[InlineData(BodyType.Chest, false, 40f, 0.75f)]
-		[InlineData(BodyType.Limb, false, 5f, 0.4f)]
+		[InlineData(BodyType.Limb, false, 5f, 0.8f)]
 		[InlineData(BodyType.None, false, 60f, 0f)]
 		public void HurtScaleTakesThePartCritAndRange(BodyType part, bool crit, float distance, float scale)
 		{
@@ -289,9 +289,9 @@ namespace Game.Tests
 			player.LastKillTime = -100;
 
 			Assert.True(((AIBehaviorAgent)bot._aiAgent).checkThisDamageWillBeDie(60));
-			gun.OnHitPawn(HitOn(bot, BodyType.Chest, 100), Vector3.forward, false);
+			gun.OnHitPawn(HitOn(bot, BodyType.Chest, 10), Vector3.forward, false);
 			int spAfterKill = player.ConfigData.sp;
-			gun.OnHitPawn(HitOn(bot, BodyType.Chest, 100), Vector3.forward, false);
+			gun.OnHitPawn(HitOn(bot, BodyType.Chest, 10), Vector3.forward, false);
 			TaskManager.Instance.onKill -= onKill;
 
 			Assert.False(bot.IsAlived);
