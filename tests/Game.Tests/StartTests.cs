@@ -233,6 +233,10 @@ namespace Game.Tests
 			Dictionary<string, object> record = Session.Row(Constant.tbl_player_challenge, "player_id=?", Session.Pid);
 			try
 			{
+				// No best score yet.
+				Dictionary<string, object> fresh = new Dictionary<string, object>(record);
+				fresh["max_score"] = 0;
+				Session.Sync(Constant.tbl_player_challenge, fresh);
 				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
 				{
 					Play();
