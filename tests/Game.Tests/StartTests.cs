@@ -176,7 +176,8 @@ namespace Game.Tests
 				{
 					story.OnClickEvent(null);
 				}
-				for (int i = 0; i < 60 && Pawn.AlivedPawns.Count == 0; i++)
+				// The wave comes out, and the battle's indicator shows once the player has reached cover.
+				for (int i = 0; i < 200 && (Pawn.AlivedPawns.Count == 0 || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
 				{
 					Frames(1);
 				}
