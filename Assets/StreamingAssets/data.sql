@@ -141,8 +141,10 @@ INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlay
 -- A campaign soldier bot (TaskLevel.Spawn): level 2, health factor 1.5, stats of BotProp 1, AI config 1.
 INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (101, 2, 'Soldier_Bot', 1, 'bot_101', 1, 1, 3, 1.5, 1, 1, 1, 1),
  (102, 1, 'Soldier_Rifle', 1, 'bot_102', 1, 1, 3, 1, 1, 1, 1, 1);
+-- The rifle soldier's gun.
+UPDATE BotBase SET iMainWeaponResId = 101002 WHERE id = 102;
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (1, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 1);
-INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval) VALUES (1, 1, 2, 1, 1);
+INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval, fAvoidShootReactionTime, fAvoidShootProbability) VALUES (1, 1, 2, 1, 1, 1, 0.5);
 
 -- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10.
 INSERT INTO EquipmentUpgrade (id, user_type, type, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT (i / 50 + 1) * 100000 + (i % 50 / 10 + 1) * 1000 + i % 10 + 1, i / 50 + 1, i % 50 / 10 + 1, i % 10 + 1, 100 * (i % 10 + 1), 1, 5001 FROM n;

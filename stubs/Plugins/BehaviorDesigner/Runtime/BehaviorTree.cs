@@ -1,6 +1,9 @@
 // Stand-in for Behavior Designer's BehaviorTree component. The trees' graphs were prefab data and are not here:
-// this tree runs the tasks that code adds to it, in order, as a sequence, each frame.
+// this tree runs the tasks that its prefab lists (taskList) and that code adds to it, in order, as a sequence, each frame.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 
@@ -15,6 +18,11 @@ namespace BehaviorDesigner.Runtime
 	{
 		/// <summary>Which of an object's trees this is (an agent switches between groups).</summary>
 		public int Group;
+
+		/// <summary>The tree as its prefab gives it, in the plainest form of a graph: one task an entry, the name of the task's
+		/// class, then ",field=value" for each field the graph sets (an array's elements joined by '|'). The tasks are made
+		/// when the tree first starts, ahead of any that code added.</summary>
+		public string[] taskList;
 
 		readonly List<Task> tasks = new List<Task>();
 		readonly Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
@@ -40,6 +48,41 @@ namespace BehaviorDesigner.Runtime
 			{
 				task.OnAwake();
 			}
+		}
+
+		/// <summary>A task of taskList: its class (a task class of any loaded assembly) with the fields the entry sets.</summary>
+		Task MakeTask(string entry)
+		{
+			string[] parts = entry.Split(',');
+			Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+				.First(t => t.Name == parts[0] && typeof(Task).IsAssignableFrom(t) && !t.IsAbstract);
+			Task task = (Task)Activator.CreateInstance(type);
+			task.owner = this;
+			foreach (string part in parts.Skip(1))
+			{
+				int eq = part.IndexOf('=');
+				FieldInfo field = type.GetField(part.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				string text = part.Substring(eq + 1);
+				field.SetValue(task, field.FieldType.IsArray
+					? ToArray(field.FieldType.GetElementType(), text.Split('|'))
+					: Parse(field.FieldType, text));
+			}
+			return task;
+		}
+
+		static Array ToArray(Type type, string[] texts)
+		{
+			Array array = Array.CreateInstance(type, texts.Length);
+			for (int i = 0; i < texts.Length; i++)
+			{
+				array.SetValue(Parse(type, texts[i]), i);
+			}
+			return array;
+		}
+
+		static object Parse(Type type, string text)
+		{
+			return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public SharedVariable GetVariable(string name)
@@ -87,6 +130,7 @@ namespace BehaviorDesigner.Runtime
 			{
 				if (!awoken)
 				{
+					tasks.InsertRange(0, (taskList ?? new string[0]).Select(MakeTask));
 					awoken = true;
 					foreach (Task task in tasks.ToArray())
 					{
