@@ -121,10 +121,11 @@ INSERT INTO WeaponInfo (id, name, status, type, s_type, type_desc, prefab_name, 
  (101002, 'weapon_101002', 1, 1, 1, 'type_desc_1', 'ak', 'B', 5, 50, 34, 2, 1, 110, 0.1, 7, 0.1, 60, 1, 30, 0.5, 1, 2, -0.01, 0.05, 0.001, 0.75, 0.002, 0.1, 0.001, 1.2, -0.01),
  (1201, 'skill_1201', 0, 7, 1, 'type_desc_7', 'grenade_launcher', 'B', 5, 50, 200, 10, 5, 50, 0.1, 1, 0, 40, 0, 1, 0, 1, 5, 0, 0, 0, 1, 0, 0, 0, 0, 0);
 -- Full damage up to max_hurt_range, falling to range_atten_factor at min_hurt_range and beyond (WeaponAttackInfo.GetHurtInfo);
--- accuracy, crosshair and recoil as CrossAndKickInfo's defaults.
+-- a rifle hit pays 25 x its part's scale x 40 energy (ten chest hits fill the RPG's 10000); accuracy, crosshair and recoil
+-- as CrossAndKickInfo's defaults.
 INSERT INTO WeaponBulletInfo (id, head_scale, head_scale_crit, chest_scale, chest_scale_crit, chrunk_scale, chunk_scale_crit, limb_scale, limb_scale_crit, shield_scale, shield_scale_crit, widget_scale, widget_scale_crit, min_hurt_range, max_hurt_range, range_atten_factor, energy_factor, accu_divisor, accu_max, accu_offset, crosshair_shrink_speed, fCrosshairResetTime, dir_change, up_base, up_dirchange, up_max, up_modifier, lateral_base, lateral_max, lateral_modifier, fpunch_spring_constant, fpunch_damping, camera_shake_factor) VALUES
- (10100101, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
- (10100201, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
+ (10100101, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
+ (10100201, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
  (120101, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 40, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1);
 INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 100 * i, 200 * i, 100 * i * (i + 1), 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
 INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, i, i, i FROM n;
@@ -141,8 +142,8 @@ INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlay
 -- A campaign soldier bot (TaskLevel.Spawn): level 2, health factor 1.5, stats of BotProp 1, AI config 1.
 INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (101, 2, 'Soldier_Bot', 1, 'bot_101', 1, 1, 3, 1.5, 1, 1, 1, 1),
  (102, 1, 'Soldier_Rifle', 1, 'bot_102', 1, 1, 3, 1, 1, 1, 1, 1);
--- The rifle soldier's gun.
-UPDATE BotBase SET iMainWeaponResId = 101002 WHERE id = 102;
+-- The rifle soldier's gun; it takes a dozen rifle hits and a minute to kill the player on its own.
+UPDATE BotBase SET iMainWeaponResId = 101002, fHealthFactor = 4, fDamageFactor = 0.2 WHERE id = 102;
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (1, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 1);
 INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval, fAvoidShootReactionTime, fAvoidShootProbability) VALUES (1, 1, 2, 1, 1, 1, 0.5);
 

@@ -300,8 +300,8 @@ namespace Game.Tests
 			Assert.Equal(1, battle.CurrentCombo);
 			Assert.Single(killed);
 			Assert.Same(bot, killed[0].victim);
-			// 25 per unit of energy (chest 1 x factor 1) and 300 for the kill, once only.
-			Assert.Equal(25 + 300, spAfterKill);
+			// 25 per unit of energy (chest 1 x factor 40) and 300 for the kill, once only.
+			Assert.Equal(1000 + 300, spAfterKill);
 			Assert.Equal(spAfterKill, player.ConfigData.sp);
 		}
 
@@ -326,8 +326,8 @@ namespace Game.Tests
 			Assert.Equal(1, battle.CurrentCombo);
 			Assert.Equal(0, battle.CurrentHeadshotCombo);
 			Assert.True(battle.MaxCombo >= 2);
-			// Head energy 2 x 25, the kill 300 and the running combo 200.
-			Assert.Equal(50 + 300 + 200, comboSp);
+			// Head energy 2 x 40 x 25, the kill 300 and the running combo 200.
+			Assert.Equal(2000 + 300 + 200, comboSp);
 		}
 
 		[Fact]
