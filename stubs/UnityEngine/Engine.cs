@@ -187,6 +187,7 @@ namespace UnityEngine
 					if (Call(mb, "Start") is IEnumerator e) StartCoroutine(mb, e);
 				}
 			Each(live, "FixedUpdate");
+			Physics.Step(FrameTime);
 			Each(live, "Update");
 			foreach (var g in SceneObjects())
 				foreach (var c in g.components.ToArray())

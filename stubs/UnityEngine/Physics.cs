@@ -1,5 +1,5 @@
-// Stand-in for Unity's engine: physics bodies and colliders keep their state and nothing moves by itself;
-// raycasts and overlap tests check the colliders' boxes in the scene.
+// Stand-in for Unity's engine: physics bodies and colliders keep their state; a moving body with a collider moves by its
+// velocity and is told what it runs into; raycasts and overlap tests check the colliders' boxes in the scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,9 +36,13 @@ namespace UnityEngine
 		internal override Vector3 LocalSize { get { return size; } }
 	}
 
-	/// <summary>A physics body: its settings and velocities; forces change the velocity, nothing integrates it.</summary>
+	/// <summary>A physics body: its settings and velocities; forces change the velocity. A body that is not kinematic and
+	/// has a collider moves each frame (Physics.Step); what it runs into it is told of.</summary>
 	public class Rigidbody : Component
 	{
+		/// <summary>The colliders its own colliders touch now.</summary>
+		internal readonly HashSet<Collider> touching = new HashSet<Collider>();
+
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 		public float mass { get; set; } = 1f;
@@ -112,6 +116,49 @@ namespace UnityEngine
 		{
 			return Engine.SceneObjects().Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
 				.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
+		}
+
+		/// <summary>One frame of motion: each moving body (not kinematic, with a collider) falls under gravity if it uses it
+		/// and moves by its velocity; a collider of another object that its boxes come to overlap gets OnTriggerEnter(Collider)
+		/// to the body's scripts when either is a trigger, else OnCollisionEnter(Collision).</summary>
+		internal static void Step(float dt)
+		{
+			foreach (var body in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+			{
+				var mine = body.gameObject.GetComponentsInChildren<Collider>().Where(c => c.enabled).ToArray();
+				if (body.destroyed || body.isKinematic || mine.Length == 0) continue;
+				if (body.useGravity) body.velocity += gravity * dt;
+				body.transform.position += body.velocity * dt;
+				foreach (var other in Colliders(~0).Where(o => !Under(o.transform, body.transform)).ToArray())
+				{
+					var hit = mine.FirstOrDefault(c => Overlap(c, other));
+					if (hit == null) { body.touching.Remove(other); continue; }
+					if (!body.touching.Add(other)) continue;
+					foreach (var c in body.gameObject.components.ToArray())
+						if (c is MonoBehaviour mb && !mb.destroyed)
+						{
+							if (hit.isTrigger || other.isTrigger) Engine.Message(mb, "OnTriggerEnter", other);
+							else Engine.Message(mb, "OnCollisionEnter", new Collision { collider = other });
+						}
+					if (body.destroyed || body.isKinematic) break;
+				}
+			}
+		}
+
+		static bool Under(Transform t, Transform root)
+		{
+			for (; t != null; t = t.parent)
+				if (t == root) return true;
+			return false;
+		}
+
+		static bool Overlap(Collider a, Collider b)
+		{
+			a.WorldBox(out var ca, out var ea);
+			b.WorldBox(out var cb, out var eb);
+			for (int i = 0; i < 3; i++)
+				if (Math.Abs(ca[i] - cb[i]) > ea[i] + eb[i]) return false;
+			return true;
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
