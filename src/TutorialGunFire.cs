@@ -446,6 +446,7 @@ public class TutorialGunFire : TutorialPhaseBase
 		// Sets the next stage and requests its wave while this tutorial object is still active.
 		GlobalMiscData.TutorialPhase = TutorialPhase.Switch_SubWeapon;
 		SpawnTargetPawn();
+		TutorialManager.UIInstance.InitTutorial();
     }
 
     private void SpawnTargetPawn()

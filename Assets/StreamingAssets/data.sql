@@ -226,4 +226,12 @@ INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, it
 INSERT INTO SignAward (id, month, days, item_id, item_num) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 371) SELECT (i / 31 + 1) * 100 + i % 31 + 1, i / 31 + 1, i % 31 + 1, 1000, 100 * (i % 31 + 1) FROM n;
 INSERT INTO Announcement (id, type, title, hot, icon, content, gotype) VALUES (1, 1, 'announce_title_1', 'announce_hot_1', -1, 'announce_content_1', 0);
 INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');
+-- The first-run tutorial's battle (Tutorial02, sub-level 1020) and the two items it equips offline (GameRoutine): the medkit 1003 and the energy kit 1007.
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_lv, time_min, time_max) VALUES (1020, 0, 0, 0, 0, 1, 0, 'Tutorial02', 1, 60, 300);
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor) VALUES
+ (1003, 'Medkit', 'skill_1003', 1, 10, 200, 1, 100, 1),
+ (1007, 'EnergyKit', 'skill_1007', 1, 10, 10000, 0, 0, 0);
+-- The tutorial's melee bot (TutorialGunFire follows MeleeAgent spawns) and the boss Balu (unit type 10).
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (103, 1, 'Soldier_Melee', 1, 'bot_103', 1, 1, 3, 1, 1, 1, 1, 1),
+ (104, 1, 'Boss_Balu', 10, 'bot_104', 1, 1, 3, 5, 1, 1, 1, 1);
 COMMIT;
