@@ -235,5 +235,7 @@ INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlay
  (1007, 'EnergyKit', 'skill_1007', 1, 10, 10000, 0, 0, 0);
 -- The tutorial's melee bot (TutorialGunFire follows MeleeAgent spawns) and the boss Balu (unit type 10).
 INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (103, 1, 'Soldier_Melee', 1, 'bot_103', 1, 1, 3, 1, 1, 1, 1, 1),
- (104, 1, 'Boss_Balu', 10, 'bot_104', 1, 1, 3, 5, 1, 1, 1, 1);
+ (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
+-- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
+INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
 COMMIT;
