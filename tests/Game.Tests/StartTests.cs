@@ -253,7 +253,8 @@ namespace Game.Tests
 				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
 				int gold = (int)money["gold"] - (500 + 5 * lv * lv);
 				Assert.Equal(gold, Session.Money().Gold);
-				for (int i = 0; i < 60 && Pawn.AlivedPawns.Count == 0; i++)
+				// The wave comes out, and the battle's indicator shows once the player has reached cover.
+				for (int i = 0; i < 200 && (Pawn.AlivedPawns.Count == 0 || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
 				{
 					Frames(1);
 				}
