@@ -241,4 +241,7 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
 INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
 -- Where the armour upgrade material drops (EquipmentUpgradePage lists the stages): the helmet part in stage 1-1.
 INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
+-- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).
+INSERT INTO NewbieTask (id, task1, task2, item1_id, item1_rev_id, item1_num, item2_id, item2_rev_id, item2_num) VALUES (1, 101, 102, 3011, 0, 2, 1000, 0, 500);
+INSERT INTO NewbieTaskItem (id, type, "desc", param1, param2) VALUES (101, 3, 'newbie_task_101', 11010, 1), (102, 3, 'newbie_task_102', 11020, 1);
 COMMIT;

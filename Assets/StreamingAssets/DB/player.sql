@@ -56,4 +56,5 @@ INSERT INTO player_achivement (player_id, achive_id, status) VALUES (39, 1, 1), 
 INSERT INTO player_daily_task (player_id, task_id, series, status, param1) VALUES (39, 1, 1, 1, 0), (39, 2, 1, 3, 0);
 INSERT INTO player_main_task (player_id, task_id, series, status, param1) VALUES (39, 1001, 0, 2, 1);
 INSERT INTO id_generator (id) VALUES (100);
+INSERT INTO player_newbie_task_item (player_id, task_id, item_id, status, param2) VALUES (39, 1, 101, 0, 0), (39, 1, 102, 0, 0);
 COMMIT;
