@@ -259,4 +259,9 @@ INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrTy
  (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
 -- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
+-- Where the armour upgrade material drops (EquipmentUpgradePage lists the stages): the helmet part in stage 1-1.
+INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
+-- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).
+INSERT INTO NewbieTask (id, task1, task2, item1_id, item1_rev_id, item1_num, item2_id, item2_rev_id, item2_num) VALUES (1, 101, 102, 3011, 0, 2, 1000, 0, 500);
+INSERT INTO NewbieTaskItem (id, type, "desc", param1, param2) VALUES (101, 3, 'newbie_task_101', 11010, 1), (102, 3, 'newbie_task_102', 11020, 1);
 COMMIT;
