@@ -241,4 +241,12 @@ INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrTy
  (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
 -- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
+-- The campaign's battle items (WeaponReplace: BattlePrepareCfg 1, normal PvE): goods 1 the grenade, goods 2 the first-aid
+-- kit (store goods 1 and 2), each the item of a skill (grenade 1004, medkit 1002) and carried up to its PropLimit.
+INSERT INTO BattlePrepareCfg (id, goods_count, goods_1, goods_2) VALUES (1, 2, 1, 2);
+UPDATE SkillBase SET iItemResId = 3011 WHERE id = 1004;
+UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
+INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
+ (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
+ (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
 COMMIT;
