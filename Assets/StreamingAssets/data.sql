@@ -175,13 +175,14 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (4, 1, 7, 0, 0, 0, 'box', '', 'box', 1, 1, 2, 50, 9001, 1, 0),
  (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011);
 
--- Campaign: chapter 1, two stages (id = chapter*10000 + level*1000 + stage*10), three result goals each.
-INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 'chapter_' || i FROM n;
-INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (2, 1, 2, 0, 1, 'stage_1_2', '', 'stage');
+-- Campaign: chapters 1 and 2 (a chapter is opened by its first stage, chapter*10000 + 1010, so only chapters with stages
+-- ship), stages 1-1, 1-2 and 2-1 (id = chapter*10000 + level*1000 + stage*10), three result goals and death each.
+INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 2) SELECT i, 'chapter_' || i FROM n;
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (2, 1, 2, 0, 1, 'stage_1_2', '', 'stage'), (21, 2, 1, 0, 1, 'stage_2_1', '', 'stage');
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
  (11010, 1, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
  (11020, 2, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
- (21010, 3, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '', '', '', '', '', '');
+ (21010, 21, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1');
 -- Chapter 1's first stage on the hard and nightmare difficulties: the survival page asks whether they are unlocked.
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times) VALUES
  (12010, 1, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
@@ -194,7 +195,11 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
  (1102001, 11020, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
  (1102002, 11020, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
  (1102003, 11020, 'result_time', 2, 120, 0, 100, 10, 50, 3),
- (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
+ (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
+ (2101001, 21010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
+ (2101002, 21010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
+ (2101003, 21010, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (2101004, 21010, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Challenge (survival): four rounds over one level.
 INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
