@@ -138,6 +138,60 @@ namespace Game.Tests
 			Assert.NotNull(Root.GetComponentInChildren<GameMainPage>());
 		}
 
+		/// <summary>Escape on the hub asks to quit: Cancel closes the dialog and keeps the hub, OK quits.</summary>
+		[Fact]
+		public void EscapeOnTheHubAsksToQuit()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			UnityEngine.Input.Press(KeyCode.Escape);
+			Frames(1);
+			SimplePopPage dialog = Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage());
+			Assert.Equal("Quit the game?", dialog.contentLabel.Text);
+			Assert.Equal("Cancel", dialog.btnLeftLabel.Text);
+			Assert.Equal("OK", dialog.btnRightLabel.Text);
+			dialog.BtnClicked(0);
+			Frames(1);
+			Assert.Null(PageManager.Instance.GetTopStackPopPage());
+			Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
+			Assert.False(Engine.QuitRequested);
+
+			UnityEngine.Input.Press(KeyCode.Escape);
+			Frames(1);
+			Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage()).BtnClicked(2);
+			Assert.True(Engine.QuitRequested);
+		}
+
+		/// <summary>The language page's switch changes the texts of the pages opened after it and is kept for the next start.</summary>
+		[Fact]
+		public void LanguageSwitchChangesNewPagesAndIsKept()
+		{
+			bool hadChoice = PlayerPrefs.HasKey("Language");
+			string language = Localization.Instance.CurLanguage;
+			try
+			{
+				PageManager.Instance.GoPage("LanguagePage");
+				Frames(2);
+				Array.Find(Root.GetComponentsInChildren<LanguageItem>(), item => item.GetLanguage() == "zh").OnClickChangeLanguage();
+				Frames(40);
+				Assert.Equal("zh", PlayerPrefs.GetString("Language"));
+				PageManager.Instance.GoPage("AboutPage");
+				Frames(2);
+				Assert.StartsWith("当前版本", Root.GetComponentInChildren<AboutPage>()._lbCurrentVersion.Text);
+			}
+			finally
+			{
+				Localization.Instance.SwitchLanguage(language);
+				if (!hadChoice)
+				{
+					PlayerPrefs.DeleteKey("Language");
+				}
+			}
+		}
+
 		/// <summary>
 		/// The campaign's first stage as the player plays it from the hub: the survival page's Attack opens
 		/// WeaponReplace, whose battle button (after the chapter's story) loads Loading and then the stage's
