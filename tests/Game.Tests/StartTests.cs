@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixvovik;
 using UnityEngine;
 using Xunit;
@@ -163,6 +164,21 @@ namespace Game.Tests
 			Frames(1);
 			Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage()).BtnClicked(2);
 			Assert.True(Engine.QuitRequested);
+		}
+
+		/// <summary>A weapon's page opens its upgrade page, whose material slot opens the picker of level-up materials.</summary>
+		[Fact]
+		public void WeaponUpgradeOpensWithItsMaterialPicker()
+		{
+			int weapon = StorageManager.Instance.weaponDict.Keys.First();
+			PageManager.Instance.GoPage("WeaponInfoPage", weapon, false);
+			Frames(2);
+			Root.GetComponentInChildren<WeaponInfoPage>().OnClickUpgrade();
+			Frames(2);
+			Assert.Equal("WeaponUpgradePage", PageManager.Instance.GetCurPageName());
+			Root.GetComponentInChildren<WeaponUpgradePage>()._upgradeWidget._addBtns[0].OnClick(0);
+			Frames(2);
+			Assert.Equal("WeaponLvUpSelectItemPage", PageManager.Instance.GetCurPageName());
 		}
 
 		/// <summary>The language page's switch changes the texts of the pages opened after it and is kept for the next start.</summary>
