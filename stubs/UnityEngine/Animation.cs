@@ -126,16 +126,18 @@ namespace UnityEngine
 	/// <summary>The legacy animation player: named clips, which one plays and when it ends.</summary>
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		// A list, which Instantiate copies with the component (a prefab row's clips reach the copy).
+		List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationClip clip { get; set; }
 
-		public AnimationState this[string name] { get { return states.TryGetValue(name, out var s) ? s : null; } }
+		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			states[newName] = new AnimationState { clip = clip, name = newName, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default };
+			states.RemoveAll(s => s.name == newName);
+			states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
 		}
 
 		/// <summary>Plays the named clip, stopping the others on its layer; false when there is no such clip.</summary>
@@ -143,7 +145,7 @@ namespace UnityEngine
 		{
 			var s = this[animation];
 			if (s == null) return false;
-			foreach (var o in states.Values)
+			foreach (var o in states)
 				if (o.layer == s.layer) o.playing = false;
 			s.playing = true;
 			s.start = Time.time;
@@ -152,7 +154,7 @@ namespace UnityEngine
 		public void CrossFade(string animation) { Play(animation); }
 		public void Stop()
 		{
-			foreach (var s in states.Values) s.playing = false;
+			foreach (var s in states) s.playing = false;
 		}
 		/// <summary>Playing until its length has passed, or for ever when it loops.</summary>
 		public bool IsPlaying(string name)
