@@ -16,10 +16,13 @@ namespace UnityEngine
 
 	/// <summary>A state machine of animations: it keeps parameters, layer weights and each layer's state and
 	/// the time it started. Its controller's states are the ones a prefab list gives it (Resources), each with its
-	/// clip's length and the animation event the clip sends at its end.</summary>
+	/// clip's length and the animation events the clip sends at its end.</summary>
 	public class Animator : Behaviour
 	{
 		internal List<(int hash, float length, string endEvent)> controller = new List<(int, float, string)>();
+		/// <summary>The state the base layer starts in (0: none), played when the Animator first runs.</summary>
+		internal int defaultState;
+		bool entered;
 		readonly Dictionary<int, (string endEvent, float due, int frame)> ending = new Dictionary<int, (string, float, int)>();
 		readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 		readonly HashSet<int> triggers = new HashSet<int>();
@@ -47,8 +50,9 @@ namespace UnityEngine
 		public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
 		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
 		/// <summary>A base-layer state, known by its name or its full path ("Base Layer.Name").</summary>
-		internal void AddState(string name, float length, string endEvent)
+		internal void AddState(string name, float length, string endEvent, bool isDefault = false)
 		{
+			if (isDefault) defaultState = StringToHash(name);
 			controller.Add((StringToHash(name), length, endEvent));
 			controller.Add((StringToHash("Base Layer." + name), length, endEvent));
 		}
@@ -64,15 +68,23 @@ namespace UnityEngine
 			states[layer < 0 ? 0 : layer] = (stateNameHash, Time.time - normalizedTime);
 			ending.Remove(layer < 0 ? 0 : layer);
 			var clip = controller.Find(c => c.hash == stateNameHash);
-			if (clip.endEvent != null) ending[layer < 0 ? 0 : layer] = (clip.endEvent, Time.time + clip.length * (1f - normalizedTime), Time.frameCount);
+			// A clip may send several events at its end, one a list row.
+			var events = string.Join(",", controller.Where(c => c.hash == stateNameHash && c.endEvent != null).Select(c => c.endEvent).Distinct());
+			if (events != "") ending[layer < 0 ? 0 : layer] = (events, Time.time + clip.length * (1f - normalizedTime), Time.frameCount);
 		}
 
 		/// <summary>Sends the end event of each layer's clip to the object's scripts once the clip has played out (a
 		/// zero-length clip the next frame), as Unity calls an animation event.</summary>
 		internal override void Tick()
 		{
+			if (!entered)
+			{
+				entered = true;
+				if (defaultState != 0 && !states.ContainsKey(0)) Play(defaultState, 0, 0f);
+			}
 			foreach (var e in ending.ToArray())
-				if (e.Value.frame < Time.frameCount && e.Value.due <= Time.time && ending.Remove(e.Key)) gameObject.SendMessage(e.Value.endEvent);
+				if (e.Value.frame < Time.frameCount && e.Value.due <= Time.time && ending.Remove(e.Key))
+					foreach (var name in e.Value.endEvent.Split(',')) gameObject.SendMessage(name);
 		}
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
 		{
