@@ -121,10 +121,11 @@ INSERT INTO WeaponInfo (id, name, status, type, s_type, type_desc, prefab_name, 
  (101002, 'weapon_101002', 1, 1, 1, 'type_desc_1', 'ak', 'B', 5, 50, 34, 2, 1, 110, 0.1, 7, 0.1, 60, 1, 30, 0.5, 1, 2, -0.01, 0.05, 0.001, 0.75, 0.002, 0.1, 0.001, 1.2, -0.01),
  (1201, 'skill_1201', 0, 7, 1, 'type_desc_7', 'grenade_launcher', 'B', 5, 50, 200, 10, 5, 50, 0.1, 1, 0, 40, 0, 1, 0, 1, 5, 0, 0, 0, 1, 0, 0, 0, 0, 0);
 -- Full damage up to max_hurt_range, falling to range_atten_factor at min_hurt_range and beyond (WeaponAttackInfo.GetHurtInfo);
--- accuracy, crosshair and recoil as CrossAndKickInfo's defaults.
+-- a rifle hit pays 25 x its part's scale x 40 energy (ten chest hits fill the RPG's 10000); accuracy, crosshair and recoil
+-- as CrossAndKickInfo's defaults.
 INSERT INTO WeaponBulletInfo (id, head_scale, head_scale_crit, chest_scale, chest_scale_crit, chrunk_scale, chunk_scale_crit, limb_scale, limb_scale_crit, shield_scale, shield_scale_crit, widget_scale, widget_scale_crit, min_hurt_range, max_hurt_range, range_atten_factor, energy_factor, accu_divisor, accu_max, accu_offset, crosshair_shrink_speed, fCrosshairResetTime, dir_change, up_base, up_dirchange, up_max, up_modifier, lateral_base, lateral_max, lateral_modifier, fpunch_spring_constant, fpunch_damping, camera_shake_factor) VALUES
- (10100101, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
- (10100201, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
+ (10100101, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
+ (10100201, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
  (120101, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 40, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1);
 INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 100 * i, 200 * i, 100 * i * (i + 1), 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
 INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, i, i, i FROM n;
@@ -141,8 +142,10 @@ INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlay
 -- A campaign soldier bot (TaskLevel.Spawn): level 2, health factor 1.5, stats of BotProp 1, AI config 1.
 INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (101, 2, 'Soldier_Bot', 1, 'bot_101', 1, 1, 3, 1.5, 1, 1, 1, 1),
  (102, 1, 'Soldier_Rifle', 1, 'bot_102', 1, 1, 3, 1, 1, 1, 1, 1);
+-- The rifle soldier's gun; it takes a dozen rifle hits and a minute to kill the player on its own.
+UPDATE BotBase SET iMainWeaponResId = 101002, fHealthFactor = 4, fDamageFactor = 0.2 WHERE id = 102;
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (1, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 1);
-INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval) VALUES (1, 1, 2, 1, 1);
+INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval, fAvoidShootReactionTime, fAvoidShootProbability) VALUES (1, 1, 2, 1, 1, 1, 0.5);
 
 -- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10.
 INSERT INTO EquipmentUpgrade (id, user_type, type, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT (i / 50 + 1) * 100000 + (i % 50 / 10 + 1) * 1000 + i % 10 + 1, i / 50 + 1, i % 50 / 10 + 1, i % 10 + 1, 100 * (i % 10 + 1), 1, 5001 FROM n;
@@ -172,13 +175,14 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (4, 1, 7, 0, 0, 0, 'box', '', 'box', 1, 1, 2, 50, 9001, 1, 0),
  (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011);
 
--- Campaign: chapter 1, two stages (id = chapter*10000 + level*1000 + stage*10), three result goals each.
-INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 'chapter_' || i FROM n;
-INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (2, 1, 2, 0, 1, 'stage_1_2', '', 'stage');
+-- Campaign: chapters 1 and 2 (a chapter is opened by its first stage, chapter*10000 + 1010, so only chapters with stages
+-- ship), stages 1-1, 1-2 and 2-1 (id = chapter*10000 + level*1000 + stage*10), three result goals and death each.
+INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 2) SELECT i, 'chapter_' || i FROM n;
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (2, 1, 2, 0, 1, 'stage_1_2', '', 'stage'), (21, 2, 1, 0, 1, 'stage_2_1', '', 'stage');
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
  (11010, 1, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
  (11020, 2, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
- (21010, 3, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '', '', '', '', '', '');
+ (21010, 21, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1');
 -- Chapter 1's first stage on the hard and nightmare difficulties: the survival page asks whether they are unlocked.
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times) VALUES
  (12010, 1, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
@@ -191,7 +195,11 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
  (1102001, 11020, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
  (1102002, 11020, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
  (1102003, 11020, 'result_time', 2, 120, 0, 100, 10, 50, 3),
- (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
+ (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
+ (2101001, 21010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
+ (2101002, 21010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
+ (2101003, 21010, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (2101004, 21010, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Challenge (survival): four rounds over one level.
 INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
@@ -238,4 +246,12 @@ INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrTy
  (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
 -- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
+-- The campaign's battle items (WeaponReplace: BattlePrepareCfg 1, normal PvE): goods 1 the grenade, goods 2 the first-aid
+-- kit (store goods 1 and 2), each the item of a skill (grenade 1004, medkit 1002) and carried up to its PropLimit.
+INSERT INTO BattlePrepareCfg (id, goods_count, goods_1, goods_2) VALUES (1, 2, 1, 2);
+UPDATE SkillBase SET iItemResId = 3011 WHERE id = 1004;
+UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
+INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
+ (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
+ (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
 COMMIT;
