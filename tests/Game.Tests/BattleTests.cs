@@ -375,6 +375,8 @@ namespace Game.Tests
 			bot.killSelf();
 			Frames(0.2f);
 			Assert.Equal(new List<bool> { true }, results);
+			// A bot that died with no kill to report (the God button's killSelf) is the win close-up's target.
+			Assert.Same(bot, ((TaskKillAll)TaskManager.CurrentStageTaskList.Find(t => t is TaskKillAll)).lastKilled);
 
 			// Next round: no bot is left but the player is dead too; a win needs a living player, so the
 			// loss further down the list decides.

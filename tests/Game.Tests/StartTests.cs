@@ -218,5 +218,70 @@ namespace Game.Tests
 				SectionManager.Instance.SetSubLevelId(stage);
 			}
 		}
+
+		/// <summary>
+		/// The stage lost as the player meets it: the chapter's story is told and marked seen before the tap goes on;
+		/// the rifle soldiers' trees find the player, aim and fire until the player is down; the death close-up ends
+		/// on the lose page, which gives the reason, and neither the stage nor gold is stored.
+		/// </summary>
+		[Fact]
+		public void CampaignStageIsLostWhenTheSoldiersShootThePlayerDown()
+		{
+			bool finishTutorial = GlobalMiscData.FinishTutorial;
+			int stage = SectionManager.Instance.CurLevelId;
+			GlobalMiscData.FinishTutorial = true;
+			try
+			{
+				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+				{
+					Play();
+				}
+				ClosePopPages();
+				object score = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["score"];
+				int gold = Session.Money().Gold;
+				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(3);
+				Frames(2);
+				EventDispatcher.SendEvent(UIEventKeyDef.UI_SLP_LevelSelected, DAO<Ixvovik.StageLevel>.GetById(11010));
+				Root.GetComponentInChildren<SurvivalModePage>().AttackBtnClicked();
+				Frames(2);
+				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				Frames(1);
+				ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
+				if (story != null)
+				{
+					for (int i = 0; i < 200 && LocalDataManager.Instance.GetChapterStory(1, StoryType.Start) == 0; i++)
+					{
+						Frames(1);
+					}
+					Assert.Equal(1, LocalDataManager.Instance.GetChapterStory(1, StoryType.Start));
+					story.OnClickEvent(null);
+				}
+
+				LosePage lose = null;
+				for (int i = 0; i < 4000 && lose == null; i++)
+				{
+					Frames(1);
+					lose = UnityEngine.Object.FindObjectOfType<LosePage>();
+				}
+				Assert.NotNull(lose);
+				Assert.Equal(0, ActorManager.Instance.LocalPlayer._hitPoint.Value);
+				Assert.Equal(Localization.Instance.GetText("result_dead"), lose._reasonText.text);
+				Assert.NotEqual("result_dead", lose._reasonText.text);
+				Assert.Equal(gold, Session.Money().Gold);
+				Assert.Equal(score, Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["score"]);
+
+				lose.OnClickBack();
+				for (int i = 0; i < 10 && Engine.ActiveScene != "UIScene"; i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal("UIScene", Engine.ActiveScene);
+			}
+			finally
+			{
+				GlobalMiscData.FinishTutorial = finishTutorial;
+				SectionManager.Instance.SetSubLevelId(stage);
+			}
+		}
 	}
 }
