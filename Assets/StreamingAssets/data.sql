@@ -254,4 +254,22 @@ UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
 INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
  (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
  (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
+-- Costumes (Props type 8: sub_type 1 skin, 2 hat, 3 mask) and the store's costume goods (store_type 1, shop_type 4)
+-- that FashionShowPage lists and the storage's costume tab reads (the default skin 205001).
+INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES
+ (205001, 'skin_205001', 8, 1, 0, 0, 'skin_205001', 1, '', 0),
+ (8002, 'hat_8002', 8, 2, 0, 0, 'hat_8002', 2, '', 0),
+ (8101, 'mask_8101', 8, 3, 0, 0, 'mask_8101', 2, '', 0);
+INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
+ (401, 1, 4, 0, 0, 0, 'skin_205001', '', 'skin_205001', 1, 1, 1, 0, 205001, 1, 0),
+ (402, 1, 4, 0, 0, 0, 'hat_8001', '', 'hat_8001', 1, 2, 1, 2000, 8001, 1, 0),
+ (403, 1, 4, 0, 0, 0, 'hat_8002', '', 'hat_8002', 1, 3, 2, 50, 8002, 1, 0),
+ (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 0);
+-- A weapon component (Props type 4, sub_type 5 and above), which the storage's fragment tab lists beside the fragments.
+INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
+-- Where the armour upgrade material drops (EquipmentUpgradePage lists the stages): the helmet part in stage 1-1.
+INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
+-- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).
+INSERT INTO NewbieTask (id, task1, task2, item1_id, item1_rev_id, item1_num, item2_id, item2_rev_id, item2_num) VALUES (1, 101, 102, 3011, 0, 2, 1000, 0, 500);
+INSERT INTO NewbieTaskItem (id, type, "desc", param1, param2) VALUES (101, 3, 'newbie_task_101', 11010, 1), (102, 3, 'newbie_task_102', 11020, 1);
 COMMIT;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixvovik;
 using UnityEngine;
 using Xunit;
@@ -138,6 +139,75 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
 			Assert.NotNull(Root.GetComponentInChildren<GameMainPage>());
+		}
+
+		/// <summary>Escape on the hub asks to quit: Cancel closes the dialog and keeps the hub, OK quits.</summary>
+		[Fact]
+		public void EscapeOnTheHubAsksToQuit()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			UnityEngine.Input.Press(KeyCode.Escape);
+			Frames(1);
+			SimplePopPage dialog = Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage());
+			Assert.Equal("Quit the game?", dialog.contentLabel.Text);
+			Assert.Equal("Cancel", dialog.btnLeftLabel.Text);
+			Assert.Equal("OK", dialog.btnRightLabel.Text);
+			dialog.BtnClicked(0);
+			Frames(1);
+			Assert.Null(PageManager.Instance.GetTopStackPopPage());
+			Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
+			Assert.False(Engine.QuitRequested);
+
+			UnityEngine.Input.Press(KeyCode.Escape);
+			Frames(1);
+			Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage()).BtnClicked(2);
+			Assert.True(Engine.QuitRequested);
+		}
+
+		/// <summary>A weapon's page opens its upgrade page, whose material slot opens the picker of level-up materials.</summary>
+		[Fact]
+		public void WeaponUpgradeOpensWithItsMaterialPicker()
+		{
+			int weapon = StorageManager.Instance.weaponDict.Keys.First();
+			PageManager.Instance.GoPage("WeaponInfoPage", weapon, false);
+			Frames(2);
+			Root.GetComponentInChildren<WeaponInfoPage>().OnClickUpgrade();
+			Frames(2);
+			Assert.Equal("WeaponUpgradePage", PageManager.Instance.GetCurPageName());
+			Root.GetComponentInChildren<WeaponUpgradePage>()._upgradeWidget._addBtns[0].OnClick(0);
+			Frames(2);
+			Assert.Equal("WeaponLvUpSelectItemPage", PageManager.Instance.GetCurPageName());
+		}
+
+		/// <summary>The language page's switch changes the texts of the pages opened after it and is kept for the next start.</summary>
+		[Fact]
+		public void LanguageSwitchChangesNewPagesAndIsKept()
+		{
+			bool hadChoice = PlayerPrefs.HasKey("Language");
+			string language = Localization.Instance.CurLanguage;
+			try
+			{
+				PageManager.Instance.GoPage("LanguagePage");
+				Frames(2);
+				Array.Find(Root.GetComponentsInChildren<LanguageItem>(), item => item.GetLanguage() == "zh").OnClickChangeLanguage();
+				Frames(40);
+				Assert.Equal("zh", PlayerPrefs.GetString("Language"));
+				PageManager.Instance.GoPage("AboutPage");
+				Frames(2);
+				Assert.StartsWith("当前版本", Root.GetComponentInChildren<AboutPage>()._lbCurrentVersion.Text);
+			}
+			finally
+			{
+				Localization.Instance.SwitchLanguage(language);
+				if (!hadChoice)
+				{
+					PlayerPrefs.DeleteKey("Language");
+				}
+			}
 		}
 
 		/// <summary>
