@@ -260,6 +260,24 @@ INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, it
 INSERT INTO SignAward (id, month, days, item_id, item_num) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 371) SELECT (i / 31 + 1) * 100 + i % 31 + 1, i / 31 + 1, i % 31 + 1, 1000, 100 * (i % 31 + 1) FROM n;
 INSERT INTO Announcement (id, type, title, hot, icon, content, gotype) VALUES (1, 1, 'announce_title_1', 'announce_hot_1', -1, 'announce_content_1', 0);
 INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');
+-- The first-run tutorial's battle (Tutorial02, sub-level 1020) and the two items it equips offline (GameRoutine): the medkit 1003 and the energy kit 1007.
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_lv, time_min, time_max) VALUES (1020, 0, 0, 0, 0, 1, 0, 'Tutorial02', 1, 60, 300);
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor) VALUES
+ (1003, 'Medkit', 'skill_1003', 1, 10, 200, 1, 100, 1),
+ (1007, 'EnergyKit', 'skill_1007', 1, 10, 10000, 0, 0, 0);
+-- The tutorial's melee bot (TutorialGunFire follows MeleeAgent spawns) and the boss Balu (unit type 10).
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (103, 1, 'Soldier_Melee', 1, 'bot_103', 1, 1, 3, 1, 1, 1, 1, 1),
+ (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
+-- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
+INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
+-- The campaign's battle items (WeaponReplace: BattlePrepareCfg 1, normal PvE): goods 1 the grenade, goods 2 the first-aid
+-- kit (store goods 1 and 2), each the item of a skill (grenade 1004, medkit 1002) and carried up to its PropLimit.
+INSERT INTO BattlePrepareCfg (id, goods_count, goods_1, goods_2) VALUES (1, 2, 1, 2);
+UPDATE SkillBase SET iItemResId = 3011 WHERE id = 1004;
+UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
+INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
+ (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
+ (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
 -- Costumes (Props type 8: sub_type 1 skin, 2 hat, 3 mask) and the store's costume goods (store_type 1, shop_type 4)
 -- that FashionShowPage lists and the storage's costume tab reads (the default skin 205001).
 INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES
@@ -288,12 +306,4 @@ INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
 -- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).
 INSERT INTO NewbieTask (id, task1, task2, item1_id, item1_rev_id, item1_num, item2_id, item2_rev_id, item2_num) VALUES (1, 101, 102, 3011, 0, 2, 1000, 0, 500);
 INSERT INTO NewbieTaskItem (id, type, "desc", param1, param2) VALUES (101, 3, 'newbie_task_101', 11010, 1), (102, 3, 'newbie_task_102', 11020, 1);
--- The campaign's battle items (WeaponReplace: BattlePrepareCfg 1, normal PvE): goods 1 the grenade, goods 2 the first-aid
--- kit (store goods 1 and 2), each the item of a skill (grenade 1004, medkit 1002) and carried up to its PropLimit.
-INSERT INTO BattlePrepareCfg (id, goods_count, goods_1, goods_2) VALUES (1, 2, 1, 2);
-UPDATE SkillBase SET iItemResId = 3011 WHERE id = 1004;
-UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
-INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
- (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
- (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
 COMMIT;
