@@ -180,7 +180,7 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 1, 2, 300, 101002, 1, 1011),
  (6, 1, 1, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 0, 1, 1, 5000, 101001, 1, 1011),
  (7, 1, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 2, 1, 60000, 101002, 1, 1011),
- (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 0, 1, 2, 1000, 2001, 1, 1011),
+ (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 0, 1, 2, 300, 2001, 1, 1011),
  (9, 1, 3, 0, 0, 0, 'aide_card', '', 'aide_card', 0, 4, 1, 100, 3102, 5, 0);
 
 -- Campaign: chapters 1 and 2 (a chapter is opened by its first stage, chapter*10000 + 1010, so only chapters with stages
@@ -267,10 +267,10 @@ INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", co
  (8002, 'hat_8002', 8, 2, 0, 0, 'hat_8002', 2, '', 0),
  (8101, 'mask_8101', 8, 3, 0, 0, 'mask_8101', 2, '', 0);
 INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
- (401, 1, 4, 0, 0, 0, 'skin_205001', '', 'skin_205001', 1, 1, 1, 0, 205001, 1, 0),
- (402, 1, 4, 0, 0, 0, 'hat_8001', '', 'hat_8001', 1, 2, 1, 2000, 8001, 1, 0),
- (403, 1, 4, 0, 0, 0, 'hat_8002', '', 'hat_8002', 1, 3, 2, 50, 8002, 1, 0),
- (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 0);
+ (401, 1, 4, 0, 0, 0, 'skin_205001', '', 'skin_205001', 1, 1, 1, 0, 205001, 1, 1011),
+ (402, 1, 4, 0, 0, 0, 'hat_8001', '', 'hat_8001', 1, 2, 1, 2000, 8001, 1, 1011),
+ (403, 1, 4, 0, 0, 0, 'hat_8002', '', 'hat_8002', 1, 3, 2, 50, 8002, 1, 1011),
+ (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 1011);
 -- A weapon component (Props type 4, sub_type 5 and above), which the storage's fragment tab lists beside the fragments.
 INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
 -- The first-run tutorial's battle (Tutorial02, sub-level 1020) and the two items it equips offline (GameRoutine): the medkit 1003 and the energy kit 1007.
@@ -296,4 +296,13 @@ UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
 INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
  (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
  (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
+-- The store's fine weapons cards (StoreManager reads goods 10001..10004 by id; shop_type 0 is on no tab): the gold card's
+-- one and ten draws, then the gem card's. The mall's daily deals (shop_type 6) and gift packs (5).
+INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id, item2_id, item2_num, item2_rev_id) VALUES
+ (10001, 1, 0, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 0, 1, 1, 1000, 101001, 1, 1011, 0, 0, 0),
+ (10002, 1, 0, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 0, 2, 1, 9000, 101001, 10, 1011, 0, 0, 0),
+ (10003, 1, 0, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 3, 2, 100, 101002, 1, 1011, 0, 0, 0),
+ (10004, 1, 0, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 4, 2, 900, 101002, 10, 1011, 0, 0, 0),
+ (10, 1, 6, 0, 0, 0, 'firstaid', '', 'firstaid', 0, 1, 1, 150, 3021, 2, 0, 0, 0, 0),
+ (11, 1, 5, 0, 0, 0, 'gift_pack', '', 'gift_pack', 0, 1, 2, 30, 1000, 2000, 0, 3011, 3, 0);
 COMMIT;
