@@ -410,6 +410,62 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The store's other tabs from the hub's StoreBox button (the boxes' tab): each lists its goods and a buy on
+		/// it pays their price through the shop: a box, a daily deal, a gift pack (whose result lists what it
+		/// holds) and the fine weapons' gem card, which draws for gems.
+		/// </summary>
+		[Fact]
+		public void StoreTabsListTheirGoodsAndABuyOnEachPaysItsPrice()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			Session.SetStageStatus(11030, 1);
+			T_PlayerMoney money = Session.Money();
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(6);
+				Frames(2);
+				StorePage store = Root.GetComponentInChildren<StorePage>();
+				store.GetComponentsInChildren<StoreBoxItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).BuyBtnClicked();
+				int diamond = money.Diamond - DAO<PurchaseItem>.GetById(4).price;
+				Assert.Equal(diamond, Session.Money().Diamond);
+				Root.GetComponentInChildren<StoreGetBoxPopPage>().OkBtnClicked();
+
+				store.SubPageBtnClicked(2);
+				Frames(2);
+				StoreDailyItem deal = store.GetComponentsInChildren<StoreDailyItem>().First(c => c.gameObject.name.EndsWith("(Clone)"));
+				deal.BuyBtnClicked();
+				int gold = money.Gold - DAO<PurchaseItem>.GetById(10).price;
+				Assert.Equal(gold, Session.Money().Gold);
+
+				store.SubPageBtnClicked(3);
+				Frames(2);
+				store.GetComponentsInChildren<StoreGiftItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).BuyBtnClicked();
+				PurchaseItem gift = DAO<PurchaseItem>.GetById(11);
+				diamond -= gift.price;
+				Assert.Equal(diamond, Session.Money().Diamond);
+				StoreGetGiftPackPopPage giftResult = Root.GetComponentInChildren<StoreGetGiftPackPopPage>();
+				Assert.Equal(StoreManager.Instance.GetAwardsByGiftPackId(gift.id).Count, giftResult.giftContent.GetComponentsInChildren<AwardWidget>().Length);
+				giftResult.OkBtnClicked();
+
+				store.SubPageBtnClicked(0);
+				Frames(2);
+				store.GetComponentInChildren<StoreFineWeaponSubPage>().cardMiddle.BuyOneBtnClicked();
+				Frames(2);
+				Assert.Equal(diamond - StoreManager.Instance.GetDiamondBuyOne().price, Session.Money().Diamond);
+				Root.GetComponentInChildren<StoreGetAwardPopPage>().OkBtnClicked();
+			}
+			finally
+			{
+				Session.SetStageStatus(11030, 0);
+				DBManager.Instance.executeUpdate("update player_money set gold=?, diamond=? where player_id=?", money.Gold, money.Diamond, Session.Pid);
+			}
+		}
+
+		/// <summary>
 		/// A challenge as the player plays it from the hub: the overview's battle button opens WeaponReplace, whose
 		/// battle button pays the entry gold and loads Challenge_1. Clearing the wave ends the stage (its gold paid
 		/// by ChallengeEndService) and loads the next; the player's death offers a revival for diamonds, refused
