@@ -432,7 +432,17 @@ namespace Game.Tests
 				store.GetComponentsInChildren<StoreBoxItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).BuyBtnClicked();
 				int diamond = money.Diamond - DAO<PurchaseItem>.GetById(4).price;
 				Assert.Equal(diamond, Session.Money().Diamond);
-				Root.GetComponentInChildren<StoreGetBoxPopPage>().OkBtnClicked();
+				// Once the box has landed (a second) its page lists the one thing that came out.
+				Frames(35);
+				StoreGetBoxPopPage boxResult = Root.GetComponentInChildren<StoreGetBoxPopPage>();
+				Assert.Single(boxResult.giftContent.GetComponentsInChildren<AwardWidget>());
+				boxResult.OkBtnClicked();
+				// A weapon out of the box also shows on its own page.
+				StoreGetWeaponPopPage weapon = Root.GetComponentInChildren<StoreGetWeaponPopPage>();
+				if (weapon != null)
+				{
+					weapon.OkBtnClicked();
+				}
 
 				store.SubPageBtnClicked(2);
 				Frames(2);
