@@ -305,4 +305,6 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (10004, 1, 0, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 4, 2, 900, 101002, 10, 1011, 0, 0, 0),
  (10, 1, 6, 0, 0, 0, 'firstaid', '', 'firstaid', 0, 1, 1, 150, 3021, 2, 0, 0, 0, 0),
  (11, 1, 5, 0, 0, 0, 'gift_pack', '', 'gift_pack', 0, 1, 2, 30, 1000, 2000, 0, 3011, 3, 0);
+-- The kind of the weapons and of the rifle mercenary, as the store's cells and result pages name it (Props.stname).
+UPDATE Props SET stname = 'type_desc_1' WHERE id IN (101001, 101002, 2001);
 COMMIT;
