@@ -346,7 +346,6 @@ namespace Game.Tests
 		{
 			Connect();
 			GameObject root = GameObject.Find("MainUIRoot");
-			PageBase start = root.GetComponentsInChildren<PageBase>().Single(p => p.gameObject.activeSelf);
 			string startName = PageManager.Instance.GetCurPageName();
 			GlobalMiscData.GameMode mode = GlobalMiscData.Instance._gameMode;
 			try
