@@ -254,4 +254,14 @@ UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
 INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
  (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
  (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
+-- Chapter 1's boss stage (1-9, the page's boss stage): Mr J (unit type 10, AIBoss_MrJ) with a rifle, ten soldiers' health.
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, iMainWeaponResId, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (105, 1, 'Boss_MrJ', 10, 'bot_105', 1, 1, 3, 101002, 10, 0.3, 1, 1, 3);
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (19, 1, 9, 0, 1, 'stage_1_9', '', 'stage');
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
+ (11090, 19, 1, 9, 0, 1, 1, 'Level_1_9', 11020, 1, 6, 200, 200, 5, 2000, 2000, 60, 300, 10, '3011;100;2', '5001;50;2', '4001;20;2', '5001;30;1', '4001;10;1', '3102;100;1');
+INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
+ (1109001, 11090, 'result_pass', 1, 0, 0, 100, 40, 100, 1),
+ (1109002, 11090, 'result_headshot', 4, 5, 0, 100, 20, 100, 3),
+ (1109003, 11090, 'result_time', 2, 120, 0, 100, 20, 100, 3),
+ (1109004, 11090, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 COMMIT;
