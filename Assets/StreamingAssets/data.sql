@@ -176,17 +176,18 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011);
 
 -- Campaign: chapters 1 and 2 (a chapter is opened by its first stage, chapter*10000 + 1010, so only chapters with stages
--- ship), stages 1-1, 1-2 and 2-1 (id = chapter*10000 + level*1000 + stage*10), three result goals and death each.
+-- ship), stages 1-1, 1-2 and 2-1 (id = chapter*10000 + level*1000 + stage*10; its Stage row's id, as TollgateInfoWidget makes
+-- it, chapter*1000 + stage*10), three result goals and death each.
 INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 2) SELECT i, 'chapter_' || i FROM n;
-INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (2, 1, 2, 0, 1, 'stage_1_2', '', 'stage'), (21, 2, 1, 0, 1, 'stage_2_1', '', 'stage');
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1010, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (1020, 1, 2, 0, 1, 'stage_1_2', '', 'stage'), (2010, 2, 1, 0, 1, 'stage_2_1', '', 'stage');
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
- (11010, 1, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
- (11020, 2, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
- (21010, 21, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1');
+ (11010, 1010, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
+ (11020, 1020, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
+ (21010, 2010, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1');
 -- Chapter 1's first stage on the hard and nightmare difficulties: the survival page asks whether they are unlocked.
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times) VALUES
- (12010, 1, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
- (13010, 1, 1, 1, 0, 3, 3, 'Level_1_1', 12010, 1, 7, 200, 200, 5, 2000, 2000, 60, 300, 10);
+ (12010, 1010, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
+ (13010, 1010, 1, 1, 0, 3, 3, 'Level_1_1', 12010, 1, 7, 200, 200, 5, 2000, 2000, 60, 300, 10);
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1101001, 11010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
  (1101002, 11010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
@@ -256,9 +257,9 @@ INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_
  (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
 -- Chapter 1's boss stage (1-9, the page's boss stage): Mr J (unit type 10, AIBoss_MrJ) with a rifle, ten soldiers' health.
 INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, iMainWeaponResId, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (105, 1, 'Boss_MrJ', 10, 'bot_105', 1, 1, 3, 101002, 10, 0.3, 1, 1, 3);
-INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (19, 1, 9, 0, 1, 'stage_1_9', '', 'stage');
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1090, 1, 9, 0, 1, 'stage_1_9', '', 'stage');
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
- (11090, 19, 1, 9, 0, 1, 1, 'Level_1_9', 11020, 1, 6, 200, 200, 5, 2000, 2000, 60, 300, 10, '3011;100;2', '5001;50;2', '4001;20;2', '5001;30;1', '4001;10;1', '3102;100;1');
+ (11090, 1090, 1, 9, 0, 1, 1, 'Level_1_9', 11020, 1, 6, 200, 200, 5, 2000, 2000, 60, 300, 10, '3011;100;2', '5001;50;2', '4001;20;2', '5001;30;1', '4001;10;1', '3102;100;1');
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1109001, 11090, 'result_pass', 1, 0, 0, 100, 40, 100, 1),
  (1109002, 11090, 'result_headshot', 4, 5, 0, 100, 20, 100, 3),
