@@ -105,13 +105,14 @@ INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", co
  (3021, 'firstaid', 3, 3, 10, 0, 'firstaid', 1, '', 0),
  (3031, 'skill_item', 3, 6, 10, 0, 'skill_item', 1, '', 0),
  (3201, 'revival', 3, 1, 10, 0, 'revival', 1, '', 0),
- (3101, 'weapon_card', 3, 24, 10, 100, 'weapon_card', 1, '', 0),
- (3102, 'aide_card', 3, 25, 10, 100, 'aide_card', 1, '', 0),
+ (3101, 'weapon_card', 3, 5, 10, 100, 'weapon_card', 1, '', 0),
+ (3102, 'aide_card', 3, 6, 10, 100, 'aide_card', 1, '', 0),
  (3301, 'gift_pack', 3, 22, 0, 0, 'gift_pack', 2, '', 0),
  (3302, 'star_pack', 3, 23, 0, 0, 'star_pack', 2, '', 3),
  (4001, 'fragment_101001', 4, 1, 5, 0, 'fragment', 2, '', 0),
  (5001, 'helmet_part', 5, 1, 5, 0, 'helmet_part', 1, '', 0),
- (8001, 'hat_8001', 8, 2, 0, 0, 'hat_8001', 1, '', 0);
+ (8001, 'hat_8001', 8, 2, 0, 0, 'hat_8001', 1, '', 0),
+ (9001, 'box', 3, 22, 0, 0, 'box', 2, '', 0);
 INSERT INTO PropsRev (id, star, appraise, level, widget_level) VALUES (1011, 1, 1, 1, 1);
 INSERT INTO FragmentCompose (id, source_id, target_id, rev_id, count) VALUES (1, 4001, 101001, 1011, 10);
 
@@ -127,8 +128,8 @@ INSERT INTO WeaponBulletInfo (id, head_scale, head_scale_crit, chest_scale, ches
  (10100101, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
  (10100201, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
  (120101, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 40, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1);
-INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 100 * i, 200 * i, 100 * i * (i + 1), 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
-INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, i, i, i FROM n;
+INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 2, 4, 4 * i, 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
+INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 2, 1, i FROM n;
 INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 50) SELECT i, i, 100 * i, 50 * i * (i + 1) FROM n;
 INSERT INTO WeaponAppraise (id, appraise, appraise_ratio, decrease_Maxstar, fire_factor, hurt_factor) VALUES (1, 'B', 1, 0, 0, 1), (2, 'A', 1.2, 0, 10, 1.1);
 INSERT INTO WeaponWidgetUpgrade (id, type, wtype, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 60) SELECT 100000 + i, (i - 1) / 10 + 1, 1, (i - 1) % 10 + 1, 100 * ((i - 1) % 10 + 1), 1, 5001 FROM n;
@@ -147,9 +148,11 @@ UPDATE BotBase SET iMainWeaponResId = 101002, fHealthFactor = 4, fDamageFactor =
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (1, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 1);
 INSERT INTO BotAIConfig (id, fAimmingTime, fShootingTime, fFireInterval, fStopFireInterval, fAvoidShootReactionTime, fAvoidShootProbability) VALUES (1, 1, 2, 1, 1, 1, 0.5);
 
--- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10.
+-- Equipment of the player (user_type 1) and of mercenaries (2): five slots, levels up to 10; a mercenary's gear
+-- levels reach its top level (30), which its shop card shows.
 INSERT INTO EquipmentUpgrade (id, user_type, type, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT (i / 50 + 1) * 100000 + (i % 50 / 10 + 1) * 1000 + i % 10 + 1, i / 50 + 1, i % 50 / 10 + 1, i % 10 + 1, 100 * (i % 10 + 1), 1, 5001 FROM n;
 INSERT INTO EquipmentLevel (id, user_type, type, lv, hp, def, crit, reload_speed, prop_cold, prop_strength, move_speed, hit_ratio, hurt_avoid, atk_interval) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 109) SELECT (i / 55 + 1) * 100000 + (i % 55 / 11 + 1) * 1000 + i % 11, i / 55 + 1, i % 55 / 11 + 1, i % 11, 20 * (i % 11), 0.01 * (i % 11), 0.002 * (i % 11), 0.01 * (i % 11), 0.01 * (i % 11), i % 11, 0.005 * (i % 11), 0.005 * (i % 11), 0.005 * (i % 11), 0.005 * (i % 11) FROM n;
+INSERT INTO EquipmentLevel (id, user_type, type, lv, hp, def, crit, reload_speed, prop_cold, prop_strength, move_speed, hit_ratio, hurt_avoid, atk_interval) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT 200000 + (i / 20 + 1) * 1000 + i % 20 + 11, 2, i / 20 + 1, i % 20 + 11, 20 * (i % 20 + 11), 0.01 * (i % 20 + 11), 0.002 * (i % 20 + 11), 0.01 * (i % 20 + 11), 0.01 * (i % 20 + 11), i % 20 + 11, 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11) FROM n;
 
 -- Mercenaries.
 INSERT INTO LansquenetInfo (id, name, status, lans_type, weapon_type, star_max, hp, hp_growth, atk, atk_factor, def, crit, dodge, hit_ratio, move_speed, reload_speed, atk_interval, aim_time, stop_fire, avoid_skill) VALUES (2001, 'lansq_2001', 1, 1, 1, 5, 800, 40, 50, 1, 0.05, 0.05, 0.05, 0.8, 1, 1, 1, 1, 1, 0);
@@ -167,13 +170,18 @@ INSERT INTO LootItem (id, pkg_id, item_id, item_rev_id, min, max, mode, chance, 
  (4, 9001, 3101, 0, 2, 5, 0, 40, 'weapon_card'),
  (5, 9101, 1000, 0, 50, 100, 1, 100, 'gold');
 
--- Store: gold goods (price_type 1), diamond goods (2), a box (shop_type 7) opening loot package 9001.
+-- Store: gold goods (price_type 1), diamond goods (2); the mall's (store_type 1) tabs: weapons (shop_type 1), the
+-- mercenary card (2), consumables (3), a box (7) opening loot package 9001; goods 5 is the PVP store's.
 INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
- (1, 1, 1, 0, 0, 0, 'grenade', '', 'grenade', 1, 1, 1, 100, 3011, 1, 0),
- (2, 1, 1, 0, 0, 0, 'firstaid', '', 'firstaid', 1, 2, 1, 100, 3021, 1, 0),
- (3, 1, 2, 5, 0, 2000000000, 'weapon_card', '', 'weapon_card', 1, 1, 2, 10, 3101, 5, 0),
- (4, 1, 7, 0, 0, 0, 'box', '', 'box', 1, 1, 2, 50, 9001, 1, 0),
- (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011);
+ (1, 1, 3, 0, 0, 0, 'grenade', '', 'grenade', 0, 1, 1, 100, 3011, 1, 0),
+ (2, 1, 3, 0, 0, 0, 'firstaid', '', 'firstaid', 0, 2, 1, 100, 3021, 1, 0),
+ (3, 1, 3, 5, 0, 2000000000, 'weapon_card', '', 'weapon_card', 0, 1, 2, 10, 3101, 5, 0),
+ (4, 1, 7, 0, 0, 0, 'box', '', 'box', 0, 1, 2, 50, 9001, 1, 0),
+ (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 1, 2, 300, 101002, 1, 1011),
+ (6, 1, 1, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 0, 1, 1, 5000, 101001, 1, 1011),
+ (7, 1, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 2, 1, 60000, 101002, 1, 1011),
+ (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 0, 1, 2, 1000, 2001, 1, 1011),
+ (9, 1, 3, 0, 0, 0, 'aide_card', '', 'aide_card', 0, 4, 1, 100, 3102, 5, 0);
 
 -- Campaign: chapters 1 and 2 (a chapter is opened by its first stage, chapter*10000 + 1010, so only chapters with stages
 -- ship), stages 1-1, 1-2 and 2-1 (id = chapter*10000 + level*1000 + stage*10; its Stage row's id, as TollgateInfoWidget makes
@@ -201,6 +209,17 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
  (2101002, 21010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
  (2101003, 21010, 'result_time', 2, 120, 0, 100, 10, 50, 3),
  (2101004, 21010, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
+
+-- Stage 1-3, whose win opens the store and selling; it plays on the first stage's scene. Its Stage row's id is the
+-- one TollgateInfoWidget and FriendIconsPopPage make of the stage level id (11030 -> 1030).
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1030, 1, 3, 0, 1, 'stage_1_3', '', 'stage');
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
+ (11030, 1030, 1, 3, 0, 1, 1, 'Level_1_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3101;100;1');
+INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
+ (1103001, 11030, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
+ (1103002, 11030, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
+ (1103003, 11030, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (1103004, 11030, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Challenge (survival): four rounds over one level.
 INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
