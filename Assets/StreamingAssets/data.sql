@@ -302,16 +302,6 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 1011);
 -- A weapon component (Props type 4, sub_type 5 and above), which the storage's fragment tab lists beside the fragments.
 INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
--- The first-run tutorial's battle (Tutorial02, sub-level 1020) and the two items it equips offline (GameRoutine): the medkit 1003 and the energy kit 1007.
-INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_lv, time_min, time_max) VALUES (1020, 0, 0, 0, 0, 1, 0, 'Tutorial02', 1, 60, 300);
-INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor) VALUES
- (1003, 'Medkit', 'skill_1003', 1, 10, 200, 1, 100, 1),
- (1007, 'EnergyKit', 'skill_1007', 1, 10, 10000, 0, 0, 0);
--- The tutorial's melee bot (TutorialGunFire follows MeleeAgent spawns) and the boss Balu (unit type 10).
-INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (103, 1, 'Soldier_Melee', 1, 'bot_103', 1, 1, 3, 1, 1, 1, 1, 1),
- (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
--- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
-INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
 -- Where the armour upgrade material drops (EquipmentUpgradePage lists the stages): the helmet part in stage 1-1.
 INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
 -- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).
