@@ -318,4 +318,8 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (11, 1, 5, 0, 0, 0, 'gift_pack', '', 'gift_pack', 0, 1, 2, 30, 1000, 2000, 0, 3011, 3, 0);
 -- The kind of the weapons and of the rifle mercenary, as the store's cells and result pages name it (Props.stname).
 UPDATE Props SET stname = 'type_desc_1' WHERE id IN (101001, 101002, 2001);
+-- The rifle soldier's hand grenade (skill type 1, which its tree's ThrowGrenade casts at the player's cover; 10 s cooldown):
+-- an enemy's grenade does 50 plus the bot's skill power.
+UPDATE BotBase SET iSkillType = 1, iSkillID = 1004, iSkillWeight = 1 WHERE id = 102;
+UPDATE SkillBase SET iEnemyBaseDamage = 50, fEnemySkillFactor = 1 WHERE id = 1004;
 COMMIT;

@@ -294,8 +294,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The stage lost as the player meets it: the chapter's story is told and marked seen before the tap goes on;
-		/// the rifle soldiers' trees find the player, aim and fire until the player is down; the death close-up ends
-		/// on the lose page, which gives the reason, and neither the stage nor gold is stored.
+		/// the rifle soldiers' trees find the player, take cover at their spawn points' attack positions, throw grenades
+		/// and fire until the player is down; the death close-up ends on the lose page, which gives the reason, and neither
+		/// the stage nor gold is stored.
 		/// </summary>
 		[Fact]
 		public void CampaignStageIsLostWhenTheSoldiersShootThePlayerDown()
@@ -331,12 +332,22 @@ namespace Game.Tests
 				}
 
 				LosePage lose = null;
+				bool tookCover = false;
+				bool threwGrenade = false;
 				for (int i = 0; i < 4000 && lose == null; i++)
 				{
 					Frames(1);
 					lose = UnityEngine.Object.FindObjectOfType<LosePage>();
+					foreach (Pawn bot in Pawn.AlivedPawns)
+					{
+						AIAttackPosition cover = ((AIBehaviorAgent)bot._aiAgent)._curAtkBunker;
+						tookCover |= cover != null && cover.Used && cover.WillUsedObj == bot.gameObject;
+					}
+					threwGrenade |= Array.Exists(UnityEngine.Object.FindObjectsOfType<GrenadeController>(), g => g._acOwner is Pawn thrower && Pawn.AlivedPawns.Contains(thrower));
 				}
 				Assert.NotNull(lose);
+				Assert.True(tookCover);
+				Assert.True(threwGrenade);
 				Assert.Equal(0, ActorManager.Instance.LocalPlayer._hitPoint.Value);
 				Assert.Equal(Localization.Instance.GetText("result_dead"), lose._reasonText.text);
 				Assert.NotEqual("result_dead", lose._reasonText.text);
