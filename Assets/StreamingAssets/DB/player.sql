@@ -57,4 +57,9 @@ INSERT INTO player_daily_task (player_id, task_id, series, status, param1) VALUE
 INSERT INTO player_main_task (player_id, task_id, series, status, param1) VALUES (39, 1001, 0, 2, 1);
 INSERT INTO id_generator (id) VALUES (100);
 INSERT INTO player_newbie_task_item (player_id, task_id, item_id, status, param2) VALUES (39, 1, 101, 0, 0), (39, 1, 102, 0, 0);
+-- The mercenary carries a rifle and a sub-weapon of its own (a player_weapon and a player_skill equiped by its id; weapons and
+-- skills share one id space): a battle with it in a slot arms it with them.
+INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (4, 39, 101001, 1011, 3);
+INSERT INTO player_skill (id, player_id, skill_id, rev_id, equiped) VALUES (5, 39, 1201, 1011, 3);
+UPDATE player_lansq_force SET "primary" = 4, secondary = 5 WHERE player_lansq_id = 3;
 COMMIT;
