@@ -14,7 +14,8 @@ namespace Game.Tests
 	/// The first run of a new install: Play offline sends the player to the Tutorial02 battle (EnterPage), whose
 	/// tutorial (TutorialGunFire, then TutorialSubWeapon) is played as it asks until the boss Balu falls; its last
 	/// dialog leads to the hub, with the later-launch flag stored. Balu's death clears the player's team and
-	/// mercenaries, so those rows are put back afterwards with the flags the run changes.
+	/// mercenaries, so those rows are put back afterwards with the flags the run changes. Then the hub's UI tutorials that
+	/// follow, led tap by tap.
 	/// </summary>
 	public class TutorialTests : IDisposable
 	{
@@ -80,16 +81,7 @@ namespace Game.Tests
 				PageManager.Instance.GetTopStackPopPage().Close();
 			}
 			// The hub's UI tutorial that the run started, and its widgets over the hub.
-			UnityEngine.Object.Destroy(GameObject.Find("TutorialManager"));
-			foreach (string widget in new[] { "maskPanel_1(Clone)", "popTips(Clone)", "tutorialArrow(Clone)", "TutorialDialog(Clone)" })
-			{
-				GameObject go = GameObject.Find("MainUIRoot/" + widget);
-				if (go != null)
-				{
-					UnityEngine.Object.Destroy(go);
-				}
-			}
-			Frames(1);
+			EndHubTutorial();
 			Booter._isUnderMask = false;
 			// Back to the page the test found, for the other areas' tests.
 			PageManager.Instance.GoPage(startPage, false);
@@ -136,6 +128,27 @@ namespace Game.Tests
 		static T Active<T>() where T : Component
 		{
 			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>Ends the hub's UI tutorial and takes its widgets off the hub.</summary>
+		static void EndHubTutorial()
+		{
+			UnityEngine.Object.Destroy(GameObject.Find("TutorialManager"));
+			foreach (string widget in new[] { "maskPanel_1(Clone)", "popTips(Clone)", "tutorialArrow(Clone)", "TutorialDialog(Clone)" })
+			{
+				GameObject go = GameObject.Find("MainUIRoot/" + widget);
+				if (go != null)
+				{
+					UnityEngine.Object.Destroy(go);
+				}
+			}
+			Frames(1);
+		}
+
+		/// <summary>The widget that the hub tutorial's mask holds up (it moves the pointed-at widget into itself).</summary>
+		static bool Pointed(string name)
+		{
+			return GameObject.Find("MainUIRoot/maskPanel_1(Clone)/" + name) != null;
 		}
 
 		[Fact]
@@ -204,6 +217,84 @@ namespace Game.Tests
 			FramesUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "GameMainPage", 30);
 			Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
 			Assert.Equal(1, PlayerPrefs.GetInt("PREFS_NEED_NETWORK"));
+		}
+
+		/// <summary>
+		/// The hub's upgrade tutorial after the first stage (TutorialUpgradePlayer), for a hero whose helmet is not upgraded
+		/// and an empty mercenary slot: its dialog, then each tap leads on to the next widget it points at, from the team
+		/// button to the hero's page, the helmet's upgrade page, its close button, the role page's back button and, back
+		/// on the team page, the mercenaries' button.
+		/// </summary>
+		[Fact]
+		public void HubUpgradeTutorialLeadsFromTheTeamButtonToTheMercenaries()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				PageManager.Instance.GoPage("GameMainPage", false);
+				Frames(2);
+			}
+			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+			{
+				PageManager.Instance.GetTopStackPopPage().Close();
+			}
+			// The first stage won, which opens the hero's upgrade.
+			object won = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["status"];
+			Session.SetStageStatus(11010, 1);
+			// An achievement ready to claim is pointed at before the dialog; none is, here.
+			List<Dictionary<string, object>> claimable = DataStore.Instance.Query("select achive_id from player_achivement where player_id=? and status=2", Session.Pid);
+			DBManager.Instance.executeUpdate("update player_achivement set status=1 where player_id=? and status=2", Session.Pid);
+			UserRoleSrvData player = UserRoleManager.Instance.userRoleInfo.srvData;
+			int helmet = player.equips[0];
+			player.equips[0] = 1;
+			player.slots = new int[player.slots.Length];
+			try
+			{
+				// The team page kept open on the hero's tab, as another visit may have left it on a mercenary's.
+				EndHubTutorial();
+				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				Frames(2);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(1);
+				PageManager.Instance.GoPage("GameMainPage", false);
+				Frames(2);
+				PlayerPrefs.SetInt(PhaseKey, (int)TutorialPhase.Player_Upgrade);
+				// The hub started its tutorial for the phase it found.
+				EndHubTutorial();
+				TutorialManager.CreateUITutorial();
+				FramesUntil(() => Active<TutorialDialog>() != null, 100);
+				Assert.IsType<TutorialUpgradePlayer>(TutorialManager.UIInstance.Phases);
+				Assert.Equal(Localization.Instance.GetText("guide122"), Active<TutorialDialog>().content.text);
+				Active<TutorialDialog>().OnClickConfirm();
+				FramesUntil(() => Pointed("teamButton"), 100);
+				Assert.True(Pointed("teamButton"));
+
+				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				FramesUntil(() => Pointed("updatePlayerButton"), 200);
+				Assert.True(Pointed("updatePlayerButton"));
+				// The team page has come in before the next tap.
+				Frames(30);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeBtnClicked();
+				FramesUntil(() => Pointed("HelmetButton"), 200);
+				Assert.True(Pointed("HelmetButton"));
+				GameObject.Find("MainUIRoot/maskPanel_1(Clone)/HelmetButton").GetComponent<UpgradeEquipWidget>().BtnClicked();
+				FramesUntil(() => Pointed("oneClickButton"), 200);
+				Assert.True(Pointed("oneClickButton"));
+				GameObject.Find("MainUIRoot").GetComponentInChildren<EquipmentUpgradePage>().Close();
+				FramesUntil(() => Pointed("BackButton"), 200);
+				Assert.Equal(Localization.Instance.GetText("guide031"), Active<TutorialPopTip>().content.text);
+				GameObject.Find("MainUIRoot/maskPanel_1(Clone)/BackButton").GetComponent<TopMenu>().BackBtnClicked();
+				FramesUntil(() => Pointed("LansqBtn"), 200);
+				Assert.Equal("TeamPage", PageManager.Instance.GetCurPageName());
+				Assert.True(Pointed("LansqBtn"));
+			}
+			finally
+			{
+				player.equips[0] = helmet;
+				Session.SetStageStatus(11010, won == null ? 0 : (int)won);
+				foreach (Dictionary<string, object> row in claimable)
+				{
+					DBManager.Instance.executeUpdate("update player_achivement set status=2 where player_id=? and achive_id=?", Session.Pid, row["achive_id"]);
+				}
+			}
 		}
 	}
 }
