@@ -622,7 +622,7 @@ public class StorageManager : MonoBehaviour
 	public AvatarState GetStateByAvatarId (int avatarId)
 	{
 		AvatarState ret = AvatarState.NotOwn;
-		if (avatarDict.ContainsKey (avatarId)) {
+		if (avatarDict.ContainsKey (avatarId) || DecorationDataDic.ContainsKey (avatarId)) {
 			ret = AvatarState.Own;
 		}
 		// The equipped skin reports InUse even if it is missing from avatarDict.

@@ -475,6 +475,45 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The store's costume tab once 1-3 is won: a costume bought there (the shop writes it to player_decoration)
+		/// counts as owned, so its cell drops the buy button.
+		/// </summary>
+		[Fact]
+		public void StoreCostumeBoughtLosesItsBuyButton()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			Session.SetStageStatus(11030, 1);
+			T_PlayerMoney money = Session.Money();
+			PurchaseItem helmet = DAO<PurchaseItem>.GetById(403);
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(5);
+				Frames(2);
+				StoreItemsSubPage items = Root.GetComponentInChildren<StoreItemsSubPage>();
+				items.SubWidgetBtnClicked(2);
+				Frames(2);
+				StoreAvatarItem cell = items.GetComponentsInChildren<StoreAvatarItem>().First(c => c.gameObject.name.EndsWith("(Clone)") && c.avatarName.Key == DAO<Props>.GetById(helmet.item1_id).name);
+				Assert.True(cell.buyBtn.gameObject.activeSelf);
+
+				cell.BuyBtnClicked();
+				Frames(2);
+
+				Assert.False(cell.buyBtn.gameObject.activeSelf);
+			}
+			finally
+			{
+				Session.SetStageStatus(11030, 0);
+				DataStore.Instance.Query("delete from player_decoration where player_id=? and prop_id=?", Session.Pid, helmet.item1_id);
+				StorageManager.Instance.DecorationDataDic.Remove(helmet.item1_id);
+				DBManager.Instance.executeUpdate("update player_money set gold=?, diamond=? where player_id=?", money.Gold, money.Diamond, Session.Pid);
+			}
+		}
+
+		/// <summary>
 		/// The store's other tabs from the hub's StoreBox button (the boxes' tab): each lists its goods and a buy on
 		/// it pays their price through the shop: a box, a daily deal, a gift pack (whose result lists what it
 		/// holds) and the fine weapons' gem card, which draws for gems.
