@@ -136,7 +136,7 @@ public class WeaponItem : UITableCell
         string signKey = null;
         Sprite signLienPic = null;
         // guardian icon
-        var ownerIconLabel = _ownerIcon.GetComponentInChildren<Label>();
+        var ownerIconLabel = _ownerIcon.GetComponentInChildren<Label>(true);
         // Hidden by default so a reused cell that drops to Normal does not keep a previous owner
         // badge.
         _ownerIcon.SetActive(false);

@@ -475,6 +475,44 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The storage's weapon list reuses its cells: a cell that showed an unequipped weapon (owner badge hidden) and
+		/// is then given the equipped primary shows the badge again, as after a sale reloads the list.
+		/// </summary>
+		[Fact]
+		public void StorageWeaponCellShowsTheOwnerBadgeWhenReusedForTheEquippedWeapon()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			Dictionary<string, object> spare = Session.Row("player_weapon", "id=?", UserRoleManager.Instance.userRoleInfo.srvData.primary);
+			int primary = (int)spare["id"];
+			spare["id"] = 9901;
+			spare["equiped"] = 0;
+			Session.Sync("player_weapon", spare);
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(2);
+				Frames(2);
+				WeaponItem cell = Root.GetComponentInChildren<StorageWeaponWidget>().GetComponentsInChildren<WeaponItem>().First(c => c.gameObject.name.EndsWith("(Clone)"));
+
+				cell.Refresh(9901);
+				Assert.False(cell._ownerIcon.activeSelf);
+				cell.Refresh(primary);
+
+				Assert.True(cell._ownerIcon.activeSelf);
+			}
+			finally
+			{
+				DataStore.Instance.Query("delete from player_weapon where id=9901");
+				StorageManager.Instance.weaponDict.Remove(9901);
+				PageManager.Instance.Back();
+				Frames(2);
+			}
+		}
+
+		/// <summary>
 		/// The store's costume tab once 1-3 is won: a costume bought there (the shop writes it to player_decoration)
 		/// counts as owned, so its cell drops the buy button.
 		/// </summary>
