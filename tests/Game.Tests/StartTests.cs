@@ -83,6 +83,16 @@ namespace Game.Tests
 			Frames(2);
 		}
 
+		/// <summary>The hub with no pop-up over it, played into when another test left the game elsewhere.</summary>
+		static void Hub()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+		}
+
 		[Fact]
 		public void PlayLoadsThePlayersDataAndOpensTheHub()
 		{
@@ -146,11 +156,7 @@ namespace Game.Tests
 		[Fact]
 		public void EscapeOnTheHubAsksToQuit()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				Play();
-			}
-			ClosePopPages();
+			Hub();
 			UnityEngine.Input.Press(KeyCode.Escape);
 			Frames(1);
 			SimplePopPage dialog = Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage());
@@ -226,11 +232,7 @@ namespace Game.Tests
 			GlobalMiscData.FinishTutorial = true;
 			try
 			{
-				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-				{
-					Play();
-				}
-				ClosePopPages();
+				Hub();
 				// After the first stage a player who hasn't played the second goes back to the hub
 				// (PVEUIManager.CheckTutorialPhase), otherwise to the page the stage was chosen on.
 				string back = StageManager.Instance.IsStageLevelPlayed(11020) ? "SurvivalModePage" : "GameMainPage";
@@ -306,11 +308,7 @@ namespace Game.Tests
 			GlobalMiscData.FinishTutorial = true;
 			try
 			{
-				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-				{
-					Play();
-				}
-				ClosePopPages();
+				Hub();
 				object score = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["score"];
 				int gold = Session.Money().Gold;
 				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(3);
@@ -375,11 +373,7 @@ namespace Game.Tests
 		[Fact]
 		public void HubFacebookSharePaysThirtyDiamondsTheFirstTimeOnly()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				Play();
-			}
-			ClosePopPages();
+			Hub();
 			// A row that isn't a claimed share makes the button do nothing.
 			PlayerModuleStatus shared = UserRoleManager.Instance.GetPlayerModuleStatus(20);
 			Assert.True(shared == null || shared.int1 == 1);
@@ -413,11 +407,7 @@ namespace Game.Tests
 		[Fact]
 		public void MercenaryJoinsAnEmptySlotFromTheRoster()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				Play();
-			}
-			ClosePopPages();
+			Hub();
 			Dictionary<string, object> team = Session.Row("player_team", "player_id=?", Session.Pid);
 			team["slot1"] = 0;
 			Session.Sync("player_team", team);
@@ -454,11 +444,7 @@ namespace Game.Tests
 		[Fact]
 		public void StoreTabShowsTheConsumablesAndBuysOne()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				Play();
-			}
-			ClosePopPages();
+			Hub();
 			Session.SetStageStatus(11030, 1);
 			T_PlayerMoney money = Session.Money();
 			try
@@ -492,11 +478,7 @@ namespace Game.Tests
 		[Fact]
 		public void StorageWeaponCellShowsTheOwnerBadgeWhenReusedForTheEquippedWeapon()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				Play();
-			}
-			ClosePopPages();
+			Hub();
 			Dictionary<string, object> spare = Session.Row("player_weapon", "id=?", UserRoleManager.Instance.userRoleInfo.srvData.primary);
 			int primary = (int)spare["id"];
 			spare["id"] = 9901;
@@ -530,11 +512,7 @@ namespace Game.Tests
 		[Fact]
 		public void StoreCostumeBoughtLosesItsBuyButton()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				Play();
-			}
-			ClosePopPages();
+			Hub();
 			Session.SetStageStatus(11030, 1);
 			T_PlayerMoney money = Session.Money();
 			PurchaseItem helmet = DAO<PurchaseItem>.GetById(403);
@@ -570,11 +548,7 @@ namespace Game.Tests
 		[Fact]
 		public void StoreTabsListTheirGoodsAndABuyOnEachPaysItsPrice()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				Play();
-			}
-			ClosePopPages();
+			Hub();
 			Session.SetStageStatus(11030, 1);
 			T_PlayerMoney money = Session.Money();
 			try
@@ -646,11 +620,7 @@ namespace Game.Tests
 				Dictionary<string, object> fresh = new Dictionary<string, object>(record);
 				fresh["max_score"] = 0;
 				Session.Sync(Constant.tbl_player_challenge, fresh);
-				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-				{
-					Play();
-				}
-				ClosePopPages();
+				Hub();
 				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(2);
 				Frames(2);
 				Root.GetComponentInChildren<ChallengeOverviewPage>().OnBattleBtnClicked();
