@@ -131,6 +131,8 @@ public class EnterPage : PageBase {
             // Only network mode 1 with a live connection logs in against the server; any other
             // case initialises the local player tables and goes straight to server select.
             if (GameRoot.netStatVersion == 1 && GameRoot.HasNetWork) {
+                DataStore.Instance.InitPlayerTables();
+                CheckGameVersionUpdate();
                 AnonymousLogin();
             }
             else {
@@ -878,6 +880,8 @@ public class EnterPage : PageBase {
     void CheckGameVersionUpdate () {
         int reqId = LoginManager.Instance.GameVersionInfoRequest (jdata => {
             // 检查游戏版本更新成功
+            RefreshServerSelectUI ();
+            _drMng.BeginUpdateDB (jdata, OnDBUpdateOK);
         }, (errCode, errMsg) => {
             // 检查游戏版本更新失败
             string msg = ConvertReqErrCodeToMsg (errCode);

@@ -397,7 +397,7 @@ public class LoginManager : MonoBehaviour
 	/// <summary>
 	/// Selects ("select") or creates ("create") the account's player on the server. The reply
 	/// syncs the player's tables into the local store, from which the user data is loaded; the
-	/// server becomes the last login server.
+	/// server becomes the last login server and the main TCP session to it opens.
 	/// </summary>
 	public void PlayerSelectRequest(int serverId, string name, string type, Action succ, Action<int, string> fail)
 	{
@@ -418,6 +418,7 @@ public class LoginManager : MonoBehaviour
 			pi.name = role.name;
 			pi.atServerId = serverId;
 			_players[serverId] = pi;
+			NetworkManager.CreateInstance(serverId, role.id, GetAccountInfo().token);
 			if (succ != null) succ();
 		}, (int ec) =>
 		{

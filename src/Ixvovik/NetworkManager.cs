@@ -133,6 +133,7 @@ namespace Ixvovik
 			// Instance must be set before Connect, because sessions receive this manager as their
 			// delegate.
 			_instance = this;
+			DontDestroyOnLoad(gameObject);
 			_playerID = pid;
 			_token = token;
 

@@ -44,6 +44,14 @@ namespace GameServer
 				}
 				Cookie cookie = ctx.Request.Cookies["pid"];
 				int self = cookie != null ? Int(cookie.Value) : 0;
+				if (ctx.Request.Url.AbsolutePath.StartsWith("/cdn/"))
+				{
+					byte[] file = s.Cdn.Read(ctx.Request.Url.AbsolutePath.Substring(5));
+					ctx.Response.StatusCode = file != null ? 200 : 404;
+					if (file != null) ctx.Response.OutputStream.Write(file, 0, file.Length);
+					ctx.Response.Close();
+					return;
+				}
 				Reply reply;
 				lock (s.Sync)
 				{
@@ -99,12 +107,15 @@ namespace GameServer
 			switch (path)
 			{
 				case "/version":
-					// One server (group) in one region: this stand-in's TCP port.
+					// One server (group) in one region: this stand-in's TCP port; the CDN's loading backgrounds and the
+					// update group that DynamicResManager.BeginUpdateDB reads (language packs; no plot tables).
 					return Ok(new JsonObject
 					{
 						["ts"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 						["cdn"] = s.HttpBase + "/cdn",
-						["loading"] = new JsonArray(),
+						["loading"] = new JsonArray(s.Cdn.Loading.Select(n => (JsonNode)n).ToArray()),
+						["lang"] = s.Cdn.LangGroup(),
+						["plot"] = new JsonObject { ["ver"] = "0", ["data"] = new JsonObject() },
 						["groups"] = new JsonArray(new JsonObject { ["id"] = 1, ["name"] = "127.0.0.1", ["rid"] = 1, ["state"] = 1 }),
 						["regions"] = new JsonArray(new JsonObject { ["id"] = 1, ["host"] = "127.0.0.1", ["port"] = s.TcpPort }),
 					});
@@ -193,31 +204,40 @@ namespace GameServer
 				{
 					return Error(EcNoPlayer);
 				}
-				p = new PlayerRecord { Id = s.NewId(), AccountId = acc.Id, Gid = sid, Name = a["name"] ?? "" };
+				p = new PlayerRecord { Id = s.NewId(), AccountId = acc.Id, Gid = sid, Name = a["name"] ?? "", WeaponRowId = s.NewId() };
 				acc.Players[sid] = p;
 				s.Players[p.Id] = p;
 			}
-			Reply r = Ok();
-			r.Sync = new JsonObject
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			JsonArray update = new JsonArray();
+			// The rows the game's player load joins (UserRoleSrvData.CreateWithPlayerDB): the player, its account, money,
+			// equipment levels (1 for a new player, as the player database's defaults), team and pvp rank; and the weapon
+			// in hand that the hub shows.
+			foreach (KeyValuePair<string, Dictionary<string, object>> row in new Dictionary<string, Dictionary<string, object>>
 			{
-				["update"] = new JsonArray(new JsonObject { ["tbl"] = "player", ["data"] = PlayerRow(s, p, acc) }),
-				["delete"] = new JsonArray(),
-			};
+				["player"] = new Dictionary<string, object> { ["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level, ["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now },
+				["user"] = new Dictionary<string, object> { ["id"] = acc.Id },
+				["player_money"] = new Dictionary<string, object> { ["player_id"] = p.Id },
+				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
+				["player_team"] = new Dictionary<string, object> { ["player_id"] = p.Id },
+				["player_pvp_rank"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["pvp_xp"] = p.PvpXp },
+				["player_weapon"] = new Dictionary<string, object> { ["id"] = p.WeaponRowId, ["player_id"] = p.Id, ["weapon_id"] = PlayerRecord.StartWeapon, ["star"] = 1, ["level"] = 1, ["appraise"] = 1, ["lv_crit"] = 1, ["lv_rof"] = 1, ["lv_ammo"] = 1, ["lv_precise"] = 1, ["lv_penetrate"] = 1, ["lv_recoil"] = 1, ["rev_id"] = 1011, ["create_time"] = now, ["equiped"] = 1 },
+			})
+			{
+				update.Add(new JsonObject { ["tbl"] = row.Key, ["data"] = Row(s, row.Key, row.Value) });
+			}
+			Reply r = Ok();
+			r.Sync = new JsonObject { ["update"] = update, ["delete"] = new JsonArray() };
 			r.Cookie = new Cookie("pid", p.Id.ToString(), "/");
 			return r;
 		}
 
-		/// <summary>The player table's row, its columns in the schema's order (PlayerTableSchame), joined by '|'.</summary>
-		static string PlayerRow(Server s, PlayerRecord p, Account acc)
+		/// <summary>A player table's row, its columns in the schema's order (PlayerTableSchame), joined by '|': the
+		/// values given, else 0 (text: empty).</summary>
+		static string Row(Server s, string tbl, Dictionary<string, object> known)
 		{
 			JsonNode schema = JsonNode.Parse(File.ReadAllText(Path.Combine(s.AssetsDir, "Resources", "PlayerTableSchame.json")));
-			JsonObject cols = schema["data"].AsArray().First(t => (string)t["tbl"] == "player")["cols"].AsObject();
-			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			Dictionary<string, object> known = new Dictionary<string, object>
-			{
-				["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level,
-				["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now,
-			};
+			JsonObject cols = schema["data"].AsArray().First(t => (string)t["tbl"] == tbl)["cols"].AsObject();
 			return string.Join("|", cols.Select(c => known.ContainsKey(c.Key) ? known[c.Key].ToString() : ((int)c.Value == 2 ? "" : "0")));
 		}
 

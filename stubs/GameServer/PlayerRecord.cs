@@ -9,5 +9,10 @@ namespace GameServer
 		public int Gid;
 		public string Name;
 		public int Level = 1;
+		/// <summary>PVP experience: the score of the pvp rank lists.</summary>
+		public int PvpXp;
+		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
+		public const int StartWeapon = 101001;
+		public int WeaponRowId;
 	}
 }

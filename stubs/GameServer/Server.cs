@@ -44,12 +44,14 @@ namespace GameServer
 		public int TcpPort { get; private set; }
 		public string HttpBase { get { return "http://127.0.0.1:" + HttpPort; } }
 		public string AssetsDir { get; private set; }
+		public Cdn Cdn { get; private set; }
 
 		/// <summary>Starts listening on 127.0.0.1; a port of 0 takes a free one.</summary>
 		public static Server Start(int httpPort, int tcpPort, string assetsDir = null)
 		{
 			Server s = new Server();
 			s.AssetsDir = assetsDir ?? FindAssets();
+			s.Cdn = new Cdn(s.AssetsDir);
 			s.tcp = new TcpListener(IPAddress.Loopback, tcpPort);
 			s.tcp.Start();
 			s.TcpPort = ((IPEndPoint)s.tcp.LocalEndpoint).Port;
@@ -244,6 +246,7 @@ namespace GameServer
 			if (ticker != null) ticker.Dispose();
 			try { tcp.Stop(); } catch (Exception) { }
 			try { http.Close(); } catch (Exception) { }
+			Cdn.Dispose();
 			lock (Sync)
 			{
 				foreach (Connection c in connections.ToArray()) c.Close();

@@ -107,6 +107,101 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The online mode (GameRoot.netStatVersion = 1) for one test. Its login replaces the player tables with
+		/// the server's player: they are kept here and put back, with the local player's data, the flags and the account.</summary>
+		sealed class OnlineMode : IDisposable
+		{
+			readonly int version = GameRoot.netStatVersion;
+			readonly bool hasNetWork = GameRoot.HasNetWork;
+			readonly AccountInfo account = LoginManager.Instance.GetAccountInfo();
+			readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>();
+			readonly Dictionary<string, string> creates = new Dictionary<string, string>();
+
+			public OnlineMode()
+			{
+				foreach (string tbl in DataStore.Instance.PlayerTables.Keys)
+				{
+					creates[tbl] = (string)DataStore.Instance.Query("select sql from player.sqlite_master where name=?", tbl)[0]["sql"];
+					tables[tbl] = DataStore.Instance.Query("select * from " + tbl);
+				}
+				NetworkManager.DestroyInstance();
+				GameRoot.netStatVersion = 1;
+				GameRoot.HasNetWork = true;
+			}
+
+			public void Dispose()
+			{
+				NetworkManager.DestroyInstance();
+				GameRoot.netStatVersion = version;
+				GameRoot.HasNetWork = hasNetWork;
+				foreach (KeyValuePair<string, List<Dictionary<string, object>>> t in tables)
+				{
+					DataStore.Instance.Query("DROP TABLE IF EXISTS " + t.Key);
+					DataStore.Instance.Query(creates[t.Key].Replace("CREATE TABLE " + t.Key, "CREATE TABLE player." + t.Key));
+					foreach (Dictionary<string, object> row in t.Value)
+					{
+						DataStore.Instance.Query("insert into " + t.Key + " (" + string.Join(",", row.Keys.Select(k => "\"" + k + "\"")) + ") values (" + string.Join(",", row.Keys.Select(k => "?")) + ")", row.Values.ToArray());
+					}
+				}
+				DataStore.Instance.InitPlayerTables();
+				UserDataManager.Instance.InitAllUserData(null);
+				if ((int)account.type == -1)
+				{
+					LocalDataManager.Instance.ClearAccount();
+				}
+				else
+				{
+					LocalDataManager.Instance.SaveAccount(account.type, account.token);
+				}
+				PageManager.Instance.GoPageEx("EnterPage", false);
+				Engine.RunFrame();
+			}
+		}
+
+		[Fact]
+		public void AnOnlineStartDownloadsTheLanguagePacksCreatesTheServersPlayerAndOpensItsSession()
+		{
+			string langDir = Application.persistentDataPath + "/lang";
+			if (Directory.Exists(langDir))
+			{
+				Directory.Delete(langDir, true);
+			}
+			using (new OnlineMode())
+			{
+				// EnterPage entered anew, as at the start: the version check (server list, language packs) and the device login.
+				PageManager.Instance.GoPageEx("EnterPage", false);
+				Engine.RunFrame();
+				EnterPage page = GameObject.Find("MainUIRoot").GetComponentInChildren<EnterPage>();
+				Until(() => File.Exists(langDir + "/en.txt") && page._drMng.State == 4);
+				Until(() => LoginManager.Instance.GetAccountType() == AccountType.Anonymous);
+				Assert.Equal("127.0.0.1", page.serverName.Text);
+
+				// A new player: its name, created on the server, which sends its tables.
+				page.nameInput.text = "Online One";
+				page.OKBtnClicked();
+				Until(() => PageManager.Instance.GetCurPageName() == "GameMainPage");
+				GameServer.PlayerRecord created;
+				lock (server.Sync)
+				{
+					created = server.Players.Values.Last();
+				}
+				Assert.Equal("Online One", created.Name);
+				Assert.Equal(created.Id, Session.Pid);
+				Assert.Equal("Online One", UserRoleManager.Instance.userRoleInfo.srvData.name);
+
+				// The main session authenticates as that player and pings.
+				Until(() => NetworkManager.Instance.IsConnect(Sid));
+				Until(() =>
+				{
+					lock (server.Sync)
+					{
+						return server.Online.ContainsKey(created.Id);
+					}
+				});
+				Until(() => NetworkManager.Instance.GetPingValue(Sid) != 50);
+			}
+		}
+
 		[Fact]
 		public void TheVersionReplyListsTheServersAndTheirTcpRegion()
 		{
