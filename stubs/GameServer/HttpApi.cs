@@ -122,7 +122,19 @@ namespace GameServer
 				case "/account/login":
 					return Login(s, a);
 				case "/account/bind":
-					return s.Accounts.ContainsKey(a["token"] ?? "") ? Ok() : Error(EcBadToken);
+					{
+						// The platform account's token logs in to this account from now on.
+						Account acc;
+						if (!s.Accounts.TryGetValue(a["token"] ?? "", out acc))
+						{
+							return Error(EcBadToken);
+						}
+						if (!string.IsNullOrEmpty(a["bind_token"]))
+						{
+							s.Accounts[a["bind_token"]] = acc;
+						}
+						return Ok();
+					}
 				case "/player/select":
 					return Select(s, a);
 				case "/player/list":
@@ -140,19 +152,36 @@ namespace GameServer
 						PlayerRecord p;
 						return s.Players.TryGetValue(Int(a["id"]), out p) ? Ok(Info(p)) : Error(EcNoPlayer);
 					}
-				case "/friend/online":
-					return Ok(new JsonArray(s.Online.Keys.Where(id => id != self).Select(id => (JsonNode)id).ToArray()));
-				case "/friend/request/list":
 				case "/broadcast/list":
 					return Ok(new JsonArray());
+				case "/friend/online":
+				case "/friend/request/list":
 				case "/rank/friend":
 				case "/rank/zone":
-					return Ok(new JsonObject { ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["type"] = Int(a["type"]), ["list"] = new JsonArray() });
 				case "/friend/request":
 				case "/friend/request/handle":
 				case "/friend/ep":
 				case "/friend/ep/set":
-					return Ok();
+					{
+						PlayerRecord me;
+						if (!s.Players.TryGetValue(self, out me) && path != "/rank/zone")
+						{
+							return Error(EcBadToken);
+						}
+						int ec;
+						JsonNode data = Friends.Answer(s, path, a, me, out ec);
+						if (ec != 0)
+						{
+							return Error(ec);
+						}
+						Reply r = Ok(data);
+						if (path == "/friend/request/handle")
+						{
+							// An accepted request reaches the game as its player_friend row.
+							r.Sync = new JsonObject { ["update"] = new JsonArray(Friends.Rows(me).Select(row => (JsonNode)new JsonObject { ["tbl"] = "player_friend", ["data"] = Row(s, "player_friend", row) }).ToArray()) };
+						}
+						return r;
+					}
 				case "/pvp/invite":
 					return Invite(s, a, self, 1);
 				case "/gve/invite":
@@ -225,6 +254,10 @@ namespace GameServer
 			})
 			{
 				update.Add(new JsonObject { ["tbl"] = row.Key, ["data"] = Row(s, row.Key, row.Value) });
+			}
+			foreach (Dictionary<string, object> row in Friends.Rows(p))
+			{
+				update.Add(new JsonObject { ["tbl"] = "player_friend", ["data"] = Row(s, "player_friend", row) });
 			}
 			Reply r = Ok();
 			r.Sync = new JsonObject { ["update"] = update, ["delete"] = new JsonArray() };

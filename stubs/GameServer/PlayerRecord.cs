@@ -1,4 +1,6 @@
 // Stand-in for the game's server: a player on one server, as created by /player/select.
+using System.Collections.Generic;
+
 namespace GameServer
 {
 	/// <summary>A player of an account on one server (gid).</summary>
@@ -14,5 +16,11 @@ namespace GameServer
 		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
 		public const int StartWeapon = 101001;
 		public int WeaponRowId;
+		/// <summary>Co-op stages cleared: the score of the cooperation rank lists.</summary>
+		public int GveCleared;
+		public readonly HashSet<int> Friends = new HashSet<int>();
+		/// <summary>When stamina was last sent to each friend; stamina gifts not yet collected.</summary>
+		public readonly Dictionary<int, long> EpSent = new Dictionary<int, long>();
+		public int EpGifts;
 	}
 }

@@ -25,6 +25,7 @@ namespace GameServer
 		public readonly object Sync = new object();
 		public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		public readonly Dictionary<int, PlayerRecord> Players = new Dictionary<int, PlayerRecord>();
+		public readonly List<FriendRequest> FriendRequests = new List<FriendRequest>();
 		/// <summary>Connected clients by player id (after AuthReq).</summary>
 		public readonly Dictionary<int, Connection> Online = new Dictionary<int, Connection>();
 		public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
