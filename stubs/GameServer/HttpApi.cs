@@ -250,7 +250,7 @@ namespace GameServer
 				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
 				["player_team"] = new Dictionary<string, object> { ["player_id"] = p.Id },
 				["player_pvp_rank"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["pvp_xp"] = p.PvpXp },
-				["player_weapon"] = new Dictionary<string, object> { ["id"] = p.WeaponRowId, ["player_id"] = p.Id, ["weapon_id"] = PlayerRecord.StartWeapon, ["star"] = 1, ["level"] = 1, ["appraise"] = 1, ["lv_crit"] = 1, ["lv_rof"] = 1, ["lv_ammo"] = 1, ["lv_precise"] = 1, ["lv_penetrate"] = 1, ["lv_recoil"] = 1, ["rev_id"] = 1011, ["create_time"] = now, ["equiped"] = 1 },
+				["player_weapon"] = new Dictionary<string, object> { ["id"] = p.WeaponRowId, ["player_id"] = p.Id, ["weapon_id"] = p.Weapon, ["star"] = 1, ["level"] = 1, ["appraise"] = 1, ["lv_crit"] = 1, ["lv_rof"] = 1, ["lv_ammo"] = 1, ["lv_precise"] = 1, ["lv_penetrate"] = 1, ["lv_recoil"] = 1, ["rev_id"] = 1011, ["create_time"] = now, ["equiped"] = 1 },
 			})
 			{
 				update.Add(new JsonObject { ["tbl"] = row.Key, ["data"] = Row(s, row.Key, row.Value) });

@@ -16,6 +16,7 @@ namespace GameServer
 		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
 		public const int StartWeapon = 101001;
 		public int WeaponRowId;
+		public int Weapon = StartWeapon;
 		/// <summary>Co-op stages cleared: the score of the cooperation rank lists.</summary>
 		public int GveCleared;
 		public readonly HashSet<int> Friends = new HashSet<int>();

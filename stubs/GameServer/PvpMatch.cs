@@ -165,6 +165,11 @@ namespace GameServer
 					me.randomPos = e.Pos;
 					me.hp = e.Hp;
 					me.pvpLevel = 1;
+					// The loadout the player's record holds (a bot's mirrors the first player's): the weapon in hand.
+					MatchWeapon w = new MatchWeapon();
+					PlayerRecord p;
+					w.id = s.Players.TryGetValue(e.Pid != 0 ? e.Pid : m.actors[0].Pid, out p) ? p.Weapon : PlayerRecord.StartWeapon;
+					me.weapons.Add(w);
 					ntf.enemies.Add(me);
 				}
 				a.Conn.Send(Stype, (int)DataMapping.CMatchRandomNtf, ntf);
@@ -285,6 +290,12 @@ namespace GameServer
 		void GameOver(int winSide, int deadId)
 		{
 			Broadcast((int)DataMapping.CMatchEventNtf, Event(0, EventMapping.CEventGameover, score[winSide], deadId));
+			// Each player's kills add to its pvp experience, the score of the pk rank lists.
+			foreach (Actor p in actors)
+			{
+				PlayerRecord rec;
+				if (p.Pid != 0 && server.Players.TryGetValue(p.Pid, out rec)) rec.PvpXp += p.Kills;
+			}
 			foreach (Actor a in actors.Where(x => x.Conn != null))
 			{
 				MatchResultNtf r = new MatchResultNtf();
@@ -297,6 +308,7 @@ namespace GameServer
 					mp.netID = p.NetId;
 					mp.side = p.Side;
 					mp.kills = p.Kills;
+					mp.pvpXpBonus = p.Kills;
 					mp.dead = p.Dead;
 					r.players.Add(mp);
 				}
