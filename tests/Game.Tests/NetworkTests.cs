@@ -114,6 +114,7 @@ namespace Game.Tests
 			readonly int version = GameRoot.netStatVersion;
 			readonly bool hasNetWork = GameRoot.HasNetWork;
 			readonly AccountInfo account = LoginManager.Instance.GetAccountInfo();
+			readonly GlobalMiscData.GameMode mode = GlobalMiscData.Instance._gameMode;
 			readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>();
 			readonly Dictionary<string, string> creates = new Dictionary<string, string>();
 
@@ -134,6 +135,7 @@ namespace Game.Tests
 				NetworkManager.DestroyInstance();
 				GameRoot.netStatVersion = version;
 				GameRoot.HasNetWork = hasNetWork;
+				GlobalMiscData.Instance._gameMode = mode;
 				foreach (KeyValuePair<string, List<Dictionary<string, object>>> t in tables)
 				{
 					DataStore.Instance.Query("DROP TABLE IF EXISTS " + t.Key);
@@ -153,6 +155,12 @@ namespace Game.Tests
 				{
 					LocalDataManager.Instance.SaveAccount(account.type, account.token);
 				}
+				// The hub's tutorial for the new player goes with it.
+				GameObject tutorial = GameObject.Find("TutorialManager");
+				if (tutorial != null)
+				{
+					UnityEngine.Object.Destroy(tutorial);
+				}
 				PageManager.Instance.GoPageEx("EnterPage", false);
 				Engine.RunFrame();
 			}
@@ -168,29 +176,18 @@ namespace Game.Tests
 			}
 			using (new OnlineMode())
 			{
-				// EnterPage entered anew, as at the start: the version check (server list, language packs) and the device login.
-				PageManager.Instance.GoPageEx("EnterPage", false);
-				Engine.RunFrame();
-				EnterPage page = GameObject.Find("MainUIRoot").GetComponentInChildren<EnterPage>();
-				Until(() => File.Exists(langDir + "/en.txt") && page._drMng.State == 4);
-				Until(() => LoginManager.Instance.GetAccountType() == AccountType.Anonymous);
+				EnterPage page = OnlineStart();
+				Assert.True(File.Exists(langDir + "/en.txt"));
 				Assert.Equal("127.0.0.1", page.serverName.Text);
-
-				// A new player: its name, created on the server, which sends its tables.
-				page.nameInput.text = "Online One";
-				page.OKBtnClicked();
-				Until(() => PageManager.Instance.GetCurPageName() == "GameMainPage");
 				GameServer.PlayerRecord created;
 				lock (server.Sync)
 				{
-					created = server.Players.Values.Last();
+					created = server.Players.Values.Single(p => p.Name == "Online One");
 				}
-				Assert.Equal("Online One", created.Name);
 				Assert.Equal(created.Id, Session.Pid);
 				Assert.Equal("Online One", UserRoleManager.Instance.userRoleInfo.srvData.name);
 
 				// The main session authenticates as that player and pings.
-				Until(() => NetworkManager.Instance.IsConnect(Sid));
 				Until(() =>
 				{
 					lock (server.Sync)
@@ -199,6 +196,48 @@ namespace Game.Tests
 					}
 				});
 				Until(() => NetworkManager.Instance.GetPingValue(Sid) != 50);
+			}
+		}
+
+		/// <summary>The online start as a new player makes it: EnterPage entered anew (the version check with its
+		/// server list and language packs, the device login), a name, OK; the server creates the player (or selects
+		/// the one it made before) and sends its tables, the hub opens and the main session connects.</summary>
+		static EnterPage OnlineStart()
+		{
+			PageManager.Instance.GoPageEx("EnterPage", false);
+			Engine.RunFrame();
+			EnterPage page = GameObject.Find("MainUIRoot").GetComponentInChildren<EnterPage>();
+			Until(() => page._drMng.State == 4 && LoginManager.Instance.GetAccountType() == AccountType.Anonymous);
+			page.nameInput.text = "Online One";
+			page.OKBtnClicked();
+			Until(() => PageManager.Instance.GetCurPageName() == "GameMainPage");
+			Until(() => NetworkManager.Instance.IsConnect(Sid));
+			return page;
+		}
+
+		[Fact]
+		public void AnAutoMatchFromThePvpPageLoadsTheMatchSceneWithTheSessionKept()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				PageManager.Instance.GoPage("PKSelectPage");
+				Engine.RunFrame();
+				Engine.RunFrame();
+				GameObject.Find("MainUIRoot").GetComponentInChildren<PKSelectPage>().OnClickAutoMatchReq();
+				Assert.True(UnityEngine.Object.FindObjectOfType<SimpleAlertPVP>().gameObject.activeInHierarchy);
+
+				// No one else waits: a bot fills the match, carrying the player's loadout; the match scene loads.
+				Until(() => Engine.ActiveScene.StartsWith("pvp"));
+				MatchEnemy bot = PvpManager._matchRandomNtfData.enemies.Single(e => e.botId > 0);
+				Assert.Equal(GameServer.PlayerRecord.StartWeapon, bot.weapons.Single().id);
+				Assert.True(NetworkManager.Instance.IsConnect(Sid));
+
+				PvpManager.Back();
+				Until(() => PageManager.Instance.GetCurPageName() == "PKSelectPage");
+				// The match scene's LevelManager takes the loading screen (kept across loads) with it as it goes; this
+				// match scene has none.
+				UnityEngine.Object.Destroy(PvpFirstUI.Instance.gameObject);
 			}
 		}
 
