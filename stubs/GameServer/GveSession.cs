@@ -58,10 +58,30 @@ namespace GameServer
 					{
 						MatchGveReportReq req = Server.Decode<MatchGveReportReq>(data);
 						MatchGveReportNtf ntf = new MatchGveReportNtf();
+						// A won level gives each member who scored its awards (GveStageLevel's award1..award10), and counts
+						// as a co-op clear for the member's player.
+						Dictionary<string, object> level = req.win ? GameData.Rows(s.AssetsDir, "GveStageLevel").Find(r => (long)r["id"] == req.levelId) : null;
 						foreach (UnitScore score in req.scores)
 						{
 							MatchGveMemberLoots loots = new MatchGveMemberLoots();
 							loots.mid = score.unitId;
+							if (level != null && score.score > 0)
+							{
+								for (int i = 1; i <= 10; i++)
+								{
+									object award;
+									if (level.TryGetValue("award" + i, out award) && (long)award > 0)
+									{
+										MatchGveLootItem item = new MatchGveLootItem();
+										item.itemId = (int)(long)award;
+										item.itemCount = 1;
+										loots.items.Add(item);
+									}
+								}
+								Connection member = c.Gve != null ? c.Gve.members.Find(m => m.MemId == score.unitId) : null;
+								PlayerRecord p;
+								if (member != null && s.Players.TryGetValue(member.Pid, out p)) p.GveCleared++;
+							}
 							ntf.loots.Add(loots);
 						}
 						IEnumerable<Connection> to = c.Gve != null ? c.Gve.members : new List<Connection> { c };

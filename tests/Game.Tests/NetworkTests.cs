@@ -242,6 +242,48 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ACoopAutoMatchFromThePreparePageStartsTheSessionAndAWonLevelsReportGivesItsAwards()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.TeamPVE;
+				try
+				{
+					// Co-op stage 1's prepare page, auto-match: GvEMatchWaitPopPage asks the server, which starts the
+					// session with whoever waits (here the player alone) and GVERoomManager hands it to GVEManager.
+					PageManager.Instance.GoPage("PreparePage", PreparePage.BattleSubType.Automatch, 1);
+					Engine.RunFrame();
+					Engine.RunFrame();
+					GameObject.Find("MainUIRoot").GetComponentInChildren<PreparePage>().GoBattleBtnClicked();
+					GVEPlayer self = null;
+					Until(() => (self = GVEPlayerManager.Instance.Members.FirstOrDefault(m => m != null && m.IsLocal)) != null);
+					Assert.Equal(1, GVEManager.Instance.CurStageId);
+					Assert.Equal(101, GVEManager.Instance.CurLevelId);
+
+					// The host reports the won level; each member who scored gets the level's awards (gold, grenades).
+					self.Score = 10;
+					new GVEActionSender().SendStageScore(true);
+					Until(() => self.levelAwards.Count > 0);
+					Assert.Equal(new[] { 1000, 3011 }, self.levelAwards[0].awards.Select(a => a.itemId));
+					lock (server.Sync)
+					{
+						Assert.True(server.Players.Values.Single(p => p.Name == "Online One").GveCleared > 0);
+					}
+				}
+				finally
+				{
+					GVERoomManager.Instance.Clear();
+					// Back from the co-op loading scene (not listed here: its GVELoadingPage ends the load as it
+					// finishes), as the battle's pause page leaves.
+					PageManager._inLoadingS = false;
+					PageManager.Instance.GoScene("UIScene", "CoopPage");
+					Until(() => PageManager.Instance.GetCurPageName() == "CoopPage");
+				}
+			}
+		}
+
+		[Fact]
 		public void TheVersionReplyListsTheServersAndTheirTcpRegion()
 		{
 			ServerInfo recommended = LoginManager.Instance.GetServerRecommended();
