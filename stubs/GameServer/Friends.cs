@@ -45,7 +45,7 @@ namespace GameServer
 				case "/friend/request/list":
 					return new JsonArray(s.FriendRequests.Where(r => r.To == self.Id && r.Id > id).Select(r => (JsonNode)new JsonObject
 					{
-						["id"] = r.Id, ["type"] = 0, ["message"] = "", ["name"] = s.NameOf(r.From), ["icon"] = "", ["from_id"] = r.From,
+						["id"] = r.Id, ["type"] = 1, ["message"] = "", ["name"] = s.NameOf(r.From), ["icon"] = "", ["from_id"] = r.From,
 					}).ToArray());
 				case "/friend/request/handle":
 					{

@@ -132,6 +132,9 @@ namespace Game.Tests
 
 			public void Dispose()
 			{
+				// The online player's friends, ranks and session go with it.
+				FriendManager.Instance.Clear();
+				RankManager.Instance.Clear();
 				NetworkManager.DestroyInstance();
 				GameRoot.netStatVersion = version;
 				GameRoot.HasNetWork = hasNetWork;
@@ -280,6 +283,66 @@ namespace Game.Tests
 					PageManager.Instance.GoScene("UIScene", "CoopPage");
 					Until(() => PageManager.Instance.GetCurPageName() == "CoopPage");
 				}
+			}
+		}
+
+		/// <summary>Another player's device: its own HTTP session with the server (a client of its own).</summary>
+		sealed class OtherDevice
+		{
+			readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = new System.Net.CookieContainer() });
+			public int Pid;
+
+			public JsonData Post(string path, params string[] args)
+			{
+				Dictionary<string, string> form = new Dictionary<string, string>();
+				for (int i = 0; i < args.Length; i += 2)
+				{
+					form[args[i]] = args[i + 1];
+				}
+				string body = http.PostAsync(server.HttpBase + path, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+				JsonData reply = JsonMapper.ToObject(body);
+				Assert.Equal(0, (int)reply["ec"]);
+				return reply;
+			}
+
+			/// <summary>A new account on this device and its player on server 1.</summary>
+			public OtherDevice(string name)
+			{
+				string token = (string)Post("/account/login", "type", "1", "token", "device-" + Guid.NewGuid())["data"]["token"];
+				JsonData sync = Post("/player/select", "sid", Sid, "name", name, "type", "create", "token", token)["sync"];
+				Pid = int.Parse(((string)sync["update"][0]["data"]).Split('|')[0]);
+			}
+		}
+
+		[Fact]
+		public void AFriendRequestFromAnotherPlayerIsAcceptedOnTheFriendPageAndTheFriendRankListsShowBoth()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				OtherDevice other = new OtherDevice("Other Two");
+				other.Post("/friend/request", "id", Session.Pid.ToString());
+
+				// The friend page's invites tab lists the request; agreeing makes the two friends.
+				PageManager.Instance.GoPage("FriendPage");
+				Engine.RunFrame();
+				Engine.RunFrame();
+				GameObject root = GameObject.Find("MainUIRoot");
+				root.GetComponentInChildren<FriendPage>().OnClickTapBar(2, null);
+				FriendListItemWidget2 request = null;
+				Until(() => (request = root.GetComponentInChildren<FriendListItemWidget2>()) != null);
+				request.OnClickAgree();
+				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null);
+				Assert.Equal("Other Two", FriendManager.Instance.GetFriendInfo(other.Pid).InfoData.name);
+
+				// Both players' pvp scores, in the player's friend rank list and in the friend's.
+				bool synced = false;
+				RankManager.Instance.SyncRankFriend(() => synced = true);
+				Until(() => synced);
+				RankList pk = RankManager.Instance.GetRankListData(RankType.friend, RankListMode.pk);
+				Assert.Equal(new[] { Session.Pid, other.Pid }.OrderBy(id => id), pk.currWeekList.Select(i => i.id).OrderBy(id => id));
+				JsonData theirs = other.Post("/rank/friend", "type", "1")["data"]["list"];
+				Assert.Equal(2, theirs.Count);
 			}
 		}
 
