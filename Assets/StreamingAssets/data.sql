@@ -236,4 +236,6 @@ INSERT INTO AiOfflineConfig (id, fAvoidGrenadeReactionTime, fAvoidGrenadeProbabi
 -- Co-op stage 1 (open from level 1, 5 energy) and its one level, whose awards are gold and grenades.
 INSERT INTO GveStage (id, name, "desc", mode, unlock_lv, pre_stage, ep) VALUES (1, 'coop_stage_1', 'coop_stage_1_desc', 0, 1, 0, 5);
 INSERT INTO GveStageLevel (id, stage_id, no, scene, award1, award2) VALUES (101, 1, 1, 'gve_1_1', 1000, 3011);
+-- The pvp item limit of the match's third item (AddPlayer's skill 1104).
+INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES (3031, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 COMMIT;

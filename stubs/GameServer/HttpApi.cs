@@ -276,7 +276,9 @@ namespace GameServer
 
 		static JsonObject Info(PlayerRecord p)
 		{
-			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level };
+			// The weapon in hand as the match's icons and the friend list read it.
+			JsonObject weapon = new JsonObject { ["id"] = p.WeaponRowId, ["weapon_id"] = p.Weapon, ["lv"] = 1, ["level"] = 1, ["star"] = 1, ["appraise"] = 1 };
+			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level, ["icon"] = "", ["primary"] = weapon };
 		}
 
 		/// <summary>Tells the friend (fid) over its TCP session: MessageNtf of the type, its data the invitation.</summary>

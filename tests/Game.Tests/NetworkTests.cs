@@ -230,17 +230,19 @@ namespace Game.Tests
 				GameObject.Find("MainUIRoot").GetComponentInChildren<PKSelectPage>().OnClickAutoMatchReq();
 				Assert.True(UnityEngine.Object.FindObjectOfType<SimpleAlertPVP>().gameObject.activeInHierarchy);
 
-				// No one else waits: a bot fills the match, carrying the player's loadout; the match scene loads.
-				Until(() => Engine.ActiveScene.StartsWith("pvp"));
+				// No one else waits: a bot fills the match, carrying the player's loadout; the match scene loads and its
+				// PvpManager starts the match as the player's net id.
+				Until(() => Engine.ActiveScene.StartsWith("pvp") && PvpManager.IsPvPMode);
 				MatchEnemy bot = PvpManager._matchRandomNtfData.enemies.Single(e => e.botId > 0);
 				Assert.Equal(GameServer.PlayerRecord.StartWeapon, bot.weapons.Single().id);
+				Assert.Equal(PvpManager._matchRandomNtfData.common.netId, PvpManager.SelfNetID);
 				Assert.True(NetworkManager.Instance.IsConnect(Sid));
 
+				// Leaving, the match scene's LevelManager ends the match and takes the loading screen with it.
 				PvpManager.Back();
 				Until(() => PageManager.Instance.GetCurPageName() == "PKSelectPage");
-				// The match scene's LevelManager takes the loading screen (kept across loads) with it as it goes; this
-				// match scene has none.
-				UnityEngine.Object.Destroy(PvpFirstUI.Instance.gameObject);
+				Assert.False(PvpManager.IsPvPMode);
+				Assert.Null(PvpFirstUI.Instance);
 			}
 		}
 
