@@ -175,17 +175,19 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (4, 1, 7, 0, 0, 0, 'box', '', 'box', 1, 1, 2, 50, 9001, 1, 0),
  (5, 2, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 1, 1, 2, 300, 101002, 1, 1011);
 
--- Campaign: chapter 1, two stages (id = chapter*10000 + level*1000 + stage*10), three result goals each.
-INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 'chapter_' || i FROM n;
-INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (2, 1, 2, 0, 1, 'stage_1_2', '', 'stage');
+-- Campaign: chapters 1 and 2 (a chapter is opened by its first stage, chapter*10000 + 1010, so only chapters with stages
+-- ship), stages 1-1, 1-2 and 2-1 (id = chapter*10000 + level*1000 + stage*10; its Stage row's id, as TollgateInfoWidget makes
+-- it, chapter*1000 + stage*10), three result goals and death each.
+INSERT INTO Chapter (id, name) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 2) SELECT i, 'chapter_' || i FROM n;
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1010, 1, 1, 0, 1, 'stage_1_1', '', 'stage'), (1020, 1, 2, 0, 1, 'stage_1_2', '', 'stage'), (2010, 2, 1, 0, 1, 'stage_2_1', '', 'stage');
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
- (11010, 1, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
- (11020, 2, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
- (21010, 3, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '', '', '', '', '', '');
+ (11010, 1010, 1, 1, 0, 1, 1, 'Level_1_1', 0, 1, 5, 100, 100, 5, 1000, 1000, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
+ (11020, 1020, 1, 2, 0, 1, 1, 'Level_1_2', 11010, 1, 5, 120, 120, 5, 1200, 1200, 60, 300, 10, '3021;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1'),
+ (21010, 2010, 2, 1, 0, 1, 1, 'Level_2_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3102;100;1');
 -- Chapter 1's first stage on the hard and nightmare difficulties: the survival page asks whether they are unlocked.
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times) VALUES
- (12010, 1, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
- (13010, 1, 1, 1, 0, 3, 3, 'Level_1_1', 12010, 1, 7, 200, 200, 5, 2000, 2000, 60, 300, 10);
+ (12010, 1010, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
+ (13010, 1010, 1, 1, 0, 3, 3, 'Level_1_1', 12010, 1, 7, 200, 200, 5, 2000, 2000, 60, 300, 10);
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1101001, 11010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
  (1101002, 11010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
@@ -194,7 +196,11 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
  (1102001, 11020, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
  (1102002, 11020, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
  (1102003, 11020, 'result_time', 2, 120, 0, 100, 10, 50, 3),
- (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
+ (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
+ (2101001, 21010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
+ (2101002, 21010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
+ (2101003, 21010, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (2101004, 21010, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Challenge (survival): four rounds over one level.
 INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
@@ -238,4 +244,50 @@ INSERT INTO GveStage (id, name, "desc", mode, unlock_lv, pre_stage, ep) VALUES (
 INSERT INTO GveStageLevel (id, stage_id, no, scene, award1, award2) VALUES (101, 1, 1, 'gve_1_1', 1000, 3011);
 -- The pvp item limit of the match's third item (AddPlayer's skill 1104).
 INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES (3031, 1, 1, 1, 1, 1, 1, 1, 1, 1);
+-- The first-run tutorial's battle (Tutorial02, sub-level 1020) and the two items it equips offline (GameRoutine): the medkit 1003 and the energy kit 1007.
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_lv, time_min, time_max) VALUES (1020, 0, 0, 0, 0, 1, 0, 'Tutorial02', 1, 60, 300);
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor) VALUES
+ (1003, 'Medkit', 'skill_1003', 1, 10, 200, 1, 100, 1),
+ (1007, 'EnergyKit', 'skill_1007', 1, 10, 10000, 0, 0, 0);
+-- The tutorial's melee bot (TutorialGunFire follows MeleeAgent spawns) and the boss Balu (unit type 10).
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (103, 1, 'Soldier_Melee', 1, 'bot_103', 1, 1, 3, 1, 1, 1, 1, 1),
+ (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
+-- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
+INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
+-- The campaign's battle items (WeaponReplace: BattlePrepareCfg 1, normal PvE): goods 1 the grenade, goods 2 the first-aid
+-- kit (store goods 1 and 2), each the item of a skill (grenade 1004, medkit 1002) and carried up to its PropLimit.
+INSERT INTO BattlePrepareCfg (id, goods_count, goods_1, goods_2) VALUES (1, 2, 1, 2);
+UPDATE SkillBase SET iItemResId = 3011 WHERE id = 1004;
+UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
+INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
+ (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
+ (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
+-- Chapter 1's boss stage (1-9, the page's boss stage): Mr J (unit type 10, AIBoss_MrJ) with a rifle, ten soldiers' health.
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, iMainWeaponResId, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (105, 1, 'Boss_MrJ', 10, 'bot_105', 1, 1, 3, 101002, 10, 0.3, 1, 1, 3);
+INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1090, 1, 9, 0, 1, 'stage_1_9', '', 'stage');
+INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
+ (11090, 1090, 1, 9, 0, 1, 1, 'Level_1_9', 11020, 1, 6, 200, 200, 5, 2000, 2000, 60, 300, 10, '3011;100;2', '5001;50;2', '4001;20;2', '5001;30;1', '4001;10;1', '3102;100;1');
+INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
+ (1109001, 11090, 'result_pass', 1, 0, 0, 100, 40, 100, 1),
+ (1109002, 11090, 'result_headshot', 4, 5, 0, 100, 20, 100, 3),
+ (1109003, 11090, 'result_time', 2, 120, 0, 100, 20, 100, 3),
+ (1109004, 11090, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
+-- Costumes (Props type 8: sub_type 1 skin, 2 hat, 3 mask) and the store's costume goods (store_type 1, shop_type 4)
+-- that FashionShowPage lists and the storage's costume tab reads (the default skin 205001).
+INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES
+ (205001, 'skin_205001', 8, 1, 0, 0, 'skin_205001', 1, '', 0),
+ (8002, 'hat_8002', 8, 2, 0, 0, 'hat_8002', 2, '', 0),
+ (8101, 'mask_8101', 8, 3, 0, 0, 'mask_8101', 2, '', 0);
+INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
+ (401, 1, 4, 0, 0, 0, 'skin_205001', '', 'skin_205001', 1, 1, 1, 0, 205001, 1, 0),
+ (402, 1, 4, 0, 0, 0, 'hat_8001', '', 'hat_8001', 1, 2, 1, 2000, 8001, 1, 0),
+ (403, 1, 4, 0, 0, 0, 'hat_8002', '', 'hat_8002', 1, 3, 2, 50, 8002, 1, 0),
+ (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 0);
+-- A weapon component (Props type 4, sub_type 5 and above), which the storage's fragment tab lists beside the fragments.
+INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
+-- Where the armour upgrade material drops (EquipmentUpgradePage lists the stages): the helmet part in stage 1-1.
+INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
+-- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).
+INSERT INTO NewbieTask (id, task1, task2, item1_id, item1_rev_id, item1_num, item2_id, item2_rev_id, item2_num) VALUES (1, 101, 102, 3011, 0, 2, 1000, 0, 500);
+INSERT INTO NewbieTaskItem (id, type, "desc", param1, param2) VALUES (101, 3, 'newbie_task_101', 11010, 1), (102, 3, 'newbie_task_102', 11020, 1);
 COMMIT;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixvovik;
 using UnityEngine;
 using Xunit;
@@ -140,6 +141,75 @@ namespace Game.Tests
 			Assert.NotNull(Root.GetComponentInChildren<GameMainPage>());
 		}
 
+		/// <summary>Escape on the hub asks to quit: Cancel closes the dialog and keeps the hub, OK quits.</summary>
+		[Fact]
+		public void EscapeOnTheHubAsksToQuit()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				Play();
+			}
+			ClosePopPages();
+			UnityEngine.Input.Press(KeyCode.Escape);
+			Frames(1);
+			SimplePopPage dialog = Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage());
+			Assert.Equal("Quit the game?", dialog.contentLabel.Text);
+			Assert.Equal("Cancel", dialog.btnLeftLabel.Text);
+			Assert.Equal("OK", dialog.btnRightLabel.Text);
+			dialog.BtnClicked(0);
+			Frames(1);
+			Assert.Null(PageManager.Instance.GetTopStackPopPage());
+			Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
+			Assert.False(Engine.QuitRequested);
+
+			UnityEngine.Input.Press(KeyCode.Escape);
+			Frames(1);
+			Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage()).BtnClicked(2);
+			Assert.True(Engine.QuitRequested);
+		}
+
+		/// <summary>A weapon's page opens its upgrade page, whose material slot opens the picker of level-up materials.</summary>
+		[Fact]
+		public void WeaponUpgradeOpensWithItsMaterialPicker()
+		{
+			int weapon = StorageManager.Instance.weaponDict.Keys.First();
+			PageManager.Instance.GoPage("WeaponInfoPage", weapon, false);
+			Frames(2);
+			Root.GetComponentInChildren<WeaponInfoPage>().OnClickUpgrade();
+			Frames(2);
+			Assert.Equal("WeaponUpgradePage", PageManager.Instance.GetCurPageName());
+			Root.GetComponentInChildren<WeaponUpgradePage>()._upgradeWidget._addBtns[0].OnClick(0);
+			Frames(2);
+			Assert.Equal("WeaponLvUpSelectItemPage", PageManager.Instance.GetCurPageName());
+		}
+
+		/// <summary>The language page's switch changes the texts of the pages opened after it and is kept for the next start.</summary>
+		[Fact]
+		public void LanguageSwitchChangesNewPagesAndIsKept()
+		{
+			bool hadChoice = PlayerPrefs.HasKey("Language");
+			string language = Localization.Instance.CurLanguage;
+			try
+			{
+				PageManager.Instance.GoPage("LanguagePage");
+				Frames(2);
+				Array.Find(Root.GetComponentsInChildren<LanguageItem>(), item => item.GetLanguage() == "zh").OnClickChangeLanguage();
+				Frames(40);
+				Assert.Equal("zh", PlayerPrefs.GetString("Language"));
+				PageManager.Instance.GoPage("AboutPage");
+				Frames(2);
+				Assert.StartsWith("当前版本", Root.GetComponentInChildren<AboutPage>()._lbCurrentVersion.Text);
+			}
+			finally
+			{
+				Localization.Instance.SwitchLanguage(language);
+				if (!hadChoice)
+				{
+					PlayerPrefs.DeleteKey("Language");
+				}
+			}
+		}
+
 		/// <summary>
 		/// The campaign's first stage as the player plays it from the hub: the survival page's Attack opens
 		/// WeaponReplace, whose battle button (after the chapter's story) loads Loading and then the stage's
@@ -217,6 +287,71 @@ namespace Game.Tests
 			{
 				GlobalMiscData.FinishTutorial = finishTutorial;
 				// The stage the other areas' tests found selected.
+				SectionManager.Instance.SetSubLevelId(stage);
+			}
+		}
+
+		/// <summary>
+		/// The stage lost as the player meets it: the chapter's story is told and marked seen before the tap goes on;
+		/// the rifle soldiers' trees find the player, aim and fire until the player is down; the death close-up ends
+		/// on the lose page, which gives the reason, and neither the stage nor gold is stored.
+		/// </summary>
+		[Fact]
+		public void CampaignStageIsLostWhenTheSoldiersShootThePlayerDown()
+		{
+			bool finishTutorial = GlobalMiscData.FinishTutorial;
+			int stage = SectionManager.Instance.CurLevelId;
+			GlobalMiscData.FinishTutorial = true;
+			try
+			{
+				if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+				{
+					Play();
+				}
+				ClosePopPages();
+				object score = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["score"];
+				int gold = Session.Money().Gold;
+				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(3);
+				Frames(2);
+				EventDispatcher.SendEvent(UIEventKeyDef.UI_SLP_LevelSelected, DAO<Ixvovik.StageLevel>.GetById(11010));
+				Root.GetComponentInChildren<SurvivalModePage>().AttackBtnClicked();
+				Frames(2);
+				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				Frames(1);
+				ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
+				if (story != null)
+				{
+					for (int i = 0; i < 200 && LocalDataManager.Instance.GetChapterStory(1, StoryType.Start) == 0; i++)
+					{
+						Frames(1);
+					}
+					Assert.Equal(1, LocalDataManager.Instance.GetChapterStory(1, StoryType.Start));
+					story.OnClickEvent(null);
+				}
+
+				LosePage lose = null;
+				for (int i = 0; i < 4000 && lose == null; i++)
+				{
+					Frames(1);
+					lose = UnityEngine.Object.FindObjectOfType<LosePage>();
+				}
+				Assert.NotNull(lose);
+				Assert.Equal(0, ActorManager.Instance.LocalPlayer._hitPoint.Value);
+				Assert.Equal(Localization.Instance.GetText("result_dead"), lose._reasonText.text);
+				Assert.NotEqual("result_dead", lose._reasonText.text);
+				Assert.Equal(gold, Session.Money().Gold);
+				Assert.Equal(score, Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["score"]);
+
+				lose.OnClickBack();
+				for (int i = 0; i < 10 && Engine.ActiveScene != "UIScene"; i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal("UIScene", Engine.ActiveScene);
+			}
+			finally
+			{
+				GlobalMiscData.FinishTutorial = finishTutorial;
 				SectionManager.Instance.SetSubLevelId(stage);
 			}
 		}
