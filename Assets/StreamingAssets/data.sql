@@ -290,4 +290,13 @@ INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
 -- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).
 INSERT INTO NewbieTask (id, task1, task2, item1_id, item1_rev_id, item1_num, item2_id, item2_rev_id, item2_num) VALUES (1, 101, 102, 3011, 0, 2, 1000, 0, 500);
 INSERT INTO NewbieTaskItem (id, type, "desc", param1, param2) VALUES (101, 3, 'newbie_task_101', 11010, 1), (102, 3, 'newbie_task_102', 11020, 1);
+-- The match's skills (AddPlayer's 1104 to 1106 for the items 3031, 3021, 3011): the microwave charge and trap throw as
+-- the grenade does, the medkit heals as the campaign's.
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId, skill_attribute) VALUES
+ (1104, 'Skill/Grenade', 'skill_1104', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0, 0),
+ (1105, 'Skill/Grenade', 'skill_1105', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0, 0);
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, iEnemyBaseDamage, fEnemySkillFactor) VALUES
+ (1106, 'Medkit', 'skill_1106', 1, 10, 200, 1, 100, 1, 100, 2);
+-- The rev of the match's other players' weapons (LevelManager.AddClient gives them none: rev 0).
+INSERT INTO PropsRev (id, star, appraise, level, widget_level) VALUES (0, 1, 1, 1, 1);
 COMMIT;

@@ -158,6 +158,11 @@ namespace Game.Tests
 				{
 					LocalDataManager.Instance.SaveAccount(account.type, account.token);
 				}
+				// The hub's pop-ups for the online player (finished achievements, ...) are closed, as the player closes them.
+				for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+				{
+					PageManager.Instance.GetTopStackPopPage().Close();
+				}
 				// The hub's tutorial for the new player goes with it.
 				GameObject tutorial = GameObject.Find("TutorialManager");
 				if (tutorial != null)
@@ -165,6 +170,12 @@ namespace Game.Tests
 					UnityEngine.Object.Destroy(tutorial);
 				}
 				PageManager.Instance.GoPageEx("EnterPage", false);
+				Engine.RunFrame();
+				Engine.RunFrame();
+				for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+				{
+					PageManager.Instance.GetTopStackPopPage().Close();
+				}
 				Engine.RunFrame();
 			}
 		}
@@ -213,6 +224,18 @@ namespace Game.Tests
 			Until(() => page._drMng.State == 4 && LoginManager.Instance.GetAccountType() == AccountType.Anonymous);
 			page.nameInput.text = "Online One";
 			page.OKBtnClicked();
+			// The player has played the tutorials (as StartTests' returning player): its phase is set as soon as the
+			// server has made it, before the hub opens.
+			GameServer.PlayerRecord created = null;
+			Until(() =>
+			{
+				lock (server.Sync)
+				{
+					created = server.Players.Values.FirstOrDefault(p => p.Name == "Online One");
+				}
+				return created != null;
+			});
+			PlayerPrefs.SetInt("TutorialPhase" + created.Id, (int)TutorialPhase.End);
 			Until(() => PageManager.Instance.GetCurPageName() == "GameMainPage");
 			Until(() => NetworkManager.Instance.IsConnect(Sid));
 			return page;
@@ -586,6 +609,12 @@ namespace Game.Tests
 		public void ACreatedRoomOpensItsPageWithTheCreatorAsOwnerAndItsBackButtonLeavesIt()
 		{
 			Connect();
+			// Pop-ups left over the current page (a finished achievement's) are closed first.
+			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+			{
+				PageManager.Instance.GetTopStackPopPage().Close();
+			}
+			Engine.RunFrame();
 			GameObject root = GameObject.Find("MainUIRoot");
 			PageBase start = root.GetComponentsInChildren<PageBase>().Single(p => p.gameObject.activeSelf);
 			string startName = PageManager.Instance.GetCurPageName();
