@@ -21,6 +21,8 @@ namespace GameServer
 		/// <summary>Zips each language file the game lists (Resources/Languages/languages.txt) and draws one loading background.</summary>
 		public Cdn(string assetsDir)
 		{
+			// Gone with the process too (a test's server is never disposed).
+			AppDomain.CurrentDomain.ProcessExit += (o, e) => Dispose();
 			Directory.CreateDirectory(Path.Combine(Dir, "lang"));
 			string languages = assetsDir == null ? null : Path.Combine(assetsDir, "Resources", "Languages");
 			if (languages != null && File.Exists(Path.Combine(languages, "languages.txt")))
