@@ -261,6 +261,13 @@ INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, it
 INSERT INTO SignAward (id, month, days, item_id, item_num) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 371) SELECT (i / 31 + 1) * 100 + i % 31 + 1, i / 31 + 1, i % 31 + 1, 1000, 100 * (i % 31 + 1) FROM n;
 INSERT INTO Announcement (id, type, title, hot, icon, content, gotype) VALUES (1, 1, 'announce_title_1', 'announce_hot_1', -1, 'announce_content_1', 0);
 INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');
+-- The PVP bots' play by level, 1 to 10 (AIOffline reads the row of its bot id, or of a level it picks for a player's actor).
+INSERT INTO AiOfflineConfig (id, fAvoidGrenadeReactionTime, fAvoidGrenadeProbability, fAvoidRocketReactionTime, fAvoidRocketProbability, fAvoidAimingReactionTime, fAvoidAimingProbability, fSeekEnemyTime, fAvoidShootReactionTime, fAvoidShootProbability, fAimmingTime, fCrouchTimeMin, fCrouchTimeMax, iMinBulletNum, fShootingAccuracy, fHeadShootRate, fHealth1Pre, fHealth2Pre, fHealth3Pre, fEnemyLowHealthPre, fThrowGrenadeInterval, fLaunchRocketInterval, iMinELO) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 10) SELECT i, 1.2 - 0.1 * i, 0.1 * i, 1.2 - 0.1 * i, 0.1 * i, 1.2 - 0.1 * i, 0.1 * i, 3, 1.2 - 0.1 * i, 0.1 * i, 1.0 - 0.05 * i, 1, 3, 5, 0.3 + 0.05 * i, 0.02 * i, 0.7, 0.5, 0.3, 0.3, 20, 30, 100 * (i - 1) FROM n;
+-- Co-op stage 1 (open from level 1, 5 energy) and its one level, whose awards are gold and grenades.
+INSERT INTO GveStage (id, name, "desc", mode, unlock_lv, pre_stage, ep) VALUES (1, 'coop_stage_1', 'coop_stage_1_desc', 0, 1, 0, 5);
+INSERT INTO GveStageLevel (id, stage_id, no, scene, award1, award2) VALUES (101, 1, 1, 'gve_1_1', 1000, 3011);
+-- The pvp item limit of the match's third item (AddPlayer's skill 1104).
+INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES (3031, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 -- The first-run tutorial's battle (Tutorial02, sub-level 1020) and the two items it equips offline (GameRoutine): the medkit 1003 and the energy kit 1007.
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_lv, time_min, time_max) VALUES (1020, 0, 0, 0, 0, 1, 0, 'Tutorial02', 1, 60, 300);
 INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor) VALUES
@@ -322,4 +329,13 @@ UPDATE Props SET stname = 'type_desc_1' WHERE id IN (101001, 101002, 2001);
 -- an enemy's grenade does 50 plus the bot's skill power.
 UPDATE BotBase SET iSkillType = 1, iSkillID = 1004, iSkillWeight = 1 WHERE id = 102;
 UPDATE SkillBase SET iEnemyBaseDamage = 50, fEnemySkillFactor = 1 WHERE id = 1004;
+-- The match's skills (AddPlayer's 1104 to 1106 for the items 3031, 3021, 3011): the microwave charge and trap throw as
+-- the grenade does, the medkit heals as the campaign's.
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId, skill_attribute) VALUES
+ (1104, 'Skill/Grenade', 'skill_1104', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0, 0),
+ (1105, 'Skill/Grenade', 'skill_1105', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0, 0);
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, iEnemyBaseDamage, fEnemySkillFactor) VALUES
+ (1106, 'Medkit', 'skill_1106', 1, 10, 200, 1, 100, 1, 100, 2);
+-- The rev of the match's other players' weapons (LevelManager.AddClient gives them none: rev 0).
+INSERT INTO PropsRev (id, star, appraise, level, widget_level) VALUES (0, 1, 1, 1, 1);
 COMMIT;

@@ -1,4 +1,6 @@
 // Stand-in for the game's server: a player on one server, as created by /player/select.
+using System.Collections.Generic;
+
 namespace GameServer
 {
 	/// <summary>A player of an account on one server (gid).</summary>
@@ -9,5 +11,17 @@ namespace GameServer
 		public int Gid;
 		public string Name;
 		public int Level = 1;
+		/// <summary>PVP experience: the score of the pvp rank lists.</summary>
+		public int PvpXp;
+		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
+		public const int StartWeapon = 101001;
+		public int WeaponRowId;
+		public int Weapon = StartWeapon;
+		/// <summary>Co-op stages cleared: the score of the cooperation rank lists.</summary>
+		public int GveCleared;
+		public readonly HashSet<int> Friends = new HashSet<int>();
+		/// <summary>When stamina was last sent to each friend; stamina gifts not yet collected.</summary>
+		public readonly Dictionary<int, long> EpSent = new Dictionary<int, long>();
+		public int EpGifts;
 	}
 }

@@ -107,6 +107,270 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The online mode (GameRoot.netStatVersion = 1) for one test. Its login replaces the player tables with
+		/// the server's player: they are kept here and put back, with the local player's data, the flags and the account.</summary>
+		sealed class OnlineMode : IDisposable
+		{
+			readonly int version = GameRoot.netStatVersion;
+			readonly bool hasNetWork = GameRoot.HasNetWork;
+			readonly AccountInfo account = LoginManager.Instance.GetAccountInfo();
+			readonly GlobalMiscData.GameMode mode = GlobalMiscData.Instance._gameMode;
+			readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>();
+			readonly Dictionary<string, string> creates = new Dictionary<string, string>();
+
+			public OnlineMode()
+			{
+				foreach (string tbl in DataStore.Instance.PlayerTables.Keys)
+				{
+					creates[tbl] = (string)DataStore.Instance.Query("select sql from player.sqlite_master where name=?", tbl)[0]["sql"];
+					tables[tbl] = DataStore.Instance.Query("select * from " + tbl);
+				}
+				NetworkManager.DestroyInstance();
+				GameRoot.netStatVersion = 1;
+				GameRoot.HasNetWork = true;
+			}
+
+			public void Dispose()
+			{
+				// The online player's friends, ranks and session go with it.
+				FriendManager.Instance.Clear();
+				RankManager.Instance.Clear();
+				NetworkManager.DestroyInstance();
+				GameRoot.netStatVersion = version;
+				GameRoot.HasNetWork = hasNetWork;
+				GlobalMiscData.Instance._gameMode = mode;
+				foreach (KeyValuePair<string, List<Dictionary<string, object>>> t in tables)
+				{
+					DataStore.Instance.Query("DROP TABLE IF EXISTS " + t.Key);
+					DataStore.Instance.Query(creates[t.Key].Replace("CREATE TABLE " + t.Key, "CREATE TABLE player." + t.Key));
+					foreach (Dictionary<string, object> row in t.Value)
+					{
+						DataStore.Instance.Query("insert into " + t.Key + " (" + string.Join(",", row.Keys.Select(k => "\"" + k + "\"")) + ") values (" + string.Join(",", row.Keys.Select(k => "?")) + ")", row.Values.ToArray());
+					}
+				}
+				DataStore.Instance.InitPlayerTables();
+				UserDataManager.Instance.InitAllUserData(null);
+				if ((int)account.type == -1)
+				{
+					LocalDataManager.Instance.ClearAccount();
+				}
+				else
+				{
+					LocalDataManager.Instance.SaveAccount(account.type, account.token);
+				}
+				// The hub's pop-ups for the online player (finished achievements, ...) are closed, as the player closes them.
+				for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+				{
+					PageManager.Instance.GetTopStackPopPage().Close();
+				}
+				// The hub's tutorial for the new player goes with it.
+				GameObject tutorial = GameObject.Find("TutorialManager");
+				if (tutorial != null)
+				{
+					UnityEngine.Object.Destroy(tutorial);
+				}
+				PageManager.Instance.GoPageEx("EnterPage", false);
+				Engine.RunFrame();
+				Engine.RunFrame();
+				for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+				{
+					PageManager.Instance.GetTopStackPopPage().Close();
+				}
+				Engine.RunFrame();
+			}
+		}
+
+		[Fact]
+		public void AnOnlineStartDownloadsTheLanguagePacksCreatesTheServersPlayerAndOpensItsSession()
+		{
+			string langDir = Application.persistentDataPath + "/lang";
+			if (Directory.Exists(langDir))
+			{
+				Directory.Delete(langDir, true);
+			}
+			using (new OnlineMode())
+			{
+				EnterPage page = OnlineStart();
+				Assert.True(File.Exists(langDir + "/en.txt"));
+				Assert.Equal("127.0.0.1", page.serverName.Text);
+				GameServer.PlayerRecord created;
+				lock (server.Sync)
+				{
+					created = server.Players.Values.Single(p => p.Name == "Online One");
+				}
+				Assert.Equal(created.Id, Session.Pid);
+				Assert.Equal("Online One", UserRoleManager.Instance.userRoleInfo.srvData.name);
+
+				// The main session authenticates as that player and pings.
+				Until(() =>
+				{
+					lock (server.Sync)
+					{
+						return server.Online.ContainsKey(created.Id);
+					}
+				});
+				Until(() => NetworkManager.Instance.GetPingValue(Sid) != 50);
+			}
+		}
+
+		/// <summary>The online start as a new player makes it: EnterPage entered anew (the version check with its
+		/// server list and language packs, the device login), a name, OK; the server creates the player (or selects
+		/// the one it made before) and sends its tables, the hub opens and the main session connects.</summary>
+		static EnterPage OnlineStart()
+		{
+			PageManager.Instance.GoPageEx("EnterPage", false);
+			Engine.RunFrame();
+			EnterPage page = GameObject.Find("MainUIRoot").GetComponentInChildren<EnterPage>();
+			Until(() => page._drMng.State == 4 && LoginManager.Instance.GetAccountType() == AccountType.Anonymous);
+			page.nameInput.text = "Online One";
+			page.OKBtnClicked();
+			// The player has played the tutorials (as StartTests' returning player): its phase is set as soon as the
+			// server has made it, before the hub opens.
+			GameServer.PlayerRecord created = null;
+			Until(() =>
+			{
+				lock (server.Sync)
+				{
+					created = server.Players.Values.FirstOrDefault(p => p.Name == "Online One");
+				}
+				return created != null;
+			});
+			PlayerPrefs.SetInt("TutorialPhase" + created.Id, (int)TutorialPhase.End);
+			Until(() => PageManager.Instance.GetCurPageName() == "GameMainPage");
+			Until(() => NetworkManager.Instance.IsConnect(Sid));
+			return page;
+		}
+
+		[Fact]
+		public void AnAutoMatchFromThePvpPageLoadsTheMatchSceneWithTheSessionKept()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				PageManager.Instance.GoPage("PKSelectPage");
+				Engine.RunFrame();
+				Engine.RunFrame();
+				GameObject.Find("MainUIRoot").GetComponentInChildren<PKSelectPage>().OnClickAutoMatchReq();
+				Assert.True(UnityEngine.Object.FindObjectOfType<SimpleAlertPVP>().gameObject.activeInHierarchy);
+
+				// No one else waits: a bot fills the match, carrying the player's loadout; the match scene loads and its
+				// PvpManager starts the match as the player's net id.
+				Until(() => Engine.ActiveScene.StartsWith("pvp") && PvpManager.IsPvPMode);
+				MatchEnemy bot = PvpManager._matchRandomNtfData.enemies.Single(e => e.botId > 0);
+				Assert.Equal(GameServer.PlayerRecord.StartWeapon, bot.weapons.Single().id);
+				Assert.Equal(PvpManager._matchRandomNtfData.common.netId, PvpManager.SelfNetID);
+				Assert.True(NetworkManager.Instance.IsConnect(Sid));
+
+				// Leaving, the match scene's LevelManager ends the match and takes the loading screen with it.
+				PvpManager.Back();
+				Until(() => PageManager.Instance.GetCurPageName() == "PKSelectPage");
+				Assert.False(PvpManager.IsPvPMode);
+				Assert.Null(PvpFirstUI.Instance);
+			}
+		}
+
+		[Fact]
+		public void ACoopAutoMatchFromThePreparePageStartsTheSessionAndAWonLevelsReportGivesItsAwards()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.TeamPVE;
+				try
+				{
+					// Co-op stage 1's prepare page, auto-match: GvEMatchWaitPopPage asks the server, which starts the
+					// session with whoever waits (here the player alone) and GVERoomManager hands it to GVEManager.
+					PageManager.Instance.GoPage("PreparePage", PreparePage.BattleSubType.Automatch, 1);
+					Engine.RunFrame();
+					Engine.RunFrame();
+					GameObject.Find("MainUIRoot").GetComponentInChildren<PreparePage>().GoBattleBtnClicked();
+					GVEPlayer self = null;
+					Until(() => (self = GVEPlayerManager.Instance.Members.FirstOrDefault(m => m != null && m.IsLocal)) != null);
+					Assert.Equal(1, GVEManager.Instance.CurStageId);
+					Assert.Equal(101, GVEManager.Instance.CurLevelId);
+
+					// The host reports the won level; each member who scored gets the level's awards (gold, grenades).
+					self.Score = 10;
+					new GVEActionSender().SendStageScore(true);
+					Until(() => self.levelAwards.Count > 0);
+					Assert.Equal(new[] { 1000, 3011 }, self.levelAwards[0].awards.Select(a => a.itemId));
+					lock (server.Sync)
+					{
+						Assert.True(server.Players.Values.Single(p => p.Name == "Online One").GveCleared > 0);
+					}
+				}
+				finally
+				{
+					GVERoomManager.Instance.Clear();
+					// Back from the co-op loading scene (not listed here: its GVELoadingPage ends the load as it
+					// finishes), as the battle's pause page leaves.
+					PageManager._inLoadingS = false;
+					PageManager.Instance.GoScene("UIScene", "CoopPage");
+					Until(() => PageManager.Instance.GetCurPageName() == "CoopPage");
+				}
+			}
+		}
+
+		/// <summary>Another player's device: its own HTTP session with the server (a client of its own).</summary>
+		sealed class OtherDevice
+		{
+			readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = new System.Net.CookieContainer() });
+			public int Pid;
+
+			public JsonData Post(string path, params string[] args)
+			{
+				Dictionary<string, string> form = new Dictionary<string, string>();
+				for (int i = 0; i < args.Length; i += 2)
+				{
+					form[args[i]] = args[i + 1];
+				}
+				string body = http.PostAsync(server.HttpBase + path, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+				JsonData reply = JsonMapper.ToObject(body);
+				Assert.Equal(0, (int)reply["ec"]);
+				return reply;
+			}
+
+			/// <summary>A new account on this device and its player on server 1.</summary>
+			public OtherDevice(string name)
+			{
+				string token = (string)Post("/account/login", "type", "1", "token", "device-" + Guid.NewGuid())["data"]["token"];
+				JsonData sync = Post("/player/select", "sid", Sid, "name", name, "type", "create", "token", token)["sync"];
+				Pid = int.Parse(((string)sync["update"][0]["data"]).Split('|')[0]);
+			}
+		}
+
+		[Fact]
+		public void AFriendRequestFromAnotherPlayerIsAcceptedOnTheFriendPageAndTheFriendRankListsShowBoth()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				OtherDevice other = new OtherDevice("Other Two");
+				other.Post("/friend/request", "id", Session.Pid.ToString());
+
+				// The friend page's invites tab lists the request; agreeing makes the two friends.
+				PageManager.Instance.GoPage("FriendPage");
+				Engine.RunFrame();
+				Engine.RunFrame();
+				GameObject root = GameObject.Find("MainUIRoot");
+				root.GetComponentInChildren<FriendPage>().OnClickTapBar(2, null);
+				FriendListItemWidget2 request = null;
+				Until(() => (request = root.GetComponentInChildren<FriendListItemWidget2>()) != null);
+				request.OnClickAgree();
+				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null);
+				Assert.Equal("Other Two", FriendManager.Instance.GetFriendInfo(other.Pid).InfoData.name);
+
+				// Both players' pvp scores, in the player's friend rank list and in the friend's.
+				bool synced = false;
+				RankManager.Instance.SyncRankFriend(() => synced = true);
+				Until(() => synced);
+				RankList pk = RankManager.Instance.GetRankListData(RankType.friend, RankListMode.pk);
+				Assert.Equal(new[] { Session.Pid, other.Pid }.OrderBy(id => id), pk.currWeekList.Select(i => i.id).OrderBy(id => id));
+				JsonData theirs = other.Post("/rank/friend", "type", "1")["data"]["list"];
+				Assert.Equal(2, theirs.Count);
+			}
+		}
+
 		[Fact]
 		public void TheVersionReplyListsTheServersAndTheirTcpRegion()
 		{
@@ -345,6 +609,12 @@ namespace Game.Tests
 		public void ACreatedRoomOpensItsPageWithTheCreatorAsOwnerAndItsBackButtonLeavesIt()
 		{
 			Connect();
+			// Pop-ups left over the current page (a finished achievement's) are closed first.
+			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+			{
+				PageManager.Instance.GetTopStackPopPage().Close();
+			}
+			Engine.RunFrame();
 			GameObject root = GameObject.Find("MainUIRoot");
 			string startName = PageManager.Instance.GetCurPageName();
 			GlobalMiscData.GameMode mode = GlobalMiscData.Instance._gameMode;
