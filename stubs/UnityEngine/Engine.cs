@@ -390,19 +390,27 @@ namespace UnityEngine
 		/// <summary>The objects a scene holds, as Assets/Scenes/NAME.txt lists them (scene files are engine data that is
 		/// not here): a path of names a line, then " : " and the components, engine, plugin or game scripts, its last object
 		/// carries, each followed by any "path=value" the scene sets on it (as Assets/PrefabParts.txt sets one); "pos=x,y,z",
-		/// "tag=Name" and "layer=N" anywhere after " : " place the object itself.</summary>
+		/// "tag=Name" and "layer=N" anywhere after " : " place the object itself. As Unity does, every listed object is
+		/// built with its components and values before the scene's scripts get Awake (in the order the list adds them).</summary>
 		static void BuildScene(string name)
 		{
 			var file = System.IO.Path.Combine(Application.dataPath, "Scenes", name + ".txt");
 			if (!System.IO.File.Exists(file)) return;
+			var roots = new List<GameObject>();
+			var scripts = new List<MonoBehaviour>();
 			foreach (var line in System.IO.File.ReadAllLines(file).Where(l => l.Trim().Length > 0 && !l.StartsWith("#")))
 			{
 				var parts = line.Split(new[] { " : " }, StringSplitOptions.None);
 				Transform t = null;
 				foreach (var n in parts[0].Split('/'))
 				{
-					var next = t == null ? Roots().FirstOrDefault(r => r.name == n && !kept.Contains(r))?.transform : t.Find(n);
-					if (next == null && (next = new GameObject(n).transform) != null && t != null) next.SetParent(t, false);
+					var next = t == null ? roots.FirstOrDefault(r => r.name == n)?.transform : t.Find(n);
+					if (next == null)
+					{
+						next = new GameObject(n, false, false).transform;
+						if (t != null) next.SetParentQuiet(t, false);
+						else roots.Add(next.gameObject);
+					}
 					t = next;
 				}
 				Component added = null;
@@ -415,12 +423,21 @@ namespace UnityEngine
 						continue;
 					}
 					added = t.gameObject.AddComponent(Resources.ComponentType(c));
+					scripts.AddRange(t.gameObject.components.OfType<MonoBehaviour>().Where(mb => !scripts.Contains(mb)));
 					// A serialized array or list that the scene leaves unset is empty, never null.
 					foreach (var f in added.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(added) == null))
 						if (f.FieldType.IsArray) f.SetValue(added, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(added, Activator.CreateInstance(f.FieldType));
 				}
 			}
+			foreach (var r in roots)
+				foreach (var t in r.GetComponentsInChildren<Transform>(true))
+				{
+					AddRoot(t.gameObject);
+					scripts.AddRange(t.gameObject.components.OfType<MonoBehaviour>().Where(mb => !scripts.Contains(mb)));
+				}
+			foreach (var mb in scripts)
+				if (!mb.destroyed && mb.go.activeInHierarchy) Wake(mb);
 		}
 
 		/// <summary>Sends OnApplicationQuit to the scene's behaviours.</summary>
