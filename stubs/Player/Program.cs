@@ -42,7 +42,7 @@ static class Program
 		{ "LoadingGVE", "GVELoadingPage" },
 	};
 
-	static int Main(string[] options)
+	static void Main(string[] options)
 	{
 		if (options.Contains("--online")) GameRoot.netStatVersion = 1;
 		Engine.SceneStart = StartScene;
@@ -66,7 +66,8 @@ static class Program
 			else Engine.RunFrame();
 		}
 		Engine.Quit();
-		return 0;
+		// The Unity player's process ends at quit, its other threads (the network's) with it.
+		Environment.Exit(0);
 	}
 
 	/// <summary>Creates the start object of a scene that was loaded by name.</summary>

@@ -440,10 +440,12 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.go.activeInHierarchy) Wake(mb);
 		}
 
-		/// <summary>Sends OnApplicationQuit to the scene's behaviours.</summary>
+		/// <summary>Sends OnApplicationQuit to the scene's behaviours, then destroys every object (kept ones too), as Unity
+		/// tears the scene down when the player quits.</summary>
 		public static void Quit()
 		{
 			Broadcast("OnApplicationQuit");
+			foreach (var r in Roots().ToArray()) DestroyNow(r);
 			PlayerPrefs.Save();
 		}
 
