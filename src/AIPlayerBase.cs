@@ -86,6 +86,17 @@ public class AIPlayerBase : AIAgent
 		IsBunkerMoving = false;
 	}
 
+	/// <summary>
+	/// Arrives at bunker's cover at once, facing as the bunker does (a PvP spawn or respawn).
+	/// </summary>
+	public override void Teleport(Bunker bunker)
+	{
+		ApplyBunker(bunker);
+		cachedTr.position = bunker.GetCoverPosition();
+		cachedTr.eulerAngles = new Vector3(cachedTr.eulerAngles.x, bunker.PlayerYaw, cachedTr.eulerAngles.z);
+		OnMoveEnd();
+	}
+
 	public virtual void GotoBunker0(Bunker bunker)
 	{
 		ApplyBunker(bunker);

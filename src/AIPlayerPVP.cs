@@ -229,7 +229,7 @@ public class AIPlayerPVP : AIPlayerBase
                 {
                     Flip(false);
                 }
-                _moveAgent.StopMove();
+                _moveAgent.StopMove(false);
                _cameraController.ChangeFOV(this._weaponManager.MasterWeapon.IsSnipeGun() ? _cameraController.SniperFOV :_cameraController.StandFOV);
                 AniAgent.CrossFade("Base.Shoot.Aim", 0.1f);
 
