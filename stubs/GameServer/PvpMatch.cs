@@ -309,6 +309,9 @@ namespace GameServer
 					mp.side = p.Side;
 					mp.kills = p.Kills;
 					mp.pvpXpBonus = p.Kills;
+					// The levels the rank tables start at, as the match's enemies were sent.
+					mp.pvpLevel = 1;
+					mp.rankLevel = 1;
 					mp.dead = p.Dead;
 					r.players.Add(mp);
 				}
