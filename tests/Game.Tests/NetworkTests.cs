@@ -261,6 +261,12 @@ namespace Game.Tests
 				Assert.Equal(PvpManager._matchRandomNtfData.common.netId, PvpManager.SelfNetID);
 				Assert.True(NetworkManager.Instance.IsConnect(Sid));
 
+				// The bot fires back: the idle player falls until the bot has won, and the result's animation ends in the score page.
+				PVPResult result = PVEUIManager.Instance._pvpResult;
+				Until(() => result._side1TotalScore.text != "", 60);
+				Assert.Equal("0", result._side0TotalScore.text);
+				Assert.Equal("5", result._side1TotalScore.text);
+
 				// Leaving, the match scene's LevelManager ends the match and takes the loading screen with it.
 				PvpManager.Back();
 				Until(() => PageManager.Instance.GetCurPageName() == "PKSelectPage");
