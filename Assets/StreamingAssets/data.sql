@@ -196,18 +196,20 @@ INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, ser
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times) VALUES
  (12010, 1010, 1, 1, 0, 2, 2, 'Level_1_1', 11020, 1, 6, 150, 150, 5, 1500, 1500, 60, 300, 10),
  (13010, 1010, 1, 1, 0, 3, 3, 'Level_1_1', 12010, 1, 7, 200, 200, 5, 2000, 2000, 60, 300, 10);
+-- The goals score 0: the win page shows the client's total (LevelScoreManager.TotalScore, the met goals' score included)
+-- and the stage end stores that total plus the met goals' score again (StageEndService), so any goal score is stored twice.
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
- (1101001, 11010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
- (1101002, 11010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
- (1101003, 11010, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (1101001, 11010, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
+ (1101002, 11010, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (1101003, 11010, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (1101004, 11010, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
- (1102001, 11020, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
- (1102002, 11020, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
- (1102003, 11020, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (1102001, 11020, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
+ (1102002, 11020, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (1102003, 11020, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
- (2101001, 21010, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
- (2101002, 21010, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
- (2101003, 21010, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (2101001, 21010, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
+ (2101002, 21010, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (2101003, 21010, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (2101004, 21010, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Stage 1-3, whose win opens the store and selling; it plays on the first stage's scene. Its Stage row's id is the
@@ -216,9 +218,9 @@ INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUE
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
  (11030, 1030, 1, 3, 0, 1, 1, 'Level_1_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3101;100;1');
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
- (1103001, 11030, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
- (1103002, 11030, 'result_headshot', 4, 5, 0, 100, 10, 50, 3),
- (1103003, 11030, 'result_time', 2, 120, 0, 100, 10, 50, 3),
+ (1103001, 11030, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
+ (1103002, 11030, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (1103003, 11030, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (1103004, 11030, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
 -- Challenge (survival): four rounds over one level.
@@ -227,7 +229,7 @@ INSERT INTO ChallengeLevel (id, scene_id, lv_bunker, levelType, duration_factor,
 -- The challenge level's bunkers (lv_bunker 1) and its stage results: clearing the wave wins (ctype 1), death loses (ctype 2).
 INSERT INTO BunkerConfig (id, iPlayerBunkerHP, iEnemyBunkerHP, iBarrelHP, iBarrelDemage) VALUES (1, 1000, 1000, 100, 200);
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
- (101, 1, 'result_pass', 1, 0, 0, 100, 20, 50, 1),
+ (101, 1, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
  (102, 1, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 INSERT INTO RevivalNeeds (id, times, price) VALUES (1, 1, 10), (2, 2, 20), (3, 3, 40);
 
@@ -278,23 +280,27 @@ INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrTy
  (104, 1, 'Boss_Balu', 10, 'bot_104', 2, 1, 3, 100, 1, 1, 1, 1);
 -- Balu's stats: his weak point (a body part with a damage factor above 1) gives ten times the energy.
 INSERT INTO BotProp (id, fBaseHP, fGrowHP, fBaseDamage, fGrowDamage, fBaseArmor, fGrowArmor, fBaseSkillDamage, fGrowSkillDamage, fHitPercent, fDamagePercent, fEnergyFactor) VALUES (2, 100, 10, 10, 2, 50, 5, 20, 1, 60, 1, 10);
--- The campaign's battle items (WeaponReplace: BattlePrepareCfg 1, normal PvE): goods 1 the grenade, goods 2 the first-aid
--- kit (store goods 1 and 2), each the item of a skill (grenade 1004, medkit 1002) and carried up to its PropLimit.
-INSERT INTO BattlePrepareCfg (id, goods_count, goods_1, goods_2) VALUES (1, 2, 1, 2);
-UPDATE SkillBase SET iItemResId = 3011 WHERE id = 1004;
+-- The campaign's battle items (WeaponReplace: BattlePrepareCfg 1, normal PvE): goods[0] the energy kit (AddEnergy), goods[1]
+-- the first-aid kit (AddMekit), store goods 12 and 2, each the item of a skill as the stage end books it
+-- (PVEGameManager.GetPropsParamString: energy kit 1007 = 3032, medkit 1002 = 3021) and carried up to its PropLimit.
+INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (3032, 'energykit', 3, 0, 10, 0, 'energykit', 1, '', 0);
+INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES (12, 1, 3, 0, 0, 0, 'energykit', '', 'energykit', 0, 3, 1, 100, 3032, 1, 0);
+INSERT INTO BattlePrepareCfg (id, goods_count, goods_1, goods_2) VALUES (1, 2, 12, 2);
+UPDATE SkillBase SET iItemResId = 3032 WHERE id = 1007;
 UPDATE SkillBase SET iItemResId = 3021 WHERE id = 1002;
 INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES
  (3011, 3, 3, 3, 3, 3, 3, 3, 3, 3),
- (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2);
+ (3021, 2, 2, 2, 2, 2, 2, 2, 2, 2),
+ (3032, 2, 2, 2, 2, 2, 2, 2, 2, 2);
 -- Chapter 1's boss stage (1-9, the page's boss stage): Mr J (unit type 10, AIBoss_MrJ) with a rifle, ten soldiers' health.
 INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, iMainWeaponResId, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (105, 1, 'Boss_MrJ', 10, 'bot_105', 1, 1, 3, 101002, 10, 0.3, 1, 1, 3);
 INSERT INTO Stage (id, chapter_id, no, is_elite, type, name, "desc", icon) VALUES (1090, 1, 9, 0, 1, 'stage_1_9', '', 'stage');
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_stage_level_id, req_lv, ep, power, gold_base, gold_hs, gold_max, score_base, time_min, time_max, times, award1, award2, award3, award4, award5, award6) VALUES
  (11090, 1090, 1, 9, 0, 1, 1, 'Level_1_9', 11020, 1, 6, 200, 200, 5, 2000, 2000, 60, 300, 10, '3011;100;2', '5001;50;2', '4001;20;2', '5001;30;1', '4001;10;1', '3102;100;1');
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
- (1109001, 11090, 'result_pass', 1, 0, 0, 100, 40, 100, 1),
- (1109002, 11090, 'result_headshot', 4, 5, 0, 100, 20, 100, 3),
- (1109003, 11090, 'result_time', 2, 120, 0, 100, 20, 100, 3),
+ (1109001, 11090, 'result_pass', 1, 0, 0, 0, 40, 100, 1),
+ (1109002, 11090, 'result_headshot', 4, 5, 0, 0, 20, 100, 3),
+ (1109003, 11090, 'result_time', 2, 120, 0, 0, 20, 100, 3),
  (1109004, 11090, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 -- Costumes (Props type 8: sub_type 1 skin, 2 hat, 3 mask) and the store's costume goods (store_type 1, shop_type 4)
 -- that FashionShowPage lists and the storage's costume tab reads (the default skin 205001).

@@ -610,32 +610,6 @@ namespace Game.Tests
 			Assert.Equal("2,1", LevelScoreManager.CombosCountStringForSrv);
 		}
 
-		/// <summary>Stage 11010 scores its base 1000 plus 100 for each star done: five headshots, the level
-		/// cleared, and (the game not ended) the time star.</summary>
-		[Fact]
-		public void StageScoreAddsTheStarsDoneToTheBase()
-		{
-			ActionController player = ArmedPlayer();
-			HWeapon gun = Gun(player, 101001);
-			TaskManager.Instance.ResetTaskWithStageId(11010);
-			LevelScoreManager.Init(11010);
-			TaskLevel.Instance.StartSpawnEnemy();
-			TaskManager.Instance.OnGameStart(new TaskEventData());
-			Task headshots = TaskManager.CurrentStageTaskList.Find(t => t.ID == 1101002);
-
-			for (int i = 0; i < 4; i++)
-			{
-				gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
-			}
-			Engine.RunFrame();
-			Assert.False(headshots.IsComplete);
-			Assert.Equal(1000 + 200, LevelScoreManager.TotalScore);
-			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
-
-			Assert.True(headshots.IsComplete);
-			Assert.Equal(1000 + 300, LevelScoreManager.TotalScore);
-		}
-
 		[Fact]
 		public void GlobalBuffsReachOnlyTheirTargets()
 		{

@@ -365,7 +365,7 @@ namespace Game.Tests
 			// The store page lists the goods with what the player has bought of them.
 			Reply list = Call(s => GetShopListService.Instance.shopList(Req("pid", "39", "type", "1", "stype", "3"), s));
 			List<int[]> rows = JsonMapper.ToObject<List<int[]>>(list.Data.ToJson());
-			Assert.Equal(new[] { 1, 2, 3, 9 }, rows.Select(x => x[0]).OrderBy(x => x));
+			Assert.Equal(new[] { 1, 2, 3, 9, 12 }, rows.Select(x => x[0]).OrderBy(x => x));
 			Assert.Equal(goods.limit, rows.Single(x => x[0] == 3)[1]);
 			Assert.Equal(0, rows.Single(x => x[0] == 1)[1]);
 		}

@@ -261,6 +261,16 @@ namespace Game.Tests
 				Assert.Equal("Soldier", player.name);
 				Assert.Equal(player.ConfigData.hp, player._hitPoint.Value);
 				Assert.NotEmpty(Pawn.AlivedPawns);
+				// The stage page's energy kit (WeaponReplace.AddEnergy) used once: the stage end takes it from the stock
+				// it books it under (PVEGameManager.GetPropsParamString), and stores the score the win page shows.
+				object score = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["score"];
+				int energyKits = Convert.ToInt32(Session.Row("player_consumable", "player_id=? and prop_id=?", Session.Pid, 3032)["count"]);
+				UnityEngine.UI.Button kit = UnityEngine.Object.FindObjectsOfType<SkillUIItem>().Single(s => s.skillId == 1007).GetComponent<UnityEngine.UI.Button>();
+				for (int i = 0; i < 200 && player.SkillMap[1007].UsedCount == 0; i++)
+				{
+					kit.onClick.Invoke();
+					Frames(1);
+				}
 
 				// The player's gun hits each enemy in the head until the level is won and its win page shows.
 				HWeapon gun = player._aiAgent._weaponManager.MasterWeapon;
@@ -277,6 +287,8 @@ namespace Game.Tests
 				}
 				Assert.NotNull(win);
 				Assert.Empty(Pawn.AlivedPawns);
+				Assert.Equal(energyKits - 1, Convert.ToInt32(Session.Row("player_consumable", "player_id=? and prop_id=?", Session.Pid, 3032)["count"]));
+				Assert.Equal(Math.Max(Convert.ToInt32(score ?? 0), int.Parse(win._scoreText.text)), Convert.ToInt32(Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)["score"]));
 
 				win.OnClickOK();
 				for (int i = 0; i < 10 && PageManager.Instance.GetCurPageName() != back; i++)

@@ -47,7 +47,7 @@ INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (1,
 INSERT INTO player_skill (id, player_id, skill_id, rev_id, equiped) VALUES (2, 39, 1201, 1011, 1);
 INSERT INTO player_lansq (id, player_id, lansq_id, rev_id) VALUES (3, 39, 2001, 1011);
 INSERT INTO player_lansq_force (player_lansq_id, player_id) VALUES (3, 39);
-INSERT INTO player_consumable (player_id, prop_id, count) VALUES (39, 3011, 5), (39, 3021, 3), (39, 3101, 10), (39, 3102, 10), (39, 3301, 2);
+INSERT INTO player_consumable (player_id, prop_id, count) VALUES (39, 3011, 5), (39, 3021, 3), (39, 3032, 3), (39, 3101, 10), (39, 3102, 10), (39, 3301, 2);
 INSERT INTO player_material (player_id, prop_id, count) VALUES (39, 5001, 20);
 INSERT INTO player_decoration (player_id, prop_id, count) VALUES (39, 8001, 1);
 INSERT INTO player_module_status (player_id, type) VALUES (39, 1), (39, 2), (39, 6);
