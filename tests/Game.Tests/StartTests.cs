@@ -379,6 +379,54 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Chapter 1's boss stage (1-9) as its stage page starts it: Level_1_9's level config (the rows of its resource
+		/// path) spawns Mr J, and the God button's kill of him wins the stage.
+		/// </summary>
+		[Fact]
+		public void BossStageSpawnsMrJAndIsWonWhenHeFalls()
+		{
+			bool finishTutorial = GlobalMiscData.FinishTutorial;
+			int stage = SectionManager.Instance.CurLevelId;
+			GlobalMiscData.FinishTutorial = true;
+			try
+			{
+				Hub();
+				GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
+				SectionManager.Instance.SetSubLevelId(11090);
+				PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, 9, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
+				Frames(2);
+				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				AIBoss_MrJ boss = null;
+				for (int i = 0; i < 300 && (boss == null || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
+				{
+					Frames(1);
+					boss = UnityEngine.Object.FindObjectOfType<AIBoss_MrJ>();
+				}
+				Assert.Equal("Level_1_9", Engine.ActiveScene);
+				Assert.NotNull(boss);
+
+				PVEUIManager.Instance.control.OnClickGod();
+				WinPage win = null;
+				for (int i = 0; i < 600 && win == null; i++)
+				{
+					Frames(1);
+					win = UnityEngine.Object.FindObjectOfType<WinPage>();
+				}
+				Assert.NotNull(win);
+				win.OnClickOK();
+				for (int i = 0; i < 10 && Engine.ActiveScene != "UIScene"; i++)
+				{
+					Frames(1);
+				}
+			}
+			finally
+			{
+				GlobalMiscData.FinishTutorial = finishTutorial;
+				SectionManager.Instance.SetSubLevelId(stage);
+			}
+		}
+
+		/// <summary>
 		/// The hub's Facebook share (FBshareClick): a player who has never shared has no module row 20 and
 		/// is paid 30 diamonds for the first share; after that the button only shares.
 		/// </summary>
