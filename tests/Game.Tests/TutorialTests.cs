@@ -296,5 +296,75 @@ namespace Game.Tests
 				}
 			}
 		}
+
+		/// <summary>
+		/// The hub's weapon tutorial after stage 1-2 (TutorialWeaponSelect): its dialog, the team button, the change-weapon
+		/// button (the hero's weapon picker), the first weapon in the picker's list, which is the spare rifle in the bag, and
+		/// the equip button; the rifle is equipped and the tutorial hands on to the weapon upgrade (TutorialUpgradeWeapon).
+		/// </summary>
+		[Fact]
+		public void HubWeaponTutorialEquipsTheSpareRifleAndHandsOnToTheWeaponUpgrade()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				PageManager.Instance.GoPage("GameMainPage", false);
+				Frames(2);
+			}
+			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+			{
+				PageManager.Instance.GetTopStackPopPage().Close();
+			}
+			// Stages 1-1 and 1-2 won, which opens the weapon switch.
+			object[] won = { Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["status"], Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11020)?["status"] };
+			Session.SetStageStatus(11010, 1);
+			Session.SetStageStatus(11020, 1);
+			List<Dictionary<string, object>> claimable = DataStore.Instance.Query("select achive_id from player_achivement where player_id=? and status=2", Session.Pid);
+			DBManager.Instance.executeUpdate("update player_achivement set status=1 where player_id=? and status=2", Session.Pid);
+			int primary = UserRoleManager.Instance.userRoleInfo.srvData.primary;
+			int spare = (int)Session.Row("player_weapon", "player_id=? and equiped=0", Session.Pid)["id"];
+			try
+			{
+				EndHubTutorial();
+				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				Frames(2);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(1);
+				PageManager.Instance.GoPage("GameMainPage", false);
+				Frames(2);
+				PlayerPrefs.SetInt(PhaseKey, (int)TutorialPhase.Weapon_Select);
+				EndHubTutorial();
+				TutorialManager.CreateUITutorial();
+				FramesUntil(() => Active<TutorialDialog>() != null, 100);
+				Assert.IsType<TutorialWeaponSelect>(TutorialManager.UIInstance.Phases);
+				Active<TutorialDialog>().OnClickConfirm();
+				FramesUntil(() => Pointed("teamButton"), 100);
+				Assert.True(Pointed("teamButton"));
+
+				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				FramesUntil(() => Pointed("changeWeaponButton"), 200);
+				Assert.True(Pointed("changeWeaponButton"));
+				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>()._MainWeapon.OnEnterPriStore();
+				FramesUntil(() => Pointed("cellPrefab(Clone)"), 200);
+				Assert.True(Pointed("cellPrefab(Clone)"));
+				GameObject.Find("MainUIRoot/maskPanel_1(Clone)/cellPrefab(Clone)").GetComponent<WeaponItem>().ItemClicked();
+				FramesUntil(() => Pointed("changeWeaponButton"), 200);
+				Assert.True(Pointed("changeWeaponButton"));
+				GameObject.Find("MainUIRoot").GetComponentInChildren<SelectWeaponPage>().ReplaceBtnClicked();
+				FramesUntil(() => TutorialManager.UIInstance.Phases is TutorialUpgradeWeapon, 200);
+				Assert.IsType<TutorialUpgradeWeapon>(TutorialManager.UIInstance.Phases);
+				Assert.Equal(TutorialPhase.Weapon_Upgrade, GlobalMiscData.TutorialPhase);
+				Assert.Equal(spare, UserRoleManager.Instance.userRoleInfo.srvData.primary);
+				Assert.Equal("TeamPage", PageManager.Instance.GetCurPageName());
+			}
+			finally
+			{
+				StorageManager.Instance.ReqEquipWeaponChange(0, WeaponPosType.Primary, primary, () => { }, (ec, em) => { });
+				Session.SetStageStatus(11010, won[0] == null ? 0 : (int)won[0]);
+				Session.SetStageStatus(11020, won[1] == null ? 0 : (int)won[1]);
+				foreach (Dictionary<string, object> row in claimable)
+				{
+					DBManager.Instance.executeUpdate("update player_achivement set status=2 where player_id=? and achive_id=?", Session.Pid, row["achive_id"]);
+				}
+			}
+		}
 	}
 }

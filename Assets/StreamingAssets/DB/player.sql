@@ -62,4 +62,7 @@ INSERT INTO player_newbie_task_item (player_id, task_id, item_id, status, param2
 INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (4, 39, 101001, 1011, 3);
 INSERT INTO player_skill (id, player_id, skill_id, rev_id, equiped) VALUES (5, 39, 1201, 1011, 3);
 UPDATE player_lansq_force SET "primary" = 4, secondary = 5 WHERE player_lansq_id = 3;
+-- A spare rifle in the bag (not equipped): the weapon picker lists it, and the hub's weapon tutorial after stage 1-2
+-- (TutorialWeaponSelect) has the player pick and equip it.
+INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (6, 39, 101002, 1011, 0);
 COMMIT;
