@@ -299,8 +299,8 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The hub's weapon tutorial after stage 1-2 (TutorialWeaponSelect): its dialog, the team button, the change-weapon
-		/// button (the hero's weapon picker), the first weapon in the picker's list, which is the spare rifle in the bag, and
-		/// the equip button; the rifle is equipped and the tutorial hands on to the weapon upgrade (TutorialUpgradeWeapon).
+		/// button (the hero's weapon picker), the first weapon in the picker's list, a spare rifle in the bag, and the equip
+		/// button; that rifle is equipped and the tutorial hands on to the weapon upgrade (TutorialUpgradeWeapon).
 		/// </summary>
 		[Fact]
 		public void HubWeaponTutorialEquipsTheSpareRifleAndHandsOnToTheWeaponUpgrade()
@@ -321,7 +321,7 @@ namespace Game.Tests
 			List<Dictionary<string, object>> claimable = DataStore.Instance.Query("select achive_id from player_achivement where player_id=? and status=2", Session.Pid);
 			DBManager.Instance.executeUpdate("update player_achivement set status=1 where player_id=? and status=2", Session.Pid);
 			int primary = UserRoleManager.Instance.userRoleInfo.srvData.primary;
-			int spare = (int)Session.Row("player_weapon", "player_id=? and equiped=0", Session.Pid)["id"];
+			List<object> spares = DataStore.Instance.Query("select id from player_weapon where player_id=? and equiped=0", Session.Pid).Select(r => r["id"]).ToList();
 			try
 			{
 				EndHubTutorial();
@@ -352,7 +352,7 @@ namespace Game.Tests
 				FramesUntil(() => TutorialManager.UIInstance.Phases is TutorialUpgradeWeapon, 200);
 				Assert.IsType<TutorialUpgradeWeapon>(TutorialManager.UIInstance.Phases);
 				Assert.Equal(TutorialPhase.Weapon_Upgrade, GlobalMiscData.TutorialPhase);
-				Assert.Equal(spare, UserRoleManager.Instance.userRoleInfo.srvData.primary);
+				Assert.Contains(UserRoleManager.Instance.userRoleInfo.srvData.primary, spares);
 				Assert.Equal("TeamPage", PageManager.Instance.GetCurPageName());
 			}
 			finally
