@@ -134,12 +134,13 @@ namespace Game.Tests
 		static void EndHubTutorial()
 		{
 			UnityEngine.Object.Destroy(GameObject.Find("TutorialManager"));
-			foreach (string widget in new[] { "maskPanel_1(Clone)", "popTips(Clone)", "tutorialArrow(Clone)", "TutorialDialog(Clone)" })
+			// Every phase that ran made its own (a phase that hands on leaves its hidden ones).
+			Transform root = GameObject.Find("MainUIRoot").transform;
+			for (int i = 0; i < root.childCount; i++)
 			{
-				GameObject go = GameObject.Find("MainUIRoot/" + widget);
-				if (go != null)
+				if (new[] { "maskPanel_1(Clone)", "popTips(Clone)", "tutorialArrow(Clone)", "TutorialDialog(Clone)" }.Contains(root.GetChild(i).name))
 				{
-					UnityEngine.Object.Destroy(go);
+					UnityEngine.Object.Destroy(root.GetChild(i).gameObject);
 				}
 			}
 			Frames(1);
@@ -364,6 +365,101 @@ namespace Game.Tests
 				{
 					DBManager.Instance.executeUpdate("update player_achivement set status=2 where player_id=? and achive_id=?", Session.Pid, row["achive_id"]);
 				}
+			}
+		}
+
+		/// <summary>
+		/// The hub's weapon upgrade tutorial that follows (TutorialUpgradeWeapon), for a hero with a level-1 rifle, two more of its
+		/// kind and 60 weapon cards in the bag: its dialog, the team button, the weapon's upgrade, the cards' auto-fill and the upgrade to the star's
+		/// top level, whose success page hands on to the star-up (auto-fill with the two rifles, upgrade, confirmation, success
+		/// page), and the last dialog, which ends the tutorials.
+		/// </summary>
+		[Fact]
+		public void HubWeaponUpgradeTutorialLevelsAndStarsUpTheRifleAndEndsTheTutorials()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				PageManager.Instance.GoPage("GameMainPage", false);
+				Frames(2);
+			}
+			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+			{
+				PageManager.Instance.GetTopStackPopPage().Close();
+			}
+			object[] won = { Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["status"], Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11020)?["status"] };
+			Session.SetStageStatus(11010, 1);
+			Session.SetStageStatus(11020, 1);
+			Dictionary<string, List<Dictionary<string, object>>> kept = new[] { "player_weapon", "player_consumable", "player_money", "player_force", "player_achivement" }
+				.ToDictionary(t => t, t => DataStore.Instance.Query("select * from " + t + " where player_id=?", Session.Pid));
+			DBManager.Instance.executeUpdate("update player_achivement set status=1 where player_id=? and status=2", Session.Pid);
+			int rifle = (int)Session.Row("player_weapon", "player_id=? and weapon_id=101002 and equiped=0", Session.Pid)["id"];
+			// Weapon cards for the star's top level (5500 exp).
+			Dictionary<string, object> cards = Session.Row("player_consumable", "player_id=? and prop_id=3101", Session.Pid);
+			cards["count"] = 60;
+			Session.Sync("player_consumable", cards);
+			try
+			{
+				StorageManager.Instance.ReqEquipWeaponChange(0, WeaponPosType.Primary, rifle, () => { }, (ec, em) => { });
+				EndHubTutorial();
+				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				Frames(2);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(1);
+				PageManager.Instance.GoPage("GameMainPage", false);
+				Frames(2);
+				PlayerPrefs.SetInt(PhaseKey, (int)TutorialPhase.Weapon_Upgrade);
+				EndHubTutorial();
+				TutorialManager.CreateUITutorial();
+				FramesUntil(() => Active<TutorialDialog>() != null, 100);
+				Assert.IsType<TutorialUpgradeWeapon>(TutorialManager.UIInstance.Phases);
+				Active<TutorialDialog>().OnClickConfirm();
+				FramesUntil(() => Pointed("teamButton"), 100);
+				Assert.True(Pointed("teamButton"));
+				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				FramesUntil(() => Pointed("masterWeapon"), 200);
+				Assert.True(Pointed("masterWeapon"));
+				TeamWeaponWidget weapon = GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>()._MainWeapon;
+				weapon.OnWeaponBag(weapon.transform.Find("Replace").GetComponent<Button>());
+				FramesUntil(() => Pointed("_upgradeButton"), 200);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<WeaponInfoPage>().OnClickUpgrade();
+				FramesUntil(() => Pointed("autoAddButton"), 200);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<UpgradeWidget>().OnClickAddFull();
+				FramesUntil(() => Pointed("upgradeButton"), 200);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<UpgradeWidget>().OnClickUpgrade();
+				FramesUntil(() => Active<UpgradeSuccessPopPage>() != null, 400);
+				Assert.Equal(10, StorageManager.Instance.GetWeaponData(rifle).Level);
+				Active<UpgradeSuccessPopPage>().OnClose();
+
+				// The star-up.
+				FramesUntil(() => Pointed("_promoteButton"), 200);
+				Assert.True(Pointed("_promoteButton"));
+				GameObject.Find("MainUIRoot").GetComponentInChildren<WeaponInfoPage>().OnClickStarUpgrade();
+				FramesUntil(() => Pointed("autoAddButton"), 200);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<UpgradeWidget>().OnClickAddFull();
+				FramesUntil(() => Pointed("upgradeButton"), 200);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<UpgradeWidget>().OnClickUpgrade();
+				FramesUntil(() => Active<SimplePopPage>() != null, 100);
+				Active<SimplePopPage>().BtnClicked(2);
+				FramesUntil(() => Active<UpgradeStarSuccessPopPage>() != null, 400);
+				Assert.Equal(2, StorageManager.Instance.GetWeaponData(rifle).Star);
+				Active<UpgradeStarSuccessPopPage>().OnClick();
+				FramesUntil(() => Active<TutorialDialog>() != null, 100);
+				Assert.Equal(Localization.Instance.GetText("guide126"), Active<TutorialDialog>().content.text);
+				Active<TutorialDialog>().OnClickConfirm();
+				FramesUntil(() => GlobalMiscData.TutorialPhase == TutorialPhase.End, 100);
+				Assert.Equal(TutorialPhase.End, GlobalMiscData.TutorialPhase);
+			}
+			finally
+			{
+				DBManager.Instance.executeUpdate("delete from player_achivement where player_id=?", Session.Pid);
+				foreach (KeyValuePair<string, List<Dictionary<string, object>>> tbl in kept)
+				{
+					foreach (Dictionary<string, object> row in tbl.Value)
+					{
+						Session.Sync(tbl.Key, row);
+					}
+				}
+				Session.SetStageStatus(11010, won[0] == null ? 0 : (int)won[0]);
+				Session.SetStageStatus(11020, won[1] == null ? 0 : (int)won[1]);
 			}
 		}
 	}
