@@ -454,6 +454,8 @@ namespace Game.Tests
 		{
 			SetCount("player_consumable", 3301, 2);
 			SetCount("player_consumable", 3302, 1);
+			// The won stages keep their stars for the later logins, which read a won stage's stars.
+			List<Dictionary<string, object>> stars = DataStore.Instance.Query("select stage_level_id, stars from player_stage_level where player_id=?", Pid);
 			Exec("update player_stage_level set stars='' where player_id=?", Pid);
 			int gold = Money().Gold;
 
@@ -462,6 +464,10 @@ namespace Game.Tests
 			Assert.Equal(2, Consumable(3301));
 			Assert.Equal(1, Consumable(3302));
 			Assert.Equal(gold, Money().Gold);
+			foreach (Dictionary<string, object> row in stars)
+			{
+				Exec("update player_stage_level set stars=? where player_id=? and stage_level_id=?", row["stars"], Pid, row["stage_level_id"]);
+			}
 		}
 
 		[Fact]

@@ -288,6 +288,7 @@ namespace Game.Tests
 				Assert.NotNull(win);
 				Assert.Empty(Pawn.AlivedPawns);
 				Assert.Equal(energyKits - 1, Convert.ToInt32(Session.Row("player_consumable", "player_id=? and prop_id=?", Session.Pid, 3032)["count"]));
+				Session.Sync("player_consumable", new Dictionary<string, object> { { "player_id", Session.Pid }, { "prop_id", 3032 }, { "count", energyKits } });
 				Assert.Equal(Math.Max(Convert.ToInt32(score ?? 0), int.Parse(win._scoreText.text)), Convert.ToInt32(Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)["score"]));
 
 				win.OnClickOK();
