@@ -14,7 +14,12 @@ public class HousePage : PageBase
     public void OnPrepareBtn()
     {
         _stageLevel = StageManager.Instance.GetStageLevelWithStageSelect(_stageSelected);
-        PageManager.Instance.GoPage("WeaponReplace", _stageLevel, GlobalMiscData.GameMode.TeamPVE);
+        PageManager.Instance.GoPage("WeaponReplace", _stageSelected, GlobalMiscData.GameMode.TeamPVE);
+        GVERoomManager.Instance.CreateRoom(_stageSelected.cIndex, () =>
+        {
+            GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.TeamPVE;
+            PageManager.Instance.GoPage("GVERoomPage", GVERoomManager.Instance.RoomId);
+        });
 
     }
 }

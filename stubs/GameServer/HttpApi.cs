@@ -233,7 +233,7 @@ namespace GameServer
 				{
 					return Error(EcNoPlayer);
 				}
-				p = new PlayerRecord { Id = s.NewId(), AccountId = acc.Id, Gid = sid, Name = a["name"] ?? "", WeaponRowId = s.NewId() };
+				p = new PlayerRecord { Id = s.NewId(), AccountId = acc.Id, Gid = sid, Name = a["name"] ?? "", WeaponRowId = s.NewId(), SubWeaponRowId = s.NewId() };
 				acc.Players[sid] = p;
 				s.Players[p.Id] = p;
 			}
@@ -241,16 +241,17 @@ namespace GameServer
 			JsonArray update = new JsonArray();
 			// The rows the game's player load joins (UserRoleSrvData.CreateWithPlayerDB): the player, its account, money,
 			// equipment levels (1 for a new player, as the player database's defaults), team and pvp rank; and the weapon
-			// in hand that the hub shows.
+			// in hand that the hub shows and the sub-weapon that the weapon pages show beside it.
 			foreach (KeyValuePair<string, Dictionary<string, object>> row in new Dictionary<string, Dictionary<string, object>>
 			{
 				["player"] = new Dictionary<string, object> { ["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level, ["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now },
 				["user"] = new Dictionary<string, object> { ["id"] = acc.Id },
 				["player_money"] = new Dictionary<string, object> { ["player_id"] = p.Id },
-				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
+				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["secondary"] = p.SubWeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
 				["player_team"] = new Dictionary<string, object> { ["player_id"] = p.Id },
 				["player_pvp_rank"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["pvp_xp"] = p.PvpXp },
 				["player_weapon"] = new Dictionary<string, object> { ["id"] = p.WeaponRowId, ["player_id"] = p.Id, ["weapon_id"] = p.Weapon, ["star"] = 1, ["level"] = 1, ["appraise"] = 1, ["lv_crit"] = 1, ["lv_rof"] = 1, ["lv_ammo"] = 1, ["lv_precise"] = 1, ["lv_penetrate"] = 1, ["lv_recoil"] = 1, ["rev_id"] = 1011, ["create_time"] = now, ["equiped"] = 1 },
+				["player_skill"] = new Dictionary<string, object> { ["id"] = p.SubWeaponRowId, ["player_id"] = p.Id, ["skill_id"] = PlayerRecord.StartSubWeapon, ["star"] = 1, ["level"] = 1, ["appraise"] = 1, ["rev_id"] = 1011, ["create_time"] = now, ["equiped"] = 1 },
 			})
 			{
 				update.Add(new JsonObject { ["tbl"] = row.Key, ["data"] = Row(s, row.Key, row.Value) });
@@ -276,9 +277,10 @@ namespace GameServer
 
 		static JsonObject Info(PlayerRecord p)
 		{
-			// The weapon in hand as the match's icons and the friend list read it.
+			// The weapons in hand as the match's icons, the friend list and the co-op room read them.
 			JsonObject weapon = new JsonObject { ["id"] = p.WeaponRowId, ["weapon_id"] = p.Weapon, ["lv"] = 1, ["level"] = 1, ["star"] = 1, ["appraise"] = 1 };
-			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level, ["icon"] = "", ["primary"] = weapon };
+			JsonObject sub = new JsonObject { ["id"] = p.SubWeaponRowId, ["weapon_id"] = PlayerRecord.StartSubWeapon, ["lv"] = 1, ["level"] = 1, ["star"] = 1, ["appraise"] = 1 };
+			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level, ["icon"] = "", ["primary"] = weapon, ["secondary"] = sub };
 		}
 
 		/// <summary>Tells the friend (fid) over its TCP session: MessageNtf of the type, its data the invitation.</summary>

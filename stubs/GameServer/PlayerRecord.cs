@@ -17,6 +17,9 @@ namespace GameServer
 		public const int StartWeapon = 101001;
 		public int WeaponRowId;
 		public int Weapon = StartWeapon;
+		/// <summary>A new player's sub-weapon (the shipped player's grenade launcher skill) and its row id.</summary>
+		public const int StartSubWeapon = 1201;
+		public int SubWeaponRowId;
 		/// <summary>Co-op stages cleared: the score of the cooperation rank lists.</summary>
 		public int GveCleared;
 		public readonly HashSet<int> Friends = new HashSet<int>();

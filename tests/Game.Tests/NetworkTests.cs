@@ -343,6 +343,76 @@ namespace Game.Tests
 				JsonData sync = Post("/player/select", "sid", Sid, "name", name, "type", "create", "token", token)["sync"];
 				Pid = int.Parse(((string)sync["update"][0]["data"]).Split('|')[0]);
 			}
+
+			/// <summary>This device's TCP session joins the room (its auth, then MatchJoinRoomReq), as InviteMsgPopPage's
+			/// accept does through GVERoomManager.</summary>
+			public System.Net.Sockets.TcpClient JoinRoom(int roomId)
+			{
+				System.Net.Sockets.TcpClient tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.TcpPort);
+				MatchJoinRoomReq join = new MatchJoinRoomReq();
+				join.id = Pid;
+				join.token = "token";
+				join.roomId = roomId;
+				AuthReq auth = new AuthReq();
+				auth.id = Pid;
+				Send(tcp, 0, (int)DataMapping.CAuthReq, auth);
+				Send(tcp, 2, (int)DataMapping.CMatchJoinRoomReq, join);
+				return tcp;
+			}
+
+			static void Send(System.Net.Sockets.TcpClient tcp, int stype, int dtype, ProtoBuf.IExtensible msg)
+			{
+				MemoryStream body = new MemoryStream();
+				ProtoBuf.Serializer.Serialize(body, msg);
+				NTProtocol proto = new NTProtocol();
+				proto.stype = stype;
+				proto.dtype = dtype;
+				proto.data = body.ToArray();
+				MemoryStream frame = new MemoryStream();
+				frame.Write(new byte[2], 0, 2);
+				ProtoBuf.Serializer.Serialize(frame, proto);
+				byte[] bytes = frame.ToArray();
+				BitConverter.GetBytes((short)(bytes.Length - 2)).CopyTo(bytes, 0);
+				tcp.GetStream().Write(bytes, 0, bytes.Length);
+			}
+		}
+
+		[Fact]
+		public void ARoomCreatedFromTheCoopPageOpensTheRoomPageAndAnotherPlayerJoinsIt()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				GameObject root = GameObject.Find("MainUIRoot");
+				PageManager.Instance.GoPage("CoopPage");
+				Until(() => PageManager.Instance.GetCurPageName() == "CoopPage");
+				try
+				{
+					// The co-op page's create-room path: the house page's prepare creates the room of co-op stage 1, whose
+					// join notification opens the room page with the player as its owner.
+					root.GetComponentInChildren<CoopPage>().CreateHouseBtn();
+					Until(() => PageManager.Instance.GetCurPageName() == "HousePage");
+					root.GetComponentInChildren<HousePage>().OnPrepareBtn();
+					Until(() => PageManager.Instance.GetCurPageName() == "GVERoomPage");
+					GVERoomPage page = root.GetComponentInChildren<GVERoomPage>();
+					Assert.Equal(1, GVERoomManager.Instance.StageId);
+					Assert.True(GVERoomManager.Instance.IsRoomHost);
+					Assert.True(page.btnBattle.gameObject.activeSelf);
+					Assert.False(page.memberWidgets[1].gameObject.activeSelf);
+
+					// Another player's device joins: the room page shows the second seat.
+					OtherDevice other = new OtherDevice("Other Three");
+					using (other.JoinRoom(GVERoomManager.Instance.RoomId))
+					{
+						Until(() => page.memberWidgets[1].gameObject.activeSelf);
+						Assert.Equal(2, GVERoomManager.Instance.MemberCount());
+					}
+				}
+				finally
+				{
+					GVERoomManager.Instance.LeaveRoom();
+				}
+			}
 		}
 
 		[Fact]
