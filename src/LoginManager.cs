@@ -156,7 +156,11 @@ public class LoginManager : MonoBehaviour
 			{
 				saved = GetAccountType() == AccountType.NoAccount ? AccountType.Anonymous : GetAccountType();
 			}
-			UpdateAccountInfo(saved, info.token);
+			// A device login leaves a platform account saved before it, which the auto-login replays.
+			if (type != AccountType.Device || GetAccountType() < AccountType.FaceBook)
+			{
+				UpdateAccountInfo(saved, info.token);
+			}
 			_players.Clear();
 			if (info.players != null)
 			{

@@ -1,5 +1,6 @@
-// Stand-in for the platform game services (Google Play Games / Game Center): no platform account
-// is signed in here, so logins answer failed and leaderboard scores are only logged.
+// Stand-in for the platform game services (Google Play Games / Game Center): the platform account
+// signed in on this device is the one a setting names (the Player's --platform-account option); with
+// none, logins answer failed. Leaderboard scores are only logged.
 using System;
 using UnityEngine;
 
@@ -9,6 +10,11 @@ using UnityEngine;
 /// </summary>
 public class PlatformUtilsManager : MonoBehaviour
 {
+	/// <summary>
+	/// The platform account signed in on this device, or null when none is.
+	/// </summary>
+	public static string SignedInAccount;
+
 	public static PlatformUtilsManager Instance
 	{
 		get
@@ -30,23 +36,26 @@ public class PlatformUtilsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// No platform account can sign in, so the callback always gets false.
+	/// The callback gets whether a platform account is signed in.
 	/// </summary>
 	public void OnLogin(Action<bool> callback)
 	{
 		if (callback != null)
 		{
-			callback(false);
+			callback(SignedInAccount != null);
 		}
 	}
 
+	/// <summary>
+	/// The signed-in account's token for the game server's login: the account itself.
+	/// </summary>
 	public string GetToken()
 	{
-		return null;
+		return SignedInAccount;
 	}
 
 	public string GetUserName()
 	{
-		return string.Empty;
+		return SignedInAccount ?? string.Empty;
 	}
 }

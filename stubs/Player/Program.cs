@@ -19,6 +19,8 @@
 // While no command comes it runs frames at the game's pace; it ends when standard input closes.
 // Option: --online   play the online mode (GameRoot.netStatVersion = 1: the game server of stubs/GameServer) instead of the
 //                    game being its own server.
+// Option: --platform-account NAME   the platform account (Google Play) signed in on this device for this run; without it
+//                    none is, and the platform login fails.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -45,6 +47,8 @@ static class Program
 	static void Main(string[] options)
 	{
 		if (options.Contains("--online")) GameRoot.netStatVersion = 1;
+		int account = Array.IndexOf(options, "--platform-account");
+		if (account >= 0 && account + 1 < options.Length) PlatformUtilsManager.SignedInAccount = options[account + 1];
 		Engine.SceneStart = StartScene;
 		// The game's scripts are loaded before the first scene, whose objects carry them.
 		System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(Booter).Module.ModuleHandle);
