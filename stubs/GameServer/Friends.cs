@@ -1,11 +1,13 @@
 // Stand-in for the game's server: friends and ranks. Friend requests, friendships and stamina gifts are kept as
-// players send them; a friendship reaches the game as its player_friend rows (in the accept's reply, and at each
-// player select); the rank lists are the player and its friends, scored by what the server has seen of them.
+// players send them; a friendship reaches the game as its player_friend rows (in the accept's reply, to the connected
+// requester as a data sync notice, and at each player select); the rank lists are the player and its friends, scored by
+// what the server has seen of them.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Ixvovik.Protocol;
 
 namespace GameServer
 {
@@ -60,6 +62,16 @@ namespace GameServer
 						{
 							self.Friends.Add(r.From);
 							s.Players[r.From].Friends.Add(self.Id);
+							// The requester, when connected, gets its new player_friend rows as a data sync notice.
+							Connection from;
+							if (s.Online.TryGetValue(r.From, out from))
+							{
+								JsonArray rows = new JsonArray(Rows(s.Players[r.From]).Select(row => (JsonNode)new JsonObject { ["tbl"] = "player_friend", ["data"] = HttpApi.Row(s, "player_friend", row) }).ToArray());
+								MessageNtf ntf = new MessageNtf();
+								ntf.type = 4;
+								ntf.data = new JsonObject { ["update"] = rows, ["delete"] = new JsonArray() }.ToJsonString();
+								from.Send(5, (int)DataMapping.CMessageNtf, ntf);
+							}
 						}
 						return new JsonObject();
 					}

@@ -244,7 +244,7 @@ namespace GameServer
 			// in hand that the hub shows and the sub-weapon that the weapon pages show beside it.
 			foreach (KeyValuePair<string, Dictionary<string, object>> row in new Dictionary<string, Dictionary<string, object>>
 			{
-				["player"] = new Dictionary<string, object> { ["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level, ["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now },
+				["player"] = new Dictionary<string, object> { ["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level, ["ep"] = PlayerRecord.StartEp, ["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now },
 				["user"] = new Dictionary<string, object> { ["id"] = acc.Id },
 				["player_money"] = new Dictionary<string, object> { ["player_id"] = p.Id },
 				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["secondary"] = p.SubWeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
@@ -268,7 +268,7 @@ namespace GameServer
 
 		/// <summary>A player table's row, its columns in the schema's order (PlayerTableSchame), joined by '|': the
 		/// values given, else 0 (text: empty).</summary>
-		static string Row(Server s, string tbl, Dictionary<string, object> known)
+		internal static string Row(Server s, string tbl, Dictionary<string, object> known)
 		{
 			JsonNode schema = JsonNode.Parse(File.ReadAllText(Path.Combine(s.AssetsDir, "Resources", "PlayerTableSchame.json")));
 			JsonObject cols = schema["data"].AsArray().First(t => (string)t["tbl"] == tbl)["cols"].AsObject();

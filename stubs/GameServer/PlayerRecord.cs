@@ -11,6 +11,8 @@ namespace GameServer
 		public int Gid;
 		public string Name;
 		public int Level = 1;
+		/// <summary>A new player's stamina (the shipped player's), which a co-op stage's entry costs.</summary>
+		public const int StartEp = 30;
 		/// <summary>PVP experience: the score of the pvp rank lists.</summary>
 		public int PvpXp;
 		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
