@@ -386,6 +386,7 @@ namespace Game.Tests
 				GameObject root = GameObject.Find("MainUIRoot");
 				PageManager.Instance.GoPage("CoopPage");
 				Until(() => PageManager.Instance.GetCurPageName() == "CoopPage");
+				int levelId = SectionManager.Instance.CurLevelId;
 				try
 				{
 					// The co-op page's create-room path: the house page's prepare creates the room of co-op stage 1, whose
@@ -411,6 +412,8 @@ namespace Game.Tests
 				finally
 				{
 					GVERoomManager.Instance.LeaveRoom();
+					// The weapon setup the prepare opens selects its stage's level.
+					SectionManager.Instance.SetSubLevelId(levelId);
 				}
 			}
 		}
