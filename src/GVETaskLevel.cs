@@ -125,6 +125,7 @@ public class GVETaskLevel : MonoBehaviour {
         // for the same bot.
         data.unitId = GetUnitId(waveIndex, spawnIndex);
         data.iUnitype = botBase.iUnitType;
+        data.botWeaponIds = new int[] { botBase.iMainWeaponResId };
 
         pawn.InitWithData(data);
 
