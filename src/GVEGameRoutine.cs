@@ -206,7 +206,6 @@ public class GVEGameRoutine : MonoBehaviour
         data.playerWeapons = new WeaponData[2];
         data.playerWeapons[0] = info.GetPrimaryWeapon();
         data.playerWeapons[1] = info.GetSecondaryWeapon();
-        data.weaponSkill.Add(info.GetWeaponSkill());
         
         data.criticalPercent = info.roleAttr.critRate;
         // The role's factor is an increase over base, so 0.2 gives a reload multiplier of 1.2.

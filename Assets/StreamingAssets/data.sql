@@ -344,4 +344,7 @@ INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlay
  (1106, 'Medkit', 'skill_1106', 1, 10, 200, 1, 100, 1, 100, 2);
 -- The rev of the match's other players' weapons (LevelManager.AddClient gives them none: rev 0).
 INSERT INTO PropsRev (id, star, appraise, level, widget_level) VALUES (0, 1, 1, 1, 1);
+-- Co-op level 101's bot: a ranged co-op soldier (BotAgent_Range, which the host's AI moves to an attack position and the
+-- session relays to the other members) with the rifle soldier's stats and gun.
+INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, iMainWeaponResId, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (501, 1, 'Soldier_Range', 1, 'bot_102', 1, 1, 3, 101002, 4, 0.2, 1, 1, 1);
 COMMIT;

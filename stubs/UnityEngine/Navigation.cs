@@ -45,6 +45,8 @@ namespace UnityEngine
 			if (!destination.HasValue || stopped) return;
 			var to = destination.Value - transform.position;
 			var left = to.magnitude;
+			// Within rounding of the destination, the agent is put on it (remainingDistance then reads 0).
+			if (left <= 1e-3f) transform.position = destination.Value;
 			if (left <= Mathf.Max(stoppingDistance, 1e-3f)) { velocity = Vector3.zero; return; }
 			var step = Mathf.Min(speed * Time.deltaTime, left);
 			velocity = to / left * speed;
