@@ -346,5 +346,9 @@ INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlay
 INSERT INTO PropsRev (id, star, appraise, level, widget_level) VALUES (0, 1, 1, 1, 1);
 -- Co-op level 101's bot: a ranged co-op soldier (BotAgent_Range, which the host's AI moves to an attack position and the
 -- session relays to the other members) with the rifle soldier's stats and gun.
+-- The other co-op members' items (GVEGameRoutine.InitNetPlayerData gives them skills 1001 to 1003): 1001 throws as the
+-- grenade does.
+INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId, skill_attribute) VALUES
+ (1001, 'Skill/Grenade', 'skill_1001', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0, 0);
 INSERT INTO BotBase (id, iLevel, szPrefabPath, iUnitType, szDisplayName, iAttrType, iAIID, fMoveSpeed, iMainWeaponResId, fHealthFactor, fDamageFactor, fHitRateFactor, fSkillPowerFactor, fRewardScoreFactor) VALUES (501, 1, 'Soldier_Range', 1, 'bot_102', 1, 1, 3, 101002, 4, 0.2, 1, 1, 1);
 COMMIT;

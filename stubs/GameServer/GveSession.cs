@@ -135,6 +135,15 @@ namespace GameServer
 				m.memId = i;
 				m.playerId = players[i].Pid;
 				m.name = s.NameOf(players[i].Pid);
+				// The member's loadout as the others' clients build it: its weapons in hand and the match's start hp.
+				PlayerRecord p;
+				if (s.Players.TryGetValue(players[i].Pid, out p))
+				{
+					m.primaryWeaponId = p.Weapon;
+					m.secondaryWeaponId = PlayerRecord.StartSubWeapon;
+					m.primaryStar = 1;
+				}
+				m.hp = s.StartHp;
 				ntf.members.Add(m);
 			}
 			foreach (Connection c in g.members)
