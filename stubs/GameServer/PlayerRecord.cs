@@ -11,12 +11,17 @@ namespace GameServer
 		public int Gid;
 		public string Name;
 		public int Level = 1;
+		/// <summary>A new player's stamina (the shipped player's), which a co-op stage's entry costs.</summary>
+		public const int StartEp = 30;
 		/// <summary>PVP experience: the score of the pvp rank lists.</summary>
 		public int PvpXp;
 		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
 		public const int StartWeapon = 101001;
 		public int WeaponRowId;
 		public int Weapon = StartWeapon;
+		/// <summary>A new player's sub-weapon (the shipped player's grenade launcher skill) and its row id.</summary>
+		public const int StartSubWeapon = 1201;
+		public int SubWeaponRowId;
 		/// <summary>Co-op stages cleared: the score of the cooperation rank lists.</summary>
 		public int GveCleared;
 		public readonly HashSet<int> Friends = new HashSet<int>();
