@@ -266,7 +266,7 @@ INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');
 -- The PVP bots' play by level, 1 to 10 (AIOffline reads the row of its bot id, or of a level it picks for a player's actor).
 INSERT INTO AiOfflineConfig (id, fAvoidGrenadeReactionTime, fAvoidGrenadeProbability, fAvoidRocketReactionTime, fAvoidRocketProbability, fAvoidAimingReactionTime, fAvoidAimingProbability, fSeekEnemyTime, fAvoidShootReactionTime, fAvoidShootProbability, fAimmingTime, fCrouchTimeMin, fCrouchTimeMax, iMinBulletNum, fShootingAccuracy, fHeadShootRate, fHealth1Pre, fHealth2Pre, fHealth3Pre, fEnemyLowHealthPre, fThrowGrenadeInterval, fLaunchRocketInterval, iMinELO) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 10) SELECT i, 1.2 - 0.1 * i, 0.1 * i, 1.2 - 0.1 * i, 0.1 * i, 1.2 - 0.1 * i, 0.1 * i, 3, 1.2 - 0.1 * i, 0.1 * i, 1.0 - 0.05 * i, 1, 3, 5, 0.3 + 0.05 * i, 0.02 * i, 0.7, 0.5, 0.3, 0.3, 20, 30, 100 * (i - 1) FROM n;
 -- Co-op stage 1 (open from level 1, 5 energy) and its one level, whose awards are gold and grenades.
-INSERT INTO GveStage (id, name, "desc", mode, unlock_lv, pre_stage, ep) VALUES (1, 'coop_stage_1', 'coop_stage_1_desc', 0, 1, 0, 5);
+INSERT INTO GveStage (id, name, "desc", mode, unlock_lv, pre_stage, ep) VALUES (1, 'coop_stage_1', 'coop_stage_1_desc', 1, 1, 0, 5);
 INSERT INTO GveStageLevel (id, stage_id, no, scene, award1, award2) VALUES (101, 1, 1, 'gve_1_1', 1000, 3011);
 -- The pvp item limit of the match's third item (AddPlayer's skill 1104).
 INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES (3031, 1, 1, 1, 1, 1, 1, 1, 1, 1);
