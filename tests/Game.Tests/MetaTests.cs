@@ -48,6 +48,18 @@ namespace Game.Tests
 			started = true;
 		}
 
+		/// <summary>
+		/// Closes the pop-ups over the page, as the player closes them. Bounded: closing one can pop the next of the
+		/// hub's chain of offers.
+		/// </summary>
+		public static void ClosePopPages()
+		{
+			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
+			{
+				PageManager.Instance.GetTopStackPopPage().Close();
+			}
+		}
+
 		public static T_PlayerMoney Money()
 		{
 			return DAO<T_PlayerMoney>.GetInfoWithCondition(Constant.tbl_player_money, "player_id", Pid);

@@ -159,10 +159,7 @@ namespace Game.Tests
 					LocalDataManager.Instance.SaveAccount(account.type, account.token);
 				}
 				// The hub's pop-ups for the online player (finished achievements, ...) are closed, as the player closes them.
-				for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-				{
-					PageManager.Instance.GetTopStackPopPage().Close();
-				}
+				Session.ClosePopPages();
 				// The hub's tutorial for the new player goes with it.
 				GameObject tutorial = GameObject.Find("TutorialManager");
 				if (tutorial != null)
@@ -172,10 +169,7 @@ namespace Game.Tests
 				PageManager.Instance.GoPageEx("EnterPage", false);
 				Engine.RunFrame();
 				Engine.RunFrame();
-				for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-				{
-					PageManager.Instance.GetTopStackPopPage().Close();
-				}
+				Session.ClosePopPages();
 				Engine.RunFrame();
 			}
 		}
@@ -689,10 +683,7 @@ namespace Game.Tests
 		{
 			Connect();
 			// Pop-ups left over the current page (a finished achievement's) are closed first.
-			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-			{
-				PageManager.Instance.GetTopStackPopPage().Close();
-			}
+			Session.ClosePopPages();
 			Engine.RunFrame();
 			GameObject root = GameObject.Find("MainUIRoot");
 			string startName = PageManager.Instance.GetCurPageName();

@@ -63,11 +63,7 @@ namespace Game.Tests
 
 		static void ClosePopPages()
 		{
-			// Bounded: closing one can pop the next of the hub's chain of offers.
-			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-			{
-				PageManager.Instance.GetTopStackPopPage().Close();
-			}
+			Session.ClosePopPages();
 			Frames(1);
 		}
 
@@ -91,6 +87,27 @@ namespace Game.Tests
 				Play();
 			}
 			ClosePopPages();
+		}
+
+		/// <summary>
+		/// Runs from the hub as the tutorials leave the player (the first stage's tutorial variant done), then gives back the
+		/// tutorial flag and the stage the other areas' tests found selected.
+		/// </summary>
+		static void AfterTheTutorials(Action run)
+		{
+			bool finishTutorial = GlobalMiscData.FinishTutorial;
+			int stage = SectionManager.Instance.CurLevelId;
+			GlobalMiscData.FinishTutorial = true;
+			try
+			{
+				Hub();
+				run();
+			}
+			finally
+			{
+				GlobalMiscData.FinishTutorial = finishTutorial;
+				SectionManager.Instance.SetSubLevelId(stage);
+			}
 		}
 
 		[Fact]
@@ -226,13 +243,8 @@ namespace Game.Tests
 		[Fact]
 		public void CampaignStageRunsFromTheHubToItsWinAndBack()
 		{
-			bool finishTutorial = GlobalMiscData.FinishTutorial;
-			int stage = SectionManager.Instance.CurLevelId;
-			// As the tutorials leave the player (the first stage's tutorial variant is done).
-			GlobalMiscData.FinishTutorial = true;
-			try
+			AfterTheTutorials(() =>
 			{
-				Hub();
 				// After the first stage a player who hasn't played the second goes back to the hub
 				// (PVEUIManager.CheckTutorialPhase), otherwise to the page the stage was chosen on.
 				string back = StageManager.Instance.IsStageLevelPlayed(11020) ? "SurvivalModePage" : "GameMainPage";
@@ -298,13 +310,7 @@ namespace Game.Tests
 				}
 				Assert.Equal("UIScene", Engine.ActiveScene);
 				Assert.Equal(back, PageManager.Instance.GetCurPageName());
-			}
-			finally
-			{
-				GlobalMiscData.FinishTutorial = finishTutorial;
-				// The stage the other areas' tests found selected.
-				SectionManager.Instance.SetSubLevelId(stage);
-			}
+			});
 		}
 
 		/// <summary>
@@ -316,12 +322,8 @@ namespace Game.Tests
 		[Fact]
 		public void CampaignStageIsLostWhenTheSoldiersShootThePlayerDown()
 		{
-			bool finishTutorial = GlobalMiscData.FinishTutorial;
-			int stage = SectionManager.Instance.CurLevelId;
-			GlobalMiscData.FinishTutorial = true;
-			try
+			AfterTheTutorials(() =>
 			{
-				Hub();
 				object score = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["score"];
 				int gold = Session.Money().Gold;
 				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(3);
@@ -371,12 +373,7 @@ namespace Game.Tests
 					Frames(1);
 				}
 				Assert.Equal("UIScene", Engine.ActiveScene);
-			}
-			finally
-			{
-				GlobalMiscData.FinishTutorial = finishTutorial;
-				SectionManager.Instance.SetSubLevelId(stage);
-			}
+			});
 		}
 
 		/// <summary>
@@ -386,12 +383,8 @@ namespace Game.Tests
 		[Fact]
 		public void BossStageSpawnsMrJAndIsWonWhenHeFalls()
 		{
-			bool finishTutorial = GlobalMiscData.FinishTutorial;
-			int stage = SectionManager.Instance.CurLevelId;
-			GlobalMiscData.FinishTutorial = true;
-			try
+			AfterTheTutorials(() =>
 			{
-				Hub();
 				GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
 				SectionManager.Instance.SetSubLevelId(11090);
 				PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, 9, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
@@ -419,12 +412,7 @@ namespace Game.Tests
 				{
 					Frames(1);
 				}
-			}
-			finally
-			{
-				GlobalMiscData.FinishTutorial = finishTutorial;
-				SectionManager.Instance.SetSubLevelId(stage);
-			}
+			});
 		}
 
 		/// <summary>

@@ -76,10 +76,7 @@ namespace Game.Tests
 			PlayerPrefs.SetInt(PhaseKey, phase);
 			SectionManager.Instance.SetSubLevelId(stage);
 			// The achievements the kills finished pop over the hub.
-			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-			{
-				PageManager.Instance.GetTopStackPopPage().Close();
-			}
+			Session.ClosePopPages();
 			// The hub's UI tutorial that the run started, and its widgets over the hub.
 			EndHubTutorial();
 			Booter._isUnderMask = false;
@@ -147,6 +144,35 @@ namespace Game.Tests
 		}
 
 		/// <summary>The widget that the hub tutorial's mask holds up (it moves the pointed-at widget into itself).</summary>
+		/// <summary>The hub with no pop-up over it, opened again when another test left the game on another page.</summary>
+		static void Hub()
+		{
+			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
+			{
+				PageManager.Instance.GoPage("GameMainPage", false);
+				Frames(2);
+			}
+			Session.ClosePopPages();
+		}
+
+		/// <summary>
+		/// The hub's UI tutorial of the phase, started as the hub starts it for the phase it finds, with the team page kept
+		/// on the hero's tab (another visit may have left it on a mercenary's); returns once its first dialog shows.
+		/// </summary>
+		static void StartHubTutorial(TutorialPhase phase)
+		{
+			EndHubTutorial();
+			GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+			Frames(2);
+			GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(1);
+			PageManager.Instance.GoPage("GameMainPage", false);
+			Frames(2);
+			PlayerPrefs.SetInt(PhaseKey, (int)phase);
+			EndHubTutorial();
+			TutorialManager.CreateUITutorial();
+			FramesUntil(() => Active<TutorialDialog>() != null, 100);
+		}
+
 		static bool Pointed(string name)
 		{
 			return GameObject.Find("MainUIRoot/maskPanel_1(Clone)/" + name) != null;
@@ -229,15 +255,7 @@ namespace Game.Tests
 		[Fact]
 		public void HubUpgradeTutorialLeadsFromTheTeamButtonToTheMercenaries()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				PageManager.Instance.GoPage("GameMainPage", false);
-				Frames(2);
-			}
-			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-			{
-				PageManager.Instance.GetTopStackPopPage().Close();
-			}
+			Hub();
 			// The first stage won, which opens the hero's upgrade.
 			object won = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["status"];
 			Session.SetStageStatus(11010, 1);
@@ -250,18 +268,7 @@ namespace Game.Tests
 			player.slots = new int[player.slots.Length];
 			try
 			{
-				// The team page kept open on the hero's tab, as another visit may have left it on a mercenary's.
-				EndHubTutorial();
-				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
-				Frames(2);
-				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(1);
-				PageManager.Instance.GoPage("GameMainPage", false);
-				Frames(2);
-				PlayerPrefs.SetInt(PhaseKey, (int)TutorialPhase.Player_Upgrade);
-				// The hub started its tutorial for the phase it found.
-				EndHubTutorial();
-				TutorialManager.CreateUITutorial();
-				FramesUntil(() => Active<TutorialDialog>() != null, 100);
+				StartHubTutorial(TutorialPhase.Player_Upgrade);
 				Assert.IsType<TutorialUpgradePlayer>(TutorialManager.UIInstance.Phases);
 				Assert.Equal(Localization.Instance.GetText("guide122"), Active<TutorialDialog>().content.text);
 				Active<TutorialDialog>().OnClickConfirm();
@@ -306,15 +313,7 @@ namespace Game.Tests
 		[Fact]
 		public void HubWeaponTutorialEquipsTheSpareRifleAndHandsOnToTheWeaponUpgrade()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				PageManager.Instance.GoPage("GameMainPage", false);
-				Frames(2);
-			}
-			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-			{
-				PageManager.Instance.GetTopStackPopPage().Close();
-			}
+			Hub();
 			// Stages 1-1 and 1-2 won, which opens the weapon switch.
 			object[] won = { Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["status"], Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11020)?["status"] };
 			Session.SetStageStatus(11010, 1);
@@ -325,16 +324,7 @@ namespace Game.Tests
 			List<object> spares = DataStore.Instance.Query("select id from player_weapon where player_id=? and equiped=0", Session.Pid).Select(r => r["id"]).ToList();
 			try
 			{
-				EndHubTutorial();
-				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
-				Frames(2);
-				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(1);
-				PageManager.Instance.GoPage("GameMainPage", false);
-				Frames(2);
-				PlayerPrefs.SetInt(PhaseKey, (int)TutorialPhase.Weapon_Select);
-				EndHubTutorial();
-				TutorialManager.CreateUITutorial();
-				FramesUntil(() => Active<TutorialDialog>() != null, 100);
+				StartHubTutorial(TutorialPhase.Weapon_Select);
 				Assert.IsType<TutorialWeaponSelect>(TutorialManager.UIInstance.Phases);
 				Active<TutorialDialog>().OnClickConfirm();
 				FramesUntil(() => Pointed("teamButton"), 100);
@@ -377,15 +367,7 @@ namespace Game.Tests
 		[Fact]
 		public void HubWeaponUpgradeTutorialLevelsAndStarsUpTheRifleAndEndsTheTutorials()
 		{
-			if (PageManager.Instance.GetCurPageName() != "GameMainPage")
-			{
-				PageManager.Instance.GoPage("GameMainPage", false);
-				Frames(2);
-			}
-			for (int i = 0; i < 5 && PageManager.Instance.GetTopStackPopPage() != null; i++)
-			{
-				PageManager.Instance.GetTopStackPopPage().Close();
-			}
+			Hub();
 			object[] won = { Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["status"], Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11020)?["status"] };
 			Session.SetStageStatus(11010, 1);
 			Session.SetStageStatus(11020, 1);
@@ -400,16 +382,7 @@ namespace Game.Tests
 			try
 			{
 				StorageManager.Instance.ReqEquipWeaponChange(0, WeaponPosType.Primary, rifle, () => { }, (ec, em) => { });
-				EndHubTutorial();
-				GameObject.Find("MainUIRoot").GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
-				Frames(2);
-				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(1);
-				PageManager.Instance.GoPage("GameMainPage", false);
-				Frames(2);
-				PlayerPrefs.SetInt(PhaseKey, (int)TutorialPhase.Weapon_Upgrade);
-				EndHubTutorial();
-				TutorialManager.CreateUITutorial();
-				FramesUntil(() => Active<TutorialDialog>() != null, 100);
+				StartHubTutorial(TutorialPhase.Weapon_Upgrade);
 				Assert.IsType<TutorialUpgradeWeapon>(TutorialManager.UIInstance.Phases);
 				Active<TutorialDialog>().OnClickConfirm();
 				FramesUntil(() => Pointed("teamButton"), 100);
