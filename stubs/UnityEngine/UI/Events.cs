@@ -1,7 +1,8 @@
 // Stand-in for Unity's UI: UnityEngine.Events — the UnityAction delegates and UnityEvent, which keeps
-// the listeners added from code and invokes them in the order they were added.
+// the listeners added from code and invokes them in the order they were added, after the calls a prefab wires.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -14,6 +15,24 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		protected readonly List<Delegate> listeners = new List<Delegate>();
+		// Copied with the prefab, each call's target mapped to its copy.
+		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+		/// <summary>A call the prefab wires: the public method of that name on the target.</summary>
+		internal void AddPersistentCall(Object target, string methodName)
+		{
+			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+		}
+
+		/// <summary>The prefab's calls: a method taking the event's argument gets it, one taking none is called bare.</summary>
+		protected void InvokePersistent(object[] args)
+		{
+			foreach (var call in m_PersistentCalls.ToArray())
+			{
+				var method = call.target.GetType().GetMethods().First(m => m.Name == call.methodName && m.GetParameters().Length <= args.Length);
+				method.Invoke(call.target, method.GetParameters().Length == 0 ? null : args);
+			}
+		}
 
 		public void RemoveAllListeners()
 		{
@@ -42,6 +61,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistent(new object[0]);
 			foreach (UnityAction call in Snapshot())
 			{
 				call();
@@ -64,10 +84,18 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistent(new object[] { arg0 });
 			foreach (UnityAction<T0> call in Snapshot())
 			{
 				call(arg0);
 			}
 		}
+	}
+
+	[Serializable]
+	internal class PersistentCall
+	{
+		public Object target;
+		public string methodName;
 	}
 }
