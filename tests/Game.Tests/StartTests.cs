@@ -416,6 +416,65 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The battle's move arrows at the first stage as its stage page starts it: right walks the cover route to the
+		/// neighbouring bunker, where the gun fires again, and left walks back; the pause page's quit leaves the stage.
+		/// </summary>
+		[Fact]
+		public void CoverMoveWalksToTheNeighbouringBunkerAndBack()
+		{
+			AfterTheTutorials(() =>
+			{
+				GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
+				SectionManager.Instance.SetSubLevelId(11010);
+				PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, 1, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
+				Frames(2);
+				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				Frames(1);
+				ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
+				if (story != null)
+				{
+					story.OnClickEvent(null);
+				}
+				for (int i = 0; i < 200 && (Pawn.AlivedPawns.Count == 0 || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
+				{
+					Frames(1);
+				}
+				AIPlayerBase player = (AIPlayerBase)ActorManager.Instance.LocalPlayer._aiAgent;
+				Bunker first = player.CurrentBunker;
+				Bunker next = first._rightBunker;
+				PVEUIManager.Instance.control.OnRightBtnClick();
+				for (int i = 0; i < 200 && (i == 0 || player.IsMoving()); i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal(next, player.CurrentBunker);
+				Assert.Equal(next.GetCoverPosition(), player.transform.position);
+
+				HWeapon gun = player._weaponManager.MasterWeapon;
+				int ammo = gun.CurrAmmo;
+				PVEUIManager.Instance.control.OnFireBtnPress(null);
+				Frames(30);
+				PVEUIManager.Instance.control.OnFireBtnRelease(null);
+				Assert.True(gun.CurrAmmo < ammo);
+
+				PVEUIManager.Instance.control.OnLeftBtnClick();
+				for (int i = 0; i < 200 && (i == 0 || player.IsMoving()); i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal(first, player.CurrentBunker);
+				Assert.Equal(first.GetCoverPosition(), player.transform.position);
+
+				PVEUIManager.Instance.control.OnPauseBtnClick();
+				UnityEngine.Object.FindObjectOfType<PausePage>().OnClickAbort();
+				for (int i = 0; i < 10 && Engine.ActiveScene != "UIScene"; i++)
+				{
+					Frames(1);
+				}
+			});
+		}
+
+		/// <summary>
 		/// The hub's Facebook share (FBshareClick): a player who has never shared has no module row 20 and
 		/// is paid 30 diamonds for the first share; after that the button only shares.
 		/// </summary>
