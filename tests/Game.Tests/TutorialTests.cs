@@ -197,8 +197,8 @@ namespace Game.Tests
 			Assert.IsType<TutorialGunFire>(TutorialManager.UIInstance.Phases);
 			BattleControl control = PVEUIManager.Instance.control;
 
-			// The scene's guide trigger shows the new player's panel; its button starts the gun step.
-			GameObject.Find("NewPlayerGuild").GetComponent<AddListener>().OnClick();
+			// The battle UI's guide trigger shows the new player's panel; its button starts the gun step.
+			GameObject.Find("BattleUI/control/NewPlayerGuild").GetComponent<AddListener>().OnClick();
 			FramesUntil(() => Active<NewPlayerGuildPanel>() != null, 150);
 			Active<NewPlayerGuildPanel>().OnClick();
 			// The aim finds the first melee bot and the fire button shows; firing kills both bots.
