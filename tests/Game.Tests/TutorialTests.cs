@@ -247,6 +247,54 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Stage 1-1 after the first run's hub tutorial, as its stage page starts it, at the cover tutorial's phase: the
+		/// stage loads its tutorial variant, whose manager runs TutorialHide. Hurt, the player takes cover and is told to
+		/// move to the next cover; moved there, the first kill ends the tutorial and marks it finished.
+		/// </summary>
+		[Fact]
+		public void FirstStageRunsTheCoverTutorialAndMarksTheTutorialsFinished()
+		{
+			bool finished = GlobalMiscData.FinishTutorial;
+			GlobalMiscData.FinishTutorial = false;
+			try
+			{
+				Hub();
+				// The phase that the stage page sets for a player who has won no stage yet.
+				PlayerPrefs.SetInt(PhaseKey, (int)TutorialPhase.Gun_Combat_Usage);
+				PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, 1, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
+				Frames(2);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				Frames(1);
+				UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>()?.OnClickEvent(null);
+				FramesUntil(() => TutorialManager.UIInstance?.Phases is TutorialHide, 100);
+				Assert.Equal("Level_1_1", Engine.ActiveScene);
+				Assert.IsType<TutorialHide>(TutorialManager.UIInstance.Phases);
+
+				FramesUntil(() => GlobalMiscData.TutorialPhase == TutorialPhase.Gun_Combat_Usage_End, 1000);
+				BattleControl control = PVEUIManager.Instance.control;
+				Assert.True(control.MoveRight.gameObject.activeInHierarchy);
+				control.OnRightBtnClick();
+				HWeapon gun = ActorManager.Instance.LocalPlayer._aiAgent._weaponManager.MasterWeapon;
+				for (int i = 0; i < 300 && !GlobalMiscData.FinishTutorial; i++)
+				{
+					foreach (Pawn bot in Pawn.AlivedPawns.ToArray())
+					{
+						Collider head = bot.transform.Find("Head").GetComponent<Collider>();
+						gun.OnHitPawn(new RaycastHit { collider = head, distance = 10, point = head.transform.position }, Vector3.forward, false);
+					}
+					Frames(1);
+				}
+				Assert.Equal(1, PlayerPrefs.GetInt("PREFS_FinishTutorial"));
+				PageManager.Instance.GoScene("UIScene", "GameMainPage");
+				FramesUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "GameMainPage", 30);
+			}
+			finally
+			{
+				GlobalMiscData.FinishTutorial = finished;
+			}
+		}
+
+		/// <summary>
 		/// The hub's upgrade tutorial after the first stage (TutorialUpgradePlayer), for a hero whose helmet is not upgraded
 		/// and an empty mercenary slot: its dialog, then each tap leads on to the next widget it points at, from the team
 		/// button to the hero's page, the helmet's upgrade page, its close button, the role page's back button and, back
