@@ -272,6 +272,10 @@ INSERT INTO GveStageLevel (id, stage_id, no, scene, award1, award2) VALUES (101,
 INSERT INTO PropLimit (id, chlg_limit, pvp_limit, pve_limit, pve_h_limit, pve_n_limit, gve_limit, gve_h_limit, gve_n_limit, gve_x_limit) VALUES (3031, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 -- The first-run tutorial's battle (Tutorial02, sub-level 1020) and the two items it equips offline (GameRoutine): the medkit 1003 and the energy kit 1007.
 INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, series_id, scene_name, req_lv, time_min, time_max) VALUES (1020, 0, 0, 0, 0, 1, 0, 'Tutorial02', 1, 60, 300);
+-- Its stage results (TaskManager): clearing the waves wins, death loses (the gun tutorial clears them at its end).
+INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
+ (102001, 1020, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
+ (102002, 1020, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor) VALUES
  (1003, 'Medkit', 'skill_1003', 1, 10, 200, 1, 100, 1),
  (1007, 'EnergyKit', 'skill_1007', 1, 10, 10000, 0, 0, 0);
