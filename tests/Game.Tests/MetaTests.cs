@@ -359,7 +359,7 @@ namespace Game.Tests
 			weapon["exp"] = 0;
 			weapon["star"] = 1;
 			Session.Sync("player_weapon", weapon);
-			Dictionary<string, object> lansq = Session.Row("player_lansq", "id=?", 3);
+			Dictionary<string, object> lansq = Session.Row("player_lansq", "id=?", 115);
 			lansq["level"] = 1;
 			lansq["exp"] = 0;
 			Session.Sync("player_lansq", lansq);
@@ -371,7 +371,7 @@ namespace Game.Tests
 			Assert.Equal((int)ConsumableSubType.WeaponExp, StorageManager.Instance.consumableDict[3101].propCfg.sub_type);
 			Assert.Equal((int)ConsumableSubType.AideExp, StorageManager.Instance.consumableDict[3102].propCfg.sub_type);
 			Assert.Equal(StorageManager.UpgradeErrorCode.noError, StorageManager.Instance.WeaponUpgradeIsEnough(1));
-			Assert.Equal(StorageManager.UpgradeErrorCode.noError, StorageManager.Instance.LansquenetUpgradeIsEnough(3));
+			Assert.Equal(StorageManager.UpgradeErrorCode.noError, StorageManager.Instance.LansquenetUpgradeIsEnough(115));
 		}
 
 		[Fact]

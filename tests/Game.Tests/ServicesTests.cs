@@ -47,9 +47,9 @@ namespace Game.Tests
 			Exec("update player_weapon set star=1, level=1, exp=0, star_exp=0, appraise=1, locked=0, equiped=1 where id=1");
 			Exec("update player_skill set star=1, level=1, exp=0, locked=0, equiped=1 where id=2");
 			Exec("update player_force set \"primary\"=1, secondary=2, lv_helmet=1 where player_id=?", Pid);
-			Exec("update player_lansq set level=1, exp=0, star=1 where id=3");
-			Exec("update player_team set slot1=0, slot2=0, slot3=0, slot4=0 where player_id=?", Pid);
-			Exec("update player_lansq_force set \"primary\"=0 where player_lansq_id=3");
+			Exec("update player_lansq set level=1, exp=0, star=1 where id=115");
+			Exec("update player_team set slot1=115, slot2=0, slot3=0, slot4=0 where player_id=?", Pid);
+			Exec("update player_lansq_force set \"primary\"=4 where player_lansq_id=115");
 			Exec("delete from player_weapon where id>=9900");
 			Exec("delete from player_skill where id>=9900");
 			Exec("delete from player_consumable where player_id=? and prop_id=3302", Pid);
@@ -742,7 +742,7 @@ namespace Game.Tests
 		static void SetMercenary(int playerLevel, int level)
 		{
 			Exec("update player set level=? where id=?", playerLevel, Pid);
-			Exec("update player_lansq set level=?, exp=0, star=1 where id=3", level);
+			Exec("update player_lansq set level=?, exp=0, star=1 where id=115", level);
 			SetCount("player_consumable", 3102, 10);
 			SetMoney(1000000, 10000);
 		}
@@ -757,10 +757,10 @@ namespace Game.Tests
 			LansquenetUpgrade lv2 = DAO<LansquenetUpgrade>.GetById(2);
 			Assert.Equal(card.exp, lv1.exp);
 
-			Assert.True(Call(s => LansqUpgradeService.Instance.lansqUpgrade(Req("id", "3", "consume", "3102=1"), s)).Ok);
+			Assert.True(Call(s => LansqUpgradeService.Instance.lansqUpgrade(Req("id", "115", "consume", "3102=1"), s)).Ok);
 
-			Assert.Equal(2, Lansq(3).Level);
-			Assert.Equal(0, Lansq(3).Exp);
+			Assert.Equal(2, Lansq(115).Level);
+			Assert.Equal(0, Lansq(115).Exp);
 			Assert.Equal(9, Consumable(3102));
 			Assert.Equal(1000000 - card.exp / Constant.goldFactor, Money().Gold);
 			// The diamonds of the level left and of the level reached.
@@ -777,9 +777,9 @@ namespace Game.Tests
 			SetMercenary(playerLevel, level);
 			SetMoney(1000000, diamonds);
 
-			Assert.False(Call(s => LansqUpgradeService.Instance.lansqUpgrade(Req("id", "3", "consume", consume), s)).Ok);
+			Assert.False(Call(s => LansqUpgradeService.Instance.lansqUpgrade(Req("id", "115", "consume", consume), s)).Ok);
 
-			Assert.Equal(level, Lansq(3).Level);
+			Assert.Equal(level, Lansq(115).Level);
 			Assert.Equal(10, Consumable(3102));
 			Assert.Equal(1000000, Money().Gold);
 			Assert.Equal(diamonds, Money().Diamond);
@@ -792,13 +792,13 @@ namespace Game.Tests
 			Exec("update player_team set slot1=0, slot2=0, slot3=0, slot4=0 where player_id=?", Pid);
 			Func<T_PlayerTeam> team = () => DAO<T_PlayerTeam>.GetInfoWithCondition("player_team", "player_id", Pid);
 
-			Assert.True(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "0", "id", "3"), s)).Ok);
-			Assert.Equal(3, team().slot1);
+			Assert.True(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "0", "id", "115"), s)).Ok);
+			Assert.Equal(115, team().slot1);
 
 			// The same mercenary in a second slot, a mercenary the player lacks, a fifth slot.
-			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "1", "id", "3"), s)).Ok);
+			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "1", "id", "115"), s)).Ok);
 			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "1", "id", "-1"), s)).Ok);
-			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "4", "id", "3"), s)).Ok);
+			Assert.False(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "4", "id", "115"), s)).Ok);
 			Assert.Equal(0, team().slot2);
 			Assert.Equal(0, team().slot4);
 		}
@@ -807,14 +807,14 @@ namespace Game.Tests
 		public void MercenaryLeavingItsSlotGivesUpItsWeapon()
 		{
 			// RobotrWidgets.RemoveLansq: id 0 clears the slot.
-			Exec("update player_team set slot1=3, slot2=0, slot3=0, slot4=0 where player_id=?", Pid);
-			PutWeapon(9907, 101002, equiped: 3);
-			Exec("update player_lansq_force set \"primary\"=9907 where player_lansq_id=3");
+			Exec("update player_team set slot1=115, slot2=0, slot3=0, slot4=0 where player_id=?", Pid);
+			PutWeapon(9907, 101002, equiped: 115);
+			Exec("update player_lansq_force set \"primary\"=9907 where player_lansq_id=115");
 
 			Assert.True(Call(s => ChangeLansqService.Instance.changeLansq(Req("pid", "39", "slot", "0", "id", "0"), s)).Ok);
 
 			Assert.Equal(0, DAO<T_PlayerTeam>.GetInfoWithCondition("player_team", "player_id", Pid).slot1);
-			Assert.Equal(0, DAO<T_PlayerLansqForce>.GetInfoWithCondition("player_lansq_force", "player_lansq_id", 3).PrimaryWeapon);
+			Assert.Equal(0, DAO<T_PlayerLansqForce>.GetInfoWithCondition("player_lansq_force", "player_lansq_id", 115).PrimaryWeapon);
 			Assert.Equal(0, Weapon(9907).equiped);
 		}
 

@@ -458,6 +458,7 @@ namespace Game.Tests
 		{
 			Hub();
 			Dictionary<string, object> team = Session.Row("player_team", "player_id=?", Session.Pid);
+			object slot = team["slot1"];
 			team["slot1"] = 0;
 			Session.Sync("player_team", team);
 			// The team's members switch once 1-1 is won.
@@ -476,11 +477,11 @@ namespace Game.Tests
 				page.GetComponentsInChildren<LansquenetItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
 				page.ReplaceBtnClicked();
 				Frames(2);
-				Assert.Equal(3, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
+				Assert.Equal(115, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
 			}
 			finally
 			{
-				team["slot1"] = 0;
+				team["slot1"] = slot;
 				Session.Sync("player_team", team);
 				Session.SetStageStatus(11010, 0);
 			}

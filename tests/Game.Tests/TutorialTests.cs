@@ -247,14 +247,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The hub's upgrade tutorial after the first stage (TutorialUpgradePlayer), for a hero whose helmet is not upgraded
-		/// and an empty mercenary slot: its dialog, then each tap leads on to the next widget it points at, from the team
-		/// button to the hero's page, the helmet's upgrade page, its close button, the role page's back button and, back
-		/// on the team page, the mercenaries' button.
+		/// The hub's upgrade tutorial after the first stage (TutorialUpgradePlayer), from what Tutorial02 leaves (an empty
+		/// team, and of the mercenaries only the one Balu's death keeps), for a hero whose helmet is not upgraded: its
+		/// dialog, then each tap leads on to the next widget it points at, from the team button to the hero's page, the
+		/// helmet's upgrade page, its close button, the role page's back button, the mercenaries' button, the empty slot's
+		/// join button, the roster's mercenary and the replace button, which puts it in the slot; the last dialog ends it.
 		/// </summary>
 		[Fact]
 		public void HubUpgradeTutorialLeadsFromTheTeamButtonToTheMercenaries()
 		{
+			FirstPlayRunsTutorial02ToTheBossAndTheHub();
 			Hub();
 			// The first stage won, which opens the hero's upgrade.
 			object won = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11010)?["status"];
@@ -265,7 +267,6 @@ namespace Game.Tests
 			UserRoleSrvData player = UserRoleManager.Instance.userRoleInfo.srvData;
 			int helmet = player.equips[0];
 			player.equips[0] = 1;
-			player.slots = new int[player.slots.Length];
 			try
 			{
 				StartHubTutorial(TutorialPhase.Player_Upgrade);
@@ -293,6 +294,21 @@ namespace Game.Tests
 				FramesUntil(() => Pointed("LansqBtn"), 200);
 				Assert.Equal("TeamPage", PageManager.Instance.GetCurPageName());
 				Assert.True(Pointed("LansqBtn"));
+
+				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpgradeChange(2);
+				FramesUntil(() => Pointed("UpLansq"), 200);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<CommandoPage>().UpBtnClicked();
+				FramesUntil(() => Pointed("cellPrefab(Clone)"), 200);
+				Assert.True(Pointed("cellPrefab(Clone)"));
+				GameObject.Find("MainUIRoot/maskPanel_1(Clone)/cellPrefab(Clone)").GetComponent<LansquenetItem>().ItemClicked();
+				FramesUntil(() => Pointed("replaceBtn"), 200);
+				GameObject.Find("MainUIRoot").GetComponentInChildren<SelectLansquenetPage>().ReplaceBtnClicked();
+				FramesUntil(() => Active<TutorialDialog>() != null, 200);
+				Assert.Equal(Localization.Instance.GetText("guide123"), Active<TutorialDialog>().content.text);
+				Assert.Equal(115, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
+				Active<TutorialDialog>().OnClickConfirm();
+				Frames(30);
+				Assert.Equal("GameMainPage", PageManager.Instance.GetCurPageName());
 			}
 			finally
 			{

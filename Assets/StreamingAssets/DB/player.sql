@@ -34,19 +34,20 @@ CREATE TABLE player_settings (player_id INTEGER, type INTEGER, value INTEGER DEF
 CREATE TABLE player_signed (player_id INTEGER, month INTEGER, days INTEGER DEFAULT 0, sign_day INTEGER DEFAULT 0, PRIMARY KEY (player_id, month));
 CREATE TABLE id_generator (id INTEGER);
 
--- One player: money, a weapon (row 1) and a skill (row 2) in hand, a mercenary (row 3), a few items.
+-- One player: money, a weapon (row 1) and a skill (row 2) in hand, a mercenary (row 115, the one the tutorial boss Balu's
+-- death keeps) in the team's first slot (new items take ids after it), a few items.
 INSERT INTO user (id, icon, tz) VALUES (1, '', 0);
 INSERT INTO player (id, uid, gid, name, skin, level, ep) VALUES (39, 1, 1, 'Player', 205001, 5, 30);
 INSERT INTO player_money (player_id, gold, diamond) VALUES (39, 50000, 500);
 INSERT INTO player_force (player_id, "primary", secondary) VALUES (39, 1, 2);
-INSERT INTO player_team (player_id) VALUES (39);
+INSERT INTO player_team (player_id, slot1) VALUES (39, 115);
 INSERT INTO player_pvp_rank (player_id) VALUES (39);
 INSERT INTO player_daily_stats (player_id) VALUES (39);
 INSERT INTO player_challenge (player_id) VALUES (39);
 INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (1, 39, 101001, 1011, 1);
 INSERT INTO player_skill (id, player_id, skill_id, rev_id, equiped) VALUES (2, 39, 1201, 1011, 1);
-INSERT INTO player_lansq (id, player_id, lansq_id, rev_id) VALUES (3, 39, 2001, 1011);
-INSERT INTO player_lansq_force (player_lansq_id, player_id) VALUES (3, 39);
+INSERT INTO player_lansq (id, player_id, lansq_id, rev_id) VALUES (115, 39, 2001, 1011);
+INSERT INTO player_lansq_force (player_lansq_id, player_id) VALUES (115, 39);
 INSERT INTO player_consumable (player_id, prop_id, count) VALUES (39, 3011, 5), (39, 3021, 3), (39, 3032, 3), (39, 3101, 10), (39, 3102, 10), (39, 3301, 2);
 INSERT INTO player_material (player_id, prop_id, count) VALUES (39, 5001, 20);
 INSERT INTO player_decoration (player_id, prop_id, count) VALUES (39, 8001, 1);
@@ -55,13 +56,13 @@ INSERT INTO player_stage_level (player_id, stage_level_id, status) VALUES (39, 1
 INSERT INTO player_achivement (player_id, achive_id, status) VALUES (39, 1, 1), (39, 3, 1), (39, 4, 1);
 INSERT INTO player_daily_task (player_id, task_id, series, status, param1) VALUES (39, 1, 1, 1, 0), (39, 2, 1, 3, 0);
 INSERT INTO player_main_task (player_id, task_id, series, status, param1) VALUES (39, 1001, 0, 2, 1);
-INSERT INTO id_generator (id) VALUES (100);
+INSERT INTO id_generator (id) VALUES (115);
 INSERT INTO player_newbie_task_item (player_id, task_id, item_id, status, param2) VALUES (39, 1, 101, 0, 0), (39, 1, 102, 0, 0);
 -- The mercenary carries a rifle and a sub-weapon of its own (a player_weapon and a player_skill equiped by its id; weapons and
 -- skills share one id space): a battle with it in a slot arms it with them.
-INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (4, 39, 101001, 1011, 3);
-INSERT INTO player_skill (id, player_id, skill_id, rev_id, equiped) VALUES (5, 39, 1201, 1011, 3);
-UPDATE player_lansq_force SET "primary" = 4, secondary = 5 WHERE player_lansq_id = 3;
+INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (4, 39, 101001, 1011, 115);
+INSERT INTO player_skill (id, player_id, skill_id, rev_id, equiped) VALUES (5, 39, 1201, 1011, 115);
+UPDATE player_lansq_force SET "primary" = 4, secondary = 5 WHERE player_lansq_id = 115;
 -- A spare rifle in the bag (not equipped): the weapon picker lists it, and the hub's weapon tutorial after stage 1-2
 -- (TutorialWeaponSelect) has the player pick and equip it.
 INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (6, 39, 101002, 1011, 0);
