@@ -159,7 +159,9 @@ INSERT INTO LansquenetInfo (id, name, status, lans_type, weapon_type, star_max, 
 INSERT INTO LansquenetUpgrade (id, exp, total_exp, diamond) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 30) SELECT i, 100 * i, 50 * i * (i - 1), i FROM n;
 INSERT INTO LansquenetStarUpgrade (id, need_lv_max, star_color, need_mat_star, need_mat_num, cost_diamond, cost_gold) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 6 * i, i, i, i, 10 * i, 1000 * i FROM n;
 INSERT INTO LansquenetStarLv (id, lan_id, star_lv, growth_factor, hp, def, crit, hit_ratio, hurt_avoid, move_speed, reload_speed, atk_interval, skill_avoid) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT 200100 + i, 2001, i, i, 100 * i, 0.01 * i, 0.01 * i, 0.01 * i, 0.01 * i, 0, 0, 0, 0 FROM n;
-INSERT INTO LansquenetSkill (id, skill_id, star, can_cast, param1_type, param1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT 200100 + i, 2001, i, 1, 1, 0.1 * i FROM n;
+-- Hawk's squad skill is passive (can_cast 0): in the team it gives the player and the squad an armor buff of param1, a fixed
+-- number (param1_type 1; armor takes damage to 10000 / (10000 + armor)) (LansquenetCaculator).
+INSERT INTO LansquenetSkill (id, skill_id, star, can_cast, param1_type, param1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT 200100 + i, 2001, i, 0, 1, 1000 * i FROM n;
 INSERT INTO LansquenetUnlock (id, unlock_lv, unlock_vip) VALUES (1, 1, 0), (2, 5, 0), (3, 10, 0), (4, 20, 1);
 
 -- Loot packages: 3301 gift pack, 9001 store box, 9101 challenge drop.

@@ -272,6 +272,9 @@ namespace Game.Tests
 				ActionController player = ActorManager.Instance.LocalPlayer;
 				Assert.Equal("Soldier", player.name);
 				Assert.Equal(player.ConfigData.hp, player._hitPoint.Value);
+				// The mercenary in the team's first slot, whose squad skill is passive, gives the player its armor buff.
+				UserRoleInfo role = UserRoleManager.Instance.userRoleInfo;
+				Assert.Equal(role.roleAttr.defense + StorageManager.Instance.GetLansquenetData(role.srvData.slots[0]).lansSkill.param1, player.ConfigData.armor);
 				Assert.NotEmpty(Pawn.AlivedPawns);
 				// The stage page's energy kit (WeaponReplace.AddEnergy) used once: the stage end takes it from the stock
 				// it books it under (PVEGameManager.GetPropsParamString), and stores the score the win page shows.
