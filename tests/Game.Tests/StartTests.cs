@@ -272,6 +272,9 @@ namespace Game.Tests
 				ActionController player = ActorManager.Instance.LocalPlayer;
 				Assert.Equal("Soldier", player.name);
 				Assert.Equal(player.ConfigData.hp, player._hitPoint.Value);
+				// The mercenary in the team's first slot, whose squad skill is passive, gives the player its armor buff.
+				UserRoleInfo role = UserRoleManager.Instance.userRoleInfo;
+				Assert.Equal(role.roleAttr.defense + StorageManager.Instance.GetLansquenetData(role.srvData.slots[0]).lansSkill.param1, player.ConfigData.armor);
 				Assert.NotEmpty(Pawn.AlivedPawns);
 				// The stage page's energy kit (WeaponReplace.AddEnergy) used once: the stage end takes it from the stock
 				// it books it under (PVEGameManager.GetPropsParamString), and stores the score the win page shows.
@@ -517,6 +520,7 @@ namespace Game.Tests
 		{
 			Hub();
 			Dictionary<string, object> team = Session.Row("player_team", "player_id=?", Session.Pid);
+			object slot = team["slot1"];
 			team["slot1"] = 0;
 			Session.Sync("player_team", team);
 			// The team's members switch once 1-1 is won.
@@ -535,11 +539,11 @@ namespace Game.Tests
 				page.GetComponentsInChildren<LansquenetItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
 				page.ReplaceBtnClicked();
 				Frames(2);
-				Assert.Equal(3, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
+				Assert.Equal(115, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
 			}
 			finally
 			{
-				team["slot1"] = 0;
+				team["slot1"] = slot;
 				Session.Sync("player_team", team);
 				Session.SetStageStatus(11010, 0);
 			}
