@@ -175,14 +175,15 @@ public class UpgradeWidget : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fills the first _needStarNum slots with one copy each of the matching item, or warns when
-	/// too few are owned.
+	/// Fills the first _needStarNum slots with one copy each of the matching item (the item itself
+	/// left out, as the pickers leave it), or warns when too few are owned.
 	/// </summary>
 	private void AutoAddOther ()
 	{
 		if (_type == UpgradeType.Lansquenet) {
 			LansquenetRoleInfo info = StorageManager.Instance.GetLansquenetData (_id);
 			List<LansquenetRoleInfo> sameInfos = StorageManager.Instance.GetLansquenetDataWithLansqId (info.srvData.lansq_id, -1, false);
+			sameInfos.Remove (info);
 			if (sameInfos.Count < _needStarNum) {
 				HudManager.Instance.PopSimpleAlertView ("not enough");
 				return;
@@ -194,6 +195,7 @@ public class UpgradeWidget : MonoBehaviour
 		} else if (_type == UpgradeType.Weapon) {
 			WeaponData info = StorageManager.Instance.GetWeaponData (_id);
 			List<WeaponData> sameInfos = StorageManager.Instance.GetWeaponDataWithWeaponId (info.props.weapon_id, -1, false);
+			sameInfos.Remove (info);
 			if (sameInfos.Count < _needStarNum) {
 				HudManager.Instance.PopSimpleAlertView ("not enough");
 				return;

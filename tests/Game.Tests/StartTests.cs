@@ -207,6 +207,42 @@ namespace Game.Tests
 			Assert.Equal("WeaponLvUpSelectItemPage", PageManager.Instance.GetCurPageName());
 		}
 
+		/// <summary>
+		/// The star-up of a rifle in the bag (not equipped): the auto-fill puts two other rifles of its kind in the slots, not the
+		/// rifle itself, and the confirmed star-up raises its star and takes those two.
+		/// </summary>
+		[Fact]
+		public void StarUpAutoFillOfABagWeaponTakesItsCopiesNotTheWeapon()
+		{
+			Hub();
+			List<Dictionary<string, object>> weapons = DataStore.Instance.Query("select * from player_weapon where player_id=?", Session.Pid);
+			int gold = Session.Money().Gold;
+			int rifle = (int)Session.Row("player_weapon", "player_id=? and weapon_id=101002 and equiped=0", Session.Pid)["id"];
+			try
+			{
+				PageManager.Instance.GoPage("WeaponInfoPage", rifle, true);
+				Frames(2);
+				Root.GetComponentInChildren<WeaponInfoPage>().OnClickStarUpgrade();
+				Frames(2);
+				UpgradeWidget widget = Root.GetComponentInChildren<UpgradeWidget>();
+				widget.OnClickAddFull();
+				widget.OnClickUpgrade();
+				Frames(1);
+				Assert.IsType<SimplePopPage>(PageManager.Instance.GetTopStackPopPage()).BtnClicked(2);
+				Frames(2);
+				Assert.Equal(2, StorageManager.Instance.GetWeaponData(rifle).Star);
+				Assert.Equal(weapons.Count - 2, DataStore.Instance.Query("select * from player_weapon where player_id=?", Session.Pid).Count);
+			}
+			finally
+			{
+				foreach (Dictionary<string, object> row in weapons)
+				{
+					Session.Sync("player_weapon", row);
+				}
+				DBManager.Instance.executeUpdate("update player_money set gold=? where player_id=?", gold, Session.Pid);
+			}
+		}
+
 		/// <summary>The language page's switch changes the texts of the pages opened after it and is kept for the next start.</summary>
 		[Fact]
 		public void LanguageSwitchChangesNewPagesAndIsKept()
