@@ -82,7 +82,7 @@ public class ChallengeOverviewPage : PageBase {
         goldLimit.Text = string.Format("{0}/{1}", ChallengeDataManager.Instance.gold, ChallengeDataManager.Instance.goldLimit);
         coinLimit.Text = string.Format("{0}/{1}", ChallengeDataManager.Instance.clgGold, ChallengeDataManager.Instance.clgGoldLimit);
         UserRoleInfo userRoleInfo = UserRoleManager.Instance.userRoleInfo;
-        // The energy cost grows with the square of the level: 500 + 5·lv², so level 10 costs 1000.
+        // The gold cost grows with the square of the level: 500 + 5·lv², so level 10 costs 1000.
         spCost.Text = string.Format("{0}:{1}", Localization.Instance.GetText("p009"), 500 + 5*userRoleInfo.srvData.lv*userRoleInfo.srvData.lv);
 
         int maxIndex = ChallengeDataManager.Instance.maxIndex;

@@ -293,7 +293,7 @@ public class WeaponReplace : PageBase
         }
         else
         {
-            HudManager.Instance.PopSimpleAlertView(Ixvovik.Localization.Instance.GetText("float064"), false);
+            HudManager.Instance.PopSimpleAlertView(Ixvovik.Localization.Instance.GetText("float026"), false);
         }
     }
 
