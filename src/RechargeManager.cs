@@ -84,6 +84,6 @@ public class RechargeManager
 	private void OnPurchaseFailed(string productId, string reason)
 	{
 		Debug.Log("Purchase of " + productId + " failed: " + reason);
-		HudManager.Instance.PopSimpleAlertView(Localization.Instance.GetText("warn088"));
+		HudManager.Instance.PopSimpleAlertView(Localization.Instance.GetText("warn090"));
 	}
 }
