@@ -378,7 +378,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Chapter 1's boss stage (1-9) as its stage page starts it: Level_1_9's level config (the rows of its resource
-		/// path) spawns Mr J, and the God button's kill of him wins the stage.
+		/// path) spawns Mr J, and the God button's kill of him wins the stage, booked once.
 		/// </summary>
 		[Fact]
 		public void BossStageSpawnsMrJAndIsWonWhenHeFalls()
@@ -399,6 +399,7 @@ namespace Game.Tests
 				Assert.Equal("Level_1_9", Engine.ActiveScene);
 				Assert.NotNull(boss);
 
+				int gold = Session.Money().Gold;
 				PVEUIManager.Instance.control.OnClickGod();
 				WinPage win = null;
 				for (int i = 0; i < 600 && win == null; i++)
@@ -407,6 +408,9 @@ namespace Game.Tests
 					win = UnityEngine.Object.FindObjectOfType<WinPage>();
 				}
 				Assert.NotNull(win);
+				// The stage is booked once: the gold the player got is the one gold loot the page lists.
+				string got = (Session.Money().Gold - gold).ToString();
+				Assert.Single(win.loots.GetComponentsInChildren<AwardWidget>(), a => a.countLabel.Text == got);
 				win.OnClickOK();
 				for (int i = 0; i < 10 && Engine.ActiveScene != "UIScene"; i++)
 				{
