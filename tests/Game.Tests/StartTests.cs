@@ -667,8 +667,11 @@ namespace Game.Tests
 		{
 			Dictionary<string, object> money = Session.Row(Constant.tbl_player_money, "player_id=?", Session.Pid);
 			Dictionary<string, object> record = Session.Row(Constant.tbl_player_challenge, "player_id=?", Session.Pid);
+			Dictionary<string, object> hunter = Session.Row("player_daily_task", "player_id=? and task_id=1", Session.Pid);
 			try
 			{
+				// The daily kill task (Challenge Hunter) not yet started.
+				DataStore.Instance.Query("update player_daily_task set status=?, param1=? where player_id=? and task_id=1", (int)TaskState.Progress, 0, Session.Pid);
 				// No best score yet.
 				Dictionary<string, object> fresh = new Dictionary<string, object>(record);
 				fresh["max_score"] = 0;
@@ -702,6 +705,8 @@ namespace Game.Tests
 					Frames(1);
 				}
 				Assert.Equal(1, ChallengeManager.Instance.TotalStage);
+				// Both kills count toward the daily task, with no pause opened.
+				Assert.Equal(2, (int)Session.Row("player_daily_task", "player_id=? and task_id=1", Session.Pid)["param1"]);
 				Assert.True(Session.Money().Gold >= gold + DAO<Challenge>.GetById(1).gold);
 				for (int i = 0; i < 900 && (ActorManager.Instance.LocalPlayer == player || Pawn.AlivedPawns.Count == 0); i++)
 				{
@@ -772,6 +777,7 @@ namespace Game.Tests
 			{
 				Session.Sync(Constant.tbl_player_money, money);
 				Session.Sync(Constant.tbl_player_challenge, record);
+				DataStore.Instance.Query("update player_daily_task set status=?, param1=? where player_id=? and task_id=1", hunter["status"], hunter["param1"], Session.Pid);
 			}
 		}
 	}
