@@ -417,7 +417,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Chapter 1's boss stage (1-9) as its stage page starts it: Level_1_9's level config (the rows of its resource
-		/// path) spawns Mr J, and the God button's kill of him wins the stage.
+		/// path) spawns Mr J, and the God button's kill of him wins the stage, booked once.
 		/// </summary>
 		[Fact]
 		public void BossStageSpawnsMrJAndIsWonWhenHeFalls()
@@ -438,6 +438,7 @@ namespace Game.Tests
 				Assert.Equal("Level_1_9", Engine.ActiveScene);
 				Assert.NotNull(boss);
 
+				int gold = Session.Money().Gold;
 				PVEUIManager.Instance.control.OnClickGod();
 				WinPage win = null;
 				for (int i = 0; i < 600 && win == null; i++)
@@ -446,6 +447,9 @@ namespace Game.Tests
 					win = UnityEngine.Object.FindObjectOfType<WinPage>();
 				}
 				Assert.NotNull(win);
+				// The stage is booked once: the gold the player got is the one gold loot the page lists.
+				string got = (Session.Money().Gold - gold).ToString();
+				Assert.Single(win.loots.GetComponentsInChildren<AwardWidget>(), a => a.countLabel.Text == got);
 				win.OnClickOK();
 				for (int i = 0; i < 10 && Engine.ActiveScene != "UIScene"; i++)
 				{
@@ -762,8 +766,11 @@ namespace Game.Tests
 		{
 			Dictionary<string, object> money = Session.Row(Constant.tbl_player_money, "player_id=?", Session.Pid);
 			Dictionary<string, object> record = Session.Row(Constant.tbl_player_challenge, "player_id=?", Session.Pid);
+			Dictionary<string, object> hunter = Session.Row("player_daily_task", "player_id=? and task_id=1", Session.Pid);
 			try
 			{
+				// The daily kill task (Challenge Hunter) not yet started.
+				DataStore.Instance.Query("update player_daily_task set status=?, param1=? where player_id=? and task_id=1", (int)TaskState.Progress, 0, Session.Pid);
 				// No best score yet.
 				Dictionary<string, object> fresh = new Dictionary<string, object>(record);
 				fresh["max_score"] = 0;
@@ -797,6 +804,8 @@ namespace Game.Tests
 					Frames(1);
 				}
 				Assert.Equal(1, ChallengeManager.Instance.TotalStage);
+				// Both kills count toward the daily task, with no pause opened.
+				Assert.Equal(2, (int)Session.Row("player_daily_task", "player_id=? and task_id=1", Session.Pid)["param1"]);
 				Assert.True(Session.Money().Gold >= gold + DAO<Challenge>.GetById(1).gold);
 				for (int i = 0; i < 900 && (ActorManager.Instance.LocalPlayer == player || Pawn.AlivedPawns.Count == 0); i++)
 				{
@@ -867,6 +876,7 @@ namespace Game.Tests
 			{
 				Session.Sync(Constant.tbl_player_money, money);
 				Session.Sync(Constant.tbl_player_challenge, record);
+				DataStore.Instance.Query("update player_daily_task set status=?, param1=? where player_id=? and task_id=1", hunter["status"], hunter["param1"], Session.Pid);
 			}
 		}
 	}
