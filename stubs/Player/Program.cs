@@ -12,7 +12,8 @@
 //                       (pointer data on that object); "null" passes null
 //   key NAME            press a key (Escape = back) and run a frame
 //   screen              print every active root object that holds UI (a RectTransform or Canvas root) and what is
-//                       under it, with each Text's content; same-named siblings after the first are numbered "name#2", ...
+//                       under it, with each Text's content and "[tap]" where a tap reaches a handler (not the ones
+//                       Unity's editor wires: call reaches those); same-named siblings after the first are numbered "name#2", ...
 //   quit                end
 // A PATH is a path of object names from a root ("MainUIRoot/GameMainPage_zy(Clone)/teamButton"); "name#N" picks the Nth
 // active object of that name among its siblings, as screen numbers them.
@@ -181,11 +182,33 @@ static class Program
 			var data = new PointerEventData { pointerPress = t.gameObject };
 			foreach (var h in t.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
 			foreach (var h in t.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+			var answers = Answers(t);
 			foreach (var h in clicks) h.OnPointerClick(data);
-			Console.WriteLine("tapped " + Path(t));
+			Console.WriteLine("tapped " + Path(t) + (answers ? "" : ": no handler answers (one Unity's editor wires is reached with call)"));
 			return;
 		}
 		Console.WriteLine("nothing at " + path + " takes a tap");
+	}
+
+	static readonly FieldInfo listeners = typeof(UnityEngine.Events.UnityEventBase).GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	/// <summary>Whether a tap on the object reaches a handler: a Button's onClick listeners (only those the code adds:
+	/// the ones Unity's editor wires are not here), an EventTrigger's pointer entries, or the game's own click handler.</summary>
+	static bool Answers(Transform t)
+	{
+		foreach (var h in t.GetComponents<IPointerClickHandler>())
+		{
+			if (h is Button b)
+			{
+				if (b.isActiveAndEnabled && b.interactable && ((System.Collections.ICollection)listeners.GetValue(b.onClick)).Count > 0) return true;
+			}
+			else if (h is EventTrigger e)
+			{
+				if (e.triggers.Any(x => x.eventID == EventTriggerType.PointerDown || x.eventID == EventTriggerType.PointerUp || x.eventID == EventTriggerType.PointerClick)) return true;
+			}
+			else return true;
+		}
+		return false;
 	}
 
 	static PointerEventData press;
@@ -332,7 +355,7 @@ static class Program
 		if (text != null && text.enabled) line += " \"" + (text.text ?? "").Replace("\n", "\\n") + "\"";
 		var input = t.GetComponent<InputField>();
 		if (input != null) line += " [input \"" + input.text + "\"]";
-		if (t.GetComponents<IPointerClickHandler>().Length > 0) line += " [tap]";
+		if (Answers(t)) line += " [tap]";
 		Console.WriteLine(line);
 		var children = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy).ToList();
 		foreach (var c in children) Print(c, Numbered(c, children), depth + 1);
