@@ -262,6 +262,21 @@ INSERT INTO DailyTask (id, type, series, name, description, icon, param1, award_
 INSERT INTO MainTask (id, type, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1001, 1, 'task_main_1001', 'task_main_1001_desc', 'task_main', 1, 1, 3011, 0, 2);
 INSERT INTO SignAward (id, month, days, item_id, item_num) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 371) SELECT (i / 31 + 1) * 100 + i % 31 + 1, i / 31 + 1, i % 31 + 1, 1000, 100 * (i % 31 + 1) FROM n;
 INSERT INTO Announcement (id, type, title, hot, icon, content, gotype) VALUES (1, 1, 'announce_title_1', 'announce_hot_1', -1, 'announce_content_1', 0);
+-- Events (ActivityPage, one tab a group): a lasting event (disp_type 1) whose two missions go to the campaign and to
+-- Challenge mode (EventGoType 3, 1; shown by the player's player_event_item status), and the first week's 7-day
+-- sign-in and recruit training (special 1, 2: from the account's creation day for seven days; disp_type 2) going to
+-- their pages (7, 6).
+INSERT INTO EventGroup (id, name, sort, stime, etime, special, disp_type, disp_date, txt1, go_type) VALUES
+ (1, 'event_group_1', 1, 0, 2147483647, 0, 1, 'event_date_1', 'event_txt_1', 0),
+ (2, 'event_group_2', 2, 0, 0, 1, 2, '', 'event_txt_2', 7),
+ (3, 'event_group_3', 3, 0, 0, 2, 2, '', 'event_txt_3', 6);
+INSERT INTO EventItem (id, gid, go_type, go_txt, item1_id, item1_num) VALUES (1, 1, 3, 'button103', 1000, 500), (2, 1, 1, 'button103', 1001, 10);
+-- Rank rewards (RankRewardsCaptionPopPage): ranks 1 to 3 of the survival lists (type 0 friends, 10 server) and the PVP lists (1, 11).
+INSERT INTO RankAward (id, type, start, "end", item1_id, item1_num, item2_id, item2_num) VALUES
+ (1, 0, 1, 1, 1001, 50, 1000, 5000), (2, 0, 2, 2, 1001, 30, 1000, 3000), (3, 0, 3, 3, 1001, 20, 1000, 2000),
+ (4, 10, 1, 1, 1001, 100, 1000, 10000), (5, 10, 2, 2, 1001, 60, 1000, 6000), (6, 10, 3, 3, 1001, 40, 1000, 4000),
+ (7, 1, 1, 1, 1001, 50, 1000, 5000), (8, 1, 2, 2, 1001, 30, 1000, 3000), (9, 1, 3, 3, 1001, 20, 1000, 2000),
+ (10, 11, 1, 1, 1001, 100, 1000, 10000), (11, 11, 2, 2, 1001, 60, 1000, 6000), (12, 11, 3, 3, 1001, 40, 1000, 4000);
 INSERT INTO LoadTip (id, type, "desc") VALUES (1, 1, 'tip_1'), (2, 2, 'tip_2');
 -- The PVP bots' play by level, 1 to 10 (AIOffline reads the row of its bot id, or of a level it picks for a player's actor).
 INSERT INTO AiOfflineConfig (id, fAvoidGrenadeReactionTime, fAvoidGrenadeProbability, fAvoidRocketReactionTime, fAvoidRocketProbability, fAvoidAimingReactionTime, fAvoidAimingProbability, fSeekEnemyTime, fAvoidShootReactionTime, fAvoidShootProbability, fAimmingTime, fCrouchTimeMin, fCrouchTimeMax, iMinBulletNum, fShootingAccuracy, fHeadShootRate, fHealth1Pre, fHealth2Pre, fHealth3Pre, fEnemyLowHealthPre, fThrowGrenadeInterval, fLaunchRocketInterval, iMinELO) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 10) SELECT i, 1.2 - 0.1 * i, 0.1 * i, 1.2 - 0.1 * i, 0.1 * i, 1.2 - 0.1 * i, 0.1 * i, 3, 1.2 - 0.1 * i, 0.1 * i, 1.0 - 0.05 * i, 1, 3, 5, 0.3 + 0.05 * i, 0.02 * i, 0.7, 0.5, 0.3, 0.3, 20, 30, 100 * (i - 1) FROM n;

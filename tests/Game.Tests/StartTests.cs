@@ -207,6 +207,52 @@ namespace Game.Tests
 			Assert.Equal("WeaponLvUpSelectItemPage", PageManager.Instance.GetCurPageName());
 		}
 
+		/// <summary>MainPage's events button: a first-week account's tabs (as loaded at login), the sign-in tab's button
+		/// opens the sign-in, the lasting event's first mission goes to the campaign (their EventGoType).</summary>
+		[Fact]
+		public void EventsPageShowsTheEventsAndTheirButtonsGoWhereTheirGoTypeSays()
+		{
+			int created = Session.SetCreateTime(Session.Now);
+			try
+			{
+				ActivityManager.Instance.LoadConfigData();
+				PageManager.Instance.GoPage("MainPage");
+				Frames(2);
+				Root.GetComponentInChildren<MainPage>().OnClickActivity();
+				Frames(2);
+				ActivityPage page = Root.GetComponentInChildren<ActivityPage>();
+				ActivityItemWidget[] tabs = page._rtTap.GetComponentsInChildren<ActivityItemWidget>();
+				Assert.Equal(new[] { "Commander's Missions", "7-Day Sign-in", "Recruit Training" }, tabs.Select(t => t._lbTitle.Text));
+
+				tabs[1].OnClickTap();
+				page._content2.OnClickEnter();
+				Assert.IsType<Sign7PopPage>(PageManager.Instance.GetTopStackPopPage()).OnClickClose();
+				tabs[0].OnClickTap();
+				page._content1._rtContent.GetChild(0).GetComponent<ActivityPropsItemWidget>().OnClickGo();
+				Frames(2);
+				Assert.Equal("SelectLevelPage", PageManager.Instance.GetCurPageName());
+			}
+			finally
+			{
+				Session.SetCreateTime(created);
+				ActivityManager.Instance.LoadConfigData();
+			}
+		}
+
+		/// <summary>MainPage's rank rewards button: the pop-up lists a rank list's rewards by rank.</summary>
+		[Fact]
+		public void RankRewardsListTheRewardsOfEachRankList()
+		{
+			PageManager.Instance.GoPage("MainPage");
+			Frames(2);
+			Root.GetComponentInChildren<MainPage>().OnClickRankAward();
+			RankRewardsCaptionPopPage page = Root.GetComponentInChildren<RankRewardsCaptionPopPage>();
+			page.OnClickPvpFriend();
+			RankRewardsCaptionItem first = page._rtContent.GetChild(0).GetComponent<RankRewardsCaptionItem>();
+			Assert.Equal("1st", first._lbNo.Text);
+			Assert.Equal("50", first._items[0]._count.Text);
+		}
+
 		/// <summary>The language page's switch changes the texts of the pages opened after it and is kept for the next start.</summary>
 		[Fact]
 		public void LanguageSwitchChangesNewPagesAndIsKept()

@@ -57,6 +57,7 @@ INSERT INTO player_daily_task (player_id, task_id, series, status, param1) VALUE
 INSERT INTO player_main_task (player_id, task_id, series, status, param1) VALUES (39, 1001, 0, 2, 1);
 INSERT INTO id_generator (id) VALUES (100);
 INSERT INTO player_newbie_task_item (player_id, task_id, item_id, status, param2) VALUES (39, 1, 101, 0, 0), (39, 1, 102, 0, 0);
+INSERT INTO player_event_item (player_id, item_id, status) VALUES (39, 1, 1), (39, 2, 1);
 -- The mercenary carries a rifle and a sub-weapon of its own (a player_weapon and a player_skill equiped by its id; weapons and
 -- skills share one id space): a battle with it in a slot arms it with them.
 INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (4, 39, 101001, 1011, 3);
