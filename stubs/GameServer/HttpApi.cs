@@ -249,7 +249,7 @@ namespace GameServer
 				["player_money"] = new Dictionary<string, object> { ["player_id"] = p.Id },
 				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["secondary"] = p.SubWeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
 				["player_team"] = new Dictionary<string, object> { ["player_id"] = p.Id },
-				["player_pvp_rank"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["pvp_xp"] = p.PvpXp },
+				["player_pvp_rank"] = p.PvpRankRow(),
 				["player_weapon"] = new Dictionary<string, object> { ["id"] = p.WeaponRowId, ["player_id"] = p.Id, ["weapon_id"] = p.Weapon, ["star"] = 1, ["level"] = 1, ["appraise"] = 1, ["lv_crit"] = 1, ["lv_rof"] = 1, ["lv_ammo"] = 1, ["lv_precise"] = 1, ["lv_penetrate"] = 1, ["lv_recoil"] = 1, ["rev_id"] = 1011, ["create_time"] = now, ["equiped"] = 1 },
 				["player_skill"] = new Dictionary<string, object> { ["id"] = p.SubWeaponRowId, ["player_id"] = p.Id, ["skill_id"] = PlayerRecord.StartSubWeapon, ["star"] = 1, ["level"] = 1, ["appraise"] = 1, ["rev_id"] = 1011, ["create_time"] = now, ["equiped"] = 1 },
 			})
@@ -273,6 +273,19 @@ namespace GameServer
 			JsonNode schema = JsonNode.Parse(File.ReadAllText(Path.Combine(s.AssetsDir, "Resources", "PlayerTableSchame.json")));
 			JsonObject cols = schema["data"].AsArray().First(t => (string)t["tbl"] == tbl)["cols"].AsObject();
 			return string.Join("|", cols.Select(c => known.ContainsKey(c.Key) ? known[c.Key].ToString() : ((int)c.Value == 2 ? "" : "0")));
+		}
+
+		/// <summary>Tells the connected player its changed rows (table, row) as a data sync notice: MessageNtf type 4.</summary>
+		internal static void SyncRows(Server s, Connection to, IEnumerable<KeyValuePair<string, Dictionary<string, object>>> rows)
+		{
+			MessageNtf ntf = new MessageNtf();
+			ntf.type = 4;
+			ntf.data = new JsonObject
+			{
+				["update"] = new JsonArray(rows.Select(r => (JsonNode)new JsonObject { ["tbl"] = r.Key, ["data"] = Row(s, r.Key, r.Value) }).ToArray()),
+				["delete"] = new JsonArray(),
+			}.ToJsonString();
+			to.Send(5, (int)DataMapping.CMessageNtf, ntf);
 		}
 
 		static JsonObject Info(PlayerRecord p)

@@ -15,6 +15,11 @@ namespace GameServer
 		public const int StartEp = 30;
 		/// <summary>PVP experience: the score of the pvp rank lists.</summary>
 		public int PvpXp;
+		/// <summary>The rest of the player_pvp_rank row that matches change: the pvp level (a PvpRankLevel id) and the
+		/// rank (an ArmyRankLevel id), both from the first row, the rank's experience, kills, deaths, wins and the last 20
+		/// results (1 a win).</summary>
+		public int PvpRank = 1, RankXp, RankLevel = 1, Kills, Deaths, Wins;
+		public string Last20 = "";
 		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
 		public const int StartWeapon = 101001;
 		public int WeaponRowId;
@@ -28,5 +33,14 @@ namespace GameServer
 		/// <summary>When stamina was last sent to each friend; stamina gifts not yet collected.</summary>
 		public readonly Dictionary<int, long> EpSent = new Dictionary<int, long>();
 		public int EpGifts;
+
+		public Dictionary<string, object> PvpRankRow()
+		{
+			return new Dictionary<string, object>
+			{
+				["player_id"] = Id, ["pvp_xp"] = PvpXp, ["pvp_rank"] = PvpRank, ["rank_xp"] = RankXp, ["rank_level"] = RankLevel,
+				["won_count"] = Wins, ["kills"] = Kills, ["death"] = Deaths, ["last20"] = Last20,
+			};
+		}
 	}
 }

@@ -12,6 +12,8 @@ namespace GameServer
 	public class PvpMatch
 	{
 		const int Stype = 1;
+		/// <summary>Rank experience a kill gives: the result page's kill line shows kills * 5.</summary>
+		const int RankXpPerKill = 5;
 		/// <summary>Requests relayed as their notification; 21 is not, since clients reject 22.</summary>
 		static readonly HashSet<int> Relayed = new HashSet<int> { 8, 10, 12, 14, 17, 19, 23, 26, 28, 32, 34, 36, 40, 42 };
 
@@ -290,11 +292,13 @@ namespace GameServer
 		void GameOver(int winSide, int deadId)
 		{
 			Broadcast((int)DataMapping.CMatchEventNtf, Event(0, EventMapping.CEventGameover, score[winSide], deadId));
-			// Each player's kills add to its pvp experience, the score of the pk rank lists.
+			// Each player's match goes into its player_pvp_rank row (a bot's into a new player's).
+			Dictionary<Actor, PlayerRecord> recs = new Dictionary<Actor, PlayerRecord>();
 			foreach (Actor p in actors)
 			{
 				PlayerRecord rec;
-				if (p.Pid != 0 && server.Players.TryGetValue(p.Pid, out rec)) rec.PvpXp += p.Kills;
+				recs[p] = p.Pid != 0 && server.Players.TryGetValue(p.Pid, out rec) ? rec : new PlayerRecord();
+				Rank(recs[p], p, p.Side == winSide);
 			}
 			foreach (Actor a in actors.Where(x => x.Conn != null))
 			{
@@ -309,19 +313,42 @@ namespace GameServer
 					mp.side = p.Side;
 					mp.kills = p.Kills;
 					mp.pvpXpBonus = p.Kills;
-					// The levels the rank tables start at, as the match's enemies were sent.
-					mp.pvpLevel = 1;
-					mp.rankLevel = 1;
+					mp.pvpXp = recs[p].PvpXp;
+					mp.pvpLevel = recs[p].PvpRank;
+					mp.rankXpBonus = p.Kills * RankXpPerKill;
+					mp.rankXp = recs[p].RankXp;
+					mp.rankLevel = recs[p].RankLevel;
 					mp.dead = p.Dead;
 					r.players.Add(mp);
 				}
 				a.Conn.Send(Stype, (int)DataMapping.CMatchResultNtf, r);
+				if (server.Players.ContainsKey(a.Pid))
+				{
+					HttpApi.SyncRows(server, a.Conn, new[] { new KeyValuePair<string, Dictionary<string, object>>("player_pvp_rank", recs[a].PvpRankRow()) });
+				}
 			}
 			foreach (Actor a in actors.Where(x => x.Conn != null))
 			{
 				a.Conn.Match = null;
 				a.Conn = null;
 			}
+		}
+
+		/// <summary>The match in the player's row, by the rank tables the pages read: its kills add to the pvp score (a
+		/// score of 0 counting as the first PvpRankLevel's, as the client reads it) and to the rank experience (as many
+		/// each as the result page's kill line counts); each level is the last row whose score (xp) that reaches.</summary>
+		void Rank(PlayerRecord rec, Actor a, bool won)
+		{
+			List<Dictionary<string, object>> pvp = GameData.Rows(server.AssetsDir, "PvpRankLevel").OrderBy(r => (long)r["id"]).ToList();
+			List<Dictionary<string, object>> army = GameData.Rows(server.AssetsDir, "ArmyRankLevel").OrderBy(r => (long)r["id"]).ToList();
+			rec.PvpXp = (rec.PvpXp == 0 ? (int)(long)pvp[0]["score"] : rec.PvpXp) + a.Kills;
+			rec.PvpRank = (int)(long)(pvp.LastOrDefault(r => (long)r["score"] <= rec.PvpXp) ?? pvp[0])["id"];
+			rec.RankXp += a.Kills * RankXpPerKill;
+			rec.RankLevel = (int)(long)(army.LastOrDefault(r => (long)r["xp"] <= rec.RankXp) ?? army[0])["id"];
+			rec.Kills += a.Kills;
+			rec.Deaths += a.Dead;
+			rec.Wins += won ? 1 : 0;
+			rec.Last20 = string.Join(",", rec.Last20.Split(',', StringSplitOptions.RemoveEmptyEntries).Append(won ? "1" : "0").TakeLast(20));
 		}
 
 		/// <summary>A player leaves; the others are told, with the new host when the host left. Its actor stays,

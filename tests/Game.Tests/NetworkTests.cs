@@ -619,36 +619,49 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheWinningKillEndsTheMatchWithTheResultOnTheMatchChannel()
+		public void TheWinningKillEndsTheMatchWithTheResultOnTheMatchChannelAndTheScoredPvpRankRowReachesThePkPage()
 		{
-			MatchRandomNtf match = RandomMatch();
-			MatchEnemy self = match.enemies.Single(e => e.netId == match.common.netId);
-			int bot = match.enemies.Single(e => e != self).netId;
-			ActionSender sender = new ActionSender();
-			sender.SelfID = self.netId;
-			int kills = server.KillsToWin;
-			server.KillsToWin = 1;
-			PvpManager.IsPvPMode = true;
-			try
+			using (new OnlineMode())
 			{
-				using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
+				OnlineStart();
+				UserRankData before = UserRoleManager.Instance.userRoleInfo.srvData.rankData;
+				MatchRandomNtf match = RandomMatch();
+				MatchEnemy self = match.enemies.Single(e => e.netId == match.common.netId);
+				int bot = match.enemies.Single(e => e != self).netId;
+				ActionSender sender = new ActionSender();
+				sender.SelfID = self.netId;
+				int kills = server.KillsToWin;
+				server.KillsToWin = 1;
+				PvpManager.IsPvPMode = true;
+				try
 				{
-					sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = bot, hitPart = (int)BodyType.Chest, finalValue = server.StartHp });
-					sender.SendSkillFire(1105, Vector3.zero);
-					MatchEventNtf over = (MatchEventNtf)pvp.Wait(DataMapping.CMatchEventNtf)._data;
-					Assert.Equal((int)EventMapping.CEventGameover, over.eventId);
-					Assert.Equal(bot, over.param2);
-					MatchResultNtf result = (MatchResultNtf)pvp.Wait(DataMapping.CMatchResultNtf)._data;
-					Assert.Equal(self.side, result.winSide);
-					Assert.Equal(1, result.score[self.side]);
-					Assert.Equal(1, result.players.Single(p => p.netID == self.netId).kills);
-					Assert.Equal(1, result.players.Single(p => p.netID == bot).dead);
+					using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
+					{
+						sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = bot, hitPart = (int)BodyType.Chest, finalValue = server.StartHp });
+						sender.SendSkillFire(1105, Vector3.zero);
+						MatchEventNtf over = (MatchEventNtf)pvp.Wait(DataMapping.CMatchEventNtf)._data;
+						Assert.Equal((int)EventMapping.CEventGameover, over.eventId);
+						Assert.Equal(bot, over.param2);
+						MatchResultNtf result = (MatchResultNtf)pvp.Wait(DataMapping.CMatchResultNtf)._data;
+						Assert.Equal(self.side, result.winSide);
+						Assert.Equal(1, result.score[self.side]);
+						Assert.Equal(1, result.players.Single(p => p.netID == bot).dead);
+						// The kill adds to the pvp score (0 counting as Bronze's 1000) and 5 to the rank experience.
+						MatchPlayer mine = result.players.Single(p => p.netID == self.netId);
+						Assert.Equal(new[] { 1, before.pvpXp + 1, 1, before.rankXp + 5, 1 }, new[] { mine.kills, mine.pvpXp, mine.pvpLevel, mine.rankXp, mine.rankLevel });
+					}
+					// The synced player_pvp_rank row is the PK page's, and the server's at the next login.
+					Until(() => UserRoleManager.Instance.userRoleInfo.srvData.rankData.pvpXp == before.pvpXp + 1);
+					OnlineStart();
+					UserRankData after = UserRoleManager.Instance.userRoleInfo.srvData.rankData;
+					Assert.Equal("(" + (before.pvpXp + 1) + "/1500)", after.DescPvpRankLv());
+					Assert.Equal(new object[] { "Bronze", before.rankXp + 5, before.totalWinTime + 1 }, new object[] { after.PvpRankName, after.rankXp, after.totalWinTime });
 				}
-			}
-			finally
-			{
-				server.KillsToWin = kills;
-				PvpManager.IsPvPMode = false;
+				finally
+				{
+					server.KillsToWin = kills;
+					PvpManager.IsPvPMode = false;
+				}
 			}
 		}
 
