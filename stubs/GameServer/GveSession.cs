@@ -58,8 +58,8 @@ namespace GameServer
 					{
 						MatchGveReportReq req = Server.Decode<MatchGveReportReq>(data);
 						MatchGveReportNtf ntf = new MatchGveReportNtf();
-						// A won level gives each member who scored its awards (GveStageLevel's award1..award10), and counts
-						// as a co-op clear for the member's player.
+						// A won level gives each member who scored its awards (GveStageLevel's award1..award10: a prop id a
+						// slot, so a prop's count is the slots naming it), and counts as a co-op clear for the member's player.
 						Dictionary<string, object> level = req.win ? GameData.Rows(s.AssetsDir, "GveStageLevel").Find(r => (long)r["id"] == req.levelId) : null;
 						foreach (UnitScore score in req.scores)
 						{
@@ -72,15 +72,23 @@ namespace GameServer
 									object award;
 									if (level.TryGetValue("award" + i, out award) && (long)award > 0)
 									{
-										MatchGveLootItem item = new MatchGveLootItem();
-										item.itemId = (int)(long)award;
-										item.itemCount = 1;
-										loots.items.Add(item);
+										MatchGveLootItem item = loots.items.Find(x => x.itemId == (int)(long)award);
+										if (item == null)
+										{
+											item = new MatchGveLootItem();
+											item.itemId = (int)(long)award;
+											loots.items.Add(item);
+										}
+										item.itemCount++;
 									}
 								}
 								Connection member = c.Gve != null ? c.Gve.members.Find(m => m.MemId == score.unitId) : null;
 								PlayerRecord p;
-								if (member != null && s.Players.TryGetValue(member.Pid, out p)) p.GveCleared++;
+								if (member != null && s.Players.TryGetValue(member.Pid, out p))
+								{
+									p.GveCleared++;
+									Give(s, member, p, loots.items);
+								}
 							}
 							ntf.loots.Add(loots);
 						}
@@ -101,6 +109,30 @@ namespace GameServer
 					if (c.Gve != null) c.Gve.Quit(c);
 					break;
 			}
+		}
+
+		/// <summary>Adds the loot to the player as the game's awards do (ServiceUtil): gold and diamonds to its money,
+		/// consumables (Props type 3) to its items; the member is sent the changed rows.</summary>
+		static void Give(Server s, Connection member, PlayerRecord p, List<MatchGveLootItem> items)
+		{
+			List<KeyValuePair<string, Dictionary<string, object>>> rows = new List<KeyValuePair<string, Dictionary<string, object>>>();
+			foreach (MatchGveLootItem item in items)
+			{
+				Dictionary<string, object> prop = GameData.Rows(s.AssetsDir, "Props").Find(r => (long)r["id"] == item.itemId);
+				if (item.itemId == 1000 || item.itemId == 1001)
+				{
+					p.Gold += item.itemId == 1000 ? item.itemCount : 0;
+					p.Diamond += item.itemId == 1001 ? item.itemCount : 0;
+					rows.Add(new KeyValuePair<string, Dictionary<string, object>>("player_money", p.MoneyRow()));
+				}
+				else if (prop != null && (long)prop["type"] == 3)
+				{
+					int count;
+					p.Consumables[item.itemId] = (p.Consumables.TryGetValue(item.itemId, out count) ? count : 0) + item.itemCount;
+					rows.Add(new KeyValuePair<string, Dictionary<string, object>>("player_consumable", HttpApi.ConsumableRow(p, item.itemId)));
+				}
+			}
+			HttpApi.SyncRows(s, member, rows);
 		}
 
 		/// <summary>A stage queue whose first player has waited long enough starts with those waiting.</summary>

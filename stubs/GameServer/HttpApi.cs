@@ -246,7 +246,7 @@ namespace GameServer
 			{
 				["player"] = new Dictionary<string, object> { ["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level, ["ep"] = PlayerRecord.StartEp, ["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now },
 				["user"] = new Dictionary<string, object> { ["id"] = acc.Id },
-				["player_money"] = new Dictionary<string, object> { ["player_id"] = p.Id },
+				["player_money"] = p.MoneyRow(),
 				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["secondary"] = p.SubWeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
 				["player_team"] = new Dictionary<string, object> { ["player_id"] = p.Id },
 				["player_pvp_rank"] = p.PvpRankRow(),
@@ -259,6 +259,10 @@ namespace GameServer
 			foreach (Dictionary<string, object> row in Friends.Rows(p))
 			{
 				update.Add(new JsonObject { ["tbl"] = "player_friend", ["data"] = Row(s, "player_friend", row) });
+			}
+			foreach (KeyValuePair<int, int> c in p.Consumables)
+			{
+				update.Add(new JsonObject { ["tbl"] = "player_consumable", ["data"] = Row(s, "player_consumable", ConsumableRow(p, c.Key)) });
 			}
 			Reply r = Ok();
 			r.Sync = new JsonObject { ["update"] = update, ["delete"] = new JsonArray() };
@@ -273,6 +277,11 @@ namespace GameServer
 			JsonNode schema = JsonNode.Parse(File.ReadAllText(Path.Combine(s.AssetsDir, "Resources", "PlayerTableSchame.json")));
 			JsonObject cols = schema["data"].AsArray().First(t => (string)t["tbl"] == tbl)["cols"].AsObject();
 			return string.Join("|", cols.Select(c => known.ContainsKey(c.Key) ? known[c.Key].ToString() : ((int)c.Value == 2 ? "" : "0")));
+		}
+
+		internal static Dictionary<string, object> ConsumableRow(PlayerRecord p, int prop)
+		{
+			return new Dictionary<string, object> { ["player_id"] = p.Id, ["prop_id"] = prop, ["count"] = p.Consumables[prop] };
 		}
 
 		/// <summary>Tells the connected player its changed rows (table, row) as a data sync notice: MessageNtf type 4.</summary>

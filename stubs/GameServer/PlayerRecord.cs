@@ -20,6 +20,9 @@ namespace GameServer
 		/// results (1 a win).</summary>
 		public int PvpRank = 1, RankXp, RankLevel = 1, Kills, Deaths, Wins;
 		public string Last20 = "";
+		/// <summary>Money and consumables (count by prop id) that co-op loot gave.</summary>
+		public int Gold, Diamond;
+		public readonly Dictionary<int, int> Consumables = new Dictionary<int, int>();
 		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
 		public const int StartWeapon = 101001;
 		public int WeaponRowId;
@@ -41,6 +44,11 @@ namespace GameServer
 				["player_id"] = Id, ["pvp_xp"] = PvpXp, ["pvp_rank"] = PvpRank, ["rank_xp"] = RankXp, ["rank_level"] = RankLevel,
 				["won_count"] = Wins, ["kills"] = Kills, ["death"] = Deaths, ["last20"] = Last20,
 			};
+		}
+
+		public Dictionary<string, object> MoneyRow()
+		{
+			return new Dictionary<string, object> { ["player_id"] = Id, ["gold"] = Gold, ["diamond"] = Diamond };
 		}
 	}
 }

@@ -289,11 +289,18 @@ namespace Game.Tests
 					Assert.Equal(1, GVEManager.Instance.CurStageId);
 					Assert.Equal(101, GVEManager.Instance.CurLevelId);
 
-					// The host reports the won level; each member who scored gets the level's awards (gold, grenades).
+					// The host reports the won level; each member who scored gets the level's awards (gold, grenades), a
+					// slot each, added to its money and items.
+					int gold = UserRoleManager.Instance.userRoleInfo.srvData.gold;
+					PropInfo grenades = StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, 3011);
+					int had = grenades != null ? grenades.count : 0;
 					self.Score = 10;
 					new GVEActionSender().SendStageScore(true);
 					Until(() => self.levelAwards.Count > 0);
 					Assert.Equal(new[] { 1000, 3011 }, self.levelAwards[0].awards.Select(a => a.itemId));
+					Assert.Equal(new[] { 1, 1 }, self.levelAwards[0].awards.Select(a => a.itemCount));
+					Until(() => UserRoleManager.Instance.userRoleInfo.srvData.gold == gold + 1);
+					Until(() => StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, 3011)?.count == had + 1);
 					lock (server.Sync)
 					{
 						Assert.True(server.Players.Values.Single(p => p.Name == "Online One").GveCleared > 0);
