@@ -16,12 +16,16 @@ namespace GameServer
 		const int RankXpPerKill = 5;
 		/// <summary>Requests relayed as their notification; 21 is not, since clients reject 22.</summary>
 		static readonly HashSet<int> Relayed = new HashSet<int> { 8, 10, 12, 14, 17, 19, 23, 26, 28, 32, 34, 36, 40, 42 };
+		/// <summary>How long a reborn actor takes no damage: the client shows its player invincible for 2.5 s after a
+		/// death (PVPBattleInfo.OnSBDead).</summary>
+		static readonly TimeSpan Invincible = TimeSpan.FromSeconds(2.5);
 
 		class Actor
 		{
 			public int NetId, Side, Pos, Pid, BotId, Hp, Kills, Dead, WeaponId;
 			public string Name;
 			public bool Alive = true;
+			public DateTime Reborn;
 			public Connection Conn;
 		}
 
@@ -233,7 +237,7 @@ namespace GameServer
 		Action Damage(int shooter, int target, int damage, int hitPart)
 		{
 			Actor t = Find(target);
-			if (over || t == null || !t.Alive || damage <= 0)
+			if (over || t == null || !t.Alive || damage <= 0 || DateTime.UtcNow - t.Reborn < Invincible)
 			{
 				return null;
 			}
@@ -273,6 +277,7 @@ namespace GameServer
 				{
 					t.Hp = server.StartHp;
 					t.Alive = true;
+					t.Reborn = DateTime.UtcNow;
 					Broadcast((int)DataMapping.CMatchEventNtf, Event(t.NetId, EventMapping.CEventReborn, t.Pos, 0));
 				}
 			};
