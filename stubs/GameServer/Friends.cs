@@ -1,7 +1,8 @@
 // Stand-in for the game's server: friends and ranks. Friend requests, friendships and stamina gifts are kept as
 // players send them; a friendship reaches the game as its player_friend rows (in the accept's reply, to the connected
-// requester as a data sync notice, and at each player select); the rank lists are the player and its friends, scored by
-// what the server has seen of them.
+// requester as a data sync notice, and at each player select), a gift as the friend's stamina (its player row, in a
+// notice and at select), the accept-stamina switch as a player_module_status row; the rank lists are the player and
+// its friends, scored by what the server has seen of them.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -63,15 +64,7 @@ namespace GameServer
 							self.Friends.Add(r.From);
 							s.Players[r.From].Friends.Add(self.Id);
 							// The requester, when connected, gets its new player_friend rows as a data sync notice.
-							Connection from;
-							if (s.Online.TryGetValue(r.From, out from))
-							{
-								JsonArray rows = new JsonArray(Rows(s.Players[r.From]).Select(row => (JsonNode)new JsonObject { ["tbl"] = "player_friend", ["data"] = HttpApi.Row(s, "player_friend", row) }).ToArray());
-								MessageNtf ntf = new MessageNtf();
-								ntf.type = 4;
-								ntf.data = new JsonObject { ["update"] = rows, ["delete"] = new JsonArray() }.ToJsonString();
-								from.Send(5, (int)DataMapping.CMessageNtf, ntf);
-							}
+							Notify(s, r.From, new JsonArray(Rows(s.Players[r.From]).Select(row => (JsonNode)new JsonObject { ["tbl"] = "player_friend", ["data"] = HttpApi.Row(s, "player_friend", row) }).ToArray()));
 						}
 						return new JsonObject();
 					}
@@ -79,22 +72,31 @@ namespace GameServer
 					return new JsonArray(s.Online.Keys.Where(f => self.Friends.Contains(f)).Select(f => (JsonNode)f).ToArray());
 				case "/friend/ep":
 					{
-						if (!self.Friends.Contains(id))
+						PlayerRecord to;
+						if (!self.Friends.Contains(id) || !s.Players.TryGetValue(id, out to))
 						{
 							ec = HttpApi.EcNoPlayer;
 							return null;
 						}
+						// Refused while the friend's switch is off, and within the three hours that the friend's rank row
+						// counts down from the last gift.
 						long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+						long sent;
+						if (to.EpOpen != 1 || self.EpSent.TryGetValue(id, out sent) && now - sent < 10800)
+						{
+							ec = HttpApi.EcRefused;
+							return null;
+						}
 						self.EpSent[id] = now;
-						s.Players[id].EpGifts++;
+						to.Ep += PlayerRecord.EpGift;
+						// The friend, when connected, gets its player row (its stamina) as a data sync notice.
+						Notify(s, to.Id, new JsonArray(new JsonObject { ["tbl"] = "player", ["data"] = HttpApi.Row(s, "player", HttpApi.PlayerRow(s, to, now)) }));
 						return new JsonObject { ["id"] = id, ["time"] = now };
 					}
 				case "/friend/ep/set":
-					{
-						int got = self.EpGifts;
-						self.EpGifts = 0;
-						return new JsonObject { ["ep"] = got };
-					}
+					// The player's accept-stamina switch, turned over.
+					self.EpOpen = 1 - self.EpOpen;
+					return new JsonObject { ["ep"] = self.EpOpen };
 				case "/rank/friend":
 				case "/rank/zone":
 					{
@@ -118,6 +120,25 @@ namespace GameServer
 		static int Score(PlayerRecord p, int mode)
 		{
 			return mode == 1 ? p.PvpXp : mode == 2 ? p.GveCleared : 0;
+		}
+
+		/// <summary>The player's accept-stamina switch as its player_module_status row (player_id|type|int1..int6).</summary>
+		public static JsonObject EpOpenRow(Server s, PlayerRecord p)
+		{
+			return new JsonObject { ["tbl"] = "player_module_status", ["data"] = HttpApi.Row(s, "player_module_status", new Dictionary<string, object> { ["player_id"] = p.Id, ["type"] = 5, ["int1"] = p.EpOpen }) };
+		}
+
+		/// <summary>Sends the player, when connected, its changed rows as a data sync notice (MessageNtf type 4).</summary>
+		static void Notify(Server s, int pid, JsonArray rows)
+		{
+			Connection to;
+			if (s.Online.TryGetValue(pid, out to))
+			{
+				MessageNtf ntf = new MessageNtf();
+				ntf.type = 4;
+				ntf.data = new JsonObject { ["update"] = rows, ["delete"] = new JsonArray() }.ToJsonString();
+				to.Send(5, (int)DataMapping.CMessageNtf, ntf);
+			}
 		}
 
 		/// <summary>The player's player_friend rows (player_id|friend_id|type|ep_time|invite_count|invite_time).</summary>

@@ -17,10 +17,12 @@ namespace GameServer
 	/// <summary>Answers one HTTP request from the server's accounts, players and connected clients.</summary>
 	public static class HttpApi
 	{
-		/// <summary>Error codes: the token names no account, the id no player, the invited friend is not connected.</summary>
+		/// <summary>Error codes: the token names no account, the id no player (the game's), the invited friend is not
+		/// connected, the request is refused (the game's invalid request).</summary>
 		public const int EcBadToken = 1001;
-		public const int EcNoPlayer = 1002;
+		public const int EcNoPlayer = (int)Protocol.error_code.PLAYER_NOT_EXIST;
 		public const int EcOffline = 1003;
+		public const int EcRefused = (int)Protocol.error_code.ILLEGAL_PARAMETERS;
 
 		class Reply
 		{
@@ -140,10 +142,18 @@ namespace GameServer
 				case "/player/list":
 					{
 						JsonArray list = new JsonArray();
+						PlayerRecord me;
 						foreach (string id in (a["ids"] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
 						{
 							PlayerRecord p;
-							if (s.Players.TryGetValue(Int(id), out p)) list.Add(Info(p));
+							if (s.Players.TryGetValue(Int(id), out p))
+							{
+								// ep_time: when the caller last sent this player stamina (its friend row's countdown).
+								JsonObject info = Info(p);
+								long sent;
+								if (s.Players.TryGetValue(self, out me) && me.EpSent.TryGetValue(p.Id, out sent)) info["ep_time"] = sent;
+								list.Add(info);
+							}
 						}
 						return Ok(list);
 					}
@@ -175,10 +185,14 @@ namespace GameServer
 							return Error(ec);
 						}
 						Reply r = Ok(data);
-						if (path == "/friend/request/handle")
+						if (path == "/friend/request/handle" || path == "/friend/ep")
 						{
-							// An accepted request reaches the game as its player_friend row.
+							// An accepted request reaches the game as its player_friend row, a gift as the row's ep_time.
 							r.Sync = new JsonObject { ["update"] = new JsonArray(Friends.Rows(me).Select(row => (JsonNode)new JsonObject { ["tbl"] = "player_friend", ["data"] = Row(s, "player_friend", row) }).ToArray()) };
+						}
+						if (path == "/friend/ep/set")
+						{
+							r.Sync = new JsonObject { ["update"] = new JsonArray(Friends.EpOpenRow(s, me)) };
 						}
 						return r;
 					}
@@ -244,7 +258,7 @@ namespace GameServer
 			// in hand that the hub shows and the sub-weapon that the weapon pages show beside it.
 			foreach (KeyValuePair<string, Dictionary<string, object>> row in new Dictionary<string, Dictionary<string, object>>
 			{
-				["player"] = new Dictionary<string, object> { ["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level, ["ep"] = PlayerRecord.StartEp, ["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now },
+				["player"] = PlayerRow(s, p, now),
 				["user"] = new Dictionary<string, object> { ["id"] = acc.Id },
 				["player_money"] = new Dictionary<string, object> { ["player_id"] = p.Id },
 				["player_force"] = new Dictionary<string, object> { ["player_id"] = p.Id, ["primary"] = p.WeaponRowId, ["secondary"] = p.SubWeaponRowId, ["lv_helmet"] = 1, ["lv_vest"] = 1, ["lv_uniform"] = 1, ["lv_boot"] = 1, ["lv_glove"] = 1 },
@@ -260,10 +274,18 @@ namespace GameServer
 			{
 				update.Add(new JsonObject { ["tbl"] = "player_friend", ["data"] = Row(s, "player_friend", row) });
 			}
+			update.Add(Friends.EpOpenRow(s, p));
 			Reply r = Ok();
 			r.Sync = new JsonObject { ["update"] = update, ["delete"] = new JsonArray() };
 			r.Cookie = new Cookie("pid", p.Id.ToString(), "/");
 			return r;
+		}
+
+		/// <summary>The player's player row: its account, name, level and stamina.</summary>
+		internal static Dictionary<string, object> PlayerRow(Server s, PlayerRecord p, long now)
+		{
+			Account acc = s.Accounts.Values.First(a => a.Id == p.AccountId);
+			return new Dictionary<string, object> { ["id"] = p.Id, ["uid"] = acc.Id, ["gid"] = p.Gid, ["name"] = p.Name, ["level"] = p.Level, ["ep"] = p.Ep, ["token"] = acc.Token, ["create_time"] = now, ["last_login"] = now };
 		}
 
 		/// <summary>A player table's row, its columns in the schema's order (PlayerTableSchame), joined by '|': the
@@ -280,7 +302,7 @@ namespace GameServer
 			// The weapons in hand as the match's icons, the friend list and the co-op room read them.
 			JsonObject weapon = new JsonObject { ["id"] = p.WeaponRowId, ["weapon_id"] = p.Weapon, ["lv"] = 1, ["level"] = 1, ["star"] = 1, ["appraise"] = 1 };
 			JsonObject sub = new JsonObject { ["id"] = p.SubWeaponRowId, ["weapon_id"] = PlayerRecord.StartSubWeapon, ["lv"] = 1, ["level"] = 1, ["star"] = 1, ["appraise"] = 1 };
-			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level, ["icon"] = "", ["primary"] = weapon, ["secondary"] = sub };
+			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level, ["icon"] = "", ["ep"] = p.EpOpen, ["primary"] = weapon, ["secondary"] = sub };
 		}
 
 		/// <summary>Tells the friend (fid) over its TCP session: MessageNtf of the type, its data the invitation.</summary>

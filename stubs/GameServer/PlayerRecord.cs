@@ -11,8 +11,12 @@ namespace GameServer
 		public int Gid;
 		public string Name;
 		public int Level = 1;
-		/// <summary>A new player's stamina (the shipped player's), which a co-op stage's entry costs.</summary>
+		/// <summary>A new player's stamina (the shipped player's), which a co-op stage's entry costs; a friend's gift adds EpGift.</summary>
 		public const int StartEp = 30;
+		public const int EpGift = 1;
+		public int Ep = StartEp;
+		/// <summary>Whether the player accepts stamina from friends (player_module_status type 5, Ep_Open: int1).</summary>
+		public int EpOpen = 1;
 		/// <summary>PVP experience: the score of the pvp rank lists.</summary>
 		public int PvpXp;
 		/// <summary>A new player's weapon in hand (the starting weapon of the shipped player database) and its row id.</summary>
@@ -25,8 +29,7 @@ namespace GameServer
 		/// <summary>Co-op stages cleared: the score of the cooperation rank lists.</summary>
 		public int GveCleared;
 		public readonly HashSet<int> Friends = new HashSet<int>();
-		/// <summary>When stamina was last sent to each friend; stamina gifts not yet collected.</summary>
+		/// <summary>When stamina was last sent to each friend.</summary>
 		public readonly Dictionary<int, long> EpSent = new Dictionary<int, long>();
-		public int EpGifts;
 	}
 }
