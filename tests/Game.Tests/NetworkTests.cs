@@ -445,6 +445,46 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStaminaGiftFromAFriendsRankRowRaisesTheFriendsStaminaAndTheFriendsGiftReachesThePlayer()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				OtherDevice other = new OtherDevice("Other Four");
+				HttpManager.Instance.Send(UIURLDefs.FriendRequest, "post", new Dictionary<string, string> { { "id", other.Pid.ToString() } }, d => { });
+				JsonData requests = null;
+				Until(() => (requests = other.Post("/friend/request/list", "id", "0")["data"]).Count > 0);
+				other.Post("/friend/request/handle", "id", requests[0]["id"].ToString(), "op", "1");
+				try
+				{
+					// The hub's rank panel lists the new friend; its row's button sends the friend stamina.
+					PageManager.Instance.GoPage("MainPage");
+					RankItem1Widget row = null;
+					Until(() => (row = GameObject.Find("MainUIRoot").GetComponentsInChildren<RankItem1Widget>().FirstOrDefault(r => r._name.text == "Other Four")) != null);
+					row.OnClickSend();
+					Until(() => row._timeBg.gameObject.activeSelf);
+					lock (server.Sync)
+					{
+						Assert.Equal(GameServer.PlayerRecord.StartEp + GameServer.PlayerRecord.EpGift, server.Players[other.Pid].Ep);
+					}
+
+					// The friend's gift reaches the connected player's stamina.
+					int ep = UserRoleManager.Instance.userRoleInfo.srvData.ep;
+					other.Post("/friend/ep", "id", Session.Pid.ToString());
+					Until(() => UserRoleManager.Instance.userRoleInfo.srvData.ep == ep + GameServer.PlayerRecord.EpGift);
+				}
+				finally
+				{
+					// The server's player keeps no friend from this test (the friend request test counts its friends).
+					lock (server.Sync)
+					{
+						server.Players[Session.Pid].Friends.Remove(other.Pid);
+					}
+				}
+			}
+		}
+
+		[Fact]
 		public void TheVersionReplyListsTheServersAndTheirTcpRegion()
 		{
 			ServerInfo recommended = LoginManager.Instance.GetServerRecommended();
