@@ -423,6 +423,8 @@ public class LoginManager : MonoBehaviour
 			pi.atServerId = serverId;
 			_players[serverId] = pi;
 			NetworkManager.CreateInstance(serverId, role.id, GetAccountInfo().token);
+			// The friends (the player_friend rows), then the friend rank lists, which the friend and rank pages read.
+			FriendManager.Instance.SyncFrinedList(() => RankManager.Instance.SyncRankFriend(() => EventDispatcher.SendEvent(UIEventKeyDef.UI_RW_Friend_Change), true));
 			if (succ != null) succ();
 		}, (int ec) =>
 		{

@@ -232,6 +232,8 @@ namespace Game.Tests
 			PlayerPrefs.SetInt("TutorialPhase" + created.Id, (int)TutorialPhase.End);
 			Until(() => PageManager.Instance.GetCurPageName() == "GameMainPage");
 			Until(() => NetworkManager.Instance.IsConnect(Sid));
+			// The login's friend and rank requests have answered.
+			Until(() => RankManager.Instance.GetRankListData(RankType.friend, RankListMode.cooperation) != null);
 			return page;
 		}
 
@@ -472,6 +474,14 @@ namespace Game.Tests
 					int ep = UserRoleManager.Instance.userRoleInfo.srvData.ep;
 					other.Post("/friend/ep", "id", Session.Pid.ToString());
 					Until(() => UserRoleManager.Instance.userRoleInfo.srvData.ep == ep + GameServer.PlayerRecord.EpGift);
+
+					// A new login (the game started anew: no player tables, friends or ranks kept) loads the friend, with the
+					// gift's time that its row counts down from, and the friend rank lists.
+					DataStore.Instance.Reset();
+					FriendManager.Instance.Clear();
+					RankManager.Instance.Clear();
+					OnlineStart();
+					Assert.True(FriendManager.Instance.GetFriendInfo(other.Pid).InfoData.ep_time > 0);
 				}
 				finally
 				{
