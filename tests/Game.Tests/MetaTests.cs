@@ -246,7 +246,9 @@ namespace Game.Tests
 				NewbieSignAward day1 = DAO<NewbieSignAward>.GetById(1);
 				T_PlayerMoney before = Session.Money();
 
-				// GameMainPage at login: the operation pop-ups; then the claim button.
+				// GameMainPage at login: the operation pop-ups (over none that another test left, such as the finished
+				// achievements that the hub pops when a test ends on it); then the claim button.
+				Session.ClosePopPages();
 				OperationViewManager.Instance.Clear();
 				OperationViewManager.Instance.PopView();
 				Sign7PopPage page = Assert.IsType<Sign7PopPage>(PageManager.Instance.GetTopStackPopPage());
