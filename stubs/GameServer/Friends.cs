@@ -64,7 +64,7 @@ namespace GameServer
 							self.Friends.Add(r.From);
 							s.Players[r.From].Friends.Add(self.Id);
 							// The requester, when connected, gets its new player_friend rows as a data sync notice.
-							Notify(s, r.From, new JsonArray(Rows(s.Players[r.From]).Select(row => (JsonNode)new JsonObject { ["tbl"] = "player_friend", ["data"] = HttpApi.Row(s, "player_friend", row) }).ToArray()));
+							Notify(s, r.From, Rows(s.Players[r.From]).Select(row => new KeyValuePair<string, Dictionary<string, object>>("player_friend", row)).ToArray());
 						}
 						return new JsonObject();
 					}
@@ -90,7 +90,7 @@ namespace GameServer
 						self.EpSent[id] = now;
 						to.Ep += PlayerRecord.EpGift;
 						// The friend, when connected, gets its player row (its stamina) as a data sync notice.
-						Notify(s, to.Id, new JsonArray(new JsonObject { ["tbl"] = "player", ["data"] = HttpApi.Row(s, "player", HttpApi.PlayerRow(s, to, now)) }));
+						Notify(s, to.Id, new KeyValuePair<string, Dictionary<string, object>>("player", HttpApi.PlayerRow(s, to, now)));
 						return new JsonObject { ["id"] = id, ["time"] = now };
 					}
 				case "/friend/ep/set":
@@ -129,15 +129,12 @@ namespace GameServer
 		}
 
 		/// <summary>Sends the player, when connected, its changed rows as a data sync notice (MessageNtf type 4).</summary>
-		static void Notify(Server s, int pid, JsonArray rows)
+		static void Notify(Server s, int pid, params KeyValuePair<string, Dictionary<string, object>>[] rows)
 		{
 			Connection to;
 			if (s.Online.TryGetValue(pid, out to))
 			{
-				MessageNtf ntf = new MessageNtf();
-				ntf.type = 4;
-				ntf.data = new JsonObject { ["update"] = rows, ["delete"] = new JsonArray() }.ToJsonString();
-				to.Send(5, (int)DataMapping.CMessageNtf, ntf);
+				HttpApi.SyncRows(s, to, rows);
 			}
 		}
 
