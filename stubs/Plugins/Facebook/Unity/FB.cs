@@ -18,12 +18,18 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<IResult> callback)
 		{
-			FBAnswers.Add(() => callback?.Invoke(new FBResult { Cancelled = true }));
+			Later(() => callback?.Invoke(new FBResult { Cancelled = true }));
 		}
 
 		public static void API(string query, HttpMethod method, Action<IGraphResult> callback)
 		{
-			FBAnswers.Add(() => callback?.Invoke(new FBResult { Cancelled = true }));
+			Later(() => callback?.Invoke(new FBResult { Cancelled = true }));
+		}
+
+		/// <summary>Runs the answer once, on a frame after this one (the plugins' kept frame loop).</summary>
+		static void Later(Action answer)
+		{
+			DG.Tweening.TweenRunner.Add(dt => { answer(); return false; });
 		}
 
 		public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, Action<IShareResult> callback)
