@@ -461,6 +461,16 @@ namespace Game.Tests
 			});
 		}
 
+		/// <summary>Starts chapter 1's stage N as its stage page does: its sub level selected, the page's battle button.</summary>
+		static void GoBattle(int stage)
+		{
+			GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
+			SectionManager.Instance.SetSubLevelId(11000 + 10 * stage);
+			PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, stage, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
+			Frames(2);
+			Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+		}
+
 		/// <summary>
 		/// Chapter 1's boss stage (1-9) as its stage page starts it: Level_1_9's level config (the rows of its resource
 		/// path) spawns Mr J, and the God button's kill of him wins the stage, booked once.
@@ -470,11 +480,7 @@ namespace Game.Tests
 		{
 			AfterTheTutorials(() =>
 			{
-				GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
-				SectionManager.Instance.SetSubLevelId(11090);
-				PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, 9, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
-				Frames(2);
-				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				GoBattle(9);
 				AIBoss_MrJ boss = null;
 				for (int i = 0; i < 300 && (boss == null || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
 				{
@@ -513,11 +519,7 @@ namespace Game.Tests
 		{
 			AfterTheTutorials(() =>
 			{
-				GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
-				SectionManager.Instance.SetSubLevelId(11010);
-				PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, 1, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
-				Frames(2);
-				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+				GoBattle(1);
 				Frames(1);
 				ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
 				if (story != null)
