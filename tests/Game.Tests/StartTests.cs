@@ -337,19 +337,7 @@ namespace Game.Tests
 				Root.GetComponentInChildren<SurvivalModePage>().AttackBtnClicked();
 				Frames(2);
 				Assert.Equal(11010, SectionManager.Instance.CurLevelId);
-				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
-				Frames(1);
-				// A chapter's first stage tells its story first; the player taps through it.
-				ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
-				if (story != null)
-				{
-					story.OnClickEvent(null);
-				}
-				// The wave comes out, and the battle's indicator shows once the player has reached cover.
-				for (int i = 0; i < 200 && (Pawn.AlivedPawns.Count == 0 || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
-				{
-					Frames(1);
-				}
+				IntoBattle();
 				Assert.Equal("Level_1_1", Engine.ActiveScene);
 				ActionController player = ActorManager.Instance.LocalPlayer;
 				Assert.Equal("Soldier", player.name);
@@ -461,14 +449,30 @@ namespace Game.Tests
 			});
 		}
 
-		/// <summary>Starts chapter 1's stage N as its stage page does: its sub level selected, the page's battle button.</summary>
-		static void GoBattle(int stage)
+		/// <summary>Opens chapter 1's stage N's page as the stage list does: its sub level selected.</summary>
+		static void OpenStagePage(int stage)
 		{
 			GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
 			SectionManager.Instance.SetSubLevelId(11000 + 10 * stage);
 			PageManager.Instance.GoPage("WeaponReplace", new StageSelect(1, ChapterType.Normal, stage, LevelType.Normal), GlobalMiscData.GameMode.SinglePVE);
 			Frames(2);
+		}
+
+		/// <summary>The stage page's battle button, the chapter's story tapped through (a chapter's first stage tells it
+		/// first), and frames until the wave is out and the player has reached cover (the battle's indicator shows).</summary>
+		static void IntoBattle()
+		{
 			Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
+			Frames(1);
+			ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
+			if (story != null)
+			{
+				story.OnClickEvent(null);
+			}
+			for (int i = 0; i < 200 && (Pawn.AlivedPawns.Count == 0 || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
+			{
+				Frames(1);
+			}
 		}
 
 		/// <summary>
@@ -480,7 +484,8 @@ namespace Game.Tests
 		{
 			AfterTheTutorials(() =>
 			{
-				GoBattle(9);
+				OpenStagePage(9);
+				Root.GetComponentInChildren<WeaponReplace>().GoBattleBtn();
 				AIBoss_MrJ boss = null;
 				for (int i = 0; i < 300 && (boss == null || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
 				{
@@ -519,17 +524,8 @@ namespace Game.Tests
 		{
 			AfterTheTutorials(() =>
 			{
-				GoBattle(1);
-				Frames(1);
-				ChapterStoryPopPage story = UnityEngine.Object.FindObjectOfType<ChapterStoryPopPage>();
-				if (story != null)
-				{
-					story.OnClickEvent(null);
-				}
-				for (int i = 0; i < 200 && (Pawn.AlivedPawns.Count == 0 || !PVEUIManager.Instance.indicator.gameObject.activeInHierarchy); i++)
-				{
-					Frames(1);
-				}
+				OpenStagePage(1);
+				IntoBattle();
 				AIPlayerBase player = (AIPlayerBase)ActorManager.Instance.LocalPlayer._aiAgent;
 				Bunker first = player.CurrentBunker;
 				Bunker next = first._rightBunker;
