@@ -324,7 +324,7 @@ namespace GameServer
 			// The weapons in hand as the match's icons, the friend list and the co-op room read them.
 			JsonObject weapon = new JsonObject { ["id"] = p.WeaponRowId, ["weapon_id"] = p.Weapon, ["lv"] = 1, ["level"] = 1, ["star"] = 1, ["appraise"] = 1 };
 			JsonObject sub = new JsonObject { ["id"] = p.SubWeaponRowId, ["weapon_id"] = PlayerRecord.StartSubWeapon, ["lv"] = 1, ["level"] = 1, ["star"] = 1, ["appraise"] = 1 };
-			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level, ["icon"] = "", ["ep"] = p.EpOpen, ["primary"] = weapon, ["secondary"] = sub };
+			return new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["level"] = p.Level, ["icon"] = "", ["prl"] = p.PvpRank, ["ep"] = p.EpOpen, ["primary"] = weapon, ["secondary"] = sub };
 		}
 
 		/// <summary>Tells the friend (fid) over its TCP session: MessageNtf of the type, its data the invitation.</summary>
