@@ -441,6 +441,8 @@ namespace Game.Tests
 				request.OnClickAgree();
 				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null);
 				Assert.Equal("Other Two", FriendManager.Instance.GetFriendInfo(other.Pid).InfoData.name);
+				// Its pvp level (a PvpRankLevel id), which its rank row names before the score.
+				Assert.Equal(1, FriendManager.Instance.GetFriendInfo(other.Pid).InfoData.prl);
 
 				// Both players' pvp scores, in the player's friend rank list and in the friend's.
 				bool synced = false;
