@@ -116,9 +116,10 @@ namespace GameServer
 		static void Give(Server s, Connection member, PlayerRecord p, List<MatchGveLootItem> items)
 		{
 			List<KeyValuePair<string, Dictionary<string, object>>> rows = new List<KeyValuePair<string, Dictionary<string, object>>>();
+			List<Dictionary<string, object>> props = GameData.Rows(s.AssetsDir, "Props");
 			foreach (MatchGveLootItem item in items)
 			{
-				Dictionary<string, object> prop = GameData.Rows(s.AssetsDir, "Props").Find(r => (long)r["id"] == item.itemId);
+				Dictionary<string, object> prop = props.Find(r => (long)r["id"] == item.itemId);
 				if (item.itemId == 1000 || item.itemId == 1001)
 				{
 					p.Gold += item.itemId == 1000 ? item.itemCount : 0;

@@ -299,11 +299,13 @@ namespace GameServer
 			Broadcast((int)DataMapping.CMatchEventNtf, Event(0, EventMapping.CEventGameover, score[winSide], deadId));
 			// Each player's match goes into its player_pvp_rank row (a bot's into a new player's).
 			Dictionary<Actor, PlayerRecord> recs = new Dictionary<Actor, PlayerRecord>();
+			List<Dictionary<string, object>> pvp = GameData.Rows(server.AssetsDir, "PvpRankLevel").OrderBy(r => (long)r["id"]).ToList();
+			List<Dictionary<string, object>> army = GameData.Rows(server.AssetsDir, "ArmyRankLevel").OrderBy(r => (long)r["id"]).ToList();
 			foreach (Actor p in actors)
 			{
 				PlayerRecord rec;
 				recs[p] = p.Pid != 0 && server.Players.TryGetValue(p.Pid, out rec) ? rec : new PlayerRecord();
-				Rank(recs[p], p, p.Side == winSide);
+				Rank(recs[p], p, p.Side == winSide, pvp, army);
 			}
 			foreach (Actor a in actors.Where(x => x.Conn != null))
 			{
@@ -341,11 +343,9 @@ namespace GameServer
 
 		/// <summary>The match in the player's row, by the rank tables the pages read: its kills add to the pvp score (a
 		/// score of 0 counting as the first PvpRankLevel's, as the client reads it) and to the rank experience (as many
-		/// each as the result page's kill line counts); each level is the last row whose score (xp) that reaches.</summary>
-		void Rank(PlayerRecord rec, Actor a, bool won)
+		/// each as the result page's kill line counts); each level is the last row (pvp: PvpRankLevel, army: ArmyRankLevel, by id) whose score (xp) that reaches.</summary>
+		static void Rank(PlayerRecord rec, Actor a, bool won, List<Dictionary<string, object>> pvp, List<Dictionary<string, object>> army)
 		{
-			List<Dictionary<string, object>> pvp = GameData.Rows(server.AssetsDir, "PvpRankLevel").OrderBy(r => (long)r["id"]).ToList();
-			List<Dictionary<string, object>> army = GameData.Rows(server.AssetsDir, "ArmyRankLevel").OrderBy(r => (long)r["id"]).ToList();
 			rec.PvpXp = (rec.PvpXp == 0 ? (int)(long)pvp[0]["score"] : rec.PvpXp) + a.Kills;
 			rec.PvpRank = (int)(long)(pvp.LastOrDefault(r => (long)r["score"] <= rec.PvpXp) ?? pvp[0])["id"];
 			rec.RankXp += a.Kills * RankXpPerKill;
