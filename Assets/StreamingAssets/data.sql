@@ -155,7 +155,7 @@ INSERT INTO EquipmentLevel (id, user_type, type, lv, hp, def, crit, reload_speed
 INSERT INTO EquipmentLevel (id, user_type, type, lv, hp, def, crit, reload_speed, prop_cold, prop_strength, move_speed, hit_ratio, hurt_avoid, atk_interval) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 99) SELECT 200000 + (i / 20 + 1) * 1000 + i % 20 + 11, 2, i / 20 + 1, i % 20 + 11, 20 * (i % 20 + 11), 0.01 * (i % 20 + 11), 0.002 * (i % 20 + 11), 0.01 * (i % 20 + 11), 0.01 * (i % 20 + 11), i % 20 + 11, 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11), 0.005 * (i % 20 + 11) FROM n;
 
 -- Mercenaries.
-INSERT INTO LansquenetInfo (id, name, status, lans_type, weapon_type, star_max, hp, hp_growth, atk, atk_factor, def, crit, dodge, hit_ratio, move_speed, reload_speed, atk_interval, aim_time, stop_fire, avoid_skill) VALUES (2001, 'lansq_2001', 1, 1, 1, 5, 800, 40, 50, 1, 0.05, 0.05, 0.05, 0.8, 1, 1, 1, 1, 1, 0);
+INSERT INTO LansquenetInfo (id, name, skill_name, skill_desc, status, lans_type, weapon_type, star_max, hp, hp_growth, atk, atk_factor, def, crit, dodge, hit_ratio, move_speed, reload_speed, atk_interval, aim_time, stop_fire, avoid_skill) VALUES (2001, 'lansq_2001', 'lansq_2001_skill', 'lansq_2001_skill_desc', 1, 1, 1, 5, 800, 40, 50, 1, 0.05, 0.05, 0.05, 0.8, 1, 1, 1, 1, 1, 0);
 INSERT INTO LansquenetUpgrade (id, exp, total_exp, diamond) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 30) SELECT i, 100 * i, 50 * i * (i - 1), i FROM n;
 INSERT INTO LansquenetStarUpgrade (id, need_lv_max, star_color, need_mat_star, need_mat_num, cost_diamond, cost_gold) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 6 * i, i, i, i, 10 * i, 1000 * i FROM n;
 INSERT INTO LansquenetStarLv (id, lan_id, star_lv, growth_factor, hp, def, crit, hit_ratio, hurt_avoid, move_speed, reload_speed, atk_interval, skill_avoid) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT 200100 + i, 2001, i, i, 100 * i, 0.01 * i, 0.01 * i, 0.01 * i, 0.01 * i, 0, 0, 0, 0 FROM n;
@@ -257,7 +257,8 @@ INSERT INTO NewbieSignAward (id, item1_id, item1_num, item2_id, item2_num) WITH 
 INSERT INTO PvpBalance (id, hp_base, hp_factor, type_1, type_2, type_3, type_4, quality_1, quality_2, quality_3, quality_4, quality_5) VALUES (1, 100, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 INSERT INTO PvpRankLevel (id, score, ladder_xp_limit, rank_xp_limit, pvpgold_match_limit, reward_match_limit, name) VALUES (1, 1000, 100, 100, 10, 10, 'pvp_rank_1'), (2, 1500, 100, 100, 10, 10, 'pvp_rank_2');
 INSERT INTO ArmyRankLevel (id, xp, name) VALUES (1, 100, 'army_rank_1'), (2, 300, 'army_rank_2');
-INSERT INTO LeveLScore (id, iSoldierLevel, fKilledScore, fShootHeadScore, fMultiKilledScore) VALUES (1, 1, 10, 20, 15);
+-- A kill's score by the victim's level: a bot's own level (BotBase.iLevel, 1 or 2) or, in the challenge, its round's grade (1 to 4).
+INSERT INTO LeveLScore (id, iSoldierLevel, fKilledScore, fShootHeadScore, fMultiKilledScore) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, i, 10 * i, 20 * i, 15 * i FROM n;
 INSERT INTO ChallengeDropCfg (id, fProbability, iDropTypeNum, iItemType1, iItemID1, iRevID1, iItemWeight1) VALUES (1, 0.5, 1, 1, 3011, 0, 1);
 -- Tasks: daily challenge tasks (kill 3, a combo of 5 in survival) and the first main task; sign-in: one reward a day of every month.
 INSERT INTO DailyTask (id, type, series, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1, 38, 1, 'task_daily_1', 'task_daily_1_desc', 'task_daily', 3, 1, 1000, 0, 100), (2, 33, 1, 'task_daily_2', 'task_daily_2_desc', 'task_daily', 5, 1, 1000, 0, 200);

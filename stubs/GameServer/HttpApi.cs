@@ -19,9 +19,9 @@ namespace GameServer
 	{
 		/// <summary>Error codes: the token names no account, the id no player (the game's), the invited friend is not
 		/// connected, the request is refused (the game's invalid request).</summary>
-		public const int EcBadToken = 1001;
+		public const int EcBadToken = 1;
 		public const int EcNoPlayer = (int)Protocol.error_code.PLAYER_NOT_EXIST;
-		public const int EcOffline = 1003;
+		public const int EcOffline = 1005;
 		public const int EcRefused = (int)Protocol.error_code.ILLEGAL_PARAMETERS;
 
 		class Reply

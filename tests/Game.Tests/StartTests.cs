@@ -344,7 +344,11 @@ namespace Game.Tests
 				Assert.Equal(player.ConfigData.hp, player._hitPoint.Value);
 				// The mercenary in the team's first slot, whose squad skill is passive, gives the player its armor buff.
 				UserRoleInfo role = UserRoleManager.Instance.userRoleInfo;
-				Assert.Equal(role.roleAttr.defense + StorageManager.Instance.GetLansquenetData(role.srvData.slots[0]).lansSkill.param1, player.ConfigData.armor);
+				LansquenetRoleInfo hawk = StorageManager.Instance.GetLansquenetData(role.srvData.slots[0]);
+				Assert.Equal(role.roleAttr.defense + hawk.lansSkill.param1, player.ConfigData.armor);
+				// The mercenary, a teammate too, gets it on his own.
+				Pawn mercenary = UnityEngine.Object.FindObjectOfType<LansquenetAgent>().AcOwner;
+				Assert.Equal(hawk.roleAttr.defense + hawk.lansSkill.param1, mercenary.ConfigData.armor);
 				Assert.NotEmpty(Pawn.AlivedPawns);
 				// The stage page's energy kit (WeaponReplace.AddEnergy) used once: the stage end takes it from the stock
 				// it books it under (PVEGameManager.GetPropsParamString), and stores the score the win page shows.
@@ -859,8 +863,28 @@ namespace Game.Tests
 				Assert.NotEqual(player, ActorManager.Instance.LocalPlayer);
 				Assert.NotEmpty(Pawn.AlivedPawns);
 
-				// An enemy's hits kill the player: the revival page asks the price of the run's first revival.
+				// A kill in the second round scores by the round's grade (a headshot's kill and head scores) and counts
+				// toward the daily task.
 				player = ActorManager.Instance.LocalPlayer;
+				gun = player._aiAgent._weaponManager.MasterWeapon;
+				Pawn victim = Pawn.AlivedPawns[0];
+				Assert.Equal(2, victim.ConfigData.level);
+				LeveLScore row = DAO<LeveLScore>.GetById(2);
+				int expected = ChallengeBattleDataManager.Instance.TotalScore + (int)(row.fKilledScore * victim.ConfigData.rewardScoreFactor + row.fShootHeadScore * victim.ConfigData.rewardScoreFactor);
+				Collider victimHead = victim.transform.Find("Head").GetComponent<Collider>();
+				for (int i = 0; i < 100 && Pawn.AlivedPawns.Contains(victim); i++)
+				{
+					gun.OnHitPawn(new RaycastHit { collider = victimHead, distance = 10, point = victimHead.transform.position }, Vector3.forward, false);
+					Frames(1);
+				}
+				Assert.Equal(expected, ChallengeBattleDataManager.Instance.TotalScore);
+				Assert.Equal(3, (int)Session.Row("player_daily_task", "player_id=? and task_id=1", Session.Pid)["param1"]);
+				for (int i = 0; i < 900 && Pawn.AlivedPawns.Count == 0; i++)
+				{
+					Frames(1);
+				}
+
+				// An enemy's hits kill the player: the revival page asks the price of the run's first revival.
 				Pawn enemy = Pawn.AlivedPawns[0];
 				RevivalPage revival = PVEUIManager.Instance.gameObject.GetComponentInChildren<RevivalPage>(true);
 				player._aiAgent.OnHit(enemy, player.ConfigData.hp * 100f, player.transform.position, Vector3.forward);
