@@ -66,9 +66,9 @@ public class UpgradeSuccessPopPage : PopPageBase
         {
             WeaponData wd = StorageManager.Instance.GetWeaponData(_id);
 
-            // Hands control to the weapon tutorial only while the tutorial phase is at most 60 and
-            // the weapon has just reached its current star's level cap.
-            if ((int)GlobalMiscData.TutorialPhase <= 60 && wd.Level == wd.GetCurStarMaxLv())
+            // Hands control to the weapon tutorial only while the tutorials are not over (End is 60)
+            // and the weapon has just reached its current star's level cap.
+            if ((int)GlobalMiscData.TutorialPhase < 60 && wd.Level == wd.GetCurStarMaxLv())
             {
                 TutorialManager.CreateUITutorial();
                 // The phase must be set before the checks below, since the else branch tests for
