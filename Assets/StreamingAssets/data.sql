@@ -130,7 +130,8 @@ INSERT INTO WeaponBulletInfo (id, head_scale, head_scale_crit, chest_scale, ches
  (120101, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 40, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1);
 INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 2, 4, 4 * i, 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
 INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 2, 1, i FROM n;
-INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 50) SELECT i, i, 100 * i, 50 * i * (i + 1) FROM n;
+-- A level's acc_exp is the exp gathered before it (WeaponData adds a level's own exp to it; auto-fill tops up to the star's top level).
+INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 50) SELECT i, i, 100 * i, 50 * i * (i - 1) FROM n;
 INSERT INTO WeaponAppraise (id, appraise, appraise_ratio, decrease_Maxstar, fire_factor, hurt_factor) VALUES (1, 'B', 1, 0, 0, 1), (2, 'A', 1.2, 0, 10, 1.1);
 INSERT INTO WeaponWidgetUpgrade (id, type, wtype, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 60) SELECT 100000 + i, (i - 1) / 10 + 1, 1, (i - 1) % 10 + 1, 100 * ((i - 1) % 10 + 1), 1, 5001 FROM n;
 INSERT INTO StoreWeaponPreview (id, color, weapon_id) VALUES (1, 2, 101001), (2, 2, 101002);

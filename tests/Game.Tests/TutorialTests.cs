@@ -439,7 +439,7 @@ namespace Game.Tests
 				.ToDictionary(t => t, t => DataStore.Instance.Query("select * from " + t + " where player_id=?", Session.Pid));
 			DBManager.Instance.executeUpdate("update player_achivement set status=1 where player_id=? and status=2", Session.Pid);
 			int rifle = (int)Session.Row("player_weapon", "player_id=? and weapon_id=101002 and equiped=0", Session.Pid)["id"];
-			// Weapon cards for the star's top level (5500 exp).
+			// Weapon cards for the star's top level (4500 exp).
 			Dictionary<string, object> cards = Session.Row("player_consumable", "player_id=? and prop_id=3101", Session.Pid);
 			cards["count"] = 60;
 			Session.Sync("player_consumable", cards);

@@ -68,7 +68,7 @@ UPDATE player_lansq_force SET "primary" = 4, secondary = 5 WHERE player_lansq_id
 -- (TutorialWeaponSelect) has the player pick and equip it.
 INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (6, 39, 101002, 1011, 0);
 -- The weapon upgrade tutorial that follows (TutorialUpgradeWeapon): one auto-fill of weapon cards takes the rifle to its
--- star's top level (10, 5500 exp: 55 cards), and its star-up takes two more rifles of the same kind.
+-- star's top level (10, 4500 exp: 45 cards), and its star-up takes two more rifles of the same kind.
 UPDATE player_consumable SET count = 60 WHERE player_id = 39 AND prop_id = 3101;
 INSERT INTO player_weapon (id, player_id, weapon_id, rev_id, equiped) VALUES (7, 39, 101002, 1011, 0), (8, 39, 101002, 1011, 0);
 COMMIT;
