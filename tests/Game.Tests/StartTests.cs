@@ -243,6 +243,54 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A finished player's weapon levelled to its star's top level: the success page's close leaves the tutorials
+		/// over and the upgrade page open (no weapon tutorial starts).</summary>
+		[Fact]
+		public void LevelUpToTheStarsTopLevelStartsNoTutorialOnceTheyAreOver()
+		{
+			Hub();
+			object won = Session.Row("player_stage_level", "player_id=? and stage_level_id=?", Session.Pid, 11020)?["status"];
+			Session.SetStageStatus(11020, 1);
+			Dictionary<string, List<Dictionary<string, object>>> kept = new[] { "player_weapon", "player_consumable", "player_money" }
+				.ToDictionary(t => t, t => DataStore.Instance.Query("select * from " + t + " where player_id=?", Session.Pid));
+			int rifle = (int)Session.Row("player_weapon", "player_id=? and weapon_id=101002 and equiped=0", Session.Pid)["id"];
+			Dictionary<string, object> cards = Session.Row("player_consumable", "player_id=? and prop_id=3101", Session.Pid);
+			cards["count"] = 60;
+			Session.Sync("player_consumable", cards);
+			try
+			{
+				PageManager.Instance.GoPage("WeaponInfoPage", rifle, true);
+				Frames(2);
+				Root.GetComponentInChildren<WeaponInfoPage>().OnClickUpgrade();
+				Frames(2);
+				UpgradeWidget widget = Root.GetComponentInChildren<UpgradeWidget>();
+				widget.OnClickAddFull();
+				widget.OnClickUpgrade();
+				UpgradeSuccessPopPage success = null;
+				for (int i = 0; i < 400 && success == null; i++)
+				{
+					Frames(1);
+					success = Root.GetComponentInChildren<UpgradeSuccessPopPage>();
+				}
+				Assert.Equal(StorageManager.Instance.GetWeaponData(rifle).GetCurStarMaxLv(), StorageManager.Instance.GetWeaponData(rifle).Level);
+				success.OnClose();
+				Frames(2);
+				Assert.Equal(TutorialPhase.End, GlobalMiscData.TutorialPhase);
+				Assert.Equal("WeaponUpgradePage", PageManager.Instance.GetCurPageName());
+			}
+			finally
+			{
+				foreach (KeyValuePair<string, List<Dictionary<string, object>>> tbl in kept)
+				{
+					foreach (Dictionary<string, object> row in tbl.Value)
+					{
+						Session.Sync(tbl.Key, row);
+					}
+				}
+				Session.SetStageStatus(11020, won == null ? 0 : (int)won);
+			}
+		}
+
 		/// <summary>MainPage's events button: a first-week account's tabs (as loaded at login), the sign-in tab's button
 		/// opens the sign-in, the lasting event's first mission goes to the campaign (their EventGoType).</summary>
 		[Fact]
