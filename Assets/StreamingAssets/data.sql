@@ -117,10 +117,10 @@ INSERT INTO PropsRev (id, star, appraise, level, widget_level) VALUES (1011, 1, 
 INSERT INTO FragmentCompose (id, source_id, target_id, rev_id, count) VALUES (1, 4001, 101001, 1011, 10);
 
 -- Weapons and skills.
-INSERT INTO WeaponInfo (id, name, status, type, s_type, type_desc, prefab_name, appraise, star_max, weapon_lv_max, hurt, hurt_growth, part_hurt_growth, fire, fire_ratio, fire_speed, fire_speed_growth, fire_range, fire_range_growth, clip, clip_growth, buts_per_fire, reload_time, reload_growth, crit, crit_growth, accurate, accurate_growth, penetrate, penetrate_growth, recoil, recoil_growth) VALUES
- (101001, 'weapon_101001', 1, 1, 1, 'type_desc_1', 'm4', 'B', 5, 50, 30, 2, 1, 100, 0.1, 8, 0.1, 60, 1, 30, 0.5, 1, 2, -0.01, 0.05, 0.001, 0.8, 0.002, 0.1, 0.001, 1, -0.01),
- (101002, 'weapon_101002', 1, 1, 1, 'type_desc_1', 'ak', 'B', 5, 50, 34, 2, 1, 110, 0.1, 7, 0.1, 60, 1, 30, 0.5, 1, 2, -0.01, 0.05, 0.001, 0.75, 0.002, 0.1, 0.001, 1.2, -0.01),
- (1201, 'skill_1201', 0, 7, 1, 'type_desc_7', 'grenade_launcher', 'B', 5, 50, 200, 10, 5, 50, 0.1, 1, 0, 40, 0, 1, 0, 1, 5, 0, 0, 0, 1, 0, 0, 0, 0, 0);
+INSERT INTO WeaponInfo (id, name, "desc", status, type, s_type, type_desc, prefab_name, appraise, star_max, weapon_lv_max, hurt, hurt_growth, part_hurt_growth, fire, fire_ratio, fire_speed, fire_speed_growth, fire_range, fire_range_growth, clip, clip_growth, buts_per_fire, reload_time, reload_growth, crit, crit_growth, accurate, accurate_growth, penetrate, penetrate_growth, recoil, recoil_growth) VALUES
+ (101001, 'weapon_101001', 'weapon_101001_desc', 1, 1, 1, 'type_desc_1', 'm4', 'B', 5, 50, 30, 2, 1, 100, 0.1, 8, 0.1, 60, 1, 30, 0.5, 1, 2, -0.01, 0.05, 0.001, 0.8, 0.002, 0.1, 0.001, 1, -0.01),
+ (101002, 'weapon_101002', 'weapon_101002_desc', 1, 1, 1, 'type_desc_1', 'ak', 'B', 5, 50, 34, 2, 1, 110, 0.1, 7, 0.1, 60, 1, 30, 0.5, 1, 2, -0.01, 0.05, 0.001, 0.75, 0.002, 0.1, 0.001, 1.2, -0.01),
+ (1201, 'skill_1201', 'skill_1201_desc', 0, 7, 1, 'type_desc_7', 'grenade_launcher', 'B', 5, 50, 200, 10, 5, 50, 0.1, 1, 0, 40, 0, 1, 0, 1, 5, 0, 0, 0, 1, 0, 0, 0, 0, 0);
 -- Full damage up to max_hurt_range, falling to range_atten_factor at min_hurt_range and beyond (WeaponAttackInfo.GetHurtInfo);
 -- a rifle hit pays 25 x its part's scale x 40 energy (ten chest hits fill the RPG's 10000); accuracy, crosshair and recoil
 -- as CrossAndKickInfo's defaults.
@@ -226,8 +226,8 @@ INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp,
  (1103003, 11030, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (1103004, 11030, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
--- Challenge (survival): four rounds over one level.
-INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
+-- Challenge (survival): rounds over one level, more than a run reaches; a round's grade (its bots' level) is its number.
+INSERT INTO Challenge (id, chlg_gold, gold, grade, level_1, chance_1, special_1) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 1000) SELECT i, 10 * i, 100 * i, i, 1, 100, 0 FROM n;
 INSERT INTO ChallengeLevel (id, scene_id, lv_bunker, levelType, duration_factor, min_duration, max_duration, pkg1, scenename) VALUES (1, 1, 1, 1, 1, 60, 300, 9101, 'Challenge_1');
 -- The challenge level's bunkers (lv_bunker 1) and its stage results: clearing the wave wins (ctype 1), death loses (ctype 2).
 INSERT INTO BunkerConfig (id, iPlayerBunkerHP, iEnemyBunkerHP, iBarrelHP, iBarrelDemage) VALUES (1, 1000, 1000, 100, 200);
@@ -258,8 +258,8 @@ INSERT INTO NewbieSignAward (id, item1_id, item1_num, item2_id, item2_num) WITH 
 INSERT INTO PvpBalance (id, hp_base, hp_factor, type_1, type_2, type_3, type_4, quality_1, quality_2, quality_3, quality_4, quality_5) VALUES (1, 100, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 INSERT INTO PvpRankLevel (id, score, ladder_xp_limit, rank_xp_limit, pvpgold_match_limit, reward_match_limit, name) VALUES (1, 1000, 100, 100, 10, 10, 'pvp_rank_1'), (2, 1500, 100, 100, 10, 10, 'pvp_rank_2');
 INSERT INTO ArmyRankLevel (id, xp, name) VALUES (1, 100, 'army_rank_1'), (2, 300, 'army_rank_2');
--- A kill's score by the victim's level: a bot's own level (BotBase.iLevel, 1 or 2) or, in the challenge, its round's grade (1 to 4).
-INSERT INTO LeveLScore (id, iSoldierLevel, fKilledScore, fShootHeadScore, fMultiKilledScore) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4) SELECT i, i, 10 * i, 20 * i, 15 * i FROM n;
+-- A kill's score by the victim's level: a bot's own level (BotBase.iLevel, 1 or 2) or, in the challenge, its round's grade (1 to 1000).
+INSERT INTO LeveLScore (id, iSoldierLevel, fKilledScore, fShootHeadScore, fMultiKilledScore) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 1000) SELECT i, i, 10 * i, 20 * i, 15 * i FROM n;
 INSERT INTO ChallengeDropCfg (id, fProbability, iDropTypeNum, iItemType1, iItemID1, iRevID1, iItemWeight1) VALUES (1, 0.5, 1, 1, 3011, 0, 1);
 -- Tasks: daily challenge tasks (kill 3, a combo of 5 in survival) and the first main task; sign-in: one reward a day of every month.
 INSERT INTO DailyTask (id, type, series, name, description, icon, param1, award_count, item1_id, item1_rev_id, item1_num) VALUES (1, 38, 1, 'task_daily_1', 'task_daily_1_desc', 'task_daily', 3, 1, 1000, 0, 100), (2, 33, 1, 'task_daily_2', 'task_daily_2_desc', 'task_daily', 5, 1, 1000, 0, 200);

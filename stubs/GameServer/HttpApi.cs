@@ -349,7 +349,7 @@ namespace GameServer
 			ntf.type = type;
 			ntf.data = invite.ToJsonString();
 			to.Send(5, (int)DataMapping.CMessageNtf, ntf);
-			return Ok();
+			return Ok(invite);
 		}
 	}
 }
