@@ -351,15 +351,22 @@ namespace Game.Tests
 			/// accept does through GVERoomManager.</summary>
 			public System.Net.Sockets.TcpClient JoinRoom(int roomId)
 			{
-				System.Net.Sockets.TcpClient tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.TcpPort);
+				System.Net.Sockets.TcpClient tcp = Connect();
 				MatchJoinRoomReq join = new MatchJoinRoomReq();
 				join.id = Pid;
 				join.token = "token";
 				join.roomId = roomId;
+				Send(tcp, 2, (int)DataMapping.CMatchJoinRoomReq, join);
+				return tcp;
+			}
+
+			/// <summary>This device's TCP session, authenticated: the player is online.</summary>
+			public System.Net.Sockets.TcpClient Connect()
+			{
+				System.Net.Sockets.TcpClient tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.TcpPort);
 				AuthReq auth = new AuthReq();
 				auth.id = Pid;
 				Send(tcp, 0, (int)DataMapping.CAuthReq, auth);
-				Send(tcp, 2, (int)DataMapping.CMatchJoinRoomReq, join);
 				return tcp;
 			}
 
@@ -417,6 +424,51 @@ namespace Game.Tests
 					GVERoomManager.Instance.LeaveRoom();
 					// The weapon setup the prepare opens selects its stage's level.
 					SectionManager.Instance.SetSubLevelId(levelId);
+				}
+			}
+		}
+
+		[Fact]
+		public void AnOnlineFriendInvitedFromThePvpRoomIsMarkedInvitedAndNotAskedAgainWithinTheCooldown()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				GameObject root = GameObject.Find("MainUIRoot");
+				// A friend (its request agreed, as the friend page's row agrees it) with its session open.
+				OtherDevice other = new OtherDevice("Other Four");
+				other.Post("/friend/request", "id", Session.Pid.ToString());
+				int request;
+				lock (server.Sync)
+				{
+					request = server.FriendRequests.Single(r => r.From == other.Pid).Id;
+				}
+				bool agreed = false;
+				HttpManager.Instance.SendPopError(UIURLDefs.FriendRequestHandle, "post", new Dictionary<string, string> { { "id", request.ToString() }, { "op", "1" } },
+					data => FriendManager.Instance.SyncFrinedList(() => agreed = true));
+				Until(() => agreed);
+				using (other.Connect())
+				{
+					Until(() => { lock (server.Sync) { return server.Online.ContainsKey(other.Pid); } });
+					RoomManager.Instance.SendCreateRoomInvite(RoomMode.RoomMode_1v1, Session.Pid);
+					Until(() => PageManager.Instance.GetCurPageName() == "PvpRoomPage");
+					PvpRoomPage page = root.GetComponentInChildren<PvpRoomPage>();
+					try
+					{
+						// The room's empty seat lists the online friends; the friend's row sends the invitation.
+						page._player2.OnClickInvite();
+						PvpInviteFriendItemWidget row = null;
+						Until(() => (row = UnityEngine.Object.FindObjectOfType<PvpInviteFriendItemWidget>()) != null);
+						row.OnClickInvite();
+						Until(() => row._cancelBtn.gameObject.activeSelf);
+						Assert.False(row._inviteBtn.gameObject.activeSelf);
+						row.OnClickInvite();
+						Until(() => UnityEngine.Object.FindObjectsOfType<SimpleAlertWidget>().SelectMany(w => w.GetComponentsInChildren<Text>()).Any(t => t.text == Localization.Instance.GetText("float032")));
+					}
+					finally
+					{
+						page.OnClickBack();
+					}
 				}
 			}
 		}

@@ -973,6 +973,22 @@ namespace Game.Tests
 			Assert.Equal(2, (int)r.Data["id"]);
 		}
 
+		[Fact]
+		public void ChallengeRoundsGoOnPastTheFourthWithBotsScoredByTheRoundsGrade()
+		{
+			SetCount("player_consumable", 3021, 3);
+
+			Reply r = Call(s => ChallengeEndService.Instance.challengeEnd(ChallengeEndRequest("4", "1", "3021=1|0"), s));
+
+			// ChallengeManager.LoadNextLevel reads round 5's level, award level and grade (its bots' level).
+			Assert.True(r.Ok);
+			Assert.Equal(5, (int)r.Data["id"]);
+			Assert.Equal(DAO<Challenge>.GetById(5).level_1, (int)r.Data["level"]);
+			Assert.Equal(DAO<Challenge>.GetById(8).level_1, (int)r.Data["alevel"]);
+			Assert.Equal(5, (int)r.Data["grade"]);
+			Assert.NotNull(DAO<LeveLScore>.GetById(5));
+		}
+
 		[Theory]
 		[InlineData("0", "3021=1|0")] // a lost round pays nothing and spends nothing
 		[InlineData("1", "3021=9|0")] // more items used than the player had
