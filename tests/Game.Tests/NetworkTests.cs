@@ -435,26 +435,21 @@ namespace Game.Tests
 			{
 				OnlineStart();
 				GameObject root = GameObject.Find("MainUIRoot");
-				// A friend (its request agreed, as the friend page's row agrees it) with its session open.
-				OtherDevice other = new OtherDevice("Other Four");
-				other.Post("/friend/request", "id", Session.Pid.ToString());
-				int request;
-				lock (server.Sync)
+				// A friend (the player's request, agreed) with its session open.
+				OtherDevice other = new OtherDevice("Other Five");
+				HttpManager.Instance.Send(UIURLDefs.FriendRequest, "post", new Dictionary<string, string> { { "id", other.Pid.ToString() } }, d => { });
+				JsonData requests = null;
+				Until(() => (requests = other.Post("/friend/request/list", "id", "0")["data"]).Count > 0);
+				other.Post("/friend/request/handle", "id", requests[0]["id"].ToString(), "op", "1");
+				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null);
+				try
 				{
-					request = server.FriendRequests.Single(r => r.From == other.Pid).Id;
-				}
-				bool agreed = false;
-				HttpManager.Instance.SendPopError(UIURLDefs.FriendRequestHandle, "post", new Dictionary<string, string> { { "id", request.ToString() }, { "op", "1" } },
-					data => FriendManager.Instance.SyncFrinedList(() => agreed = true));
-				Until(() => agreed);
-				using (other.Connect())
-				{
-					Until(() => { lock (server.Sync) { return server.Online.ContainsKey(other.Pid); } });
-					RoomManager.Instance.SendCreateRoomInvite(RoomMode.RoomMode_1v1, Session.Pid);
-					Until(() => PageManager.Instance.GetCurPageName() == "PvpRoomPage");
-					PvpRoomPage page = root.GetComponentInChildren<PvpRoomPage>();
-					try
+					using (other.Connect())
 					{
+						Until(() => { lock (server.Sync) { return server.Online.ContainsKey(other.Pid); } });
+						RoomManager.Instance.SendCreateRoomInvite(RoomMode.RoomMode_1v1, Session.Pid);
+						Until(() => PageManager.Instance.GetCurPageName() == "PvpRoomPage");
+						PvpRoomPage page = root.GetComponentInChildren<PvpRoomPage>();
 						// The room's empty seat lists the online friends; the friend's row sends the invitation.
 						page._player2.OnClickInvite();
 						PvpInviteFriendItemWidget row = null;
@@ -464,10 +459,14 @@ namespace Game.Tests
 						Assert.False(row._inviteBtn.gameObject.activeSelf);
 						row.OnClickInvite();
 						Until(() => UnityEngine.Object.FindObjectsOfType<SimpleAlertWidget>().SelectMany(w => w.GetComponentsInChildren<Text>()).Any(t => t.text == Localization.Instance.GetText("float032")));
-					}
-					finally
-					{
 						page.OnClickBack();
+					}
+				}
+				finally
+				{
+					lock (server.Sync)
+					{
+						server.Players[Session.Pid].Friends.Remove(other.Pid);
 					}
 				}
 			}
