@@ -459,6 +459,7 @@ namespace Game.Tests
 						Assert.False(row._inviteBtn.gameObject.activeSelf);
 						row.OnClickInvite();
 						Until(() => UnityEngine.Object.FindObjectsOfType<SimpleAlertWidget>().SelectMany(w => w.GetComponentsInChildren<Text>()).Any(t => t.text == Localization.Instance.GetText("float032")));
+						UnityEngine.Object.FindObjectOfType<PvpInviteFriendPopPage>().OnClickClose();
 						page.OnClickBack();
 					}
 				}
