@@ -59,6 +59,9 @@ public class RevivalPage : MonoBehaviour
 		ChallengeBattleDataManager.Instance.OnReborn();
 		TaskManager.Instance.OnRevival();
 		ActorManager.Instance.LocalPlayer.ReBorn();
+		// The death close-up's camera is given back to the player.
+		EventDispatcher.SendEvent("StopCloseUp");
+		PVECameraController.Instance.UnLockCamera();
 		GameRoot.Instance.ResumeGame();
 		PVEUIManager.Instance.ShowBattleControl();
 	}

@@ -961,6 +961,8 @@ namespace Game.Tests
 				Assert.False(revival.gameObject.activeSelf);
 				Assert.True(player.IsAlived);
 				Assert.Equal(0, Session.Money().Diamond);
+				// The death close-up gives the camera back: the player aims again.
+				Assert.False(PVECameraController.Instance.IsLock);
 
 				// The enemy hits again once the revival's invincibility is over; the second death has no revival
 				// left and the run ends on its result page.
