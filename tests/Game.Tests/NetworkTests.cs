@@ -460,7 +460,9 @@ namespace Game.Tests
 						row.OnClickInvite();
 						Until(() => UnityEngine.Object.FindObjectsOfType<SimpleAlertWidget>().SelectMany(w => w.GetComponentsInChildren<Text>()).Any(t => t.text == Localization.Instance.GetText("float032")));
 						UnityEngine.Object.FindObjectOfType<PvpInviteFriendPopPage>().OnClickClose();
+						Engine.RunFrame();
 						page.OnClickBack();
+						Until(() => PageManager.Instance.GetCurPageName() != "PvpRoomPage");
 					}
 				}
 				finally
