@@ -360,6 +360,15 @@ namespace Game.Tests
 				return tcp;
 			}
 
+			/// <summary>The player asks this device's player to be friends, and it agrees.</summary>
+			public void AgreeRequestFromThePlayer()
+			{
+				HttpManager.Instance.Send(UIURLDefs.FriendRequest, "post", new Dictionary<string, string> { { "id", Pid.ToString() } }, d => { });
+				JsonData requests = null;
+				Until(() => (requests = Post("/friend/request/list", "id", "0")["data"]).Count > 0);
+				Post("/friend/request/handle", "id", requests[0]["id"].ToString(), "op", "1");
+			}
+
 			/// <summary>This device's TCP session, authenticated: the player is online.</summary>
 			public System.Net.Sockets.TcpClient Connect()
 			{
@@ -437,10 +446,7 @@ namespace Game.Tests
 				GameObject root = GameObject.Find("MainUIRoot");
 				// A friend (the player's request, agreed) with its session open.
 				OtherDevice other = new OtherDevice("Other Five");
-				HttpManager.Instance.Send(UIURLDefs.FriendRequest, "post", new Dictionary<string, string> { { "id", other.Pid.ToString() } }, d => { });
-				JsonData requests = null;
-				Until(() => (requests = other.Post("/friend/request/list", "id", "0")["data"]).Count > 0);
-				other.Post("/friend/request/handle", "id", requests[0]["id"].ToString(), "op", "1");
+				other.AgreeRequestFromThePlayer();
 				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null);
 				try
 				{
@@ -516,10 +522,7 @@ namespace Game.Tests
 			{
 				OnlineStart();
 				OtherDevice other = new OtherDevice("Other Four");
-				HttpManager.Instance.Send(UIURLDefs.FriendRequest, "post", new Dictionary<string, string> { { "id", other.Pid.ToString() } }, d => { });
-				JsonData requests = null;
-				Until(() => (requests = other.Post("/friend/request/list", "id", "0")["data"]).Count > 0);
-				other.Post("/friend/request/handle", "id", requests[0]["id"].ToString(), "op", "1");
+				other.AgreeRequestFromThePlayer();
 				try
 				{
 					// The hub's rank panel lists the new friend; its row's button sends the friend stamina.
