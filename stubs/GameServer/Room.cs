@@ -6,8 +6,8 @@ using Ixvovik.Protocol;
 
 namespace GameServer
 {
-	/// <summary>A room: its members by member id (the owner is the first, 0), type and mode (a co-op room's mode is
-	/// its stage).</summary>
+	/// <summary>A room: its members by member id, the slot the game reads them at (the owner is the first, 0; a 1v1
+	/// room's opponent is 5), type and mode (a co-op room's mode is its stage).</summary>
 	public class Room
 	{
 		const int Stype = 2;
@@ -21,7 +21,7 @@ namespace GameServer
 		readonly Server server;
 		readonly List<Member> members = new List<Member>();
 		public int Id, Type, Mode;
-		int ownerMemId, nextMemId;
+		int ownerMemId;
 
 		Room(Server server)
 		{
@@ -33,9 +33,9 @@ namespace GameServer
 			get { return Type == (int)RoomMode.GVE_Commom; }
 		}
 
-		int Capacity
+		int[] Slots
 		{
-			get { return IsGve || Mode == (int)RoomMode.RoomMode_2v2 ? 4 : 2; }
+			get { return IsGve || Mode == (int)RoomMode.RoomMode_2v2 ? new[] { 0, 1, 2, 3 } : new[] { 0, 5 }; }
 		}
 
 		public static void Handle(Server s, Connection c, int dtype, byte[] data)
@@ -64,7 +64,7 @@ namespace GameServer
 						{
 							c.Send(Stype, (int)DataMapping.CMatchEventNtf, Event(EventMapping.CEventRoomNotFound));
 						}
-						else if (r.members.Count >= r.Capacity)
+						else if (r.members.Count >= r.Slots.Length)
 						{
 							c.Send(Stype, (int)DataMapping.CMatchEventNtf, Event(EventMapping.CEventRoomFull));
 						}
@@ -148,7 +148,7 @@ namespace GameServer
 		void Add(Connection c)
 		{
 			Member m = new Member();
-			m.MemId = nextMemId++;
+			m.MemId = Slots.First(i => members.All(x => x.MemId != i));
 			m.Pid = c.Pid;
 			m.Conn = c;
 			members.Add(m);

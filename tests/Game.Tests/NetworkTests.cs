@@ -467,6 +467,16 @@ namespace Game.Tests
 						Until(() => UnityEngine.Object.FindObjectsOfType<SimpleAlertWidget>().SelectMany(w => w.GetComponentsInChildren<Text>()).Any(t => t.text == Localization.Instance.GetText("float032")));
 						UnityEngine.Object.FindObjectOfType<PvpInviteFriendPopPage>().OnClickClose();
 						Engine.RunFrame();
+						// The friend's accept joins the room: the page seats it opposite the player.
+						int roomId;
+						lock (server.Sync)
+						{
+							roomId = server.Rooms.Keys.Max();
+						}
+						using (other.JoinRoom(roomId))
+						{
+							Until(() => page._player2._name.text == "Other Five");
+						}
 						page.OnClickBack();
 						Until(() => PageManager.Instance.GetCurPageName() != "PvpRoomPage");
 					}
