@@ -201,17 +201,18 @@ INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, ser
  (13010, 1010, 1, 1, 0, 3, 3, 'Level_1_1', 12010, 1, 7, 200, 200, 5, 2000, 2000, 60, 300, 10);
 -- The goals score 0: the win page shows the client's total (LevelScoreManager.TotalScore, the met goals' score included)
 -- and the stage end stores that total plus the met goals' score again (StageEndService), so any goal score is stored twice.
+-- A headshot counts once a kill (PVEGameManager.OnKilled): a stage's headshot goal asks for the bots its waves send (two).
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1101001, 11010, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
- (1101002, 11010, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (1101002, 11010, 'result_headshot', 4, 2, 0, 0, 10, 50, 3),
  (1101003, 11010, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (1101004, 11010, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
  (1102001, 11020, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
- (1102002, 11020, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (1102002, 11020, 'result_headshot', 4, 2, 0, 0, 10, 50, 3),
  (1102003, 11020, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (1102004, 11020, 'result_dead', 13, 0, 0, 0, 0, 0, 2),
  (2101001, 21010, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
- (2101002, 21010, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (2101002, 21010, 'result_headshot', 4, 2, 0, 0, 10, 50, 3),
  (2101003, 21010, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (2101004, 21010, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
@@ -222,7 +223,7 @@ INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, ser
  (11030, 1030, 1, 3, 0, 1, 1, 'Level_1_1', 11020, 1, 5, 140, 140, 5, 1400, 1400, 60, 300, 10, '3011;100;1', '5001;50;2', '4001;20;1', '5001;30;1', '4001;10;1', '3101;100;1');
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1103001, 11030, 'result_pass', 1, 0, 0, 0, 20, 50, 1),
- (1103002, 11030, 'result_headshot', 4, 5, 0, 0, 10, 50, 3),
+ (1103002, 11030, 'result_headshot', 4, 2, 0, 0, 10, 50, 3),
  (1103003, 11030, 'result_time', 2, 120, 0, 0, 10, 50, 3),
  (1103004, 11030, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 
@@ -322,7 +323,7 @@ INSERT INTO StageLevel (id, level_id, chapter_id, stage_no, is_elite, level, ser
  (11090, 1090, 1, 9, 0, 1, 1, 'Level_1_9', 11020, 1, 6, 200, 200, 5, 2000, 2000, 60, 300, 10, '3011;100;2', '5001;50;2', '4001;20;2', '5001;30;1', '4001;10;1', '3102;100;1');
 INSERT INTO LevelResult (id, level_id, "desc", type, param1, param2, score, exp, gold, ctype) VALUES
  (1109001, 11090, 'result_pass', 1, 0, 0, 0, 40, 100, 1),
- (1109002, 11090, 'result_headshot', 4, 5, 0, 0, 20, 100, 3),
+ (1109002, 11090, 'result_headshot', 4, 2, 0, 0, 20, 100, 3),
  (1109003, 11090, 'result_time', 2, 120, 0, 0, 20, 100, 3),
  (1109004, 11090, 'result_dead', 13, 0, 0, 0, 0, 0, 2);
 -- Costumes (Props type 8: sub_type 1 skin, 2 hat, 3 mask) and the store's costume goods (store_type 1, shop_type 4)
