@@ -557,13 +557,17 @@ public class RaidPopPage : PopPageBase
     {
         Close();
 
-        parentPage.RefreshCurrentStageInfo();
+        // The survival page opens the pop-up too, and has no stage info to refresh.
+        if (parentPage != null)
+        {
+            parentPage.RefreshCurrentStageInfo();
+        }
     }
 
     public override void Init(params object[] options)
     {
         stageSelect = (StageSelect)options[0];
-        parentPage = (SelectLevelPage)options[1];
+        parentPage = options[1] as SelectLevelPage;
 
         stage = StageManager.Instance.GetStageWithStageSelect(stageSelect);
         stageLevel = StageManager.Instance.GetStageLevelWithStageSelect(stageSelect);

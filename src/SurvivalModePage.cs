@@ -118,6 +118,7 @@ public class SurvivalModePage : PageBase
         WeaponData data = new WeaponData();
         AttachEvent();
         RefreshUI();
+        RefreshRaid();
     }
     protected override void OnExit()
     {
@@ -414,6 +415,7 @@ public class SurvivalModePage : PageBase
         _stageLevel = (StageLevel)options[0];
         _stageSelected.lIndex = _stageLevel.stage_no;
         _stageSelected.lType = (LevelType)_stageLevel.is_elite;
+        RefreshRaid();
         return null;
     }
 }
