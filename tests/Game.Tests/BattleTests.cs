@@ -405,6 +405,34 @@ namespace Game.Tests
 			Assert.Equal(new List<bool> { false, true }, results);
 		}
 
+		/// <summary>Stage 11010's third star: a head shot on each soldier its level config sends meets its headshot goal
+		/// (a headshot counts once a kill).</summary>
+		[Fact]
+		public void HeadshotsOnTheSoldiersTheStageSendsMeetItsHeadshotGoal()
+		{
+			HWeapon gun = Gun(ArmedPlayer(), 101001);
+			StartStage();
+			TaskLevel config = ((GameObject)Resources.Load("Stage/Chapter1/0101/LevelConfig")).GetComponent<TaskLevel>();
+			foreach (SpawnItem soldier in config._waves[0].spawnItems)
+			{
+				gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
+			}
+			Assert.True(TaskManager.CurrentStageTaskList.Find(t => t is TaskHeadshot).IsComplete);
+		}
+
+		/// <summary>The sweep pop-up as the survival page's sweep button opens it (RaidBtnClicked), the page itself its
+		/// parent: it shows the stage's sweeps left and closes.</summary>
+		[Fact]
+		public void SweepPopUpOpensFromTheSurvivalPageAndCloses()
+		{
+			RaidPopPage raid = Load<RaidPopPage>("Prefabs/UI/PopPages_zy/RaidPopPage_zy");
+			Made(raid.gameObject);
+			SurvivalModePage page = ((GameObject)Resources.Load("Prefabs/UI/SurvivalModePage_zy")).GetComponent<SurvivalModePage>();
+			raid.Init(new StageSelect(1, ChapterType.Normal, 1, LevelType.Normal), page);
+			Assert.Equal("10/10", raid.raidInfo.attempts.Text);
+			raid.OnCloseBtnClicked();
+		}
+
 		/// <summary>Medkit row 1002 on a bot of skill power 50: first cool-down 1 s, then 10 s; after its 1 s
 		/// prepare it heals 100 + 2 x 50.</summary>
 		[Fact]
