@@ -159,8 +159,21 @@ namespace GameServer
 					}
 				case "/player/detail":
 					{
+						// The parts of a player's page (DetailInfoData) kept here: profile, pvp ranks, the weapon in hand, the
+						// weapons had (that one) and the mercenaries had (none); no campaign or survival record is kept.
 						PlayerRecord p;
-						return s.Players.TryGetValue(Int(a["id"]), out p) ? Ok(Info(p)) : Error(EcNoPlayer);
+						if (!s.Players.TryGetValue(Int(a["id"]), out p))
+						{
+							return Error(EcNoPlayer);
+						}
+						return Ok(new JsonObject
+						{
+							["player"] = new JsonObject { ["id"] = p.Id, ["name"] = p.Name, ["icon"] = "", ["level"] = p.Level },
+							["pvp"] = new JsonObject { ["rank_lv1"] = p.RankLevel, ["rank_lv2"] = p.PvpRank },
+							["primary"] = new JsonObject { ["id"] = p.WeaponRowId, ["weapon_id"] = p.Weapon, ["lv"] = 1, ["star"] = 1 },
+							["weapons"] = new JsonArray(p.Weapon),
+							["lansqs"] = new JsonArray(),
+						});
 					}
 				case "/broadcast/list":
 					return Ok(new JsonArray());
