@@ -526,6 +526,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFriendsRowOpensTheFriendsPageWithItsNameLevelAndWeaponAndItsBackCloses()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				OtherDevice other = new OtherDevice("Other Six");
+				other.AgreeRequestFromThePlayer();
+				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null);
+				try
+				{
+					PageManager.Instance.GoPage("FriendPage");
+					GameObject root = GameObject.Find("MainUIRoot");
+					FriendListItemWidget row = null;
+					Until(() => (row = root.GetComponentsInChildren<FriendListItemWidget>().FirstOrDefault(r => r._nameTxt.text == "Other Six")) != null);
+					row.OnClickInfo();
+					FriendCommandoPage page = null;
+					Until(() => (page = root.GetComponentInChildren<FriendCommandoPage>()) != null && page._infoWidget._name.Text != "");
+					Assert.Equal("Other Six", page._infoWidget._name.Text);
+					Assert.Equal(Localization.Instance.GetText("info004") + " 1", page._infoWidget._lv.Text);
+					// The weapon list marks the friend's starting weapon as one it has.
+					Until(() => page.GetComponentsInChildren<DetailWeaponItem>().Any(c => c.lbUse.gameObject.activeSelf && !c.imgUse.gameObject.activeSelf));
+					page.BackBtnClicked();
+					Until(() => PageManager.Instance.GetCurPageName() == "FriendPage");
+				}
+				finally
+				{
+					lock (server.Sync)
+					{
+						server.Players[Session.Pid].Friends.Remove(other.Pid);
+					}
+				}
+			}
+		}
+
+		[Fact]
 		public void AStaminaGiftFromAFriendsRankRowRaisesTheFriendsStaminaAndTheFriendsGiftReachesThePlayer()
 		{
 			using (new OnlineMode())
