@@ -85,7 +85,11 @@ INSERT INTO GoldBuyCrit (id, crit) VALUES (1, 1);
 INSERT INTO EpBuy (id, diamond, ep) VALUES (1, 10, 30);
 INSERT INTO Recharge (id, price, "group", diamond, app_store, google_play) VALUES (1, 0.99, 1, 60, 'com.zenvazo_5', 'com.zenvazo_5');
 INSERT INTO VipLevel (id, diamond, ep_count, bc_count, chlg_reborn, pvp_xp_factor, pvp_rank_factor) VALUES (0, 0, 3, 3, 1, 1, 1), (1, 100, 5, 5, 3, 1.1, 1.1);
+-- VIP 1's rewards (VipRewardsPopPage) and the title its page shows (VipWidget).
+UPDATE VipLevel SET item1_id = 1001, item1_num = 50, item2_id = 1000, item2_num = 10000, item3_id = 3011, item3_num = 5, "desc" = 'vip_desc_1' WHERE id = 1;
 INSERT INTO ShopRefresh (id, type, count, price_type, price) VALUES (1, 1, 1, 2, 20);
+-- The PK (type 2) and challenge (type 3) stores' first daily refresh, in the coin their pages check it against.
+INSERT INTO ShopRefresh (id, type, count, price_type, price) VALUES (2, 2, 1, 4, 20), (3, 3, 1, 5, 20);
 
 -- Player levels 1..30: exp to the next level and the energy cap.
 INSERT INTO ActorUpgrade (id, exp, ep) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 30) SELECT i, 100 * i, 30 + i FROM n;
@@ -100,7 +104,7 @@ INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", co
  (101001, 'weapon_101001', 1, 1, 500, 0, 'weapon_101001', 2, '', 0),
  (101002, 'weapon_101002', 1, 1, 500, 0, 'weapon_101002', 2, '', 0),
  (1201, 'skill_1201', 12, 1, 300, 0, 'skill_1201', 2, '', 0),
- (2001, 'lansq_2001', 2, 1, 0, 0, 'lansq_2001', 2, '', 0),
+ (2001, 'lansq_2001', 2, 1, 0, 0, 'lansq_2001', 2, 'lansq_2001_desc', 0),
  (3011, 'grenade', 3, 2, 10, 0, 'grenade', 1, '', 0),
  (3021, 'firstaid', 3, 3, 10, 0, 'firstaid', 1, '', 0),
  (3031, 'skill_item', 3, 6, 10, 0, 'skill_item', 1, '', 0),
@@ -128,13 +132,15 @@ INSERT INTO WeaponBulletInfo (id, head_scale, head_scale_crit, chest_scale, ches
  (10100101, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
  (10100201, 2, 3, 1, 1.5, 1, 1.5, 0.8, 1.2, 0.2, 0.3, 1, 1.5, 60, 20, 0.5, 40, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1),
  (120101, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 40, 20, 0.5, 1, 200, 1.25, 0.09, 2, 0.4, 8, 0.5, 2, 6, 0.175, 0.1, 2.1, 0.0375, 15, 4.5, 1);
-INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 10 * i, 2, 4, 4 * i, 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
-INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 5) SELECT i, 2, 1, i FROM n;
+INSERT INTO WeaponStar (id, weapon_lv_max, star_exp, promote_exp, promote_total_exp, fire_factor, hurt_factor, part_factor, lv_add_fire, part_add_fire) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 10 * i, 2, 4, 4 * i, 1 + 0.1 * (i - 1), 1 + 0.1 * (i - 1), i, 5, 2 FROM n;
+INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 6) SELECT i, 2, 1, i FROM n;
 -- A level's acc_exp is the exp gathered before it (WeaponData adds a level's own exp to it; auto-fill tops up to the star's top level).
-INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 50) SELECT i, i, 100 * i, 50 * i * (i - 1) FROM n;
+INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 60) SELECT i, i, 100 * i, 50 * i * (i - 1) FROM n;
 INSERT INTO WeaponAppraise (id, appraise, appraise_ratio, decrease_Maxstar, fire_factor, hurt_factor) VALUES (1, 'B', 1, 0, 0, 1), (2, 'A', 1.2, 0, 10, 1.1);
 INSERT INTO WeaponWidgetUpgrade (id, type, wtype, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 60) SELECT 100000 + i, (i - 1) / 10 + 1, 1, (i - 1) % 10 + 1, 100 * ((i - 1) % 10 + 1), 1, 5001 FROM n;
-INSERT INTO StoreWeaponPreview (id, color, weapon_id) VALUES (1, 2, 101001), (2, 2, 101002);
+-- The fine weapons cards' previews (StoreWeaponPreViewPopPage): the gold card's blue weapons (colour 3), the gem card's purple
+-- ones (colour 6), each shown at the star of its colour (so the star tables above reach star 6, at level 60).
+INSERT INTO StoreWeaponPreview (id, color, weapon_id) VALUES (1, 3, 101001), (2, 6, 101002);
 INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId, skill_attribute) VALUES
  (1201, 'Skill/GrenadeLauncher', 'skill_1201', 1, 10, 0, 200, 1, 100, 1, 40, 5, 1201, 1),
  (1004, 'Skill/Grenade', 'skill_1004', 1, 10, 0, 100, 1, 50, 1, 30, 5, 0, 0);
@@ -185,6 +191,14 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (7, 1, 1, 0, 0, 0, 'weapon_101002', '', 'weapon_101002', 0, 2, 1, 60000, 101002, 1, 1011),
  (8, 1, 2, 0, 0, 0, 'lansq_2001', '', 'lansq_2001', 0, 1, 2, 300, 2001, 1, 1011),
  (9, 1, 3, 0, 0, 0, 'aide_card', '', 'aide_card', 0, 4, 1, 100, 3102, 5, 0);
+-- The PK store's (store_type 2) and the challenge store's (3) goods beside goods 5: weapons and fragments (shop_type 1),
+-- daily deals (6); the local shop takes gold or gems.
+INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name, "desc", icon, discount, "order", price_type, price, item1_id, item1_num, item1_rev_id) VALUES
+ (201, 2, 1, 0, 0, 0, 'fragment_101001', '', 'fragment', 0, 2, 1, 500, 4001, 5, 0),
+ (202, 2, 6, 0, 0, 0, 'grenade', '', 'grenade', 0, 1, 1, 80, 3011, 2, 0),
+ (301, 3, 1, 0, 0, 0, 'weapon_101001', '', 'weapon_101001', 0, 1, 2, 1000, 101001, 1, 1011),
+ (302, 3, 1, 0, 0, 0, 'fragment_101001', '', 'fragment', 0, 2, 1, 500, 4001, 5, 0),
+ (303, 3, 6, 0, 0, 0, 'firstaid', '', 'firstaid', 0, 1, 1, 80, 3021, 2, 0);
 
 -- Campaign: chapters 1 and 2 (a chapter is opened by its first stage, chapter*10000 + 1010, so only chapters with stages
 -- ship), stages 1-1, 1-2 and 2-1 (id = chapter*10000 + level*1000 + stage*10; its Stage row's id, as TollgateInfoWidget makes

@@ -851,6 +851,103 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The store's detail pop-ups once 1-3 is won: the mercenary's shows its stats and skill, each fine weapons card's
+		/// preview lists its weapons, and a gift pack's lists what it holds.
+		/// </summary>
+		[Fact]
+		public void StoreDetailPopUpsShowTheirGoods()
+		{
+			Hub();
+			Session.SetStageStatus(11030, 1);
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(5);
+				Frames(2);
+				StorePage store = Root.GetComponentInChildren<StorePage>();
+				store.GetComponentInChildren<StoreItemsSubPage>().SubWidgetBtnClicked(1);
+				Frames(2);
+				store.GetComponentsInChildren<StoreAideItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
+				StoreAideDetailPopPage aide = Root.GetComponentInChildren<StoreAideDetailPopPage>();
+				Assert.NotEmpty(aide.selectedAttrLabels);
+				Assert.All(aide.selectedAttrLabels.Concat(aide.selectedAttrMaxLabels), l => Assert.NotEmpty(l.Text));
+				Assert.EndsWith(Localization.Instance.GetText(StorageManager.Instance.GetProps(2001).desc), aide.desc.Text);
+				aide.CloseBtnClicked();
+				Frames(2);
+
+				store.SubPageBtnClicked(0);
+				Frames(2);
+				StoreFineWeaponSubPage fine = store.GetComponentInChildren<StoreFineWeaponSubPage>();
+				foreach (FineWeaponCardWidget card in new[] { fine.cardSmall, fine.cardMiddle })
+				{
+					card.DescBtnClicked();
+					Frames(2);
+					StoreWeaponPreViewPopPage preview = Root.GetComponentInChildren<StoreWeaponPreViewPopPage>();
+					Assert.Contains(preview.weaponTableView.GetComponentsInChildren<WeaponPreviewCell>(), c => c.gameObject.name.EndsWith("(Clone)"));
+					preview.CloseBtnClicked();
+					Frames(2);
+				}
+
+				store.SubPageBtnClicked(3);
+				Frames(2);
+				store.GetComponentsInChildren<StoreGiftItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
+				StoreGiftDetailPopPage gift = Root.GetComponentInChildren<StoreGiftDetailPopPage>();
+				Assert.Equal(StoreManager.Instance.GetAwardsByGiftPackId(11).Count, gift.giftContent.GetComponentsInChildren<AwardWidget>().Length);
+				gift.CloseBtnClicked();
+				Frames(2);
+			}
+			finally
+			{
+				Session.SetStageStatus(11030, 0);
+			}
+		}
+
+		/// <summary>
+		/// The PK store from the PK page and the challenge store from its overview: the goods tab lists the store's weapon
+		/// and fragment and a fragment's buy pays its price; the daily tab lists the daily deal and the next refresh's price.
+		/// </summary>
+		[Fact]
+		public void PKAndChallengeStoresListTheirGoodsAndABuyPaysItsPrice()
+		{
+			Hub();
+			T_PlayerMoney money = Session.Money();
+			int fragment = DAO<PurchaseItem>.GetById(201).price;
+			try
+			{
+				PageManager.Instance.GoPage("PKSelectPage");
+				Frames(2);
+				Root.GetComponentInChildren<PKSelectPage>().OnClickShop();
+				Frames(2);
+				PKStorePage pk = Root.GetComponentInChildren<PKStorePage>();
+				Assert.Single(pk._weaponItemRoot.GetComponentsInChildren<StoreWeaponItem>());
+				pk._weaponItemRoot.GetComponentInChildren<StoreFragmentItem>().Buy();
+				Assert.Equal(money.Gold - fragment, Session.Money().Gold);
+				pk.ChangeToDaily();
+				Assert.Single(pk._dailyRoot.GetComponentsInChildren<StoreDailyItem>());
+				Assert.NotEmpty(pk._refreshPriceText.text);
+				PageManager.Instance.Back();
+				Frames(2);
+
+				Hub();
+				Root.GetComponentInChildren<GameMainPage>().OnSelectModeClicked(2);
+				Frames(2);
+				Root.GetComponentInChildren<ChallengeOverviewPage>().OnStoreBtnClicked();
+				Frames(2);
+				ChallengeStorePage challenge = Root.GetComponentInChildren<ChallengeStorePage>();
+				Assert.Single(challenge.storeScroll.GetComponentsInChildren<StoreWeaponItem>());
+				challenge.storeScroll.GetComponentInChildren<StoreFragmentItem>().Buy();
+				Assert.Equal(money.Gold - 2 * fragment, Session.Money().Gold);
+				challenge.ChangeToDaily();
+				Assert.Single(challenge.dailyScroll.GetComponentsInChildren<StoreDailyItem>());
+				Assert.NotEmpty(challenge.price.text);
+			}
+			finally
+			{
+				DBManager.Instance.executeUpdate("update player_money set gold=? where player_id=?", money.Gold, Session.Pid);
+				Hub();
+			}
+		}
+
+		/// <summary>
 		/// A challenge as the player plays it from the hub: the overview's battle button opens WeaponReplace, whose
 		/// battle button pays the entry gold and loads Challenge_1. Clearing the wave ends the stage (its gold paid
 		/// by ChallengeEndService) and loads the next; the player's death offers a revival for diamonds, refused
