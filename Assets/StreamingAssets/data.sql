@@ -134,6 +134,8 @@ INSERT INTO WeaponStarUpgrade (id, need_mat_num, need_mat_star, star_color) WITH
 INSERT INTO WeaponUpgrade (id, level, exp, acc_exp) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 50) SELECT i, i, 100 * i, 50 * i * (i - 1) FROM n;
 INSERT INTO WeaponAppraise (id, appraise, appraise_ratio, decrease_Maxstar, fire_factor, hurt_factor) VALUES (1, 'B', 1, 0, 0, 1), (2, 'A', 1.2, 0, 10, 1.1);
 INSERT INTO WeaponWidgetUpgrade (id, type, wtype, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 60) SELECT 100000 + i, (i - 1) / 10 + 1, 1, (i - 1) % 10 + 1, 100 * ((i - 1) % 10 + 1), 1, 5001 FROM n;
+-- The other five parts of each weapon type (WeaponEquipUpgradePage shows the selected part's cost), priced as the first.
+INSERT INTO WeaponWidgetUpgrade (id, type, wtype, lv, cost_gold, need_w, mat_id_w) WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 299) SELECT 100061 + i, i / 50 + 1, i / 10 % 5 + 2, i % 10 + 1, 100 * (i % 10 + 1), 1, 5001 FROM n;
 INSERT INTO StoreWeaponPreview (id, color, weapon_id) VALUES (1, 2, 101001), (2, 2, 101002);
 INSERT INTO SkillBase (id, szPrefab, szIconName, fInitCoolDown, fCoolDown, fDuration, iPlayerBaseDamage, fPlayerSkillFactor, iLansquenetBaseDamage, fLansquenetSkillFactor, fSkillRange, fSkillDamageRange, weaponId, skill_attribute) VALUES
  (1201, 'Skill/GrenadeLauncher', 'skill_1201', 1, 10, 0, 200, 1, 100, 1, 40, 5, 1201, 1),
@@ -338,6 +340,8 @@ INSERT INTO PurchaseItem (id, store_type, shop_type, "limit", start, "end", name
  (404, 1, 4, 0, 0, 0, 'mask_8101', '', 'mask_8101', 1, 4, 2, 80, 8101, 1, 1011);
 -- A weapon component (Props type 4, sub_type 5 and above), which the storage's fragment tab lists beside the fragments.
 INSERT INTO Props (id, name, type, sub_type, price, exp, icon, color, "desc", condition) VALUES (4501, 'component_4501', 4, 5, 5, 0, 'component_4501', 2, '', 0);
+-- What the component gives in the exchange (ComponentExchangePopPage lists a component's FragmentCompose rows): 10 make an AK-47.
+INSERT INTO FragmentCompose (id, source_id, target_id, rev_id, count) VALUES (2, 4501, 101002, 1011, 10);
 -- Where the armour upgrade material drops (EquipmentUpgradePage lists the stages): the helmet part in stage 1-1.
 INSERT INTO DropGuide (id, sl1) VALUES (5001, 11010);
 -- The recruit's first-week tasks (RecruitTask): day 1 asks for stages 1-1 and 1-2 (type 3: clear the stage in param1).

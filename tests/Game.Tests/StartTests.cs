@@ -208,6 +208,26 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A part's button on the weapon's page opens the part's upgrade pop-up, showing the part, its level and its next
+		/// level's cost.
+		/// </summary>
+		[Fact]
+		public void WeaponPartButtonOpensThePartsUpgradeWithItsLevelAndCost()
+		{
+			WeaponData weapon = StorageManager.Instance.GetWeaponData(UserRoleManager.Instance.userRoleInfo.srvData.primary);
+			PageManager.Instance.GoPage("WeaponInfoPage", weapon.props.id, false);
+			Frames(2);
+			Root.GetComponentInChildren<WeaponInfoPage>()._selectButtons[1].OnClick(1);
+			Frames(2);
+			WeaponEquipUpgradePage part = Root.GetComponentInChildren<WeaponEquipUpgradePage>();
+			WeaponWidgetUpgrade cost = DAO<WeaponWidgetUpgrade>.GetInfoWithCondition("WeaponWidgetUpgrade", "type", weapon.type, "wtype", 2, "lv", weapon.props.widgets[1]);
+
+			Assert.Equal(weapon.props.widgets[1].ToString(), part.transform.Find("BgImg/InfoWidget/LvValue").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal(cost.cost_gold.ToString(), part._consumeText.text);
+			part.OnClose();
+		}
+
+		/// <summary>
 		/// The star-up of a rifle in the bag (not equipped): the auto-fill puts two other rifles of its kind in the slots, not the
 		/// rifle itself, and the confirmed star-up raises its star and takes those two.
 		/// </summary>
@@ -686,6 +706,72 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The slot's compare pop-up, with a second mercenary picked in SelectLansquenetPage: it shows the one in the slot
+		/// and the pick with their attributes, and its OK puts the pick in the slot.
+		/// </summary>
+		[Fact]
+		public void MercenaryCompareShowsBothAndItsOkPutsThePickInTheSlot()
+		{
+			Hub();
+			Dictionary<string, object> team = Session.Row("player_team", "player_id=?", Session.Pid);
+			object slot = team["slot1"];
+			Dictionary<string, object> spare = Session.Row("player_lansq", "id=?", 115);
+			spare["id"] = 9902;
+			Session.Sync("player_lansq", spare);
+			Session.Sync("player_lansq_force", new Dictionary<string, object> { { "player_lansq_id", 9902 }, { "player_id", Session.Pid }, { "primary", 0 }, { "secondary", 0 }, { "lv_helmet", 1 }, { "lv_vest", 1 }, { "lv_uniform", 1 }, { "lv_boot", 1 }, { "lv_glove", 1 } });
+			Session.SetStageStatus(11010, 1);
+			try
+			{
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+				Frames(2);
+				CommandoPage teamPage = Root.GetComponentInChildren<CommandoPage>();
+				teamPage.UpgradeChange(2);
+				teamPage.UpBtnClicked();
+				Frames(2);
+				// The roster cell's pick.
+				EventDispatcher.SendEvent(UIEventKeyDef.UI_SLP_LansquenetSelected, true, 9902);
+				Root.GetComponentInChildren<SelectLansquenetPage>().CompareBtnClicked();
+				Frames(2);
+				LansquenetComparePopPage compare = Root.GetComponentInChildren<LansquenetComparePopPage>();
+				Assert.Equal(compare.equipedLansName.Key, compare.selectedLansName.Key);
+				Assert.Equal(Mathf.CeilToInt(StorageManager.Instance.GetLansquenetData(9902).roleAttr.battlePower).ToString(), compare.selectedAttrLabels[0].text);
+
+				compare.OkBtnClicked();
+				Frames(2);
+				Assert.Equal(9902, UserRoleManager.Instance.userRoleInfo.srvData.slots[0]);
+			}
+			finally
+			{
+				team["slot1"] = slot;
+				Session.Sync("player_team", team);
+				Session.SetStageStatus(11010, 0);
+				DataStore.Instance.Query("delete from player_lansq where id=9902");
+				DataStore.Instance.Query("delete from player_lansq_force where player_lansq_id=9902");
+				StorageManager.Instance.lansquenetDict.Remove(9902);
+			}
+		}
+
+		/// <summary>
+		/// The team page's replace on the hero opens SelectAvatarPage, listing the costume in use; picking it there names it.
+		/// </summary>
+		[Fact]
+		public void AvatarPageListsTheCostumeInUseAndAPickNamesIt()
+		{
+			Hub();
+			Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+			Frames(2);
+			Root.GetComponentInChildren<CommandoBottomMenu>().ReplaceBtnClicked();
+			Frames(2);
+			SelectAvatarPage page = Root.GetComponentInChildren<SelectAvatarPage>();
+			AvatarItemSelect item = page.GetComponentInChildren<AvatarItemSelect>();
+			Assert.Equal("p017", item.equipTip.Key);
+
+			item.ItemClicked();
+
+			Assert.Equal(page.equipedSkinName.Text, page.selectedSkinName.Text);
+		}
+
+		/// <summary>
 		/// The store from the hub once 1-3 is won: switching StoreItemsSubPage's tab to the consumables keeps the
 		/// page up and lists the mall's consumables; buying one pays its price and delivers it.
 		/// </summary>
@@ -751,6 +837,28 @@ namespace Game.Tests
 				PageManager.Instance.Back();
 				Frames(2);
 			}
+		}
+
+		/// <summary>
+		/// The storage's fragment tab: a component's cell opens the exchange, listing the weapon the component makes and
+		/// how many it takes.
+		/// </summary>
+		[Fact]
+		public void ComponentExchangeListsTheWeaponTheComponentMakes()
+		{
+			Hub();
+			Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(2);
+			Frames(2);
+			StoragePage storage = Root.GetComponentInChildren<StoragePage>();
+			storage.SubPageBtnClicked(3);
+			Frames(2);
+			storage.GetComponentsInChildren<ComponentItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
+			Frames(2);
+			ExchangeWeaponWidget row = Root.GetComponentInChildren<ComponentExchangePopPage>().GetComponentsInChildren<ExchangeWeaponWidget>().Single();
+			FragmentCompose recipe = DAO<FragmentCompose>.GetInfoWithCondition("FragmentCompose", "source_id", 4501);
+
+			Assert.Equal(Localization.Instance.GetText(DAO<WeaponInfo>.GetById(recipe.target_id).name), row.name.text);
+			Assert.EndsWith(" / " + recipe.count, row.num.text);
 		}
 
 		/// <summary>
