@@ -23,6 +23,8 @@ namespace GameServer
 		public Room Room;
 		public GveSession Gve;
 		public int MemId;
+		/// <summary>The room whose members wait with it for a co-op session (0 alone).</summary>
+		public int Party;
 
 		public Connection(Server server, TcpClient client)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: co-op sessions (stype 7). Auto-match gathers players of a stage; a session's
+// Stand-in for the game's server: co-op sessions (stype 7). Auto-match gathers players and rooms of a stage; a session's
 // broadcasts (103) go to the other members as 104, to the sender too when it asks; the host's stage report is
 // answered with each member's loots (108); a leaving member is told to the rest with the new host.
 using System;
@@ -26,18 +26,7 @@ namespace GameServer
 					{
 						MatchGveRandomReq req = Server.Decode<MatchGveRandomReq>(data);
 						if (c.Pid == 0) c.Pid = req.id;
-						s.LeaveQueues(c);
-						List<Connection> queue;
-						if (!s.GveWaiting.TryGetValue(req.mode, out queue))
-						{
-							s.GveWaiting[req.mode] = queue = new List<Connection>();
-						}
-						queue.Add(c);
-						s.WaitingSince[c] = DateTime.UtcNow;
-						if (queue.Count >= MaxMembers)
-						{
-							Start(s, queue.Take(MaxMembers).ToList(), req.mode);
-						}
+						Queue(s, new List<Connection> { c }, 0, req.mode);
 					}
 					break;
 				case DataMapping.CMatchBroadcastReq:
@@ -136,6 +125,41 @@ namespace GameServer
 			HttpApi.SyncRows(s, member, rows);
 		}
 
+		/// <summary>Players wait for the stage's next session: one alone (party 0), or a room's members (party its id),
+		/// which a room's start with match set (GVERoomPage's match button) queues to be filled with others.</summary>
+		public static void Queue(Server s, List<Connection> players, int party, int stage)
+		{
+			List<Connection> queue;
+			if (!s.GveWaiting.TryGetValue(stage, out queue))
+			{
+				s.GveWaiting[stage] = queue = new List<Connection>();
+			}
+			foreach (Connection c in players)
+			{
+				s.LeaveQueues(c);
+				c.Party = party;
+				queue.Add(c);
+				s.WaitingSince[c] = DateTime.UtcNow;
+			}
+			if (queue.Count >= MaxMembers)
+			{
+				Start(s, Next(queue), stage);
+			}
+		}
+
+		/// <summary>The first of those waiting that a session holds, a room's members not parted.</summary>
+		static List<Connection> Next(List<Connection> queue)
+		{
+			List<Connection> next = new List<Connection>();
+			foreach (Connection c in queue.Where(c => !next.Contains(c)).ToList())
+			{
+				List<Connection> party = c.Party == 0 ? new List<Connection> { c } : queue.Where(m => m.Party == c.Party).ToList();
+				if (next.Count + party.Count > MaxMembers) break;
+				next.AddRange(party);
+			}
+			return next;
+		}
+
 		/// <summary>A stage queue whose first player has waited long enough starts with those waiting.</summary>
 		public static void Tick(Server s)
 		{
@@ -143,7 +167,7 @@ namespace GameServer
 			{
 				if (q.Value.Count > 0 && (DateTime.UtcNow - s.WaitingSince[q.Value[0]]).TotalSeconds >= s.MatchWaitSeconds)
 				{
-					Start(s, q.Value.Take(MaxMembers).ToList(), q.Key);
+					Start(s, Next(q.Value), q.Key);
 				}
 			}
 		}

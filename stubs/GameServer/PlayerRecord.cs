@@ -1,4 +1,5 @@
 // Stand-in for the game's server: a player on one server, as created by /player/select.
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
@@ -24,6 +25,10 @@ namespace GameServer
 		/// results (1 a win).</summary>
 		public int PvpRank = 1, RankXp, RankLevel = 1, Kills, Deaths, Wins;
 		public string Last20 = "";
+		/// <summary>Today's (the day of Today) gains of the pvp score and the rank experience and won matches: the PK
+		/// page's daily counters.</summary>
+		public int TodayPvpXp, TodayRankXp, TodayWins;
+		public DateTime Today;
 		/// <summary>Money and consumables (count by prop id) that co-op loot gave.</summary>
 		public int Gold, Diamond;
 		public readonly Dictionary<int, int> Consumables = new Dictionary<int, int>();
@@ -46,6 +51,8 @@ namespace GameServer
 			{
 				["player_id"] = Id, ["pvp_xp"] = PvpXp, ["pvp_rank"] = PvpRank, ["rank_xp"] = RankXp, ["rank_level"] = RankLevel,
 				["won_count"] = Wins, ["kills"] = Kills, ["death"] = Deaths, ["last20"] = Last20,
+				["today_pvp_xp"] = Today == DateTime.Today ? TodayPvpXp : 0, ["today_rank_xp"] = Today == DateTime.Today ? TodayRankXp : 0,
+				["today_gold_match_count"] = Today == DateTime.Today ? TodayWins : 0,
 			};
 		}
 

@@ -343,7 +343,8 @@ namespace GameServer
 
 		/// <summary>The match in the player's row, by the rank tables the pages read: its kills add to the pvp score (a
 		/// score of 0 counting as the first PvpRankLevel's, as the client reads it) and to the rank experience (as many
-		/// each as the result page's kill line counts); each level is the last row (pvp: PvpRankLevel, army: ArmyRankLevel, by id) whose score (xp) that reaches.</summary>
+		/// each as the result page's kill line counts); each level is the last row (pvp: PvpRankLevel, army: ArmyRankLevel, by id) whose score (xp) that reaches.
+		/// Today's counters add the same, from 0 on a new day.</summary>
 		static void Rank(PlayerRecord rec, Actor a, bool won, List<Dictionary<string, object>> pvp, List<Dictionary<string, object>> army)
 		{
 			rec.PvpXp = (rec.PvpXp == 0 ? (int)(long)pvp[0]["score"] : rec.PvpXp) + a.Kills;
@@ -354,6 +355,14 @@ namespace GameServer
 			rec.Deaths += a.Dead;
 			rec.Wins += won ? 1 : 0;
 			rec.Last20 = string.Join(",", rec.Last20.Split(',', StringSplitOptions.RemoveEmptyEntries).Append(won ? "1" : "0").TakeLast(20));
+			if (rec.Today != DateTime.Today)
+			{
+				rec.Today = DateTime.Today;
+				rec.TodayPvpXp = rec.TodayRankXp = rec.TodayWins = 0;
+			}
+			rec.TodayPvpXp += a.Kills;
+			rec.TodayRankXp += a.Kills * RankXpPerKill;
+			rec.TodayWins += won ? 1 : 0;
 		}
 
 		/// <summary>A player leaves; the others are told, with the new host when the host left. Its actor stays,

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: rooms (stype 2) for PVP invites and co-op teams. Create, join, leave, ready
-// state and kick are told to every member; the owner's start opens a PVP match or a co-op session for them.
+// state and kick are told to every member; the owner's start opens a PVP match or a co-op session for them (with match
+// set, a co-op room's members wait to be matched with other players of its stage).
 using System.Collections.Generic;
 using System.Linq;
 using Ixvovik.Protocol;
@@ -118,7 +119,11 @@ namespace GameServer
 						s.Rooms.Remove(r.Id);
 						List<Connection> conns = r.members.Select(m => m.Conn).ToList();
 						foreach (Connection m in conns) m.Room = null;
-						if (r.IsGve)
+						if (r.IsGve && req.match)
+						{
+							GveSession.Queue(s, conns, r.Id, r.Mode);
+						}
+						else if (r.IsGve)
 						{
 							GveSession.Start(s, conns, r.Mode);
 						}

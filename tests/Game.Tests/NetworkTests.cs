@@ -303,6 +303,13 @@ namespace Game.Tests
 					Assert.Equal(new[] { 1, 1 }, self.levelAwards[0].awards.Select(a => a.itemCount));
 					Until(() => UserRoleManager.Instance.userRoleInfo.srvData.gold == gold + 1);
 					Until(() => StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, 3011)?.count == had + 1);
+					// The result's award pop-up (GVEResultUnit.OnClickMore) shows the member's awards and closes.
+					GVEResultAwardPopPage awards = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Widgets/GVEResultAwardPopPage"))).GetComponent<GVEResultAwardPopPage>();
+					awards.Init(new List<GVEPlayer> { self });
+					Assert.Equal(new[] { "Gold", "Grenade" }, awards._rtAwards.GetComponentInChildren<GveResultAwardItemWidget>()._rtItem.GetComponentsInChildren<AwardWidget>().Select(w => w.propName.Text));
+					awards.OnClickClose();
+					Engine.RunFrame();
+					Assert.True(awards == null);
 					lock (server.Sync)
 					{
 						Assert.True(server.Players.Values.Single(p => p.Name == "Online One").GveCleared > 0);
@@ -357,6 +364,34 @@ namespace Game.Tests
 				join.token = "token";
 				join.roomId = roomId;
 				Send(tcp, 2, (int)DataMapping.CMatchJoinRoomReq, join);
+				return tcp;
+			}
+
+			/// <summary>This device's TCP session creates a co-op room of the stage and starts it with match set, as
+			/// GVERoomPage's match button does through GVERoomManager.</summary>
+			public System.Net.Sockets.TcpClient MatchCoopRoom(int stage)
+			{
+				System.Net.Sockets.TcpClient tcp = Connect();
+				MatchCreateRoomReq create = new MatchCreateRoomReq();
+				create.id = Pid;
+				create.token = "token";
+				create.mode = stage;
+				create.type = (int)RoomMode.GVE_Commom;
+				Send(tcp, 2, (int)DataMapping.CMatchCreateRoomReq, create);
+				MatchRoomStartReq start = new MatchRoomStartReq();
+				Until(() =>
+				{
+					lock (server.Sync)
+					{
+						GameServer.Connection c;
+						start.roomId = server.Online.TryGetValue(Pid, out c) && c.Room != null ? c.Room.Id : 0;
+					}
+					return start.roomId != 0;
+				});
+				start.id = Pid;
+				start.token = "token";
+				start.match = true;
+				Send(tcp, 2, (int)DataMapping.CMatchRoomStartReq, start);
 				return tcp;
 			}
 
@@ -477,6 +512,9 @@ namespace Game.Tests
 						{
 							Until(() => page._player2._name.text == "Other Five");
 						}
+						// Its leaving frees the seat: the invite button is back, its name and powers are hidden.
+						Until(() => page._player2._inviteBtn.gameObject.activeSelf);
+						Assert.False(page._player2._name.gameObject.activeInHierarchy || page._player2._fightNum.gameObject.activeInHierarchy || page._player2._firstWeaponFire.gameObject.activeInHierarchy);
 						page.OnClickBack();
 						Until(() => PageManager.Instance.GetCurPageName() != "PvpRoomPage");
 					}
@@ -782,6 +820,9 @@ namespace Game.Tests
 					UserRankData after = UserRoleManager.Instance.userRoleInfo.srvData.rankData;
 					Assert.Equal("(" + (before.pvpXp + 1) + "/1500)", after.DescPvpRankLv());
 					Assert.Equal(new object[] { "Bronze", before.rankXp + 5, before.totalWinTime + 1 }, new object[] { after.PvpRankName, after.rankXp, after.totalWinTime });
+					// The PK page's daily counters count the match too.
+					Assert.Equal(new[] { "(" + (before.todayRankXp + 5) + "/100)", "(" + (before.todayPvpRankXp + 1) + "/100)", "(" + (before.todayWinTime + 1) + "/10)" },
+						new[] { after.DescTRankLv(), after.DescTPvpRankLv(), after.DescTWinLimit() });
 				}
 				finally
 				{
@@ -814,6 +855,36 @@ namespace Game.Tests
 			finally
 			{
 				GVERoomManager.Instance.Clear();
+			}
+		}
+
+		[Fact]
+		public void TwoCoopRoomsOfAStageStartedWithMatchArePlayedAsOneSession()
+		{
+			Connect();
+			float wait = server.MatchWaitSeconds;
+			server.MatchWaitSeconds = 1;
+			OtherDevice other = new OtherDevice("Other Six");
+			try
+			{
+				// The player's co-op room of stage 1 and another player's, each started by its match button.
+				bool created = false;
+				GVERoomManager.Instance.CreateRoom(1, () => created = true);
+				Until(() => created);
+				GVERoomManager.Instance.StartRoom(true);
+				using (other.MatchCoopRoom(1))
+				{
+					Until(() => GVEPlayerManager.Instance.Members.Any(m => m != null && m.PlayerId == other.Pid));
+					Assert.Equal(Session.Pid, GVEPlayerManager.Instance.Members.Single(m => m != null && m.IsLocal).PlayerId);
+				}
+			}
+			finally
+			{
+				server.MatchWaitSeconds = wait;
+				GVERoomManager.Instance.Clear();
+				// The room's match notice popped the wait page.
+				Session.ClosePopPages();
+				Engine.RunFrame();
 			}
 		}
 
