@@ -87,13 +87,18 @@ public class AIPlayerBase : AIAgent
 	}
 
 	/// <summary>
-	/// Arrives at bunker's cover at once, facing as the bunker does (a PvP spawn or respawn).
+	/// Arrives at bunker's cover at once, facing as the bunker does (a PvP spawn or respawn); the local
+	/// player's camera takes the bunker's limits from the yaw it was set to.
 	/// </summary>
 	public override void Teleport(Bunker bunker)
 	{
 		ApplyBunker(bunker);
 		cachedTr.position = bunker.GetCoverPosition();
 		cachedTr.eulerAngles = new Vector3(cachedTr.eulerAngles.x, bunker.PlayerYaw, cachedTr.eulerAngles.z);
+		if (_cameraController != null)
+		{
+			_cameraController.SetFieldSize(bunker, false);
+		}
 		OnMoveEnd();
 	}
 

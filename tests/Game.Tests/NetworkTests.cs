@@ -272,6 +272,46 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheSecondSideOfAMatchTurnsItsCameraOntoTheFirstSide()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				float wait = server.MatchWaitSeconds;
+				server.MatchWaitSeconds = 60;
+				try
+				{
+					// Another player waits for a 1v1 first: the player's auto-match joins it on side 1.
+					OtherDevice other = new OtherDevice("Other Six");
+					using (other.RandomMatch(RoomMode.RoomMode_1v1))
+					{
+						Until(() => { lock (server.Sync) { return server.PvpWaiting.TryGetValue((int)RoomMode.RoomMode_1v1, out var queue) && queue.Count == 1; } });
+						PageManager.Instance.GoPage("PKSelectPage");
+						Engine.RunFrame();
+						GameObject.Find("MainUIRoot").GetComponentInChildren<PKSelectPage>().OnClickAutoMatchReq();
+						Until(() => Engine.ActiveScene.StartsWith("pvp") && PvpManager.IsPvPMode);
+						Assert.Equal(1, PvpManager._selfSide);
+
+						// A drag turns the camera (as the TouchLayer does) from where it spawned onto the other player.
+						PVECameraController camera = PVECameraController.Instance;
+						Vector3 to = HObjectManager.GetObjByNetID(PvpManager.GetEnemy().netId).transform.position - ActorManager.Instance.LocalPlayer.transform.position;
+						float yaw = Quaternion.LookRotation(to).eulerAngles.y;
+						float perPixel = GlobalMiscData.Instance.Sensitivity * 1.5f * 2 * camera.SensitivityX / 100f;
+						Func<float> off = () => (yaw - camera.Rotation.x + 540f) % 360f - 180f;
+						EventDispatcher.SendEvent("CameraMoveEvent", new Vector2(off() / perPixel, 0));
+						Assert.InRange(off(), -1f, 1f);
+						PvpManager.Back();
+						Until(() => PageManager.Instance.GetCurPageName() == "PKSelectPage");
+					}
+				}
+				finally
+				{
+					server.MatchWaitSeconds = wait;
+				}
+			}
+		}
+
+		[Fact]
 		public void ACoopAutoMatchFromThePreparePageStartsTheSessionAndAWonLevelsReportGivesItsAwards()
 		{
 			using (new OnlineMode())
@@ -357,6 +397,19 @@ namespace Game.Tests
 				join.token = "token";
 				join.roomId = roomId;
 				Send(tcp, 2, (int)DataMapping.CMatchJoinRoomReq, join);
+				return tcp;
+			}
+
+			/// <summary>This device's TCP session waits for a random match of the mode (MatchRandomReq, as PKSelectPage's
+			/// auto-match sends it).</summary>
+			public System.Net.Sockets.TcpClient RandomMatch(RoomMode mode)
+			{
+				System.Net.Sockets.TcpClient tcp = Connect();
+				MatchRandomReq req = new MatchRandomReq();
+				req.common = new NTCommon();
+				req.userID = Pid;
+				req.mode = (int)mode;
+				Send(tcp, 1, (int)DataMapping.CMatchRandomReq, req);
 				return tcp;
 			}
 
