@@ -122,8 +122,9 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Starts a match of the players (from the queue or a room), sides alternating, bots filling the
-		/// free places; the first player is the host, who drives the bots. Each player gets its own net id.</summary>
+		/// <summary>Starts a match of the players (from the queue or a room), side 0's places first (a 2v2 room's two
+		/// members play together, as its page seats them), bots filling the free places; the first player is the host,
+		/// who drives the bots. Each player gets its own net id.</summary>
 		public static void Start(Server s, List<Connection> players, int mode)
 		{
 			PvpMatch m = new PvpMatch(s);
@@ -131,8 +132,8 @@ namespace GameServer
 			{
 				Actor a = new Actor();
 				a.NetId = 1001 + i;
-				a.Side = i % 2;
-				a.Pos = i / 2;
+				a.Side = i / (Capacity(mode) / 2);
+				a.Pos = i % (Capacity(mode) / 2);
 				a.Hp = s.StartHp;
 				if (i < players.Count)
 				{
@@ -254,7 +255,7 @@ namespace GameServer
 			{
 				k.Kills++;
 				score[k.Side]++;
-				win = score[k.Side] >= server.KillsToWin;
+				win = score[k.Side] >= server.KillsToWin * actors.Count / 2;
 			}
 			if (win)
 			{

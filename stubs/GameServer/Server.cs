@@ -17,7 +17,8 @@ namespace GameServer
 		/// <summary>How long a lone player waits for others before a PVP match is filled with bots or a co-op
 		/// session starts with those waiting.</summary>
 		public float MatchWaitSeconds = 3f;
-		/// <summary>Kills that win a PVP match, and the hp every PVP actor starts (and is reborn) with.</summary>
+		/// <summary>Kills that win a 1v1 PVP match (a 2v2 takes twice as many, as its battle page shows), and the hp every
+		/// PVP actor starts (and is reborn) with.</summary>
 		public int KillsToWin = 5;
 		public int StartHp = 1000;
 

@@ -312,6 +312,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A2v2AutoMatchLoadsItsSceneWithEachPlayerAtItsSidesBunkers()
+		{
+			using (new OnlineMode())
+			{
+				OnlineStart();
+				PageManager.Instance.GoPage("PKSelectPage");
+				Engine.RunFrame();
+				GameObject.Find("MainUIRoot").GetComponentInChildren<PKSelectPage>().OnClickAutoMatchReq2v2();
+				// Bots fill the match: a teammate and two enemies, each at a bunker of its side and place.
+				Until(() => Engine.ActiveScene.EndsWith("_2v2") && PvpManager.IsPvPMode);
+				foreach (MatchEnemy e in PvpManager._matchRandomNtfData.enemies)
+				{
+					Bunker bunker = ((ActionController)HObjectManager.GetObjByNetID(e.netId))._aiAgent.CurrentBunker;
+					Assert.Equal("Bunkers" + e.side + PvpManager._pvpCharDic[e.netId].sidePos, bunker.transform.parent.name);
+				}
+				PvpManager.Back();
+				Until(() => PageManager.Instance.GetCurPageName() == "PKSelectPage");
+			}
+		}
+
+		[Fact]
 		public void ACoopAutoMatchFromThePreparePageStartsTheSessionAndAWonLevelsReportGivesItsAwards()
 		{
 			using (new OnlineMode())
