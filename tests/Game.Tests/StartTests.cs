@@ -89,6 +89,17 @@ namespace Game.Tests
 			ClosePopPages();
 		}
 
+		/// <summary>The team page (the hub's team button) with its first mercenary slot's button pressed: SelectLansquenetPage.</summary>
+		static void OpenFirstMercenarySlot()
+		{
+			Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
+			Frames(2);
+			CommandoPage teamPage = Root.GetComponentInChildren<CommandoPage>();
+			teamPage.UpgradeChange(2);
+			teamPage.UpBtnClicked();
+			Frames(2);
+		}
+
 		/// <summary>
 		/// Runs from the hub as the tutorials leave the player (the first stage's tutorial variant done), then gives back the
 		/// tutorial flag and the stage the other areas' tests found selected.
@@ -683,12 +694,7 @@ namespace Game.Tests
 			Session.SetStageStatus(11010, 1);
 			try
 			{
-				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
-				Frames(2);
-				CommandoPage teamPage = Root.GetComponentInChildren<CommandoPage>();
-				teamPage.UpgradeChange(2);
-				teamPage.UpBtnClicked();
-				Frames(2);
+				OpenFirstMercenarySlot();
 				SelectLansquenetPage page = Root.GetComponentInChildren<SelectLansquenetPage>();
 				Assert.Equal(StorageManager.Instance.lansquenetDict.Count + "/300", page.lansListWidget.num.Text);
 
@@ -722,12 +728,7 @@ namespace Game.Tests
 			Session.SetStageStatus(11010, 1);
 			try
 			{
-				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(1);
-				Frames(2);
-				CommandoPage teamPage = Root.GetComponentInChildren<CommandoPage>();
-				teamPage.UpgradeChange(2);
-				teamPage.UpBtnClicked();
-				Frames(2);
+				OpenFirstMercenarySlot();
 				// The roster cell's pick.
 				EventDispatcher.SendEvent(UIEventKeyDef.UI_SLP_LansquenetSelected, true, 9902);
 				Root.GetComponentInChildren<SelectLansquenetPage>().CompareBtnClicked();
