@@ -628,6 +628,16 @@ public class ServiceUtil
             {
                 T_PlayerLansq pl = generateLansqInfo(playerId, awards_1[0], laneProps);
                 T_PlayerLansqForce plf = generateLansqForceInfo(playerId, pl.Id, laneProps);
+                // He comes armed: the first weapon a mercenary of his weapon_type can take (Props
+                // sub_type) and the first sub-weapon, equipped by his id and named in his force row.
+                T_PlayerWeapon pw = generateWeaponByWeaponIdAndPropsrev(playerId, DAO<Props>.GetInfoWithCondition("Props", new object[] { "type", 1, "sub_type", DAO<LansquenetInfo>.GetById(awards_1[0]).weapon_type }).id, laneProps);
+                T_PlayerSkill ps = generateSkillBySkillIdAndPropsrev(playerId, DAO<Props>.GetInfoWithCondition("Props", new object[] { "type", 12 }).id, laneProps);
+                pw.equiped = pl.Id;
+                ps.equiped = pl.Id;
+                plf.PrimaryWeapon = pw.id;
+                plf.SecondaryWeapon = ps.id;
+                weaponDic.Add(Convert.ToString(pw.id), pw);
+                weaponSkillDic.Add(Convert.ToString(ps.id), ps);
                 
                 // The squad member and its force row share this key, which keeps the two
                 // dictionaries paired.

@@ -302,6 +302,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ShopPurchaseOfAMercenaryArmsHimForBattle()
+		{
+			// Goods 8: mercenary 2001 under the next id; a battle arms him with his force row's weapon and sub-weapon.
+			SetMoney(1000000, 10000);
+			int hired = (int)DBManager.Instance.execute("select id from id_generator")[0]["id"] + 1;
+
+			Assert.True(Call(s => ShopPurchaseService.Instance.shopPurchase(Req("pid", "39", "id", "8=1"), s)).Ok);
+
+			T_PlayerLansqForce force = DAO<T_PlayerLansqForce>.GetInfoWithCondition("player_lansq_force", "player_lansq_id", hired);
+			Assert.Equal(hired, Weapon(force.PrimaryWeapon).equiped);
+			Assert.Equal(hired, Skill(force.SecondaryWeapon).equiped);
+			Assert.Equal(DAO<LansquenetInfo>.GetById(2001).weapon_type, DAO<WeaponInfo>.GetById(Weapon(force.PrimaryWeapon).weaponId).type);
+		}
+
+		[Fact]
 		public void ShopPurchaseOfABoxDeliversOneItemOfItsLootPackage()
 		{
 			SetMoney(1000000, 10000);
