@@ -1000,7 +1000,7 @@ namespace Game.Tests
 				Frames(2);
 				store.GetComponentsInChildren<StoreGiftItem>().First(c => c.gameObject.name.EndsWith("(Clone)")).ItemClicked();
 				StoreGiftDetailPopPage gift = Root.GetComponentInChildren<StoreGiftDetailPopPage>();
-				Assert.Equal(StoreManager.Instance.GetAwardsByGiftPackId(11).Count, gift.giftContent.GetComponentsInChildren<AwardWidget>().Length);
+				Assert.Equal(StoreManager.Instance.GetAwardsByGiftPackId(11).Count, gift.GetComponentsInChildren<AwardWidget>().Length);
 				gift.CloseBtnClicked();
 				Frames(2);
 			}
@@ -1012,7 +1012,8 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The PK store from the PK page and the challenge store from its overview: the goods tab lists the store's weapon
-		/// and fragment and a fragment's buy pays its price; the daily tab lists the daily deal and the next refresh's price.
+		/// and fragment and a fragment's buy pays its price; the daily tab lists the daily deal, in place of the goods, and the
+		/// next refresh's price. The storage's fragment tab then lists the fragments bought.
 		/// </summary>
 		[Fact]
 		public void PKAndChallengeStoresListTheirGoodsAndABuyPaysItsPrice()
@@ -1027,11 +1028,12 @@ namespace Game.Tests
 				Root.GetComponentInChildren<PKSelectPage>().OnClickShop();
 				Frames(2);
 				PKStorePage pk = Root.GetComponentInChildren<PKStorePage>();
-				Assert.Single(pk._weaponItemRoot.GetComponentsInChildren<StoreWeaponItem>());
+				Assert.Single(pk.GetComponentsInChildren<StoreWeaponItem>());
 				pk._weaponItemRoot.GetComponentInChildren<StoreFragmentItem>().Buy();
 				Assert.Equal(money.Gold - fragment, Session.Money().Gold);
 				pk.ChangeToDaily();
-				Assert.Single(pk._dailyRoot.GetComponentsInChildren<StoreDailyItem>());
+				Assert.Single(pk.GetComponentsInChildren<StoreDailyItem>());
+				Assert.Empty(pk.GetComponentsInChildren<StoreWeaponItem>());
 				Assert.NotEmpty(pk._refreshPriceText.text);
 				PageManager.Instance.Back();
 				Frames(2);
@@ -1042,12 +1044,23 @@ namespace Game.Tests
 				Root.GetComponentInChildren<ChallengeOverviewPage>().OnStoreBtnClicked();
 				Frames(2);
 				ChallengeStorePage challenge = Root.GetComponentInChildren<ChallengeStorePage>();
-				Assert.Single(challenge.storeScroll.GetComponentsInChildren<StoreWeaponItem>());
+				Assert.Single(challenge.GetComponentsInChildren<StoreWeaponItem>());
 				challenge.storeScroll.GetComponentInChildren<StoreFragmentItem>().Buy();
 				Assert.Equal(money.Gold - 2 * fragment, Session.Money().Gold);
 				challenge.ChangeToDaily();
-				Assert.Single(challenge.dailyScroll.GetComponentsInChildren<StoreDailyItem>());
+				Assert.Single(challenge.GetComponentsInChildren<StoreDailyItem>());
+				Assert.Empty(challenge.GetComponentsInChildren<StoreWeaponItem>());
 				Assert.NotEmpty(challenge.price.text);
+
+				Hub();
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(2);
+				Frames(2);
+				Root.GetComponentInChildren<StoragePage>().SubPageBtnClicked(3);
+				Frames(2);
+				StorageFragmentWidget fragments = Root.GetComponentInChildren<StorageFragmentWidget>();
+				fragments.WeaponTypeSelectBtnClicked(1);
+				Frames(2);
+				Assert.Equal(Localization.Instance.GetText(StorageManager.Instance.GetProps(4001).name), fragments.GetComponentInChildren<FragmentItem>().name.Text);
 			}
 			finally
 			{
