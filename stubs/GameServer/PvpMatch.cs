@@ -22,7 +22,7 @@ namespace GameServer
 
 		class Actor
 		{
-			public int NetId, Side, Pos, Pid, BotId, Hp, Kills, Dead, WeaponId;
+			public int NetId, Side, Pos, Pid, BotId, Hp, Kills, Dead, WeaponId, PvpXpBonus, RankXpBonus;
 			public string Name;
 			public bool Alive = true;
 			public DateTime Reborn;
@@ -298,7 +298,7 @@ namespace GameServer
 		void GameOver(int winSide, int deadId)
 		{
 			Broadcast((int)DataMapping.CMatchEventNtf, Event(0, EventMapping.CEventGameover, score[winSide], deadId));
-			// Each player's match goes into its player_pvp_rank row (a bot's into a new player's).
+			// Each player's match goes into its player_pvp_rank row (a bot's into a new player's), its gains into its actor.
 			Dictionary<Actor, PlayerRecord> recs = new Dictionary<Actor, PlayerRecord>();
 			List<Dictionary<string, object>> pvp = GameData.Rows(server.AssetsDir, "PvpRankLevel").OrderBy(r => (long)r["id"]).ToList();
 			List<Dictionary<string, object>> army = GameData.Rows(server.AssetsDir, "ArmyRankLevel").OrderBy(r => (long)r["id"]).ToList();
@@ -320,10 +320,10 @@ namespace GameServer
 					mp.netID = p.NetId;
 					mp.side = p.Side;
 					mp.kills = p.Kills;
-					mp.pvpXpBonus = p.Kills;
+					mp.pvpXpBonus = p.PvpXpBonus;
 					mp.pvpXp = recs[p].PvpXp;
 					mp.pvpLevel = recs[p].PvpRank;
-					mp.rankXpBonus = p.Kills * RankXpPerKill;
+					mp.rankXpBonus = p.RankXpBonus;
 					mp.rankXp = recs[p].RankXp;
 					mp.rankLevel = recs[p].RankLevel;
 					mp.dead = p.Dead;
@@ -345,24 +345,28 @@ namespace GameServer
 		/// <summary>The match in the player's row, by the rank tables the pages read: its kills add to the pvp score (a
 		/// score of 0 counting as the first PvpRankLevel's, as the client reads it) and to the rank experience (as many
 		/// each as the result page's kill line counts); each level is the last row (pvp: PvpRankLevel, army: ArmyRankLevel, by id) whose score (xp) that reaches.
-		/// Today's counters add the same, from 0 on a new day.</summary>
+		/// Today's counters add the same, from 0 on a new day; each gain stops at its day's limit, which the PK page reads
+		/// from the next level's PvpRankLevel row (the top level's own at the top).</summary>
 		static void Rank(PlayerRecord rec, Actor a, bool won, List<Dictionary<string, object>> pvp, List<Dictionary<string, object>> army)
 		{
-			rec.PvpXp = (rec.PvpXp == 0 ? (int)(long)pvp[0]["score"] : rec.PvpXp) + a.Kills;
-			rec.PvpRank = (int)(long)(pvp.LastOrDefault(r => (long)r["score"] <= rec.PvpXp) ?? pvp[0])["id"];
-			rec.RankXp += a.Kills * RankXpPerKill;
-			rec.RankLevel = (int)(long)(army.LastOrDefault(r => (long)r["xp"] <= rec.RankXp) ?? army[0])["id"];
-			rec.Kills += a.Kills;
-			rec.Deaths += a.Dead;
-			rec.Wins += won ? 1 : 0;
-			rec.Last20 = string.Join(",", rec.Last20.Split(',', StringSplitOptions.RemoveEmptyEntries).Append(won ? "1" : "0").TakeLast(20));
 			if (rec.Today != DateTime.Today)
 			{
 				rec.Today = DateTime.Today;
 				rec.TodayPvpXp = rec.TodayRankXp = rec.TodayWins = 0;
 			}
-			rec.TodayPvpXp += a.Kills;
-			rec.TodayRankXp += a.Kills * RankXpPerKill;
+			Dictionary<string, object> limit = pvp.Last(r => (long)r["id"] <= rec.PvpRank + 1);
+			a.PvpXpBonus = Math.Clamp((int)(long)limit["ladder_xp_limit"] - rec.TodayPvpXp, 0, a.Kills);
+			a.RankXpBonus = Math.Clamp((int)(long)limit["rank_xp_limit"] - rec.TodayRankXp, 0, a.Kills * RankXpPerKill);
+			rec.PvpXp = (rec.PvpXp == 0 ? (int)(long)pvp[0]["score"] : rec.PvpXp) + a.PvpXpBonus;
+			rec.PvpRank = (int)(long)(pvp.LastOrDefault(r => (long)r["score"] <= rec.PvpXp) ?? pvp[0])["id"];
+			rec.RankXp += a.RankXpBonus;
+			rec.RankLevel = (int)(long)(army.LastOrDefault(r => (long)r["xp"] <= rec.RankXp) ?? army[0])["id"];
+			rec.Kills += a.Kills;
+			rec.Deaths += a.Dead;
+			rec.Wins += won ? 1 : 0;
+			rec.Last20 = string.Join(",", rec.Last20.Split(',', StringSplitOptions.RemoveEmptyEntries).Append(won ? "1" : "0").TakeLast(20));
+			rec.TodayPvpXp += a.PvpXpBonus;
+			rec.TodayRankXp += a.RankXpBonus;
 			rec.TodayWins += won ? 1 : 0;
 		}
 

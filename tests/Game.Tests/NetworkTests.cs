@@ -932,6 +932,22 @@ namespace Game.Tests
 					// The PK page's daily counters count the match too.
 					Assert.Equal(new[] { "(" + (before.todayRankXp + 5) + "/100)", "(" + (before.todayPvpRankXp + 1) + "/100)", "(" + (before.todayWinTime + 1) + "/10)" },
 						new[] { after.DescTRankLv(), after.DescTPvpRankLv(), after.DescTWinLimit() });
+					// Twenty more kills pass today's rank experience limit: the gain stops there, in the counter, the total and the result.
+					MatchPlayer last = null;
+					for (int i = 0; i < 20; i++)
+					{
+						match = RandomMatch();
+						sender.SelfID = match.common.netId;
+						using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
+						{
+							sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = match.enemies.Single(e => e.netId != sender.SelfID).netId, hitPart = (int)BodyType.Chest, finalValue = server.StartHp });
+							sender.SendSkillFire(1105, Vector3.zero);
+							last = ((MatchResultNtf)pvp.Wait(DataMapping.CMatchResultNtf)._data).players.Single(p => p.netID == sender.SelfID);
+						}
+					}
+					OnlineStart();
+					after = UserRoleManager.Instance.userRoleInfo.srvData.rankData;
+					Assert.Equal(new object[] { "(100/100)", before.rankXp + 100 - before.todayRankXp, 0 }, new object[] { after.DescTRankLv(), after.rankXp, last.rankXpBonus });
 				}
 				finally
 				{
