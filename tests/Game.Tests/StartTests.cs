@@ -440,6 +440,14 @@ namespace Game.Tests
 					Frames(1);
 				}
 
+				// The mercenary's tree finds an enemy and fires at it till it falls, then finds the next.
+				AIBehaviorAgent hawkAi = (AIBehaviorAgent)mercenary._aiAgent;
+				for (int i = 0; i < 600 && (Pawn.AlivedPawns.Count != 1 || hawkAi.Target != Pawn.AlivedPawns[0]); i++)
+				{
+					Frames(1);
+				}
+				Assert.Equal(Pawn.AlivedPawns.Single(), hawkAi.Target);
+
 				// The player's gun hits each enemy in the head until the level is won and its win page shows.
 				HWeapon gun = player._aiAgent._weaponManager.MasterWeapon;
 				WinPage win = null;
@@ -499,6 +507,12 @@ namespace Game.Tests
 					Assert.Equal(1, LocalDataManager.Instance.GetChapterStory(1, StoryType.Start));
 					story.OnClickEvent(null);
 				}
+				// The squad stands down once it is in (as a challenge's end has it): the soldiers face the player alone.
+				for (int i = 0; i < 200 && UnityEngine.Object.FindObjectOfType<LansquenetAgent>() == null; i++)
+				{
+					Frames(1);
+				}
+				UnityEngine.Object.FindObjectOfType<LansquenetManager>().DisableAllLansquenet();
 
 				LosePage lose = null;
 				bool tookCover = false;

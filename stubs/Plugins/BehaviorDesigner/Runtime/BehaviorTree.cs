@@ -24,6 +24,10 @@ namespace BehaviorDesigner.Runtime
 		/// when the tree first starts, ahead of any that code added.</summary>
 		public string[] taskList;
 
+		/// <summary>The sequence's conditional abort of type Self: while a task runs, the conditional tasks before it are
+		/// checked again each frame, and one that fails ends the running task and the sequence.</summary>
+		public bool abortSelf;
+
 		readonly List<Task> tasks = new List<Task>();
 		readonly Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
 		bool awoken;
@@ -190,6 +194,12 @@ namespace BehaviorDesigner.Runtime
 		internal void Tick()
 		{
 			int v = version;
+			if (abortSelf && !paused && taskStarted && tasks.Take(index).Any(t => t is Conditional && t.OnUpdate() == TaskStatus.Failure))
+			{
+				EndTask();
+				index = 0;
+				return;
+			}
 			for (int n = 0; n < tasks.Count && running && !paused; n++)
 			{
 				Task task = tasks[index];
