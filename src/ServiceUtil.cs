@@ -1055,11 +1055,12 @@ public class ServiceUtil
 
     /// <summary>
     /// This follows the same rules as minusConsume: it reads the stored row, floors at zero,
-    /// changes memory only, and returns null when there is no row.
+    /// changes memory only, and returns null when there is no row. tbl is player_material or
+    /// player_fragment, whose rows have the same columns.
     /// </summary>
-    public T_PlayerMaterial minusMaterial(int playerid, int num, int id)
+    public T_PlayerMaterial minusMaterial(int playerid, int num, int id, string tbl)
     {
-        T_PlayerMaterial temp = DAO<T_PlayerMaterial>.GetInfoWithCondition(Constant.tbl_player_material, new object[] { "player_id", playerid, "prop_id", id });
+        T_PlayerMaterial temp = DAO<T_PlayerMaterial>.GetInfoWithCondition(tbl, new object[] { "player_id", playerid, "prop_id", id });
         if (temp != null)
         {
             int tempHas = temp.Count - num;

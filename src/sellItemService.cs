@@ -95,12 +95,14 @@ public class SellItemService
                     }
                 }
                 break;
+            case 4:
             case 5:
-                T_PlayerMaterial pMaterialNew = ServiceUtil.Instance.minusMaterial(playerid, num, id);
+                string tbl = prop.type == 4 ? Constant.tbl_player_fragment : Constant.tbl_player_material;
+                T_PlayerMaterial pMaterialNew = ServiceUtil.Instance.minusMaterial(playerid, num, id, tbl);
                 if (pMaterialNew != null)
                 {
                     LitJson.JsonData up = new LitJson.JsonData();
-                    up["tbl"] = Constant.tbl_player_material;
+                    up["tbl"] = tbl;
                     up["data"] = pMaterialNew.ToString();
                     if (pMaterialNew.Count > 0)
                     {

@@ -393,21 +393,23 @@ namespace Game.Tests
 
 		// ---------------- Items ----------------
 
-		[Fact]
-		public void SellingConsumablesPaysTheirPriceAndDeletesTheEmptiedRow()
+		[Theory]
+		[InlineData("player_consumable", 3021)] // first aid
+		[InlineData("player_fragment", 4001)]   // M4 fragment
+		public void SellingConsumablesOrFragmentsPaysTheirPriceAndDeletesTheEmptiedRow(string table, int id)
 		{
-			// SellCheckWidget: id, pid, cnt.
-			Props firstaid = DAO<Props>.GetById(3021);
-			SetCount("player_consumable", 3021, 3);
+			// SellCheckWidget: id, pid, cnt. Both tables' rows have a material row's columns.
+			Props prop = DAO<Props>.GetById(id);
+			SetCount(table, id, 3);
 			int gold = Money().Gold;
 
-			Assert.True(Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "id", "3021", "cnt", "1"), s)).Ok);
-			Assert.Equal(2, Consumable(3021));
-			Assert.Equal(gold + firstaid.price, Money().Gold);
+			Assert.True(Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "id", id.ToString(), "cnt", "1"), s)).Ok);
+			Assert.Equal(2, DAO<T_PlayerMaterial>.GetInfoWithCondition(table, "player_id", Pid, "prop_id", id).Count);
+			Assert.Equal(gold + prop.price, Money().Gold);
 
-			Assert.True(Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "id", "3021", "cnt", "2"), s)).Ok);
-			Assert.Null(DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", Pid, "prop_id", 3021));
-			Assert.Equal(gold + 3 * firstaid.price, Money().Gold);
+			Assert.True(Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "id", id.ToString(), "cnt", "2"), s)).Ok);
+			Assert.Null(DAO<T_PlayerMaterial>.GetInfoWithCondition(table, "player_id", Pid, "prop_id", id));
+			Assert.Equal(gold + 3 * prop.price, Money().Gold);
 		}
 
 		[Fact]
