@@ -804,6 +804,8 @@ namespace Game.Tests
 				items.SubWidgetBtnClicked(3);
 				Frames(2);
 				Assert.True(items.gameObject.activeInHierarchy);
+				// The scroll's item prefab is an asset, not a card of the tab.
+				Assert.All(items.GetComponentsInChildren<StoreConsumableItem>(), c => Assert.EndsWith("(Clone)", c.gameObject.name));
 				StoreConsumableItem grenade = items.GetComponentsInChildren<StoreConsumableItem>().First(c => c.gameObject.name.EndsWith("(Clone)"));
 				PurchaseItem goods = DAO<PurchaseItem>.GetById(1);
 				int count = StorageManager.Instance.GetPropInfoWithType(PropType.Consumable, goods.item1_id).count;
@@ -837,6 +839,8 @@ namespace Game.Tests
 			{
 				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(2);
 				Frames(2);
+				// The table's cell prefab is an asset, not a row of the list.
+				Assert.All(Root.GetComponentInChildren<StorageWeaponWidget>().GetComponentsInChildren<WeaponItem>(), c => Assert.EndsWith("(Clone)", c.gameObject.name));
 				WeaponItem cell = Root.GetComponentInChildren<StorageWeaponWidget>().GetComponentsInChildren<WeaponItem>().First(c => c.gameObject.name.EndsWith("(Clone)"));
 
 				cell.Refresh(9901);
