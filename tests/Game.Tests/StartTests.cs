@@ -1031,7 +1031,8 @@ namespace Game.Tests
 		/// <summary>
 		/// The PK store from the PK page and the challenge store from its overview: the goods tab lists the store's weapon
 		/// and fragment and a fragment's buy pays its price; the daily tab lists the daily deal, in place of the goods, and the
-		/// next refresh's price. The storage's fragment tab then lists the fragments bought.
+		/// next refresh's price and the refreshes left, which the goods tab hides. The storage's fragment tab then lists the
+		/// fragments bought.
 		/// </summary>
 		[Fact]
 		public void PKAndChallengeStoresListTheirGoodsAndABuyPaysItsPrice()
@@ -1053,6 +1054,9 @@ namespace Game.Tests
 				Assert.Single(pk.GetComponentsInChildren<StoreDailyItem>());
 				Assert.Empty(pk.GetComponentsInChildren<StoreWeaponItem>());
 				Assert.NotEmpty(pk._refreshPriceText.text);
+				// The goods tab shows none of the daily tab's refresh labels.
+				pk.ChangeToStore();
+				Assert.False(pk._refreshPriceText.gameObject.activeInHierarchy || pk._dailyCountText.gameObject.activeInHierarchy);
 				PageManager.Instance.Back();
 				Frames(2);
 
@@ -1069,6 +1073,8 @@ namespace Game.Tests
 				Assert.Single(challenge.GetComponentsInChildren<StoreDailyItem>());
 				Assert.Empty(challenge.GetComponentsInChildren<StoreWeaponItem>());
 				Assert.NotEmpty(challenge.price.text);
+				challenge.ChangeToStore();
+				Assert.False(challenge.price.gameObject.activeInHierarchy || challenge.leftRefreshTimes.gameObject.activeInHierarchy);
 
 				Hub();
 				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(2);
