@@ -193,24 +193,32 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Sends the request to every player as its notification (the same fields). A hit on an actor goes out
+		/// with the hp change the server made, which the clients apply as an offset (HPChange, TakeDamage: negative
+		/// hurts); a shot reports its damage, a skill that offset already (Explosive: finalValue = -damage).</summary>
 		void Relay(int dtype, byte[] data)
 		{
 			List<Action> after = new List<Action>();
+			int taken;
 			if (dtype == (int)DataMapping.CMatchShotReq)
 			{
 				MatchShotReq req = Server.Decode<MatchShotReq>(data);
 				foreach (MatchShotData d in req.shotData)
 				{
-					after.Add(Damage(req.common.netId, d.hitNetID, d.finalDamage, d.hitPart));
+					after.Add(Damage(req.common.netId, d.hitNetID, d.finalDamage, d.hitPart, out taken));
+					if (Find(d.hitNetID) != null) d.finalDamage = -taken;
 				}
+				data = Server.Encode(req);
 			}
 			else if (dtype == (int)DataMapping.CMatchSkillFireReq)
 			{
 				MatchSkillFireReq req = Server.Decode<MatchSkillFireReq>(data);
 				foreach (MatchSkillData d in req.skillDatas)
 				{
-					after.Add(Damage(req.common.netId, d.hitNetID, d.finalValue, d.hitPart));
+					after.Add(Damage(req.common.netId, d.hitNetID, -d.finalValue, d.hitPart, out taken));
+					if (Find(d.hitNetID) != null) d.finalValue = -taken;
 				}
+				data = Server.Encode(req);
 			}
 			else if (dtype == (int)DataMapping.CMatchSwitchWeaponReq)
 			{
@@ -233,16 +241,18 @@ namespace GameServer
 			return actors.FirstOrDefault(a => a.NetId == netId);
 		}
 
-		/// <summary>Takes the damage off the target actor's hp (hits on bunkers and barrels are not the server's);
-		/// returns what the death sends, to go out after the relayed hit.</summary>
-		Action Damage(int shooter, int target, int damage, int hitPart)
+		/// <summary>Takes the damage off the target actor's hp (hits on bunkers and barrels are not the server's), giving
+		/// what it took; returns what the death sends, to go out after the relayed hit.</summary>
+		Action Damage(int shooter, int target, int damage, int hitPart, out int taken)
 		{
 			Actor t = Find(target);
+			taken = 0;
 			if (over || t == null || !t.Alive || damage <= 0 || DateTime.UtcNow - t.Reborn < Invincible)
 			{
 				return null;
 			}
 			t.Hp -= damage;
+			taken = damage;
 			if (t.Hp > 0)
 			{
 				return null;

@@ -188,6 +188,13 @@ namespace GameServer
 			return ProtoBuf.Serializer.Deserialize<T>(new MemoryStream(data));
 		}
 
+		public static byte[] Encode(ProtoBuf.IExtensible msg)
+		{
+			MemoryStream body = new MemoryStream();
+			ProtoBuf.Serializer.Serialize(body, msg);
+			return body.ToArray();
+		}
+
 		/// <summary>A client that goes away leaves its queue, match, room and co-op session.</summary>
 		public void Disconnected(Connection conn)
 		{

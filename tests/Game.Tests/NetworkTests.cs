@@ -841,7 +841,8 @@ namespace Game.Tests
 					MatchShotNtf shot = (MatchShotNtf)actor.Wait(DataMapping.CMatchShotNtf)._data;
 					Assert.Equal(sender.SelfID, shot.common.netId);
 					Assert.Equal(3, shot.count);
-					Assert.Equal(new[] { 10, 0, 20 }, shot.shotData.Select(d => d.finalDamage));
+					// A hit on an actor comes back as the hp change the server made (a negative offset hurts), a miss as sent.
+					Assert.Equal(new[] { -10, 0, -20 }, shot.shotData.Select(d => d.finalDamage));
 					Assert.Equal(new[] { bot, -1, bot }, shot.shotData.Select(d => d.hitNetID));
 					Assert.Equal((int)BodyType.Chest, shot.shotData[2].hitPart);
 					Assert.Equal(5f, shot.shotData[2].hitPos.y);
@@ -866,6 +867,7 @@ namespace Game.Tests
 			PvpManager.IsPvPMode = true;
 			try
 			{
+				using (Inbox shooter = new Inbox(self))
 				using (Inbox dead = new Inbox(bot))
 				using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
 				{
@@ -873,6 +875,8 @@ namespace Game.Tests
 					sender.SendShootData(Vector3.forward, bot, BodyType.Limb, Vector3.zero, server.StartHp - 1, 0f);
 					sender.SendShootData(Vector3.forward, bot, BodyType.Head, Vector3.zero, 1, 0f);
 					sender.SendShootData(Vector3.forward, bot, BodyType.Head, Vector3.zero, 5, 0f);
+					// The relayed hits carry the hp change the server made, down to 0; the dead bot takes none.
+					Assert.Equal(new[] { 1 - server.StartHp, -1, 0 }, ((MatchShotNtf)shooter.Wait(DataMapping.CMatchShotNtf)._data).shotData.Select(d => d.finalDamage));
 					MatchDieNtf die = (MatchDieNtf)dead.Wait(DataMapping.CMatchDieNtf)._data;
 					Assert.Equal(bot, die.common.netId);
 					Assert.Equal(self, die.killer);
@@ -910,7 +914,7 @@ namespace Game.Tests
 				{
 					using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
 					{
-						sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = bot, hitPart = (int)BodyType.Chest, finalValue = server.StartHp });
+						sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = bot, hitPart = (int)BodyType.Chest, finalValue = -server.StartHp });
 						sender.SendSkillFire(1105, Vector3.zero);
 						MatchEventNtf over = (MatchEventNtf)pvp.Wait(DataMapping.CMatchEventNtf)._data;
 						Assert.Equal((int)EventMapping.CEventGameover, over.eventId);
@@ -940,7 +944,7 @@ namespace Game.Tests
 						sender.SelfID = match.common.netId;
 						using (Inbox pvp = new Inbox((int)ManagerNetID.pvpManager))
 						{
-							sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = match.enemies.Single(e => e.netId != sender.SelfID).netId, hitPart = (int)BodyType.Chest, finalValue = server.StartHp });
+							sender.AddSkillDataToSendCache(new MatchSkillData { hitNetID = match.enemies.Single(e => e.netId != sender.SelfID).netId, hitPart = (int)BodyType.Chest, finalValue = -server.StartHp });
 							sender.SendSkillFire(1105, Vector3.zero);
 							last = ((MatchResultNtf)pvp.Wait(DataMapping.CMatchResultNtf)._data).players.Single(p => p.netID == sender.SelfID);
 						}
