@@ -87,9 +87,7 @@ namespace GameServer
 		/// <summary>Sends a data message (type 0) of the service stype.</summary>
 		public void Send(int stype, int dtype, ProtoBuf.IExtensible msg)
 		{
-			MemoryStream body = new MemoryStream();
-			ProtoBuf.Serializer.Serialize(body, msg);
-			SendRaw(stype, dtype, body.ToArray());
+			SendRaw(stype, dtype, Server.Encode(msg));
 		}
 
 		public void SendRaw(int stype, int dtype, byte[] data)
