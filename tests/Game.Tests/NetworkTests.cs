@@ -617,7 +617,10 @@ namespace Game.Tests
 				Engine.RunFrame();
 				Engine.RunFrame();
 				GameObject root = GameObject.Find("MainUIRoot");
-				root.GetComponentInChildren<FriendPage>().OnClickTapBar(2, null);
+				FriendPage page = root.GetComponentInChildren<FriendPage>();
+				page.OnClickTapBar(2, null);
+				// The invites tab hides the game tab's count, id field and friends.
+				Assert.False(page._gameCount.gameObject.activeInHierarchy || page._idInput.gameObject.activeInHierarchy || page._gameRt.gameObject.activeInHierarchy);
 				FriendListItemWidget2 request = null;
 				Until(() => (request = root.GetComponentInChildren<FriendListItemWidget2>()) != null);
 				request.OnClickAgree();
@@ -649,7 +652,10 @@ namespace Game.Tests
 				try
 				{
 					PageManager.Instance.GoPage("FriendPage");
+					Engine.RunFrame();
+					Engine.RunFrame();
 					GameObject root = GameObject.Find("MainUIRoot");
+					root.GetComponentInChildren<FriendPage>().OnClickTapBar(1, null);
 					FriendListItemWidget row = null;
 					Until(() => (row = root.GetComponentsInChildren<FriendListItemWidget>().FirstOrDefault(r => r._nameTxt.text == "Other Six")) != null);
 					row.OnClickInfo();
