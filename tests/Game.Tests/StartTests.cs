@@ -1223,6 +1223,10 @@ namespace Game.Tests
 				// The gold of the stage won, less the share a first stage of three withholds.
 				int stageGold = DAO<Challenge>.GetById(1).gold;
 				Assert.Equal((stageGold - (int)Mathf.Round(stageGold * 2 / 3f)).ToString(), result._goldText.text);
+				// The more drops' row reads its round.
+				result.OnClickMoreDrops();
+				Frames(1);
+				Assert.Equal("Stage 1", PVEUIManager.Instance.GetComponentInChildren<LevelDrop>().title.text);
 
 				result.OnClickOK();
 				for (int i = 0; i < 20 && PageManager.Instance.GetCurPageName() != "ChallengeOverviewPage"; i++)
