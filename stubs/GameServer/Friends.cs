@@ -1,7 +1,8 @@
 // Stand-in for the game's server: friends and ranks. Friend requests, friendships and stamina gifts are kept as
 // players send them; a friendship reaches the game as its player_friend rows (in the accept's reply, to the connected
 // requester as a data sync notice, and at each player select), a gift as the friend's stamina (its player row, in a
-// notice and at select), the accept-stamina switch as a player_module_status row; the rank lists are the player and
+// notice and at select), the accept-stamina switch and the count of waiting requests as a player_module_status row
+// (to the connected receiver as a notice when a request comes in, in the reply to an answer, and at select); the rank lists are the player and
 // its friends, scored by what the server has seen of them.
 using System;
 using System.Collections.Generic;
@@ -41,6 +42,7 @@ namespace GameServer
 						if (!self.Friends.Contains(to.Id) && !s.FriendRequests.Any(r => r.From == self.Id && r.To == to.Id))
 						{
 							s.FriendRequests.Add(new FriendRequest { Id = s.NewId(), From = self.Id, To = to.Id });
+							Notify(s, to.Id, new KeyValuePair<string, Dictionary<string, object>>("player_module_status", ModuleStatus(s, to)));
 						}
 						return new JsonObject();
 					}
@@ -121,10 +123,16 @@ namespace GameServer
 			return mode == 1 ? p.PvpXp : mode == 2 ? p.GveCleared : 0;
 		}
 
-		/// <summary>The player's accept-stamina switch as its player_module_status row (player_id|type|int1..int6).</summary>
-		public static JsonObject EpOpenRow(Server s, PlayerRecord p)
+		/// <summary>The player's friend module status as its player_module_status row (player_id|type|int1..int6).</summary>
+		public static JsonObject StatusRow(Server s, PlayerRecord p)
 		{
-			return new JsonObject { ["tbl"] = "player_module_status", ["data"] = HttpApi.Row(s, "player_module_status", new Dictionary<string, object> { ["player_id"] = p.Id, ["type"] = 5, ["int1"] = p.EpOpen }) };
+			return new JsonObject { ["tbl"] = "player_module_status", ["data"] = HttpApi.Row(s, "player_module_status", ModuleStatus(s, p)) };
+		}
+
+		/// <summary>The friend module status: the accept-stamina switch (int1) and the requests waiting for the player (int5).</summary>
+		static Dictionary<string, object> ModuleStatus(Server s, PlayerRecord p)
+		{
+			return new Dictionary<string, object> { ["player_id"] = p.Id, ["type"] = 5, ["int1"] = p.EpOpen, ["int5"] = s.FriendRequests.Count(r => r.To == p.Id) };
 		}
 
 		/// <summary>Sends the player, when connected, its changed rows as a data sync notice (MessageNtf type 4).</summary>

@@ -203,9 +203,14 @@ namespace GameServer
 							// An accepted request reaches the game as its player_friend row, a gift as the row's ep_time.
 							r.Sync = new JsonObject { ["update"] = new JsonArray(Friends.Rows(me).Select(row => (JsonNode)new JsonObject { ["tbl"] = "player_friend", ["data"] = Row(s, "player_friend", row) }).ToArray()) };
 						}
+						if (path == "/friend/request/handle")
+						{
+							// The answered request no longer counts among the waiting ones.
+							r.Sync["update"].AsArray().Add(Friends.StatusRow(s, me));
+						}
 						if (path == "/friend/ep/set")
 						{
-							r.Sync = new JsonObject { ["update"] = new JsonArray(Friends.EpOpenRow(s, me)) };
+							r.Sync = new JsonObject { ["update"] = new JsonArray(Friends.StatusRow(s, me)) };
 						}
 						return r;
 					}
@@ -291,7 +296,7 @@ namespace GameServer
 			{
 				update.Add(new JsonObject { ["tbl"] = "player_consumable", ["data"] = Row(s, "player_consumable", ConsumableRow(p, c.Key)) });
 			}
-			update.Add(Friends.EpOpenRow(s, p));
+			update.Add(Friends.StatusRow(s, p));
 			Reply r = Ok();
 			r.Sync = new JsonObject { ["update"] = update, ["delete"] = new JsonArray() };
 			r.Cookie = new Cookie("pid", p.Id.ToString(), "/");

@@ -184,8 +184,11 @@ namespace Game.Tests
 			}
 			using (new OnlineMode())
 			{
-				EnterPage page = OnlineStart();
+				List<string> tips = new List<string>();
+				EnterPage page = OnlineStart(tips);
 				Assert.True(File.Exists(langDir + "/en.txt"));
+				// The start page's tip names each step it passes, and no failure.
+				Assert.Equal(new[] { "Downloading", "Extracting", "Update complete" }, tips.Distinct().Where(t => t != ""));
 				Assert.Equal("127.0.0.1", page.serverName.Text);
 				GameServer.PlayerRecord created;
 				lock (server.Sync)
@@ -210,12 +213,16 @@ namespace Game.Tests
 		/// <summary>The online start as a new player makes it: EnterPage entered anew (the version check with its
 		/// server list and language packs, the device login), a name, OK; the server creates the player (or selects
 		/// the one it made before) and sends its tables, the hub opens and the main session connects.</summary>
-		static EnterPage OnlineStart()
+		static EnterPage OnlineStart(List<string> tips = null)
 		{
 			PageManager.Instance.GoPageEx("EnterPage", false);
 			Engine.RunFrame();
 			EnterPage page = GameObject.Find("MainUIRoot").GetComponentInChildren<EnterPage>();
-			Until(() => page._drMng.State == 4 && LoginManager.Instance.GetAccountType() == AccountType.Anonymous);
+			Until(() =>
+			{
+				tips?.Add(page._drMng.tipText.text);
+				return page._drMng.State == 4 && LoginManager.Instance.GetAccountType() == AccountType.Anonymous;
+			});
 			page.nameInput.text = "Online One";
 			page.OKBtnClicked();
 			// The player has played the tutorials (as StartTests' returning player): its phase is set as soon as the
@@ -610,9 +617,9 @@ namespace Game.Tests
 			{
 				OnlineStart();
 				OtherDevice other = new OtherDevice("Other Two");
-				other.Post("/friend/request", "id", Session.Pid.ToString());
 
-				// The friend page's invites tab lists the request; agreeing makes the two friends.
+				// A request sent while the friend page's invites tab is open reaches it and lights its red dot;
+				// agreeing makes the two friends and puts the dot out.
 				PageManager.Instance.GoPage("FriendPage");
 				Engine.RunFrame();
 				Engine.RunFrame();
@@ -621,10 +628,12 @@ namespace Game.Tests
 				page.OnClickTapBar(2, null);
 				// The invites tab hides the game tab's count, id field and friends.
 				Assert.False(page._gameCount.gameObject.activeInHierarchy || page._idInput.gameObject.activeInHierarchy || page._gameRt.gameObject.activeInHierarchy);
+				other.Post("/friend/request", "id", Session.Pid.ToString());
 				FriendListItemWidget2 request = null;
 				Until(() => (request = root.GetComponentInChildren<FriendListItemWidget2>()) != null);
+				Assert.True(page._invitesRedImg.gameObject.activeSelf);
 				request.OnClickAgree();
-				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null);
+				Until(() => FriendManager.Instance.GetFriendInfo(other.Pid) != null && !page._invitesRedImg.gameObject.activeSelf);
 				Assert.Equal("Other Two", FriendManager.Instance.GetFriendInfo(other.Pid).InfoData.name);
 				// Its pvp level (a PvpRankLevel id), which its rank row names before the score.
 				Assert.Equal(1, FriendManager.Instance.GetFriendInfo(other.Pid).InfoData.prl);
