@@ -2,8 +2,8 @@
 // players send them; a friendship reaches the game as its player_friend rows (in the accept's reply, to the connected
 // requester as a data sync notice, and at each player select), a gift as the friend's stamina (its player row, in a
 // notice and at select), the accept-stamina switch and the count of waiting requests as a player_module_status row
-// (to the connected receiver as a notice when a request comes in, in the reply to an answer, and at select); the rank lists are the player and
-// its friends, scored by what the server has seen of them.
+// (to the connected receiver as a notice when a request comes in, in the reply to an answer, and at select); the rank
+// lists are the player and its friends, scored by what the server has seen of them.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
