@@ -467,6 +467,10 @@ public class AIOffline : AIBehaviorAgent
                 oldBunker.Owner = this;
 
         }
+        if (oldBunker == null)
+        {
+            return false;
+        }
         _curAtkBunker = newMoveToBunker;
         _curMovBunker = newMoveToBunker;
 
@@ -812,7 +816,7 @@ public class AIOffline : AIBehaviorAgent
         {
             return;
         }
-        if (_acOwner._hitPoint.PercentsValue >= _health1)
+        if (_acOwner._hitPoint.Value >= _health1)
         {
             if (_curHealthState != PlayerEvent.InHealth0)
             {
@@ -820,7 +824,7 @@ public class AIOffline : AIBehaviorAgent
                 OnPlayerEvent(null, PlayerEvent.InHealth0);
             }
         }
-        else if (_acOwner._hitPoint.PercentsValue < _health3)
+        else if (_acOwner._hitPoint.Value < _health3)
         {
             if (_curHealthState != PlayerEvent.InHealth3)
             {
@@ -828,7 +832,7 @@ public class AIOffline : AIBehaviorAgent
                 OnPlayerEvent(null, PlayerEvent.InHealth3);
             }
         }
-        else if(_acOwner._hitPoint.PercentsValue < _health1)
+        else if(_acOwner._hitPoint.Value < _health1)
         {
             if (_curHealthState != PlayerEvent.InHealth1)
             {
@@ -940,7 +944,7 @@ public class AIOffline : AIBehaviorAgent
         if (_curAtkBunker != null)
             return _curAtkBunker.hidePoseType;
 
-        if (_curAtkBunker.bunker == null)
+        if (_curAtkBunker == null || _curAtkBunker.bunker == null)
         {
             return EHiddenPoseType.None;
         }
@@ -1048,7 +1052,7 @@ public class AIOffline : AIBehaviorAgent
     }
     public bool IsTargetLowHealth()
     {
-        if (_target == null && (_target is ActionController))
+        if (_target == null || !(_target is ActionController))
         {
             return false;
         }
