@@ -170,7 +170,10 @@ public class AIPlayer : AIPlayerBase
         }
 
         PVEUIManager.Instance.HideBattleControl();
-        _lansquenetMng.OrderLansquenetLeaveScene();
+        if (_lansquenetMng != null)
+        {
+            _lansquenetMng.OrderLansquenetLeaveScene();
+        }
     }
 
     public override void GotoBunker0(Bunker bunker)
