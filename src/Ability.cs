@@ -69,9 +69,9 @@ public class Ability
     public virtual bool Init(AbilityParam param)
     {
         this.type = param.type;
-		// The param's serverNotify flag is copied to isServerNotify, while IsServerNotify reads
-		// the separate serverNotify field, which this method does not set.
-		this.isServerNotify = param.serverNotify;
+		// The param's serverNotify flag is copied to isServerNotify and to the serverNotify
+		// field that IsServerNotify reads.
+		this.serverNotify = this.isServerNotify = param.serverNotify;
         return true;
     }
 
