@@ -272,7 +272,7 @@ public class ActivityManager : MonoBehaviour
 		DateTime timeNow = TimeUtil.GetUtcTimeNow();
 		// Compares only the day of the month, so once clicked the red dot stays hidden for the
 		// rest of the day.
-		if (activityClickedDay > 0 && timeNow.Day <= activityClickedDay) 
+		if (activityClickedDay > 0 && timeNow.Day == activityClickedDay) 
 		{
 			return false;
 		}
@@ -361,10 +361,16 @@ public class ActivityManager : MonoBehaviour
 	/// <param name="egd">Egd.</param>
 	void DelGroup(EventGroupData egd)
 	{
-		// The second removal uses the group id as a key into the item cache, which is keyed by
-		// item id.
+		// The group's items are removed from the item cache, then its index entry is dropped.
 		_eventGroupArray.Remove(egd);
-		_eventItemsArray.Remove(egd._config.id);
+		if(_eventItemsIndex.ContainsKey(egd._config.id))
+		{
+			foreach(int itemId in _eventItemsIndex[egd._config.id])
+			{
+				_eventItemsArray.Remove(itemId);
+			}
+			_eventItemsIndex.Remove(egd._config.id);
+		}
 	}
 
 	/// <summary>
