@@ -30,8 +30,8 @@ public class ActivityPage : PageBase
 	/// </summary>
 	protected override void OnEnter()
 	{
-		// This calls the base exit handler, not the base enter handler.
-		base.OnExit();
+		// This calls the base enter handler.
+		base.OnEnter();
 		RefreshUI();
 	}
 	
