@@ -39,9 +39,9 @@ public class AddListener : MonoBehaviour
         var ped = (PointerEventData)arg0;
         Vector2 v = ped.delta;
         Vector2 now;
-        // The marker follows the first touch, not the pointer data, so with mouse input it has no
-        // touch to follow.
-        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.GetTouch(0).position, canvas.worldCamera, out now))
+        // The marker follows the first touch when one exists, and otherwise the pointer data.
+        Vector2 screenPos = Input.touchCount > 0 ? Input.GetTouch(0).position : ped.position;
+        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, screenPos, canvas.worldCamera, out now))
         {
             if (!PVEUIManager.Instance.control.TouchIndicator.activeSelf)
             {

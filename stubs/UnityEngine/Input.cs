@@ -24,9 +24,10 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		static int pressFrame = -1;
 		static Vector2 touch;
+		static bool touched;
 
 		/// <summary>Called by the host: the first finger is at that screen point.</summary>
-		public static void Touch(Vector2 position) { touch = position; }
+		public static void Touch(Vector2 position) { touch = position; touched = true; }
 
 		/// <summary>Called by the host: the key is down in the frame that runs next.</summary>
 		public static void Press(KeyCode key)
@@ -39,6 +40,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return pressFrame == Time.frameCount && pressed.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static int touchCount { get { return touched ? 1 : 0; } }
 		public static Touch GetTouch(int index) { return new Touch { position = touch }; }
 	}
 }
