@@ -43,6 +43,10 @@ public class AnnouncePage : PopPageBase
         // Each entry goes to the notice list when type is 1 and to the event list otherwise; both
         // lists keep the table order.
         _announces = DAO<Announcement>.GetAllInfos("Announcement");
+        if(_announces == null)
+        {
+            _announces = new List<Announcement>();
+        }
         int a = 0;
         int b = 0;
         for(int i = 0; i < _announces.Count; i++)
@@ -67,8 +71,8 @@ public class AnnouncePage : PopPageBase
         // Each row is 100 units tall, so 7 notices make the content 700 high.
         _rectform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 100 * _aItems.Count);
         _rectformEvent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 100 * _eItems.Count);
-        // This throws when there are no type 1 entries, because _aItems[0] does not exist.
-        GotoNewAnnouceItem(_aItems[0]);
+        // When there are no type 1 entries, no notice is selected.
+        GotoNewAnnouceItem(_aItems.Count > 0 ? _aItems[0] : null);
         // This runs again with the same item that was just selected, and it also switches to the
         // notice tab.
         OnClickAnnouce();
@@ -111,6 +115,10 @@ public class AnnouncePage : PopPageBase
     /// </summary>
     private void GotoNewAnnouceItem(AnnounceItem ai)
     {
+        if(ai == null)
+        {
+            return;
+        }
         // The text layout has not updated yet, so the resize in LateUpdate waits five frames for
         // the new line count.
         _frameCount = 5;
@@ -232,12 +240,12 @@ public class AnnouncePage : PopPageBase
         _rectform.gameObject.SetActive(false);
         _eventButton.SetHighLight(true);
         _rectformEvent.gameObject.SetActive(true);
-        // The first time the event tab opens, it selects the first event, which throws when there
-        // are no events. After that it goes back to the last selected event.
+        // The first time the event tab opens, it selects the first event, if there is one. After
+        // that it goes back to the last selected event.
         if(isClickEvent == false)//首次点击活动，需要设置默认选中的活动
         {
             isClickEvent = true;
-            GotoNewAnnouceItem(_eItems[0]);
+            GotoNewAnnouceItem(_eItems.Count > 0 ? _eItems[0] : null);
         }
         else
         {
