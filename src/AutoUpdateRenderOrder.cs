@@ -29,7 +29,7 @@ public class AutoUpdateRenderOrder : MonoBehaviour {
 			can.overrideSorting = true;
 		}
 		
-		Canvas root = transform.GetComponentInParent<Canvas>();//此处要取得父窗口上的Canvas组件(请自己加上判空判断,此处默认存在UIRoot)
+		Canvas root = (can != null ? transform.parent : transform).GetComponentInParent<Canvas>();//此处要取得父窗口上的Canvas组件(请自己加上判空判断,此处默认存在UIRoot)
 		// Offset from the parent canvas order, e.g. 10 + 2 gives 12.
 		int renderOrder =  root.sortingOrder + olderRelativeRoot;
 		if(updateChildParticle)
