@@ -60,9 +60,9 @@ public class AwardGetInfo : PopPageBase
 
     private void RefreshUI()
     {
-        // Returns early when more than one widget is assigned, so only zero or one widget is ever
-        // filled.
-        if (alaiw.Length > 1)
+        // Returns early when more widgets are assigned than there are reward items, so no widget
+        // reads past the end of the award list.
+        if (alaiw.Length * 3 > AwardList.Count)
         {
             return;
         }
