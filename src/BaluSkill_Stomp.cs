@@ -109,6 +109,7 @@ public class BaluSkill_Stomp : HSkillRoutine
         gc._damageRadius = _damageRange;
         gc._acOwner = _owner.AcOwner;
 
+        _targetPosition = _owner.cachedTr.position;
         gc.ExplodeSelf(_targetPosition);
         foreach (Pawn bot in allPawns)
         {
