@@ -64,6 +64,12 @@ public class BaluSkill_Throw : HSkillRoutine
         _lastCastTime = Time.time;
         _inCD = true;
 
+        CancelInvoke("ApearCopCar1");
+        CancelInvoke("ThrowCar");
+        CancelInvoke("PrepareCast2");
+        CancelInvoke("ApearCopCar2");
+        CancelInvoke("ThrowCar2");
+
         //如果没造，则销毁
         if (_grenade1 != null)
         {
