@@ -268,7 +268,7 @@ public class BattleControl : MonoBehaviour
                 uiItem.Init(skills[i], this);
 
                 // 挂到父节点
-                obj.transform.SetParent(positions[i], false);
+                obj.transform.SetParent(positions[skillMap.Count], false);
                 RectTransform rt = obj.GetComponent<RectTransform>();
 
                 // 绑定使用技能
