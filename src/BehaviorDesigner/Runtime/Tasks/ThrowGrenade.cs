@@ -69,13 +69,12 @@ namespace BehaviorDesigner.Runtime.Tasks
             {
                 return TaskStatus.Success;
             }
-            // Before that, an interrupt fails; otherwise the task also returns Success on the
-            // first tick.
+            // Before that, an interrupt fails; otherwise the task keeps running.
             if(CheckEventCondition())
             {
                 return TaskStatus.Failure;
             }
-            return TaskStatus.Success;
+            return TaskStatus.Running;
         }
 
         public override void OnEnd()
