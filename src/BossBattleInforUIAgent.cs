@@ -241,7 +241,7 @@ public class BossBattleInforUIAgent : UIAgent
         else if (p >= 10)
         {
             bosspanl.Loricae.SetActive(true);
-            for (int j = 0; j < p; j++)
+            for (int j = 0; j < 10; j++)
             {
 
                 breakprogressArray[j]._progressTransform.GetComponent<Image>().color = new Color32(225, 216, 208, 255);
