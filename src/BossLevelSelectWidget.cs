@@ -82,6 +82,12 @@ public class BossLevelSelectWidget : WidgetBase
     void OnDisable()
     {
         DetachEvent();
+        if (_isChanging)
+        {
+            _curChapterIndex = _toChapterIndex;
+            _rectTrans.anchoredPosition = midPosition;
+            _isChanging = false;
+        }
     }
 
     private void AttachEvent()
