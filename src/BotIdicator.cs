@@ -30,5 +30,9 @@ public class BotIdicator : MonoBehaviour {
             pos1 = PVECameraController.Instance.UICamera.ScreenToWorldPoint(pos1);
             _indicator.transform.position = pos1;
         }
+        else if (_indicator != null && _indicator.activeSelf)
+        {
+            _indicator.SetActive(false);
+        }
 	}
 }
