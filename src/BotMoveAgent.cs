@@ -135,9 +135,8 @@ public class BotMoveAgent : MonoBehaviour
     {
         _onTakeOff = true;
         _projectPosition = desPosition.position;
-        // Each call multiplies the drop speed again. The first call gives 6 * 0.3 = 1.8 units/s,
-        // and a second gives 0.54.
-        _dropSpeed *= 0.3f;
+        // Every call sets the drop speed to 6 * 0.3 = 1.8 units/s.
+        _dropSpeed = 6f * 0.3f;
         dirVector = (_projectPosition - _transform.position).normalized;
     }
 
