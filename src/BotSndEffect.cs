@@ -132,6 +132,7 @@ public class BotSndEffect : MonoBehaviour {
         {
             return;
         }
+        sources[0].clip = _charge;
         sources[0].PlayOneShot(_charge, volumeScale);
     }
 
