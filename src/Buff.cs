@@ -37,8 +37,8 @@ public class Buff
     public virtual void Init(BuffType t, BuffValueType bvt, BuffTargetType btt, float d, float v)
     {
         IsFinish = false;
-        // IsInfinite is true whenever the duration is positive, so a zero duration gives false.
-        IsInfinite = d > 0;
+        // IsInfinite is true whenever the duration is not positive, so a zero duration gives true.
+        IsInfinite = d <= 0;
         type = t;
         targetType = btt;
         valueType = bvt;
