@@ -100,6 +100,11 @@ public class BunkerPathMover : Mover
 
 		CameraRotate();
 
+		if (_navMesh.pathPending)
+		{
+			return;
+		}
+
 		// Intermediate nodes count as reached within 1 unit; only the last node needs 0.01.
 		if (_wayPointIndex == wayPoints.Count - 1)
 		{
