@@ -123,6 +123,7 @@ public class ChallengeOverviewPage : PageBase {
                         friendIconGo.transform.SetParent(items[0].gameObject.transform, false);
                     }
                     friendIconGo.transform.localPosition = new Vector3(11,60,0);
+                    friendCache.Add(friendIconGo);
                 }
             }
         }
