@@ -109,8 +109,9 @@ public class ChangeLansqService
 		if (gid == 0) {
 			T_PlayerLansqForce playerLansqForce = DAO<T_PlayerLansqForce>.GetInfoWithCondition (Constant.tbl_player_lansq_force, "player_lansq_id", tempLansqId);
 
-			T_PlayerWeapon playerPrimaryWeapon = DAO<T_PlayerWeapon>.GetInfoWithCondition (Constant.tbl_player_weapon, "id", playerLansqForce.PrimaryWeapon);
+			T_PlayerWeapon playerPrimaryWeapon = playerLansqForce == null ? null : DAO<T_PlayerWeapon>.GetInfoWithCondition (Constant.tbl_player_weapon, "id", playerLansqForce.PrimaryWeapon);
 
+			if (playerPrimaryWeapon != null) {
 			playerPrimaryWeapon.equiped = 0;
 			playerLansqForce.PrimaryWeapon = 0;
 
@@ -125,6 +126,7 @@ public class ChangeLansqService
 			playerWeaponUpdateNode ["tbl"] = Constant.tbl_player_weapon;
 			playerWeaponUpdateNode ["data"] = playerPrimaryWeapon.ToString ();
 			mapset.Add (playerWeaponUpdateNode);
+			}
 			
 		}
         
