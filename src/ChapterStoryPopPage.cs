@@ -197,7 +197,7 @@ public class ChapterStoryPopPage : PopPageBase
         // Characters revealed so far, rounded to the nearest. Example: a 20-character line with
         // duration 4 shows 20 * 1 / 4 + 0.5 = 5 characters after 1 second. A duration of zero
         // reveals the whole line at once.
-        int v2 = (int)((float)(_curActorSay.Length) * _showWordElaps / sayInfos[_sayIndex].duration + 0.5f);
+        int v2 = sayInfos[_sayIndex].duration > 0 ? (int)((float)(_curActorSay.Length) * _showWordElaps / sayInfos[_sayIndex].duration + 0.5f) : v1;
 
         if (v2 >= v1)
         {
