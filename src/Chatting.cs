@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class Chatting : WidgetBase {
     IEnumerator _moveAni;
     IEnumerator _RankAni;
-    RectTransform ChatPanel;
+    [SerializeField] RectTransform ChatPanel;
     RectTransform _rectTrans;
     public Vector2 OutPsition;
     public Vector2 InPsition;
