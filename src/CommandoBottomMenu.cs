@@ -295,6 +295,9 @@ public class CommandoBottomMenu : MonoBehaviour {
 				upBtn.gameObject.SetActive(true);
 				break;
 			case MenuState.Lock:
+				replaceBtn.gameObject.SetActive(false);
+				upgradeBtn.gameObject.SetActive(false);
+				upBtn.gameObject.SetActive(false);
 				break;
 			default:
 				break;
