@@ -62,10 +62,11 @@ public class ComponentExchangePopPage : PopPageBase
             List<FragmentCompose> list = DAO<FragmentCompose>.GetInfosWithCondition("FragmentCompose",
                                                                           "source_id",
                                                                           componentList[i].id);
-            if(list != null)
+            if(list == null)
             {
-                this._composeDict.Add(subType, list);
+                list = new List<FragmentCompose>();
             }
+            this._composeDict.Add(subType, list);
         }
 
         this.RefreshData();
