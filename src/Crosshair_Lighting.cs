@@ -115,6 +115,8 @@ public class Crosshair_Lighting : Crosshair {
         curInaccurrency = targetInaccurrency;
       }
     }
+    UpdateBurstDistance();
+    ApplyEnlargeDistance(Mathf.Max(curInaccurrency, 0) * enlargeDistance + curFireBurstDistance);
   }
 
   private void ApplyEnlargeDistance(float curDistance) {
