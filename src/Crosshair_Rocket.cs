@@ -184,6 +184,7 @@ public class Crosshair_Rocket : Crosshair
         {
             timer = 0;
         }
+        coolDown.fillAmount = timer / cdTime;
     }
 
     public override void ShowCoolDown(float cd)
@@ -194,5 +195,7 @@ public class Crosshair_Rocket : Crosshair
     public override void StopCoolDown()
     {
         timer = 0;
+        if (coolDown != null)
+            coolDown.fillAmount = 0;
     }
 }
