@@ -267,9 +267,10 @@ public class DBManager : MonoBehaviour
     /// <param name="options"></param>
     public void executeUpdate(string sql, params object[] options)
     {
-        // The step result is never checked and this statement is not finalized here.
+        // The step result is never checked; the statement is finalized after the step.
         IntPtr stmt = _session.PrepareWithParam(sql, options);
         _session.Step(stmt);
+        _session.Finalize(stmt);
     }
 
     void OnDestroy()
