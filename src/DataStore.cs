@@ -161,6 +161,8 @@ public class DataStore
         {
             _notifyList.Clear();
             Query("BEGIN");
+            try
+            {
 
             JsonData obj = json;
             if (((IDictionary)obj).Contains("update"))
@@ -181,6 +183,12 @@ public class DataStore
                 }
             }
             Query("COMMIT");
+            }
+            catch
+            {
+                Query("ROLLBACK");
+                throw;
+            }
 
             for (int i = 0; i < _notifyList.Count; i++)
             {
@@ -252,7 +260,7 @@ public class DataStore
         }
         else if (type == "FLOAT")
         {
-            return Convert.ToDouble(value);
+            return Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {
