@@ -52,11 +52,11 @@ public class DataStoreSinge : DataStore
             strList.Add("\"" + str + "\"=?");
         }
 
-        // "where " has no leading space, so the set clause runs straight into it. With no
-        // conditions the statement ends in a bare "where ".
-        string condition = "where ";
+        // The where clause is only added when there are conditions.
+        string condition = "";
         if (conditions != null && conditions.Count > 0)
         {
+            condition = " where ";
             for (int i = 0; i < conditions.Count; i++)
             {
                 if (i == 0)
