@@ -37,9 +37,9 @@ public class DetailInfoPage : PageBase
 		base.OnEnterAnimationEnd ();
 
 		if (_detailData == null) {
-			// Both branches call OnInit.
+			// With the network available the data is fetched first; otherwise OnInit runs at once.
 			if (GameRoot.netStatVersion == 1 && GameRoot.HasNetWork) {
-				OnInit ();
+				SendDetilInfo ();
 			} else {
 				OnInit ();
 			}
