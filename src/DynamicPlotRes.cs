@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using LitJson;
@@ -172,12 +173,12 @@ public class DynamicPlotRes : DynamicRes
     {
         if(type == "INTEGER")
         {
-            // Parsed with the current culture, so a decimal separator can differ by locale.
-            return Convert.ToInt32(value);
+            // Parsed with the invariant culture, so the format does not depend on the device locale.
+            return Convert.ToInt32(value, CultureInfo.InvariantCulture);
         }
         else if(type == "FLOAT")
         {
-            return Convert.ToDouble(value);
+            return Convert.ToDouble(value, CultureInfo.InvariantCulture);
         }
         else
         {
