@@ -382,8 +382,8 @@ public class EnterPage : PageBase {
 
     void AnonymousLogin () { //设备发送登录发送服务器验证
 		Debug.Log ("AnonymousLogin");  //匿名登录
-		// The device login always sends the same fixed token.
-		int reqId = LoginManager.Instance.AccountLoginRequest (AccountType.Device, "39", 
+		// The device login sends this device's unique identifier as its token.
+		int reqId = LoginManager.Instance.AccountLoginRequest (AccountType.Device, SystemInfo.deviceUniqueIdentifier, 
             null, null, ()  => {    //登录成功后的回调
 			PlayerInfo pi = LoginManager.Instance.GetPlayerInfoByServerId (_curServerId);     //获得当前玩家信息
 

@@ -19,6 +19,15 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>The device: each copy of the program's folder counts as one phone, named by a hash of its path.</summary>
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier
+		{
+			get { return BitConverter.ToString(System.Security.Cryptography.SHA1.HashData(Encoding.UTF8.GetBytes(AppContext.BaseDirectory))).Replace("-", "").ToLowerInvariant(); }
+		}
+	}
+
 	/// <summary>A Java object on Android. There is no Java machine here: every call answers its type's default.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
