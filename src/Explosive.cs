@@ -251,7 +251,7 @@ public class Explosive : MonoBehaviour
 
                         if (_acOwner != null && _acOwner._aiAgent.IsLocalPlayer)
                         {
-                            if (GlobalMiscData.Instance._gameMode == GlobalMiscData.GameMode.TeamPVE)
+                            if (GlobalMiscData.Instance._gameMode == GlobalMiscData.GameMode.TeamPVE && targetPawn.ConfigData != null)
                             {
                                 (_acOwner as ActionController).gveActionSender.CollectCurSkillUsedAllDmg(
                                     targetPawn.ConfigData.unitId, (int)EDMG_TYPE.PLAYER_SKILL, (int)damage);
