@@ -123,16 +123,15 @@ public class FashionShowPage : PageBase
         switch (ft)
         {
             case FashionType.HAT:
-                // Pressing the same tab twice flips _FashionType to SKIN, so the next
-                // RestoreDecoration refreshes SKIN rather than the visible tab; the list itself
-                // still uses ft.
+                // The stored type stays HAT on repeated presses, so RestoreDecoration refreshes
+                // the visible tab; the list itself uses ft.
                 if (_FashionType == FashionType.SKIN || _FashionType == FashionType.MASK)
                 {
                     _FashionType = FashionType.HAT;
                 }
                 else
                 {
-                    _FashionType = FashionType.SKIN;
+                    _FashionType = FashionType.HAT;
                 }
                 isRefresh = true;
                 Refresh(ft);
