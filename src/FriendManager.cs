@@ -110,6 +110,7 @@ public class FriendManager : UnityEngine.MonoBehaviour
 			}
 			else
 			{
+				_friendTypes[friend_id] = (int)param["type"];
 				SendGetListInBackgroud(Convert.ToString(friend_id), delegate(int ec)
 				{
 					if (ec == 0)
@@ -401,6 +402,10 @@ public class FriendManager : UnityEngine.MonoBehaviour
 
     private void RemoveFriendChallengeData(Ixvovik.FriendInfo fInfo)
     {
+    	if(fInfo.InfoData.challenge == null)
+    	{
+    		return;
+    	}
     	int challengeIdx = fInfo.InfoData.challenge.index;
     	int friendId = fInfo.InfoData.id;
 
@@ -468,6 +473,10 @@ public class FriendManager : UnityEngine.MonoBehaviour
 
     private void RemoveFriendStageData(Ixvovik.FriendInfo fInfo)
     {
+    	if(fInfo.InfoData.stage == null)
+    	{
+    		return;
+    	}
     	int stageId = fInfo.InfoData.stage.id;
     	int friendId = fInfo.InfoData.id;
 
