@@ -50,6 +50,7 @@ public class GVEBotManager
     public void Clear()
     {
         localBots.Clear();
+        botsList.Clear();
         taskLevel = null;
         sender = null;
     }
@@ -142,7 +143,7 @@ public class GVEBotManager
     /// </summary>
     public void OnHostSwitchToMe()
     {
-        for (int i = 0; i < botsList.Count; i++)
+        for (int i = botsList.Count - 1; i >= 0; i--)
         {
             if (!botsList[i].IsAlived)
             {
