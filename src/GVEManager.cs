@@ -120,6 +120,8 @@ public class GVEManager : MonoBehaviour
 
         // 关卡 *
         curLevelIndex = 0;
+        isStageOver = false;
+        isStageWin = false;
         stageId = stageID;
         curStageInfo = CoopManager.Instance.GetStageInfo(stageId);
 
@@ -363,8 +365,9 @@ public class GVEManager : MonoBehaviour
         }
         else   // 非房主玩家，发现战斗结束
         {
-            // A client treats a report it didn't request as a loss.
-            StageLooseOnClient();
+            // A client treats a report it didn't request as a loss, unless it has already won the stage.
+            if (!isStageWin)
+                StageLooseOnClient();
             Invoke("ShowResultAfterDelay", 3.0f);
         }
     }
