@@ -233,6 +233,7 @@ public class GVERoomPage : PageBase
 
     void OnGameStart()
     {
+        _isStartGvE = true;
         GVERoomManager.Instance.OnStartGame();
     }
 
@@ -447,10 +448,9 @@ public class GVERoomPage : PageBase
                     for (int i = 0; i < infos.Length; i++)
                     {
                         GvERoomMemberUIInfo memInfo = GetMemberInfoByFriendInfoData(infos[i]);
-                        if (memInfo != null)
+                        if (memInfo != null && !_memberDict.ContainsKey(memInfo.playerId))
                         {
-                            // Dictionary.Add throws if the id was cached meanwhile by an
-                            // overlapping request.
+                            // An id cached meanwhile by an overlapping request is kept as it is.
                             _memberDict.Add(memInfo.playerId, memInfo);
                         }
                     }
