@@ -271,7 +271,7 @@ public class GameRoot : MonoBehaviour
 		challengeBattleDataManager.Init();
 
 		notificationManager = gameObject.AddComponent<NotificationManager>();
-		notifyMsgManager.Init();
+		notificationManager.Init();
 
 		platformManager = gameObject.AddComponent<PlatformUtilsManager>();
 		platformManager.Init();

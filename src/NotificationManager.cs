@@ -6,7 +6,7 @@ public class NotificationManager : MonoBehaviour {
 	private float duration;
 	private int _badgeNum;
 
-	private void Init(){
+	public void Init(){
 	}
 
 	public NotificationManager() {
