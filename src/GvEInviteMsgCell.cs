@@ -54,10 +54,16 @@ public class GvEInviteMsgCell : UITableCell
 
     void RefreshUI()
     {
-        // Without friend info the row keeps its old content.
+        // Without friend info the row's content is cleared.
         if (_friendInfo == null)
+        {
+            friendInfoWidget.gameObject.SetActive(false);
+            name.text = string.Empty;
+            battlePower.Text = string.Empty;
             return;
+        }
 
+        friendInfoWidget.gameObject.SetActive(true);
         friendInfoWidget.Refresh(_friendInfo.InfoData.icon, _friendInfo.InfoData.vip);
         name.text = _friendInfo.InfoData.name;
         battlePower.Text = Localization.Instance.GetText("info001") + " " + _friendInfo.InfoData.ff.ToString();
