@@ -32,10 +32,10 @@ public class HEventTimer
         {
             return attachment;
         }
-        // Setting always clears the attachment whatever value is given.
+        // Setting stores the given pawn as the attachment.
         set
         {
-            attachment = null;
+            attachment = value;
         }
     }
 
