@@ -1003,9 +1003,9 @@ public class HWeapon : MonoBehaviour
                 }
                 defender.OnHit(_owner, damage, hit.point, direction, triggerInfo.bodyType, hit.collider.gameObject ,isCrit);
 
-                // This condition is true for every defender that is not both a LansquenetAgent and
-                // an AIPlayerBase, so energy is collected on nearly every body hit.
-                if (!(defender._aiAgent is LansquenetAgent) || !(defender._aiAgent is AIPlayerBase))
+                // Energy is collected only when the defender is neither a LansquenetAgent nor an
+                // AIPlayerBase.
+                if (!(defender._aiAgent is LansquenetAgent) && !(defender._aiAgent is AIPlayerBase))
                 {
                     float energy = GetHurtScale(triggerInfo.bodyType, isCrit) * _attackInfo.energy_factor;
                     energy = triggerInfo.GetLimbEnergy(energy);
@@ -1060,7 +1060,7 @@ public class HWeapon : MonoBehaviour
                 }
                 defender.OnHit(_owner, damage, hit.transform.position, direction, triggerInfo.bodyType, hit.GetComponent<Collider>().gameObject, isCrit);
 
-                if (!(defender._aiAgent is LansquenetAgent) || !(defender._aiAgent is AIPlayerBase))
+                if (!(defender._aiAgent is LansquenetAgent) && !(defender._aiAgent is AIPlayerBase))
                 {
                     float energy = GetHurtScale(triggerInfo.bodyType, isCrit) * _attackInfo.energy_factor;
                     energy = triggerInfo.GetLimbEnergy(energy);
