@@ -16,7 +16,7 @@ public class HasLowHealthBot : HConditional
     public float lowHeathPercent = 0.9f;
 
     /// <summary>
-    /// Never cleared between runs, so after one hit every later run succeeds.
+    /// Cleared at the start of each run and set when a low-health pawn is found.
     /// </summary>
     bool isFindTarget = false;
     float startTime;
@@ -25,6 +25,7 @@ public class HasLowHealthBot : HConditional
     public override void OnStart()
     {
         startTime = Time.time;
+        isFindTarget = false;
         // Scan happens once at start; health changes during the wait are not seen.
         int count = Pawn.AlivedPawns.Count;
         for (int i=0; i<count; ++i)
