@@ -138,6 +138,10 @@ namespace Ixvovik
 		{
 			float AngleX = 0;
 			float AngleY = 0;
+			if (null == _target)
+			{
+				return;
+			}
 			IsTargetInVision(_target.gameObject, ref AngleX, ref AngleY, true);
 			AniAgent.AngleVertical = AngleY;
 
@@ -1439,7 +1443,7 @@ namespace Ixvovik
 					for (int j = 0; j < attackPositionSet.attackPositions.Length; j++)
 					{
 						AIAttackPosition component = attackPositionSet.attackPositions[j].GetComponent<AIAttackPosition>();
-						if (component != null && component.WillBeUsed && !component.IsSpecialPos)
+						if (component != null && !component.WillBeUsed && !component.IsSpecialPos)
 						{
 							currentLevel = i;
 							return component;
