@@ -5,6 +5,7 @@ namespace Ixvovik
 	public class CoverPoint : MonoBehaviour
 	{
 		public Transform[] _coverPos;
+		private static readonly System.Random _random = new System.Random();
 
 		void Start()
 		{
@@ -17,7 +18,7 @@ namespace Ixvovik
 		/// </summary>
 		public int RandomPointIndex()
 		{
-			return new System.Random().Next(0, _coverPos.Length);
+			return _random.Next(0, _coverPos.Length);
 		}
 
 		/// <summary>
