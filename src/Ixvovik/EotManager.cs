@@ -48,6 +48,10 @@ namespace Ixvovik
 					{
 						Debug.Log(string.Format("Eotmanager netid={0}",req1.netID[i]));
 						ActionController actor = HObjectManager.GetObjByNetID(req1.netID[i]) as ActionController;
+						if (actor == null)
+						{
+							continue;
+						}
 						actor.HPChange(req1.value[i]);
 						if(actor._aiAgent.IsLocalPlayer)
 						{
@@ -69,7 +73,7 @@ namespace Ixvovik
 
 		public static bool HasEffectOn(int targetID)
 		{
-			if(_eotDetails.ContainsKey(targetID))
+			if(_eotDetails.ContainsKey(targetID) && _eotDetails[targetID] != null && _eotDetails[targetID].Count > 0)
 			{
 				return true;
 			}
