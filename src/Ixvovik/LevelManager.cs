@@ -642,10 +642,9 @@ namespace Ixvovik
             }
             object[] options = new object[3];
             options[0] = netID;
-            // The side goes into slot 1 here, while PlayerReborn reads the side from slot 2 and
-            // the position from slot 1.
-            options[1] = side;
-            options[2] = UnityEngine.Random.Range(0, 999);
+            // The position goes into slot 1 and the side into slot 2, as PlayerReborn reads them.
+            options[1] = UnityEngine.Random.Range(0, 999);
+            options[2] = side;
             PlayerReborn(false, options);
         }
         #endregion
