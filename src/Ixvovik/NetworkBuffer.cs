@@ -66,9 +66,8 @@ namespace Ixvovik
                 return false;
             }
 
-            Int16 packetLength = BitConverter.ToInt16(_buffer, _currIndex);
-            // A negative length, from 32768 up when read as Int16, is never consumed, so the
-            // stream stays stuck at this packet.
+            int packetLength = BitConverter.ToUInt16(_buffer, _currIndex);
+            // The length is read as unsigned, so it covers 0 to 65535 and is never negative here.
             if (packetLength < 0)
             {
                 return false;
