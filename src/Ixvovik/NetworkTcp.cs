@@ -147,6 +147,11 @@ namespace Ixvovik
 				{
 					if(_client.Connected)
 					{
+						if(_client.Client.Poll(0, SelectMode.SelectRead) && _client.Client.Available == 0)
+						{
+							Close(true);
+							break;
+						}
 						NetworkStream stream = _client.GetStream();
 						while(stream.DataAvailable)
 						{
