@@ -218,6 +218,7 @@ namespace Ixvovik
             if (_tcp == null)
             {
                 SetCurrState(ConnectState.Connection);
+                _pingTime = DateTime.MinValue;
                 _tcp = new NetworkTcp();
                 _tcp.Init(_serverIp, _serverPort, new NetWorkCallback(NetCallback));
                 Debug.Log(string.Format("connect {0} {1}",_serverIp,_serverPort));
@@ -747,6 +748,12 @@ namespace Ixvovik
         {
             if (_tcp != null)
             {
+                if (_pingTime != DateTime.MinValue && (DateTime.Now - _pingTime).TotalSeconds > 20)
+                {
+                    Debug.Log("Ping > 20 Disconnect");
+                    DisconnectAndLog();
+                    return false;
+                }
                 Ixvovik.Protocol.NTProtocol ntp = new Ixvovik.Protocol.NTProtocol();
                 ntp.version = 0;
                 ntp.type = 99;
