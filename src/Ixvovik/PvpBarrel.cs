@@ -119,7 +119,8 @@ namespace Ixvovik
 
 		public override float TakeDamage(Pawn targ, float damage)
 		{
-			_currHp += (int)damage;
+			// Shots pass the damage as sent (positive), skills as an hp change (negative).
+			_currHp -= (int)Mathf.Abs(damage);
 			if (!IsAlived)
 			{
 				Die();
