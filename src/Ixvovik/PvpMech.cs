@@ -60,6 +60,10 @@ namespace Ixvovik
                     // The squared distance is compared with 5, so the zone radius is about 2.24
                     // units.
                     float dis = diss.sqrMagnitude;
+                    if (_objids.Contains(ac.ObjID) && !EotManager.HasEffectOn(ac.ObjID))
+                    {
+                        _objids.Remove(ac.ObjID);
+                    }
                     // _objids records whom this zone affected, so it only removes effects it
                     // applied itself. A player who already has some other effect gets none here.
                     if (dis < 5 && !EotManager.HasEffectOn(ac.ObjID)
