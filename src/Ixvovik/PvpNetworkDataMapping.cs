@@ -227,9 +227,9 @@ namespace Ixvovik
                         {
                             hasError = true;
                         }
-                        // If shotData is null, this loop throws a NullReferenceException rather
-                        // than PVPMsgException. That exception is not caught by NetworkTcpSession.
-                        for (int i = 0; i < info.shotData.Count; i++)
+                        // If shotData is null, this loop is skipped and PVPMsgException is thrown
+                        // below.
+                        for (int i = 0; info.shotData != null && i < info.shotData.Count; i++)
                         {
                             if (info.shotData == null)
                             {
@@ -255,7 +255,7 @@ namespace Ixvovik
                         {
                             hasError = true;
                         }
-                        for (int i = 0; i < info.players.Count; i++)
+                        for (int i = 0; info.players != null && i < info.players.Count; i++)
                         {
                             if (info.players == null)
                             {
