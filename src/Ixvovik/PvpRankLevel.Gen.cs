@@ -46,8 +46,8 @@ namespace Ixvovik
 			pvpgold_match_limit = Convert.ToInt32(data["pvpgold_match_limit"]);
 			reward_match_limit = Convert.ToInt32(data["reward_match_limit"]);
 			name = Convert.ToString(data["name"]);
-			// A text cell such as "1,2" parses differently depending on the device culture.
-			xp_promote = Convert.ToSingle(data["xp_promote"]);
+			// A text cell is parsed with the invariant culture, so a point is the decimal separator.
+			xp_promote = Convert.ToSingle(data["xp_promote"], System.Globalization.CultureInfo.InvariantCulture);
 	
 			return this;
 		}
