@@ -153,12 +153,14 @@ namespace Ixvovik
                     }
                     else
                     {
+                        // A sole task that is still queued is taken out of the queue and its key
+                        // is removed after the loop, so it is never downloaded.
+                        _taskIndexQueue.Remove(t.saveFullPath);
+                        keyRemoveList.Add(t.saveFullPath);
                         for (int k = 0; k < _downloaderPool.Count; k++)
                         {
                             RADownloader dl = _downloaderPool[k];
-                            // Only a file that is already downloading is stopped. A sole task that
-                            // is still queued stays in the dictionary and will still be
-                            // downloaded.
+                            // Only a file that is already downloading is stopped.
                             if (dl.IsDownloading && t.saveFullPath == dl.FullPath)
                             {
                                 dl.StopTask();
