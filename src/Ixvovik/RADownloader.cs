@@ -82,6 +82,11 @@ namespace Ixvovik
 
             _httpRequest = new HTTPRequest(new Uri(_url), (request, response) =>
             {
+                if (request != _httpRequest)
+                {
+                    return;
+                }
+
                 switch (request.State)
                 {
                     // The request finished with an unexpected error. The request's Exception property may contain more info about the error.
@@ -105,6 +110,7 @@ namespace Ixvovik
                     case HTTPRequestStates.Processing:
                         if (response != null)
                         {
+                            RestartTempFileIfFullResponse(response);
                             List<byte[]> fragments = response.GetStreamedFragments();
                             if (fragments != null)
                             {
@@ -120,6 +126,7 @@ namespace Ixvovik
                         //HttpRequest.Response.StatusCode == 416 the set range is incorrectly configured or outside a file
                         if (statusCode == 200 || statusCode == 206)
                         {
+                            RestartTempFileIfFullResponse(response);
                             List<byte[]> fragments = response.GetStreamedFragments();
                             if (fragments != null)
                             {
@@ -293,6 +300,16 @@ namespace Ixvovik
                 _tempFS.Close();
             }
             _tempFS = null;
+        }
+
+        private void RestartTempFileIfFullResponse(HTTPResponse response)
+        {
+            if (response.StatusCode == 200 && _fileBreakpoint > 0)
+            {
+                CloseFileStream();
+                _tempFS = new FileStream(Path.Combine(_savePath, _fileName + _tempExt), FileMode.Create);
+                _fileBreakpoint = 0;
+            }
         }
 
         private void RemoveTempFile()
