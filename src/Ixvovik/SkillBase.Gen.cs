@@ -118,9 +118,9 @@ namespace Ixvovik
 			bulletId = Convert.ToInt32(data["bulletId"]);
 			weaponId = Convert.ToInt32(data["weaponId"]);
 			skill_attribute = Convert.ToInt32(data["skill_attribute"]);
-			// The value is read with Convert.ToInt32 and then stored in a float field. A cell of
-			// 1.5 therefore becomes 2.0.
-			skill_attribute_factor = Convert.ToInt32(data["skill_attribute_factor"]);
+			// The value is read with Convert.ToSingle and stored in a float field, so a cell of
+			// 1.5 stays 1.5.
+			skill_attribute_factor = Convert.ToSingle(data["skill_attribute_factor"]);
 	
 			return this;
 		}
