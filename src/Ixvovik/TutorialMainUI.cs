@@ -75,7 +75,8 @@ namespace Ixvovik
 			
 			// Registered after the widgets are created, because every handler touches _maskPanel
 			// or _popTips.
-			RegEvent();
+			if (_maskPanel != null)
+				RegEvent();
 			_tutorialPhaseActive = true;
 		}
 		
@@ -474,9 +475,11 @@ namespace Ixvovik
 		private void ShowHireFriendTutorial()
 		{
 			// The mask is hidden first so the highlight can move off the friend entry. This step
-			// assumes the assist page exists and throws otherwise.
+			// shows nothing more when the assist page is missing.
 			_maskPanel.Hide();
 			SelectAssistPage assistPage = _uiRoot.GetComponentInChildren<SelectAssistPage>();
+			if (assistPage == null)
+				return;
 
 			_maskPanel.Show(assistPage.fireButton.transform);
 			ShowArrowOnGameObject(_uiRoot,assistPage.fireButton.gameObject,0);
