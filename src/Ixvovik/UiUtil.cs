@@ -20,7 +20,7 @@ namespace Ixvovik
 			// Columns per row is width over cell plus spacing; rows are children over columns
 			// rounded up, times row pitch. E.g. width 300, cell 90, space 10, 7 children: 3
 			// columns, 3 rows.
-			float height = Mathf.CeilToInt(g.childCount / (gridWidth / (cellWidth + spaceX))) * (cellHight + spaceY);	// 顶格高度
+			float height = Mathf.CeilToInt(g.childCount / Mathf.Max(1f, Mathf.Floor(gridWidth / (cellWidth + spaceX)))) * (cellHight + spaceY);	// 顶格高度
 
 			return height;
 		}
@@ -36,7 +36,7 @@ namespace Ixvovik
 			float gridHeight = g.rect.height;																	// 网格高度
 			// Same as GetGridHeight with axes swapped: rows per column from the height, then
 			// column count times column pitch.
-			float width = Mathf.CeilToInt(g.childCount / (gridHeight / (cellHight + spaceY))) * (cellWidth + spaceX);	// 顶格宽度
+			float width = Mathf.CeilToInt(g.childCount / Mathf.Max(1f, Mathf.Floor(gridHeight / (cellHight + spaceY)))) * (cellWidth + spaceX);	// 顶格宽度
 
 			return width;
 		}
