@@ -33,9 +33,8 @@ public class ObjNameData
         scriptName = new string[n];
         for (int i = 0; i < n; i++)
         {
-            // Only the short type name is kept. Type.GetType in Decode finds it only for types
-            // with no namespace in the calling assembly or mscorlib.
-            scriptName[i] = srips[i].GetType().Name;
+            // The full type name, with its namespace, is kept so Type.GetType in Decode finds it.
+            scriptName[i] = srips[i].GetType().FullName;
         }
         return true;
     }
@@ -71,7 +70,7 @@ public class ColliderData
         //box碰撞体
         BoxCollider boxCollider = obj.GetComponent<BoxCollider>();
         // Needs a BoxCollider on obj; PointData checks for one before calling.
-        Vector3 size = boxCollider.size;
+        Vector3 size = Vector3.Scale(boxCollider.size, obj.transform.localScale);
         // Stored as text with two decimals under the current culture, so 1.234 becomes "1.23".
         sx = string.Format("{0:0.00}", size.x);
         sy = string.Format("{0:0.00}", size.y);
