@@ -227,7 +227,7 @@ using Protocol;
 			foreach(KeyValuePair<string,string> keyPair in paraMap) {
 				int num = int.Parse(keyPair.Value);
 				if (cosumeMap.ContainsKey(keyPair.Key)) {
-					if (cosumeMap[keyPair.Key].Count < num) {
+					if (num < 0 || cosumeMap[keyPair.Key].Count < num) {
 						return false;
 					}
 					cosumeMap[keyPair.Key].Count -= num;
