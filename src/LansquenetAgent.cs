@@ -182,7 +182,7 @@ public class LansquenetAgent : AIBehaviorAgent
 
         // Only the first entry is checked for null. The loop below adds every entry, so later null
         // entries would add a null skillbase.
-        if (skillDatas == null || skillDatas[0] == null)
+        if (skillDatas == null || skillDatas.Length == 0 || skillDatas[0] == null)
         {
             return;
         }
