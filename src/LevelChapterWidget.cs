@@ -53,6 +53,11 @@ public class LevelChapterWidget : WidgetBase
     private void OnDisable()
     {
         DetachEvent();
+        if (_isChanging)
+        {
+            _isChanging = false;
+            _rectTrans.anchoredPosition = midPosition;
+        }
     }
 
     private void OnDestroy()
