@@ -71,9 +71,8 @@ public class Lightning : HSkillRoutine
     protected override void PrepareCast()
     {
         base.PrepareCast();
-        // This cast assumes the owner is an AIPlayerBase; a lansquenet owner would make this null
-        // and the next line throw.
-        _weaponManager = (_owner as AIPlayerBase)._weaponManager;
+        // The weapon manager is read from the owner, so AIPlayerBase and lansquenet owners both work.
+        _weaponManager = _owner._weaponManager;
         _weaponManager.LastItemType = skillWeaponType;
         // LastItemType is set before the cooldown check, so it changes even when the cast is
         // refused.
@@ -290,9 +289,8 @@ public class Lightning : HSkillRoutine
         else
         {
             isHit = false;
-            // On a miss this returns the direction vector, not a world position, so callers get a
-            // different kind of value than on a hit.
-            destPosition = dir;
+            // On a miss this returns the aimed world position, the same kind of value as on a hit.
+            destPosition = target;
         }
         return destPosition;
     }
