@@ -42,6 +42,7 @@ public class Medkit : HSkillRoutine
                 OnMedicKit(ac);
                 ac.gveActionSender.SendPlayerHealthSync((int)ac._hitPoint.Value, _damage);
             }
+            Invoke("DespawnEffect", 2f);
             ActionController _self = GVEPlayerManager.Instance.localPlayer;
             // The hp bar always shows the local player, whoever cast the kit.
             PVEUIManager.Instance.OnPlayerHpChange(_self._hitPoint.Value, _self.ConfigData.hp, _damage);
@@ -72,8 +73,7 @@ public class Medkit : HSkillRoutine
                     }
                 }
 
-                // Effects are removed after 2 s only in this branch; team PvE effects stay in
-                // _effects until a later despawn.
+                // Effects are removed after 2 s.
                 Invoke("DespawnEffect", 2f);
             }
             else
