@@ -165,7 +165,7 @@ public class MeleeAgent : AIBehaviorAgent
 	/// </summary>
 	void OnCycleUseSkill()
 	{
-		if (_isAssulting)
+		if (_isAssulting || _isPlayingHurtAnim)
 		{
 			return;
 		}
