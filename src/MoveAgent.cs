@@ -153,6 +153,7 @@ public class MoveAgent : HObject, HLAgent
         // acceleration is set again here because StopMove sets it to 0.
         _navAgent.acceleration = 8;
         _navAgent.speed = _acOwner._speed.Value;
+        _navAgent.Resume();
         //发送一个setdestination的消息要占0.08ms
         _navAgent.SetDestination(point);
     }
@@ -202,6 +203,7 @@ public class MoveAgent : HObject, HLAgent
             // This moves by direct translation at the owner's speed and does not use the NavMesh.
             _transform.forward = _rotateDirection;
             _transform.Translate(0, 0, _acOwner._speed.Value * Time.deltaTime, Space.Self);
+            _lastTime -= Time.deltaTime;
         }
         else if (_transform != null && _transform.forward != _rotateDirection && !_navMeshMode)
         {
