@@ -32,6 +32,7 @@ public class Needling : HSkillRoutine
     {
         // A cancelled cast still starts the cooldown and discards an unfired needle.
         base.OnCancel();
+        CancelInvoke("FireNeedling");
         (_owner as AIBehaviorAgent).BSndEffect.StopPlayCharge();
         _lastCastTime = Time.time;
         _inCD = true;
