@@ -186,7 +186,7 @@ public class NetAIAgent : AIBehaviorAgent
 
     private void UpdateStateMachine()
     {
-		if (!AcOwner.IsAlived || !isBornCompleted) {
+		if (AcOwner == null || !AcOwner.IsAlived || !isBornCompleted) {
 			return;
 		}
 
