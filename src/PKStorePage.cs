@@ -289,6 +289,7 @@ public class PKStorePage : PageBase
     private void OnDestroy()
     {
         EventDispatcher.UnRegEvent(UIEventKeyDef.UI_SP_DailyGoodsEmpty, DailyGoodsEmpty);
+        EventDispatcher.UnRegEvent(UIEventKeyDef.UI_MONEY_REFRESH, RefreshPKMoney);
 
         if (_goods != null)
         {
