@@ -163,6 +163,11 @@ public class PVECameraController : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if (instance != this)
+		{
+			return;
+		}
+
 		instance = null;
 
 		UnRegEvent();
@@ -373,9 +378,12 @@ public class PVECameraController : MonoBehaviour
             
         }
         
-		// The final clamp is against the raw _minX/_maxX, not offset by _cameraYaw, so it still
-		// applies after the nearer-limit snap above.
-		yaw = Mathf.Clamp(yaw, _minX, _maxX);
+		// Outside PvP the final clamp is against _minX/_maxX offset by _cameraYaw, so it agrees with
+		// the nearer-limit snap above; PvP bunkers give their limits as raw angles.
+		if (GlobalMiscData.Instance.isPVPGame())
+			yaw = Mathf.Clamp(yaw, _minX, _maxX);
+		else
+			yaw = Mathf.Clamp(yaw, _cameraYaw + _minX, _cameraYaw + _maxX);
 		pitch = Mathf.Clamp(pitch, _minY, _maxY);
 
 		_baseRotation.Set(yaw, pitch);
