@@ -77,17 +77,16 @@ public partial class PVEGameEvents : MonoBehaviour
     {
         PVEGameEvents events = Instance;
 
-        // The lose handler runs only when a win handler is also registered; with no win subscriber
-        // a loss notifies nobody.
-        if (events != null && events.OnGameWin != null)
+        // The win or lose handler runs according to the result, whichever subscribers are registered.
+        if (events != null)
         {
-            if (isWin)
+            if (isWin && events.OnGameWin != null)
             {
                 Ixvovik.Log.D( Ixvovik.Log.Color.red,"!!!!!!!!!!!!!!!!!OnGameWin"+args.ToString());
                 events.OnGameWin(sender, args);
                 Ixvovik.Log.D(Ixvovik.Log.Color.red, "!!!!!!!!!!!!!!!!!UnRegisterGameEvent");
             }
-            else if (events.OnGameLose != null)
+            else if (!isWin && events.OnGameLose != null)
             {
                 events.OnGameLose(sender, args);
             }
