@@ -213,13 +213,13 @@ public class PVEGameManager : MonoBehaviour {
 			ActorManager.Instance.LocalPlayer.LastKillTime = Time.time;
 			PVEUIManager.Instance.indicator.ShowComboInfo (dataM.CurrentCombo, rewardScore, headshot, hitPoint, dataM);
 			
-			if (killer._sndEffect == null)
-				return;
-			if (headshot) {
-				killer._sndEffect.PlayHeadShot ();
-			} else {
-				// This sound uses the shared _dataManager combo, not the per-killer dataM.
-				killer._sndEffect.PlayCombo (_dataManager.CurrentCombo);
+			if (killer._sndEffect != null) {
+				if (headshot) {
+					killer._sndEffect.PlayHeadShot ();
+				} else {
+					// This sound uses the shared _dataManager combo, not the per-killer dataM.
+					killer._sndEffect.PlayCombo (_dataManager.CurrentCombo);
+				}
 			}
 		}
 
