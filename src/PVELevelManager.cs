@@ -302,6 +302,9 @@ public class PVELevelManager : MonoBehaviour
 
     void OnDestroy()
     {
+        if (_instance != this)
+            return;
+
         if (null != _taskTempDic)
         {
             _taskTempDic.Clear();
