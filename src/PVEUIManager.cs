@@ -79,6 +79,7 @@ public class PVEUIManager : MonoBehaviour
             CreateChallengeResult();
             CreateChallengeStageResult();
             CreateChallengeAwardStageResult();
+            CreateChallengeSurpassPage();
             CreateRevivalPage();
         }
         else if (GlobalMiscData.Instance._gameMode == GlobalMiscData.GameMode.SinglePVE)
