@@ -909,7 +909,14 @@ public class PVEWeaponManager : MonoBehaviour
 
     public bool HasSkill(int skillId)
     {
-        return _skills[skillId] != null;
+        for(int i = 0; i < _skills.Count; i++)
+        {
+            if(_skills[i] != null && _skills[i]._id == skillId)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public bool IsInSkillState()
