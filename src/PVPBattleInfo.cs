@@ -59,7 +59,7 @@ public class PVPBattleInfo : MonoBehaviour
 		_pveTimer.SetActive(false);
 		_battleInfo.SetActive(true);
 
-		// The round length is reset before the timer coroutine is resumed.
+		// The round length is reset before the timer coroutine is started.
 		_curTime = BattleTimeTotal;
 
 		// Score limit: 10 in 2v2 rooms, 5 otherwise.
@@ -68,6 +68,8 @@ public class PVPBattleInfo : MonoBehaviour
 		else
 			_maxScore.text = "" + 5;
 
+		StopCoroutine(_battleTimer);
+		_battleTimer = BattleTimer();
 		StartCoroutine(_battleTimer);
 	}
 
@@ -248,8 +250,8 @@ public class PVPBattleInfo : MonoBehaviour
 			_firstBlood.enabled = false;
 			_revenge.enabled = false;
 
-			// The enumerator is made only once; since OnPVPStart resumes this same instance, a
-			// finished timer won't start again.
+			// The first enumerator is made here; OnPVPStart replaces it with a fresh one for each
+			// round.
 			_battleTimer = BattleTimer();
             
             _battleInfo = gameObject;
