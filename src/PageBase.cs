@@ -88,8 +88,8 @@ public class PageBase : MonoBehaviour
 
     public void Exit(System.Action exitCallback)
     {
-        // OnExit and the caller's callback run only when an exit animation fires the
-        // PageBaseExitEnd event.
+        // OnExit and the caller's callback run when an exit animation fires the
+        // PageBaseExitEnd event, or at once when the page has no exit animation.
         OnExitAnimation(() =>
         {
             OnExit();
@@ -151,6 +151,10 @@ public class PageBase : MonoBehaviour
         // off during the exit.
         _isOnExiting = true;
         _exitCallback = aniCompleted;
+        if (exitAnis.Count == 0)
+        {
+            OnPageExitEnd();
+        }
     }
 
     /// <summary>
