@@ -314,7 +314,7 @@ public class PageManager : MonoBehaviour
     /// </summary>
     public void Back()
     {
-        if (IsFirstPage())
+        if (_pageStack.Count <= 1)
             return;
 
         DestroyCurPage(() =>
@@ -371,6 +371,7 @@ public class PageManager : MonoBehaviour
                 }
                 else
                 {
+                    _pageStack.Push(findPd);
                     _curActivePage = findPd.page;
                     _curPageName = findPd.name;
                 }
