@@ -6,11 +6,11 @@ public class PanelExtention : Image {
     private Rect _clickRect = new Rect();
 
     public void InitClickRect(Vector2 center, float width, float height) {
-        // Rect.center is set before width and height, so the centre is taken at zero size; the x
-        // shift by half the width moves the final rect.
-        this._clickRect.center = new Vector2(center.x - width / 2, center.y);
+        // Width and height are set before Rect.center, so the rect is centred at its final size,
+        // on later calls too.
         this._clickRect.width  = width;
         this._clickRect.height = height;
+        this._clickRect.center = center;
     }
 
     /// <summary>
