@@ -17,8 +17,9 @@ public class PlayerWidgets : WidgetBase
         StorageManager.Instance.weaponDict.TryGetValue(weaponPos, out mainWeaponData);
         player3DShow._isWeapon = false;
         // The format string only uses {0}, so the weapon type argument has no effect on the path.
-        player3DShow.RefreshWeapon
-            (string.Format("PVE/GunsPreview/weapon_{0}", mainWeaponData.weaponInfo.prefab_name, mainWeaponData.weaponInfo.type), 1);
+        if (mainWeaponData != null)
+            player3DShow.RefreshWeapon
+                (string.Format("PVE/GunsPreview/weapon_{0}", mainWeaponData.weaponInfo.prefab_name, mainWeaponData.weaponInfo.type), 1);
 
         player3DShow.RefreshDecorationHat(null, 1);
         player3DShow.RefreshDecorationMask(null, 1);
