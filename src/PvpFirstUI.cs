@@ -148,6 +148,7 @@ public class PvpFirstUI : PageBase
 		{
 			HudManager.Instance.PopSimpleAlertView("ServerDown TimeOut", false);
 			PageManager.Instance.GoScene("UIScene",new object[]{"GameMainPage"});
+			Destroy (gameObject);
 			yield break;
 		}
 
