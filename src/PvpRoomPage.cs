@@ -253,7 +253,7 @@ public class PvpRoomPage : PageBase {
             }
             //change state
             var member = room.GetMemberWithPlayerID(UserRoleManager.Instance.userRoleInfo.srvData.id);
-            if (member.member.memId != room.RoomOwnerIdx)
+            if (member != null && member.member.memId != room.RoomOwnerIdx)
             {
                 if (member.state == 1)
                 {
