@@ -10,6 +10,7 @@ public class RankManager : MonoBehaviour
 {
     private Dictionary<RankType, Dictionary<RankListMode, RankList>> _rankListDic = new Dictionary<RankType, Dictionary<RankListMode, RankList>>();
     private Ixvovik.TaskQueneManager _taskManager;
+    private Ixvovik.TaskQueneManager _zoneTaskManager;
 
 	private bool zoneIsGet = false;
 	public List<RankAwardData> _rankAwardArray;
@@ -352,14 +353,14 @@ public class RankManager : MonoBehaviour
 			return;
 		}
 		// if exists force kill last task
-		if (_taskManager != null)
+		if (_zoneTaskManager != null)
 		{
-			_taskManager.RemoveAllTask();
-			_taskManager = null;
+			_zoneTaskManager.RemoveAllTask();
+			_zoneTaskManager = null;
 		}
-		_taskManager = Ixvovik.TaskQueneManager.Create(finishCallback);
+		_zoneTaskManager = Ixvovik.TaskQueneManager.Create(finishCallback);
 		SyncRankZone(isBg);
-		_taskManager.ExecuteAll();
+		_zoneTaskManager.ExecuteAll();
 	}
 	
 	private void SyncRankZone(bool isBg)
@@ -369,9 +370,9 @@ public class RankManager : MonoBehaviour
 		{
 			Ixvovik.TaskHttp task = SendRankZone(i);
 			task.IsBackground = isBg;
-			if (_taskManager != null)
+			if (_zoneTaskManager != null)
 			{
-				_taskManager.AddTask(task);
+				_zoneTaskManager.AddTask(task);
 			}
 		}
 	}
