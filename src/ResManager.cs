@@ -353,7 +353,7 @@ public class ResManager
         // "Main".
         string name = Path.GetFileNameWithoutExtension(scenePath);
 
-        scenePath = Path.Combine("Assets", scenePath);
+        scenePath = "Assets/" + scenePath;
         // Manifest keys are matched in lower case, so "Scenes/Main.unity" is looked up as
         // "assets/scenes/main.unity".
         scenePath = scenePath.ToLower();
