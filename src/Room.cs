@@ -97,9 +97,12 @@ public class Room
 
     private void ChangeRoomOwnerState()
     {
-        // Assumes the owner slot is occupied; with no member in it, this throws.
+        // With no member in the owner slot, nothing is marked ready.
         var ownerMember = GetMemberWithMemID(_ownerIdx);
-        ownerMember.state = 1;
+        if (ownerMember != null)
+        {
+            ownerMember.state = 1;
+        }
     }
 
     public void ChangeState(int memId, int state)
