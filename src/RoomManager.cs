@@ -410,11 +410,14 @@ public class RoomManager : MonoBehaviour
     {
         if (_roomDic.ContainsKey(ntf.roomId))
         {
+            var leaver = _roomDic[ntf.roomId].GetMemberWithMemID(ntf.memId);
+            var isSelf = leaver != null && leaver.member.playerId == UserRoleManager.Instance.userRoleInfo.srvData.id;
             _roomDic[ntf.roomId].Leave(ntf.memId, ntf.ownerId);
             HudManager.Instance.PopSimpleAlertView(Localization.Instance.GetText("float030"), false);
-            // Any member leaving ends listening for this room, so further room notifications are
-            // not received.
-            DetachEvent();
+            // Only this player leaving ends listening for this room, so further room notifications
+            // are not received.
+            if (isSelf)
+                DetachEvent();
         }
     }
 
