@@ -24,7 +24,8 @@ public class SeekAttackposWormBoss : HAction {
 
         // The previous claim is dropped before choosing, so on failure the boss holds no bunker
         // claim.
-        bossAI.OnCancleWillOccupyBunker();
+        if (bossAI != null)
+            bossAI.OnCancleWillOccupyBunker();
 
         if (bossAI != null && Ixvovik.ActorManager.Instance.LocalPlayer._aiAgent.CurrentBunker != null)
         {
