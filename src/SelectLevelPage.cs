@@ -525,7 +525,7 @@ public class SelectLevelPage : PageBase
 
 	/// <summary>
 	/// When no stage is unlocked for this chapter and difficulty, the selection falls back to
-	/// normal stage 1 and _stageLevel stays null.
+	/// normal stage 1 and _stageLevel is looked up for that stage.
 	/// </summary>
 	private void OnChangeChapterIdOrType(int chapterId, ChapterType chapterType)
 	{
@@ -542,6 +542,7 @@ public class SelectLevelPage : PageBase
 		{
 			this._stageSelected.lIndex = 1;
 			this._stageSelected.lType = LevelType.Normal;
+			this._stageLevel = StageManager.Instance.GetStageLevelWithStageSelect(this._stageSelected);
 		}
 		this.RefreshRaid();
 	}
