@@ -79,7 +79,7 @@ public class SellCheckWidget : WidgetBase
     }
 
     /// <summary>
-    /// options[0] must be a PropInfo. Each call adds four more trigger entries, so calling Init
+    /// options[0] must be a PropInfo. Each call adds six more trigger entries, so calling Init
     /// twice fires each handler twice.
     /// </summary>
     public override void Init(params object[] options)
@@ -104,6 +104,12 @@ public class SellCheckWidget : WidgetBase
                 OnEventTrigger(TriggerState.ReduceClick, data);
             });
 
+        reduceTrigger.AddEvent(EventTriggerType.PointerUp,
+            delegate (BaseEventData data)
+            {
+                OnEventTrigger(TriggerState.None, data);
+            });
+
         addTrigger.AddEvent(EventTriggerType.PointerDown,
             delegate (BaseEventData data)
             {
@@ -114,6 +120,12 @@ public class SellCheckWidget : WidgetBase
             delegate (BaseEventData data)
             {
                 OnEventTrigger(TriggerState.AddClick, data);
+            });
+
+        addTrigger.AddEvent(EventTriggerType.PointerUp,
+            delegate (BaseEventData data)
+            {
+                OnEventTrigger(TriggerState.None, data);
             });
     }
 
@@ -249,20 +261,21 @@ public class SellCheckWidget : WidgetBase
     IEnumerator MoveTo(Vector2 toPos, float duration)
     {
         float elapse = 0;
-        // Per-second velocity; the position is speed*elapse measured from the origin, not from the
-        // start, so the move only ends at toPos when it starts at (0,0). Example: toPos (300,0)
+        // Per-second velocity; the position is speed*elapse measured from the start position,
+        // so the move ends at toPos. Example: from (0,0) to toPos (300,0)
         // over 0.2 s gives speed (1500,0).
-        Vector2 speed = (toPos - _rectTrans.anchoredPosition) / duration;
+        Vector2 startPos = _rectTrans.anchoredPosition;
+        Vector2 speed = (toPos - startPos) / duration;
         while (elapse < duration)
         {
             elapse += Time.deltaTime;
-            // Clamping puts the last frame exactly on speed*duration.
+            // Clamping puts the last frame exactly on startPos + speed*duration.
             if (elapse > duration)
             {
                 elapse = duration;
             }
 
-            _rectTrans.anchoredPosition = speed * (elapse);
+            _rectTrans.anchoredPosition = startPos + speed * (elapse);
 
             yield return null;
         }
