@@ -110,8 +110,9 @@ public class SellDailyPopPage : PopPageBase
             _weaponIcon.enabled = false;
 		}
 
-        // Sets the item icon for every type, after the branch above has already set it.
-        _itemIcon.sprite = StorageManager.Instance.GetPropIconByPropId(_props.id);
+        // Sets the item icon for types other than equip and fragment, after the branch above has already set it.
+        if ((PropType)_props.type != PropType.Weapon && (PropType)_props.type != PropType.Fragment)
+            _itemIcon.sprite = StorageManager.Instance.GetPropIconByPropId(_props.id);
         priceIcon.overrideSprite = ResUtil.GetMoneyIconByType(_purchaseItem.price_type);
 		price.Text = string.Empty+_purchaseItem.price;
 	}
