@@ -189,7 +189,8 @@ public class SellPropWidget : WidgetBase
     IEnumerator MoveTo(Vector2 toPos, float duration)
     {
         float elapse = 0;
-        Vector2 speed = (toPos - _rectTrans.anchoredPosition) / duration;
+        Vector2 startPos = _rectTrans.anchoredPosition;
+        Vector2 speed = (toPos - startPos) / duration;
         while (elapse < duration)
         {
             elapse += Time.deltaTime;
@@ -198,9 +199,9 @@ public class SellPropWidget : WidgetBase
                 elapse = duration;
             }
 
-            // Position is measured from the origin, as in SellCheckWidget; at the end this hides
+            // Position is measured from the start position; at the end this hides
             // the close button.
-            _rectTrans.anchoredPosition = speed * (elapse);
+            _rectTrans.anchoredPosition = startPos + speed * (elapse);
 
             yield return null;
         }
@@ -328,12 +329,18 @@ public class SellPropWidget : WidgetBase
             sellBtnWithCompose.gameObject.SetActive(enableCompose);
 
             fragmentIcon.overrideSprite = ResUtil.GetPropIconByIconName(_propInfo.propCfg.icon,true);
-            fragmentNum.text = _propInfo.count + " / " + _fragmentCompose.count;
+            if (_fragmentCompose != null)
+            {
+                fragmentNum.text = _propInfo.count + " / " + _fragmentCompose.count;
+            }
             fragmentName.Key = _propInfo.propCfg.name;
             fragmentStarLv.SetShowLv(_propInfo.propCfg.color);
             // Casts keep the ratio from rounding to 0, for example 3/10 gives 0.3; at or above 1
             // compose is enabled.
-            fragmentProgress.SetProgress((float)_propInfo.count / (float)_fragmentCompose.count);
+            if (_fragmentCompose != null)
+            {
+                fragmentProgress.SetProgress((float)_propInfo.count / (float)_fragmentCompose.count);
+            }
             colorBg.SetColor((PropColor)_propInfo.propCfg.color);
             propDesc.Key = _propInfo.propCfg.desc;
 
