@@ -983,7 +983,7 @@ public class ServiceUtil
             // chance exists, so a package without mode 0 entries adds no random pick, and an empty
             // package yields an empty list.
             int index = ToolUtil.hitRate(chanceArray);
-            result.Add(lootItemList[index]);
+            result.Add(lootItemList.FindAll(item => item.mode == 0)[index]);
         }
         return result;
     }
