@@ -12,8 +12,9 @@ public class ShowAudio : MonoBehaviour {
     
     public void AudioShow(int i)
     {
-        // This only assigns the clip and does not start playback.
+        // Assigns the clip and plays it at the configured volume.
         ShowADS.clip = ShowAD[i];
+        ShowADS.PlayOneShot(ShowAD[i], AudioVolume);
     }
 
     public void AudioShowSecond(AudioClip ads)
