@@ -59,9 +59,7 @@ public class SkillFlyPoisonAtk : HSkillRoutine
 
     private void PlayPrepareEffect()
     {
-        // _startPoint and _targetPosition are only set when a prepare effect exists. Otherwise the
-        // projectile starts at the world origin.
-        if (skillPrepareEffect != null)
+        // _startPoint and _targetPosition are set on every prepare; the effect is shown only when one exists.
         {
             Vector3 position = GetSkillStartPoint().position;
             if (_skillTarget != null)
@@ -75,8 +73,11 @@ public class SkillFlyPoisonAtk : HSkillRoutine
             // The start is nudged 0.1 units toward the target.
             position = position + (_targetPosition - position).normalized * 0.1f;
             _startPoint = position;
-            GameObject go = PoolUtils.Spawn(skillPrepareEffect, _startPoint, Quaternion.identity, EPoolType.Effect);
-            PoolUtils.Despawn(go, _prepareDuration, EPoolType.Effect);
+            if (skillPrepareEffect != null)
+            {
+                GameObject go = PoolUtils.Spawn(skillPrepareEffect, _startPoint, Quaternion.identity, EPoolType.Effect);
+                PoolUtils.Despawn(go, _prepareDuration, EPoolType.Effect);
+            }
         }
 		
     }
@@ -113,6 +114,10 @@ public class SkillFlyPoisonAtk : HSkillRoutine
     /// </summary>
     private void RealSkillCast()
     {
+        if (_skillTarget == null)
+        {
+            return;
+        }
         GameObject skillItem = PoolUtils.Spawn(skillPrefab, _startPoint, Quaternion.identity, EPoolType.Effect);
         LineMoveToAtkController controller = skillItem.GetComponent<LineMoveToAtkController>();
         // A prefab without the controller is returned to the pool at once.
