@@ -29,8 +29,8 @@ public class SkillFlySoundAtk : HSkillRoutine
             SetNextState(State.NONE);
             return;
         }
-        // The effect sets _targetPosition, so it must run before DrawRang. With no prepare effect,
-        // the ring is drawn at a stale position.
+        // The effect sets _targetPosition, so it must run before DrawRang. With no skill target,
+        // the ring is drawn at the local player.
         PlayPrepareEffect();
 		PVEUIManager.Instance.indicator.warningIndicator.ShowJetWarning();
         DrawRang();
@@ -64,10 +64,13 @@ public class SkillFlySoundAtk : HSkillRoutine
 
     private void PlayPrepareEffect()
     {
+		// The target is locked at prepare time, so a target that moves later is not tracked.
+		if (_skillTarget != null)
+			_targetPosition = _skillTarget.transform.position;
+		else
+			_targetPosition = ActorManager.Instance.LocalPlayer.transform.position;
         if (skillPrepareEffect != null)
         {
-			// The target is locked at prepare time, so a target that moves later is not tracked.
-			_targetPosition = _skillTarget.transform.position;
 			GameObject go = PoolUtils.Spawn(skillPrepareEffect, GetSkillStartPoint().position, Quaternion.identity, EPoolType.Effect);
             PoolUtils.Despawn(go, _prepareDuration, EPoolType.Effect);
         }
