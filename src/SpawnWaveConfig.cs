@@ -444,9 +444,10 @@ public class SpawnWaveConfig
         get
         {
             var key = "IsFirstPlayBossIn";
-            if (PlayerPrefs.HasKey(key))
+            if (!PlayerPrefs.HasKey(key))
             {
                 PlayerPrefs.SetInt(key, 0);
+                return true;
             }
             else 
             {
