@@ -308,7 +308,7 @@ public class StageEndService
                         nonuse.Add(pid2);
                     }
                 }
-                List<T_PlayerConsumable> props2 = DAO<T_PlayerConsumable>.GetInfosWithSql("select * from player_consumable where player_id=" + playerId + " and prop_id in(" + string.Join(",", nonuse.ToArray()) + ")");
+                List<T_PlayerConsumable> props2 = nonuse.Count > 0 ? DAO<T_PlayerConsumable>.GetInfosWithSql("select * from player_consumable where player_id=" + playerId + " and prop_id in(" + string.Join(",", nonuse.ToArray()) + ")") : new List<T_PlayerConsumable>();
                 foreach (T_PlayerConsumable p in props2)
                 {
                     consumeDic.Add(p.Prop_id.ToString(), p);
@@ -737,9 +737,9 @@ public class StageEndService
             adata["rev"] = 0;
 
             T_PlayerMaterial material = null;
-            if (materialDic.ContainsKey(aw[0]))
+            if (materialDic.ContainsKey(Convert.ToString(randomId)))
             {
-                materialDic.TryGetValue(aw[0], out material);
+                materialDic.TryGetValue(Convert.ToString(randomId), out material);
             }
             else
             {
@@ -759,9 +759,9 @@ public class StageEndService
                 material.Count = awCount;
             }
 
-            if (!materialDic.ContainsKey(aw[0]))
+            if (!materialDic.ContainsKey(Convert.ToString(randomId)))
             {
-                materialDic.Add(aw[0], material);
+                materialDic.Add(Convert.ToString(randomId), material);
             }
         }
         else if (type == Constant.random_weapon_from_lootItem)
