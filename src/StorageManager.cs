@@ -166,11 +166,11 @@ public class StorageManager : MonoBehaviour
 				DecorationData deco = new DecorationData ();
 				deco.init (data);
 				DecorationDataDic.Add (deco.props_id, deco);
-			} else if (eventType == DataStoreEventType.Delete) {
-				weaponDict.Remove (id);
 			}
 			// Decoration changes are announced with PropType.Avatar, and only for inserts.
 			EventDispatcher.SendEvent (DataEventDef.Data_Storage_Prop_CountChanged, new object[]{ PropType.Avatar });
+		} else if (eventType == DataStoreEventType.Delete) {
+			DecorationDataDic.Remove (id);
 		}
 		return null;
 	}
