@@ -53,8 +53,8 @@ public void ChangePlayerTeam()
        List<string> clo = new List<string>();
        List<string> val = new List<string>();
        clo.Add("player_id");    
-       // Rows are matched on player_id 39, whatever player is loaded.
-       val.Add("39");    
+       // Rows are matched on the loaded player's id, so srvData must already be set.
+       val.Add(UserRoleManager.Instance.userRoleInfo.srvData.id.ToString());    
        types.Add("INTEGER");  
        string tablename = "player_team";  
 
