@@ -61,6 +61,7 @@ public class StorageWeaponWidget : WidgetBase {
     public override void Init(params object[] options) {
         // options[0] must be a boxed int that maps onto UIWeaponType; it also indexes SelectBtns
         // in RefreshUI.
+        _preSelectType = _curSelectType;
         _curSelectType = (UIWeaponType)((int)options[0]);
         _isDirty = true;
     }
