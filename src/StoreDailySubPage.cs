@@ -151,6 +151,7 @@ public class StoreDailySubPage : WidgetBase
         }
         else
         {
+            this.refreshInfoObj.SetActive(true);
             bool isFreeRefresh = IsFreeRefresh();
             this.freeTipObj.SetActive(isFreeRefresh);
             this.priceObj.SetActive(!isFreeRefresh);
