@@ -142,15 +142,16 @@ public class StoreSubWeapon : WidgetBase
         {
             maxStarTip.gameObject.SetActive(false);
             weaponMaxFire.gameObject.SetActive(false);
-            rentTimeObj.SetActive(true);
+            rentTimeObj.SetActive(_propsRev != null);
 
             // Lease is divided by 1440, the number of minutes in a day, to get whole days: 4320
             // gives 3 days.
-            rentTimeDesc.Text = (Localization.Instance.GetText("shop038"))+string.Format(Localization.Instance.GetText("shop031"), (int)(_propsRev.lease/1440f));
+            if (_propsRev != null)
+                rentTimeDesc.Text = (Localization.Instance.GetText("shop038"))+string.Format(Localization.Instance.GetText("shop031"), (int)(_propsRev.lease/1440f));
         }
 
         // A lease of 0 selects the shop016 usage text; any other lease selects shop037.
-        if (_propsRev.lease == 0)
+        if (_propsRev == null || _propsRev.lease == 0)
         {
 
             weaponUseType.Key = "shop016";
@@ -275,7 +276,7 @@ public class StoreSubWeapon : WidgetBase
                 }
             }
             // The acquisition popup is shown only for revisions with more than 2 stars.
-            if (_propsRev.star > 2)
+            if (_propsRev != null && _propsRev.star > 2)
             {
                 PageManager.Instance.PopPage("StoreGetWeaponPopPage", _purchaseItem.item1_id, _purchaseItem.item1_rev_id);
             }
