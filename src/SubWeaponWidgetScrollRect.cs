@@ -123,7 +123,8 @@ public class SubWeaponWidgetScrollRect : WidgetBase
     {
         SubWeaponInBag _subWeaponClick = (SubWeaponInBag)options[0];
 
-        _swib.subCancleSelected();
+        if (_swib != null)
+            _swib.subCancleSelected();
         _swib = _subWeaponClick;
         return null;
     }
