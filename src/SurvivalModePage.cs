@@ -107,8 +107,7 @@ public class SurvivalModePage : PageBase
         }
         // Only chapters with id below 7 are listed, and the arrow limits depend on this count.
         _chapterList = DAO<Chapter>.GetInfosWithSql("select * from Chapter where id<7");
-        if (_stageLevel == null)
-            _stageLevel = StageManager.Instance.GetStageLevelWithStageSelect(_stageSelected);
+        _stageLevel = StageManager.Instance.GetStageLevelWithStageSelect(_stageSelected);
         _levelChapterWidget.Init(_stageSelected);
     }
 
