@@ -63,6 +63,17 @@ public class SurvivalModePageWidget : WidgetBase
     void OnDisable()
     {
         DetachEvent();
+        if (_isChanging)
+        {
+            if (_curChapterIndex != _toChapterIndex)
+            {
+                _curChapterIndex = _toChapterIndex;
+                RefreshUI();
+                EventDispatcher.SendEvent(UIEventKeyDef.UI_OSSLP_ChapterChangeAniCompleted, _curChapterIndex);
+            }
+            _rectTrans.anchoredPosition = midPosition;
+            _isChanging = false;
+        }
     }
 
     void AttachEvent()
