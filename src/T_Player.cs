@@ -192,6 +192,11 @@ public class T_Player : SqlDataBase {
         // two levels with 10 left over.
         while (this.exp >= actorExp)
         {
+            if (this.level >= maxLevel)
+            {
+                this.exp = 0;
+                break;
+            }
             this.exp = this.exp - actorExp;
             levelModify++;
             actorUpgrade = DAO<ActorUpgrade>.GetInfoWithCondition("ActorUpgrade", new object[] { "id", this.level + levelModify });
