@@ -98,7 +98,10 @@ public class TaskLevel : MonoBehaviour
 
 	void OnDestroy()
     {
-		_instance = null;
+		if ( _instance == this )
+		{
+			_instance = null;
+		}
 
 		_eventListeners.Clear();
 		_eventListeners = null;
