@@ -69,8 +69,7 @@ public class TeamWeaponWidget : WidgetBase
 
 	void OnEnable()
 	{
-		// Handlers are registered on every enable but only the info handler is removed, and only
-		// on destroy.
+		// Handlers are registered on every enable and removed on destroy.
 		AttachEvent();
 	}
 	void AttachEvent()
@@ -86,7 +85,9 @@ public class TeamWeaponWidget : WidgetBase
 	}
 	void DetachEvent()
 	{
+        EventDispatcher.UnRegEvent(UIEventKeyDef.UI_ChangeWeapon_Animation, OnEnterAni);
         EventDispatcher.UnRegEvent(UIEventKeyDef.UI_ChangeWeapon_info, WeaponChange);
+        EventDispatcher.UnRegEvent(UIEventKeyDef.UI_CWE_ChangeSecondWeapon, WeaponSecondaryChange);
 
 
 	}
@@ -130,7 +131,7 @@ public class TeamWeaponWidget : WidgetBase
 		{
 			// Upgrade tutorial: a weapon above level 1 routes the tutorial to the star promote
 			// step, otherwise to the plain upgrade step.
-			if (_weaponData.Level > 1 && GlobalMiscData.TutorialPhase == TutorialPhase.Weapon_Upgrade)
+			if (_weaponData != null && _weaponData.Level > 1 && GlobalMiscData.TutorialPhase == TutorialPhase.Weapon_Upgrade)
 		{
 			EventDispatcher.SendEvent (
 				TutorialUpgradeWeapon.EventType.Tutorial_Click_UpgradeStarPromote.ToString ());
