@@ -177,6 +177,10 @@ public class ThrowBomb : HSkillRoutine {
             // If the ball was lost before throwing, rebuild it; this runs PrepareCast again and
             // may return early during cooldown, leaving _ball null.
             PrepareCast();
+            if (_ball == null)
+            {
+                return;
+            }
         }
         if ((_owner as AIBehaviorAgent).BSndEffect != null)
         {
