@@ -55,6 +55,7 @@ public class ThrowSuperBomb : HSkillRoutine
     protected override void OnCancel()
     {
         base.OnCancel();
+        CancelInvoke("ThrowJet");
         (_owner as AIBehaviorAgent).BSndEffect.StopPlayCharge();
         // A cancelled cast still starts the cooldown, so PrepareCast will refuse to start again
         // until the cooldown clears.
@@ -216,6 +217,8 @@ public class ThrowSuperBomb : HSkillRoutine
         if (_ball == null)
         {
             PrepareCast();
+            if (_ball == null)
+                return;
         }
         if((_owner as AIBehaviorAgent).BSndEffect != null)
         {
