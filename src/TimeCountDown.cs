@@ -50,6 +50,8 @@ public class TimeCountDown : MonoBehaviour {
 		// With no time left the callback runs straight away and nothing is displayed; with no
 		// callback the count starts at zero or less.
 		if(remainSec <= 0 && dg != null){
+			_ts = TimeSpan.Zero;
+			IsCountdown = false;
 			dg();
 			return;
 		}
@@ -94,7 +96,7 @@ public class TimeCountDown : MonoBehaviour {
 			str = string.Format("{0}{1:00}:{2:00}:{3:00}{4}",_preWord, hour , _ts.Minutes, _ts.Seconds,_sufWord);
 		}else if(_displayType == TimeDisplayType.d){
 			// The day count is rounded up: 0 days and 5 h shows 1.
-			str = string.Format("{0}{1}{2}",_preWord,_ts.Days + 1,_sufWord);
+			str = string.Format("{0}{1}{2}",_preWord,(int)Math.Ceiling(_ts.TotalDays),_sufWord);
 		}else if(_displayType == TimeDisplayType.d_h_m_s){
 			str = string.Format ("{0}{1}day {2:00}:{3:00}:{4:00}{5}", _preWord, _ts.Days, _ts.Hours, _ts.Minutes, _ts.Seconds, _sufWord);
 		}else if (_displayType == TimeDisplayType.d_h_m)
