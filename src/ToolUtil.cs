@@ -54,13 +54,15 @@ public class ToolUtil
     }
 
 
+    private static System.Random sharedRandom = new System.Random();
+
     //看这个里面哪个物品RATE出来
     public static int hitRate(string[] rate)
     {
         //将概率扩充
         int extendAmness = 1000;
         //将概率空间1-X的数字序列，生成随机数
-        System.Random tmpRandom = new System.Random();
+        System.Random tmpRandom = sharedRandom;
 
         int totalNum = 0;
         int[] rateIntData = new int[rate.Length];
@@ -107,7 +109,7 @@ public class ToolUtil
             return min;
         }
 
-        System.Random tmpRandom = new System.Random();
+        System.Random tmpRandom = sharedRandom;
         // max + 1 makes max itself reachable, since Next excludes its upper bound.
         tmpRandom.Next(min, max + 1);
         //返回min~max之间的随机数
