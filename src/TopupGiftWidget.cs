@@ -31,6 +31,7 @@ public class TopupGiftWidget : MonoBehaviour
 
     public void FadeOut()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOutAni());
     }
 
