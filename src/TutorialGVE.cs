@@ -53,7 +53,7 @@ public class TutorialGVE : TutorialPhaseBase
     object[] OnChangePages(bool needCallBack, object[] options)
     {
         // The short delay lets the new page settle before Ready looks up MainPage.
-        if(PageManager.Instance.GetCurPageName() == "GameMainPage")
+        if(_uiRoot != null && PageManager.Instance.GetCurPageName() == "GameMainPage")
             TimeoutFunction(0.05f, Ready);
 
         return null;
@@ -68,6 +68,11 @@ public class TutorialGVE : TutorialPhaseBase
 
     object[] OnClickGVE(bool hasCallback, object[] options)
     {
+        if (_uiRoot == null)
+        {
+            return null;
+        }
+
         MainPage mp = _uiRoot.GetComponentInChildren<MainPage>();
 
         if (mp != null)
