@@ -176,7 +176,7 @@ public class TutorialGrenadeUsage : TutorialPhaseBase
 	private object[] OnCloseUpOver(bool needCallback, object[] options)
 	{
 		SkillUIItem grenadeItem = PVEUIManager.Instance.control.GetGrenadeUIItem();
-		if (grenadeItem != null)
+		if (grenadeItem != null && _usedGrenadeCount < 1)
 		{
 			grenadeItem.UnLockButton();
 			vz.Show(grenadeItem.transform);
@@ -214,6 +214,7 @@ public class TutorialGrenadeUsage : TutorialPhaseBase
 			vz.Hide();
 			if (skillId == 1001 && _usedGrenadeCount < 1)
 			{
+				_currentPhase = GrenadesUsagePhase.PHASE_FORCEUSE_FIRE;
 				vz.Show(PVEUIManager.Instance.control.Fire.transform);
 				ShowArrawOnGameObject(PVECameraController.Instance.UICamera, PVEUIManager.Instance.control.Fire.gameObject, 0f);
 			}
@@ -225,7 +226,7 @@ public class TutorialGrenadeUsage : TutorialPhaseBase
 
 	private object[] OnCastSkill(bool needCallback, object[] options)
 	{
-		if (SectionManager.Instance.CurLevelId == 11040)
+		if (SectionManager.Instance.CurLevelId == 11040 && _currentPhase == GrenadesUsagePhase.PHASE_FORCEUSE_FIRE)
 		{
 			vz.RestoreWidget();
 			vz.Hide();
