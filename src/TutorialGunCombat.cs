@@ -45,6 +45,7 @@ public class TutorialGunCombat : TutorialPhaseBase
     private int _targetDeadCount = 0;                           //记录击杀目标数量
 
     private float _tutorialEndTime = 0;
+    private bool _isTutorialEnded = false;
     private AIPlayer _player = null;
 
     GameObject _indicator;
@@ -122,10 +123,10 @@ public class TutorialGunCombat : TutorialPhaseBase
                 // Counts scaled time, so the 1.5 second delay before the closing dialog stalls
                 // while the game is paused.
                 _tutorialEndTime += Time.deltaTime;
-                // No guard follows, so EndTutorial runs again on every frame once 1.5 seconds have
-                // passed.
-                if (_tutorialEndTime >= 1.5f)
+                // EndTutorial runs once after 1.5 seconds have passed.
+                if (!_isTutorialEnded && _tutorialEndTime >= 1.5f)
                 {
+                    _isTutorialEnded = true;
                     EndTutorial();
                 }
                 break;
@@ -170,9 +171,8 @@ public class TutorialGunCombat : TutorialPhaseBase
                         _player.StopFire();
 
                         _topTips.CloseTips();
-                        // Activates MoveRight while the arrow, mask and tip below all point at
-                        // MoveLeft.
-                        PVEUIManager.Instance.control.MoveRight.gameObject.SetActive(true);
+                        // Activates MoveLeft, which the arrow, mask and tip below all point at.
+                        PVEUIManager.Instance.control.MoveLeft.gameObject.SetActive(true);
                         Button btn = PVEUIManager.Instance.control.MoveLeft;
                         _arrow.Show(btn.transform);
                         Vector3 p = PVECameraController.Instance.UICamera.WorldToScreenPoint(btn.transform.position);
