@@ -282,6 +282,7 @@ public class TutorialGunFire : TutorialPhaseBase
             TaskLevel.Instance.ClearEventListener();
         }
 
+        UnRegEvent();
         base.OnDestroy();
     }
     #endregion
