@@ -54,7 +54,7 @@ public class TutorialPhaseBase : LevelEventListener {
 	public virtual void Close(){
 		if(_topTips != null){
 			_topTips.CloseTips ();
-			GameObject.Destroy (_topTips);
+			GameObject.Destroy (_topTips.gameObject);
 		}
 		
 		if(_maskPanel != null)
@@ -65,13 +65,13 @@ public class TutorialPhaseBase : LevelEventListener {
 		if(_arrow != null)
 		{
 			_arrow.Hide();
-			GameObject.Destroy(_arrow);
+			GameObject.Destroy(_arrow.gameObject);
 		}
 
 		if(_popTips != null)
 		{
 			_popTips.Hide();
-			GameObject.Destroy(_popTips);
+			GameObject.Destroy(_popTips.gameObject);
 		}
 	}
 
