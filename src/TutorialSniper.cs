@@ -49,7 +49,10 @@ public class TutorialSniper : TutorialPhaseBase
 			}
 			else
 			{
-				this.vz.Hide();
+				if (this.vz != null)
+				{
+					this.vz.Hide();
+				}
 				this.UnRegEvent();
 			}
 		}
@@ -212,10 +215,11 @@ public class TutorialSniper : TutorialPhaseBase
 			break;
 		case TutorialSniper.SniperUsagePhase.PHASE_END:
 			this._endTimer += Time.unscaledDeltaTime;
-			// After 1.5 unscaled seconds the closing dialog is shown; this repeats each frame
-			// until _end is set by OnClickDialogContinue.
-			if (this._endTimer > 1.5f && !this._end)
+			// After 1.5 unscaled seconds the closing dialog is shown once; it then waits
+			// for OnClickDialogContinue to set _end.
+			if (this._endTimer > 1.5f && !this._end && !this._endDialogShown)
 			{
+				this._endDialogShown = true;
 				this.vy.Show(Localization.Instance.GetText("guide066"), new TutorialDialog.VoidDelegate(this.OnClickDialogContinue), null);
 				this.PlayAudioClip("guide066", false);
 			}
@@ -621,6 +625,8 @@ public class TutorialSniper : TutorialPhaseBase
 	private float _endTimer;
 
 	private bool _end;
+
+	private bool _endDialogShown;
 
 	private GameObject _uiRoot;
 
