@@ -37,7 +37,7 @@ public class TutorialSubWeapon : TutorialPhaseBase
 
     /// <summary>
     /// Returns early without a battle UI, leaving no listeners registered and no indicator created;
-    /// Update still runs and Ready will then use PVEUIManager.Instance.
+    /// Update still runs but calls Ready only once PVEUIManager.Instance exists.
     /// </summary>
     public override void Start(GameObject prefab, TutorialManager manager)
     {
@@ -96,7 +96,7 @@ public class TutorialSubWeapon : TutorialPhaseBase
         switch (_currentPhase)
         {
             case SubWeaponUsagePhase.PHASE_START:
-                if (_currentPhaseStates == SubWeaponUsagePhaseStatus.NONE)
+                if (_currentPhaseStates == SubWeaponUsagePhaseStatus.NONE && PVEUIManager.Instance != null)
                 {
                     Ready();
                 }
@@ -191,7 +191,11 @@ public class TutorialSubWeapon : TutorialPhaseBase
         {
             // If no "SwitchSubWeapon" event has moved the phase on by then, the heal hint is shown
             // after 25s anyway.
-            TimeoutFunction(25f, MedcalUsage);
+            TimeoutFunction(25f, () =>
+            {
+                if (_currentPhase == SubWeaponUsagePhase.PHASE_START)
+                    MedcalUsage();
+            });
 
             _currentPhaseStates = SubWeaponUsagePhaseStatus.DONE;
         }
