@@ -106,6 +106,8 @@ public class TutorialTalkDialog : MonoBehaviour
         gameObject.SetActive(true);
         transform.SetAsLastSibling();
 
+        RestoreWidget();
+
         // The sibling index is saved before reparenting, because RestoreWidget needs it to put the
         // widget back in the same place.
         if (highlightWidget != null)
