@@ -75,13 +75,16 @@ public class TutorialTopTips : MonoBehaviour
 
     public void CloseTips()
     {
-        if (onCloseTipsTimeFinished != null)
-        {
-            onCloseTipsTimeFinished();
-        }
-        // The callback runs before the object is deactivated, so it can still read the tip's
-        // state.
+        VoidDelegate callback = onCloseTipsTimeFinished;
+        onCloseTipsTimeFinished = null;
+        _isShowDuration = false;
+        // The object is deactivated before the callback runs, so the callback can show the next
+        // tip.
         gameObject.SetActive(false);
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
     public void ShowTips(string context, float width = 320, float height = 160)
