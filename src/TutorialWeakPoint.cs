@@ -22,9 +22,11 @@ public class TutorialWeakPoint : TutorialPhaseBase
     {
 		base.Start(prefab, manager);
         _indicator = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Tutorial/indicate")) as GameObject;
-        // This dereferences PVEUIManager.Instance before the null check below, so that check can't
-        // guard this line.
-        _indicator.transform.SetParent(PVEUIManager.Instance.gameObject.transform, false);
+        // Parenting is skipped when no UI manager exists; the null check below then ends the start.
+        if (PVEUIManager.Instance != null)
+        {
+            _indicator.transform.SetParent(PVEUIManager.Instance.gameObject.transform, false);
+        }
         _indicator.SetActive(false);
         // The listener is added here and again after the null check, so when the UI manager exists
         // this runs twice.
@@ -51,8 +53,7 @@ public class TutorialWeakPoint : TutorialPhaseBase
             _autoMoveCameraTime = 0;
         }
 
-        // Only the latest spawn is tracked. Once it dies, the indicator stays at its last position
-        // and activity state.
+        // Only the latest spawn is tracked. Once it dies, the indicator is hidden.
         if (_targetObject != null && _targetObject.GetComponent<Pawn>().IsAlived && _indicator != null)
         {
             if (!_indicator.activeSelf)
@@ -67,6 +68,10 @@ public class TutorialWeakPoint : TutorialPhaseBase
             // marker lines up on the overlay.
             wsp = PVECameraController.Instance.UICamera.ScreenToWorldPoint(wsp);
             _indicator.transform.position = wsp;
+        }
+        else if (_indicator != null && _indicator.activeSelf)
+        {
+            _indicator.SetActive(false);
         }
     }
     
