@@ -155,7 +155,7 @@ public class UIAgent : HObject
             if (_botPanel != null)
             {
                 //boss面板不显示自身类型ICON
-                if ((_owner.AIAgent as AIBehaviorAgent).flags.Length < 0)
+                if ((_owner.AIAgent as AIBehaviorAgent).flags.Length <= 0)
                 {
                     _botPanel.SetIcon(name);
                     _botPanel.HidePanel(false);
@@ -264,6 +264,8 @@ public class UIAgent : HObject
     {
         if (_hpProgressBar != null)
             Destroy(_hpProgressBar.gameObject);
+        if (_panelRT != null)
+            Destroy(_panelRT.gameObject);
         if (_roundIndicator != null)
             Destroy(_roundIndicator.gameObject);
     }
