@@ -44,7 +44,7 @@ public class UserInforWidget : MonoBehaviour
 
     /// <summary>
     /// The first draw happens on Start; later redraws come only through the dirty flag set in
-    /// OnDisable.
+    /// OnDisable and Btn_ChangePower.
     /// </summary>
     private void Start()
     {
@@ -67,8 +67,8 @@ public class UserInforWidget : MonoBehaviour
 
     /// <summary>
     /// Index 0 selects the player; 1 to 3 each select one slot flag and clear the other two, so at
-    /// most one flag is ever true. Any other index leaves the flags as they were. Nothing is
-    /// redrawn here.
+    /// most one flag is ever true. Any other index leaves the flags as they were. The redraw is
+    /// left to LateUpdate through the dirty flag.
     /// </summary>
     public void Btn_ChangePower(int index)
     {
@@ -95,6 +95,7 @@ public class UserInforWidget : MonoBehaviour
                 _islansquenet3 = true;
                 break;
         }
+        _isDirty = true;
     }
 
     /// <summary>
