@@ -76,7 +76,7 @@ public class UserRoleInfo : RoleBase
 
 	/// <summary>
 	/// Adds exp, then raises the level once for each consecutive ActorUpgrade row whose exp is no
-	/// more than the exp passed in. The loop stops at the first missing row, which is the level
+	/// more than the accumulated exp. The loop stops at the first missing row, which is the level
 	/// cap.
 	/// </summary>
 	public void AddExp(int exp)
@@ -90,7 +90,7 @@ public class UserRoleInfo : RoleBase
 			ActorUpgrade upgrade = DAO<ActorUpgrade>.GetInfoWithCondition("ActorUpgrade", "id", srvData.lv + addLv);
 			if (upgrade == null)
 				break;
-			if (exp < upgrade.exp)
+			if (srvData.exp < upgrade.exp)
 				break;
 
 			addLv ++;
