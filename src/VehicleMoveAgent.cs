@@ -62,7 +62,8 @@ public class VehicleMoveAgent:MonoBehaviour
 		GetComponent<Vehicle> ().PlayMove ();
 		_pause = false;
 		_navMesh.enabled = true;
-		_navMesh.SetDestination (_wayPoints[_currentMoveIndex].transform.position);
+		if (_wayPoints != null && _currentMoveIndex < _wayPoints.Length)
+			_navMesh.SetDestination (_wayPoints[_currentMoveIndex].transform.position);
 	}
 
 	protected virtual void DropToSurface(ref Vector3 position)
@@ -100,7 +101,7 @@ public class VehicleMoveAgent:MonoBehaviour
 		}
 		
 		// A waypoint counts as reached within 0.5 units.
-		if (_navMesh.enabled && _navMesh.remainingDistance < 0.5f) {
+		if (_navMesh.enabled && !_navMesh.pathPending && _navMesh.remainingDistance < 0.5f) {
 			_currentMoveIndex++;
 			if (_currentMoveIndex < _wayPoints.Length) {
 				_navMesh.SetDestination (_wayPoints [_currentMoveIndex].transform.position);
