@@ -163,9 +163,9 @@ public class WaitUseSkill : HAction
                 {
                     SwitchNextState(UseSkillState.Finish, 0f);
                 }
-                // Cast uses the inspector field, not the resolved type, so with None the check is
-                // made against the raw None value.
-                if (_aiAgent.CanUseSkillByType((SkillType)skillType))
+                // Cast uses the resolved type, so with None in the inspector the check is made
+                // against the agent's own skill.
+                if (_aiAgent.CanUseSkillByType((SkillType)_currentSkillType))
                 {
                     switch (_currentSkillType)
                     {
