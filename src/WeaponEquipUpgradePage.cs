@@ -289,13 +289,16 @@ public class WeaponEquipUpgradePage : PopPageBase {
 
         if (upinfo.cost_diamond > 0)
         {
-            // The diamond sprite is only set here and never set back, so a later gold cost keeps
-            // the diamond icon unless the prefab resets it.
+            // The diamond sprite is set here as an override; a gold cost clears it so the Image's
+            // own sprite from the prefab shows again.
             _consumeIcon.overrideSprite = Resources.Load("Textures/MainPage/zuanshi", typeof(Sprite)) as Sprite;
             _consumeText.text = upinfo.cost_diamond.ToString();
         }
         else
+        {
+            _consumeIcon.overrideSprite = null;
             _consumeText.text = upinfo.cost_gold.ToString();
+        }
 
         // 材料
         var wMat = _materials[0];
