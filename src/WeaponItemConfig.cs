@@ -397,6 +397,10 @@ public class WeaponItemConfig : WidgetBase {
         if (type != wType && _isSelected)
         {
             _isSelected = !_isSelected;
+            if (!_isWeaponEquiped)
+            {
+                _weaponDataEquiped = null;
+            }
             RefreshUI();
         }
         return null;
