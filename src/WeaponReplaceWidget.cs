@@ -221,7 +221,7 @@ public class WeaponReplaceWidget : WidgetBase
     }
     /// <summary>
     /// With no primary weapon, only the primary power and level are reset before returning. The
-    /// secondary part always reads _subwepaondata, so it must be loaded.
+    /// secondary part is skipped when _subwepaondata is not loaded.
     /// </summary>
     void RefreshUI()
     {
@@ -242,6 +242,7 @@ public class WeaponReplaceWidget : WidgetBase
 
 
         //副武器
+        if (_subwepaondata == null) return;
         subweaponIcon.overrideSprite = ResUtil.GetWeaponSmallIconById(_subwepaondata.weaponInfo.id);
         subweaponFrame.color = ResUtil.GetWeaponColorByPropColor(_subwepaondata.appraise);
         subweaponName.Key = _subwepaondata.weaponInfo.name;
