@@ -80,6 +80,7 @@ public class WeaponStarUpgradeService
         int playerId = 0;
         int weaponId = 0;
         int star = 0;
+        object appraise = null;
         
         // Any weapon_type other than 0 or 1 leaves both entities null, so it is answered with 401
         // just like an unowned id.
@@ -106,15 +107,20 @@ public class WeaponStarUpgradeService
             playerId = pw_entity.playerId;
             weaponId = pw_entity.weaponId;
             star = (int)pw_entity.star;
+            appraise = pw_entity.appraise;
         }
         else if (wt == 1)
         {
             playerId = pse.playerId;
             weaponId = pse.skillId;
             star = (int)pse.star;
+            appraise = pse.appraise;
         }
         
         Ixvovik.WeaponInfo wi_entity = DAO<Ixvovik.WeaponInfo>.GetById(weaponId);
+        Ixvovik.WeaponAppraise targetAppraise = DAO<Ixvovik.WeaponAppraise>.GetInfoWithCondition("WeaponAppraise",
+            new object[] {"id", appraise});
+        int decreaseMax = targetAppraise != null ? targetAppraise.decrease_Maxstar : 0;
         // 工具表没有找到对应武器或技能
         if (wi_entity == null)
         {
@@ -123,7 +129,7 @@ public class WeaponStarUpgradeService
             return;
         }
         // 已达最高星级
-        if (wi_entity != null && star >= wi_entity.star_max)
+        if (wi_entity != null && star >= wi_entity.star_max - decreaseMax)
         {
             result["ec"] = 407;
             DataManager.Instance.handleData(result, true, false, succ, null);
@@ -134,6 +140,17 @@ public class WeaponStarUpgradeService
         List<T_PlayerWeapon> weaponlist = new List<T_PlayerWeapon>();
         // 定义消耗技能列表
         List<T_PlayerSkill> skilllist = new List<T_PlayerSkill>();
+        
+        // The target itself cannot be consumed.
+        foreach (string key in paraMap.Keys)
+        {
+            if (int.Parse(key) == playerWeaponId)
+            {
+                result["ec"] = 10000;
+                DataManager.Instance.handleData(result, true, false, succ, null);
+                return;
+            }
+        }
         
         // Ids with no matching record are skipped silently, so the count comparison below is what
         // detects them.
