@@ -40,7 +40,8 @@ public class NewBieSignAwardService
         int todayNumOfYear = ToolUtil.getTodayNumOfYear();
         int creatTime = pInfo.create_time;
         int playerNumOfYear = ToolUtil.getDayNumOfYear(creatTime);
-        if ((todayNumOfYear - playerNumOfYear) > 7)
+        DateTime createDate = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(creatTime).ToLocalTime().Date;
+        if ((DateTime.Now.Date - createDate).TotalDays > 7)
         {
             sendData["ec"] = 10000;
             DataManager.Instance.handleData(sendData, true, false, succ);
@@ -68,9 +69,7 @@ public class NewBieSignAwardService
         {
             index = pmouduleStatus.Int3 % 100;
             index++;
-            int todayNumOfYear2 = ToolUtil.getTodayNumOfYear();
-            int playerNumOfYear2 = ToolUtil.getDayNumOfYear(pInfo.create_time);
-            int cha = (todayNumOfYear2 - playerNumOfYear2) + 1;
+            int cha = (int)(DateTime.Now.Date - createDate).TotalDays + 1;
             if (index > cha)
             {
                 sendData["ec"] = 10000;
