@@ -296,7 +296,7 @@ public class ShopPurchaseService
         {
             if (pie.item1_id > 0 && pie.item1_num > 0)
             {
-                for (int i = 0; i < pie.item1_num; i++)
+                for (int i = 0; i < pie.item1_num * num; i++)
                 {
                     itemIdList.Add(pie.item1_id);
                 }
@@ -304,35 +304,35 @@ public class ShopPurchaseService
             }
             if (pie.item2_id > 0 && pie.item2_num > 0)
             {
-                for (int i = 0; i < pie.item2_num; i++)
+                for (int i = 0; i < pie.item2_num * num; i++)
                 {
                     itemIdList.Add(pie.item2_id);
                 }
             }
             if (pie.item3_id > 0 && pie.item3_num > 0)
             {
-                for (int i = 0; i < pie.item3_num; i++)
+                for (int i = 0; i < pie.item3_num * num; i++)
                 {
                     itemIdList.Add(pie.item3_id);
                 }
             }
             if (pie.item4_id > 0 && pie.item4_num > 0)
             {
-                for (int i = 0; i < pie.item4_num; i++)
+                for (int i = 0; i < pie.item4_num * num; i++)
                 {
                     itemIdList.Add(pie.item4_id);
                 }
             }
             if (pie.item5_id > 0 && pie.item5_num > 0)
             {
-                for (int i = 0; i < pie.item5_num; i++)
+                for (int i = 0; i < pie.item5_num * num; i++)
                 {
                     itemIdList.Add(pie.item5_id);
                 }
             }
             if (pie.item6_id > 0 && pie.item6_num > 0)
             {
-                for (int i = 0; i < pie.item6_num; i++)
+                for (int i = 0; i < pie.item6_num * num; i++)
                 {
                     itemIdList.Add(pie.item6_id);
                 }
