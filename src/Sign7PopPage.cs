@@ -39,8 +39,8 @@ public class Sign7PopPage : PopPageBase
 	/// </summary>
 	public static bool deadline()
 	{
-		int created = ToolUtil.getDayNumOfYear(UserRoleManager.Instance.userRoleInfo.srvData.create_time);
-		return SignedDays >= 7 || ToolUtil.getTodayNumOfYear() - created > 7;
+		System.DateTime created = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(UserRoleManager.Instance.userRoleInfo.srvData.create_time).ToLocalTime().Date;
+		return SignedDays >= 7 || (System.DateTime.Now.Date - created).TotalDays > 7;
 	}
 
 	/// <summary>
