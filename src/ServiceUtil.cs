@@ -1014,7 +1014,7 @@ public class ServiceUtil
             int numNeed = int.Parse(numStr);
             if (cosumeMap.ContainsKey(propIdStr))
             {
-                if (cosumeMap[propIdStr].Count < numNeed)
+                if (numNeed < 0 || cosumeMap[propIdStr].Count < numNeed)
                 {
                     return false;
                 }            
