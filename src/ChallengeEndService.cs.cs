@@ -229,7 +229,7 @@ using UnityEngine;
 							allList.Add(pId);	
 						}	
 					}
-					List<T_PlayerConsumable> consumables =  DAO<T_PlayerConsumable>.GetInfosWithSql("select * from player_consumable where player_id="+intPid+" and prop_id in("+string.Join(",",allList.ToArray())+")");
+					List<T_PlayerConsumable> consumables = allList.Count > 0 ? DAO<T_PlayerConsumable>.GetInfosWithSql("select * from player_consumable where player_id="+intPid+" and prop_id in("+string.Join(",",allList.ToArray())+")") : new List<T_PlayerConsumable>();
 				  	foreach(T_PlayerConsumable pc in consumables){
 					  consumableMap1.Add(pc.Prop_id.ToString(),pc);
 					}
