@@ -18,6 +18,8 @@ public class StageEndService
 
     private static StageEndService _instance = null;
 
+    private static Random sharedRandom = new Random();
+
     /// <summary>
     /// Created on first access and reused afterwards.
     /// </summary>
@@ -605,7 +607,7 @@ public class StageEndService
         {
             float awRate = Convert.ToSingle(aw[1]);
 
-            Random r = new Random();
+            Random r = sharedRandom;
             double randomNumber = r.NextDouble();
             // NextDouble lies in [0,1), so a rate of 0.25 drops about a quarter of the time. A
             // rate of 1 or more always drops, and 0 never does.
@@ -858,7 +860,7 @@ public class StageEndService
             return re;
         }
 
-        Random r1 = new Random();
+        Random r1 = sharedRandom;
         int ran = r1.Next(collective.Count);
 
         return collective[ran].id;
