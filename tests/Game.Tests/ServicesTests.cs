@@ -342,6 +342,19 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void ShopPurchaseOfTwoBoxesDeliversAnItemForEach()
+		{
+			SetMoney(1000000, 10000);
+			PurchaseItem box = DAO<PurchaseItem>.GetById(4);
+
+			Reply r = Call(s => ShopPurchaseService.Instance.shopPurchase(Req("pid", "39", "id", "4=2"), s));
+
+			Assert.True(r.Ok);
+			Assert.Equal(10000 - 2 * box.price, Money().Diamond);
+			Assert.Equal(2, r.Data.Count);
+		}
+
 		[Theory]
 		[InlineData("1=100000")] // 10 000 000 gold
 		[InlineData("5=1000")]   // 300 000 diamonds
