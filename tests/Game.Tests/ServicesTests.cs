@@ -898,6 +898,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StageEndSpendsAGrenadeThatTheStageAlsoDrops()
+		{
+			Exec("replace into player_stage_level (player_id, stage_level_id, status, stars, score) values (?, 11010, 0, '', 0)", Pid);
+			SetCount("player_consumable", 3011, 3);
+
+			Assert.True(Call(s => StageEndService.Instance.stageEnd(StageEndRequest("1", "3011=1|0"), s)).Ok);
+
+			// One grenade thrown, one dropped.
+			Assert.Equal(3, Consumable(3011));
+		}
+
+		[Fact]
 		public void StageEndLevelsThePlayerUpAndAnnouncesIt()
 		{
 			ActorUpgrade lv5 = DAO<ActorUpgrade>.GetById(5);
