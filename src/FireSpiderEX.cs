@@ -33,6 +33,7 @@ public class FireSpiderEX : HSkillRoutine
 	protected override void OnCancel()
 	{
 		base.OnCancel();
+		CancelInvoke("FireNeedling");
 		// A cancel still starts the cooldown. Only the spider currently held in _needling is
 		// removed, because FireNeedling overwrites it on every spawn.
 		_lastCastTime = Time.time;
