@@ -248,6 +248,10 @@ public class FireInTheHole : HSkillRoutine
         {
             //报错则重新生成
             PrepareCast();
+            if (_grenade == null)
+            {
+                return;
+            }
         }
         GrenadeController grenadeCtrl = _grenade.GetComponent<GrenadeController>();
 
