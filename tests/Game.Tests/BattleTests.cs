@@ -570,6 +570,19 @@ namespace Game.Tests
 			Assert.Equal(30, gun.CurrAmmo);
 		}
 
+		/// <summary>A second battle camera controller is destroyed at once and leaves the first one the Instance.</summary>
+		[Fact]
+		public void ASecondCameraControllerLeavesTheFirstInPlace()
+		{
+			PVECameraController first = PVECameraController.Instance;
+			GameObject second = Made(new GameObject("Camera"));
+			second.AddComponent<Camera>();
+			second.AddComponent<PVECameraController>();
+			Engine.RunFrame();
+			Assert.NotNull(first);
+			Assert.Same(first, PVECameraController.Instance);
+		}
+
 		[Fact]
 		public void PickedUpItemsAreUsedBeforeOwnedOnes()
 		{
