@@ -602,6 +602,33 @@ namespace Game.Tests
 			Assert.Equal("3021=1|2", PVEGameManager.Instance.GetPropsParamString());
 		}
 
+		/// <summary>The battle's item buttons: a repeated item keeps its one button, and the next items take the next
+		/// free slots.</summary>
+		[Fact]
+		public void ItemButtonsFillTheSlotsInOrderOncePerItem()
+		{
+			BattleControl control = PVEUIManager.Instance.control;
+			Dictionary<int, SkillUIItem> buttons = (Dictionary<int, SkillUIItem>)typeof(BattleControl)
+				.GetField("skillMap", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+			try
+			{
+				control.InitItemCount(new List<EquipSkill>
+				{
+					new EquipSkill(0, 1002, 1, 0), new EquipSkill(0, 1002, 1, 0), new EquipSkill(0, 1104, 1, 0), new EquipSkill(0, 1105, 1, 0),
+				});
+				Assert.Same(control.positions[1], buttons[1104].transform.parent);
+				Assert.Same(control.positions[2], buttons[1105].transform.parent);
+			}
+			finally
+			{
+				foreach (SkillUIItem button in buttons.Values)
+				{
+					Object.Destroy(button.gameObject);
+				}
+				buttons.Clear();
+			}
+		}
+
 		/// <summary>The soldier's battle data as GameRoutine builds it from player 39's role and items.</summary>
 		[Fact]
 		public void PlayerDataComesFromTheRoleAndItsWeapons()
