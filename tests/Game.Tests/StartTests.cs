@@ -978,6 +978,44 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The store's daily deals: with the day's ten refreshes used the refresh block is hidden, and after the daily
+		/// reset the store opened again shows it.
+		/// </summary>
+		[Fact]
+		public void StoreDailyRefreshBlockShowsAgainAfterTheDailyReset()
+		{
+			Hub();
+			Session.SetStageStatus(11030, 1);
+			PlayerModuleStatus refreshes = UserRoleManager.Instance.GetPlayerModuleStatus(6);
+			int used = refreshes.int1;
+			try
+			{
+				refreshes.int1 = 10;
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(6);
+				Frames(2);
+				StorePage store = Root.GetComponentInChildren<StorePage>();
+				store.SubPageBtnClicked(2);
+				Frames(2);
+				StoreDailySubPage daily = store.GetComponentInChildren<StoreDailySubPage>();
+				Assert.False(daily.refreshInfoObj.activeSelf);
+
+				refreshes.int1 = 0;
+				PageManager.Instance.Back();
+				Frames(2);
+				Root.GetComponentInChildren<GameMainPage>().PageBtnClicked(6);
+				Frames(2);
+				store.SubPageBtnClicked(2);
+				Frames(2);
+				Assert.True(daily.refreshInfoObj.activeSelf);
+			}
+			finally
+			{
+				refreshes.int1 = used;
+				Session.SetStageStatus(11030, 0);
+			}
+		}
+
+		/// <summary>
 		/// The store's detail pop-ups once 1-3 is won: the mercenary's shows its stats and skill, each fine weapons card's
 		/// preview lists its weapons, and a gift pack's lists what it holds.
 		/// </summary>
