@@ -139,7 +139,8 @@ public class WidgetScrollRect : WidgetBase
     object[] Cancl(bool hasCallback, object[] options)
     {
         Dictionary<string, object> weapon = (Dictionary<string, object>)options[0];
-        _wib.CancleSelected();
+        if (_wib != null)
+            _wib.CancleSelected();
         _wib = weaponWidgetDict[(int)weapon["id"]];
         return null;
     }
