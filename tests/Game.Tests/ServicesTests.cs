@@ -934,6 +934,18 @@ namespace Game.Tests
 			Assert.Equal(6, (int)levelup["to"]);
 		}
 
+		[Fact]
+		public void StageEndAtTheTopLevelKeepsTheLevel()
+		{
+			int top = DAO<ActorUpgrade>.GetAllInfos("ActorUpgrade").Count;
+			Exec("update player set level=?, exp=? where id=?", top, DAO<ActorUpgrade>.GetById(top).exp - 10, Pid);
+			Exec("replace into player_stage_level (player_id, stage_level_id, status, stars, score) values (?, 11010, 0, '', 0)", Pid);
+
+			Assert.True(Call(s => StageEndService.Instance.stageEnd(StageEndRequest("1", ""), s)).Ok);
+
+			Assert.Equal(top, Player().level);
+		}
+
 		[Theory]
 		[InlineData("0", "3021=1|0")] // a lost stage pays nothing and spends nothing
 		[InlineData("1", "3021=9|0")] // more items used than the player had
