@@ -216,8 +216,8 @@ public class PvpRoomPage : PageBase {
         if (room != null)
         {
             var owner = room.GetMemberWithMemID(room.RoomOwnerIdx);
-            // Assumes the owner slot holds a member; an empty owner slot would throw here.
-            if(owner.member.playerId == UserRoleManager.Instance.userRoleInfo.srvData.id)
+            // An empty owner slot makes no one the owner.
+            if(owner != null && owner.member.playerId == UserRoleManager.Instance.userRoleInfo.srvData.id)
             {
                 return true;
             }
