@@ -1062,6 +1062,18 @@ namespace Game.Tests
 				// The page's exit clip ends with the PageBaseExitEnd animation event the next frame.
 				Engine.RunFrame();
 				Assert.Equal("PvpRoomPage", PageManager.Instance.GetCurPageName());
+				// A player joins and goes again; the creator stays in the room and still hears the next join.
+				OtherDevice first = new OtherDevice("Other Seven");
+				using (first.JoinRoom(roomId))
+				{
+					Until(() => room.GetMemberWithPlayerID(first.Pid) != null);
+				}
+				Until(() => room.GetMemberWithPlayerID(first.Pid) == null);
+				OtherDevice second = new OtherDevice("Other Eight");
+				using (second.JoinRoom(roomId))
+				{
+					Until(() => room.GetMemberWithPlayerID(second.Pid) != null);
+				}
 
 				PvpRoomPage page = root.GetComponentInChildren<PvpRoomPage>();
 				page.OnClickBack();
