@@ -1154,6 +1154,20 @@ namespace Game.Tests
 			Assert.All(data, x => Assert.Equal(3, x));
 		}
 
+		[Fact]
+		public void AFrameOf32768BytesOrMoreIsReadWhole()
+		{
+			NetworkBuffer buffer = new NetworkBuffer();
+			buffer.Init(1024);
+			byte[] data;
+			// The 2-byte length of 40000 has its top bit set.
+			Feed(buffer, Frame(40000, 7).Concat(Frame(3, 8)).ToArray());
+			Assert.True(buffer.GetPacket(out data));
+			Assert.Equal(40000, data.Length);
+			Assert.True(buffer.GetPacket(out data));
+			Assert.Equal(new byte[] { 8, 8, 8 }, data);
+		}
+
 		static NTProtocol Proto(DataMapping dtype, ProtoBuf.IExtensible msg)
 		{
 			MemoryStream ms = new MemoryStream();
