@@ -145,7 +145,7 @@ public class FashionShowPage : PageBase
                 }
                 else
                 {
-                    _FashionType = FashionType.SKIN;
+                    _FashionType = FashionType.MASK;
                 }
                 isRefresh=true;
                 Refresh(ft);
