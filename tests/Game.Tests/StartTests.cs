@@ -368,6 +368,23 @@ namespace Game.Tests
 			Assert.Equal("50", first._items[0]._count.Text);
 		}
 
+		/// <summary>MainPage's notice button: the board shows the shipped notice; its events tab, of which the table holds
+		/// none, opens empty, and the notices tab shows the notice again.</summary>
+		[Fact]
+		public void NoticeBoardOpensItsEmptyEventsTab()
+		{
+			PageManager.Instance.GoPage("MainPage");
+			Frames(2);
+			Root.GetComponentInChildren<MainPage>().OnClickAnnounce();
+			AnnouncePage page = Root.GetComponentInChildren<AnnouncePage>();
+			Assert.Equal("announce_content_1", page._details.Key);
+			page.OnClickEvent();
+			Assert.True(page._rectformEvent.gameObject.activeSelf);
+			page.OnClickAnnouce();
+			Assert.Equal("announce_content_1", page._details.Key);
+			page.OnBack();
+		}
+
 		/// <summary>The language page's switch changes the texts of the pages opened after it and is kept for the next start.</summary>
 		[Fact]
 		public void LanguageSwitchChangesNewPagesAndIsKept()
