@@ -60,6 +60,29 @@ namespace Game.Tests
 			Assert.Equal(start, CurrentPage().GetType().Name);
 		}
 
+		/// <summary>BackToPage to a page still open under one added over it (AddPage) makes it the current page again
+		/// with its place on the back stack, so Back from it returns to the page before it, and then to the start.</summary>
+		[Fact]
+		public void BackToAPageUnderAnAddedPageKeepsItsPlaceForBack()
+		{
+			string start = PageManager.Instance.GetCurPageName();
+			PageManager.Instance.GoPage("SettingPage");
+			EndExitClip(null);
+			PageManager.Instance.GoPage("MissionPage");
+			EndExitClip(null);
+			PageManager.Instance.AddPage("AboutPage");
+			PageManager.Instance.BackToPage("MissionPage");
+			EndExitClip(null);
+			Assert.Equal("MissionPage", PageManager.Instance.GetCurPageName());
+
+			PageManager.Instance.Back();
+			EndExitClip(null);
+			Assert.Equal("SettingPage", PageManager.Instance.GetCurPageName());
+			PageManager.Instance.Back();
+			EndExitClip(null);
+			Assert.Equal(start, PageManager.Instance.GetCurPageName());
+		}
+
 		[Fact]
 		public void ALockedPageTellsWhichStageOpensItAndStaysClosed()
 		{
