@@ -354,6 +354,42 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The chapter page (kept hidden when left) left while its chapter header slides: opened again, its
+		/// arrow still turns the chapter.</summary>
+		[Fact]
+		public void ChapterArrowTurnsAfterThePageWasLeftMidSlide()
+		{
+			StageSelect selected = StageManager.Instance.GetLastStageSelected();
+			int chapter = 0;
+			EventDispatcher.OnEvent changed = (hasCallback, options) =>
+			{
+				chapter = ((StageSelect)options[0]).cIndex;
+				return null;
+			};
+			EventDispatcher.RegEvent(UIEventKeyDef.UI_SLP_ChapterChanged, changed);
+			try
+			{
+				PageManager.Instance.GoPage("SelectLevelPage");
+				Frames(2);
+				Root.GetComponentInChildren<SelectLevelPage>().RightBtnClicked();
+				Frames(1);
+				PageManager.Instance.Back();
+				Frames(2);
+				PageManager.Instance.GoPage("SelectLevelPage");
+				Frames(2);
+				Root.GetComponentInChildren<SelectLevelPage>().RightBtnClicked();
+				Frames(30);
+				Assert.Equal(selected.cIndex + 1, chapter);
+			}
+			finally
+			{
+				EventDispatcher.UnRegEvent(UIEventKeyDef.UI_SLP_ChapterChanged, changed);
+				PageManager.Instance.Back();
+				Frames(2);
+				StageManager.Instance.SaveLastStageSelected(selected);
+			}
+		}
+
 		/// <summary>MainPage's rank rewards button: the pop-up lists a rank list's rewards by rank.</summary>
 		[Fact]
 		public void RankRewardsListTheRewardsOfEachRankList()
