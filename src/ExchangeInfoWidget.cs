@@ -83,6 +83,11 @@ public class ExchangeInfoWidget : WidgetBase
 
     private void RefreshData()
     {
+        if(this._curFragmentCompose == null)
+        {
+            this._weaponInfo = null;
+            return;
+        }
         this._weaponInfo = DAO<WeaponInfo>.GetById(this._curFragmentCompose.target_id);
         this._propsRev = DAO<PropsRev>.GetById(this._curFragmentCompose.rev_id);
     }
