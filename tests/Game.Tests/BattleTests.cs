@@ -546,6 +546,18 @@ namespace Game.Tests
 			Assert.Contains((ActionController)bots[1], ActorManager.Instance.AllActorsDict[GROUP_ID.Enemy]);
 		}
 
+		/// <summary>A second level loaded while one runs removes itself; the running level stays the one the game
+		/// reaches.</summary>
+		[Fact]
+		public void ASecondLevelRemovesItselfAndLeavesTheRunningOne()
+		{
+			TaskLevel level = TaskLevel.Instance;
+			Made(Load<TaskLevel>("Stage/TaskLevel").gameObject);
+			Engine.RunFrame();
+			Assert.NotNull(level);
+			Assert.Same(level, TaskLevel.Instance);
+		}
+
 		/// <summary>Gun 101001 in a bot's hands: 8 shots a second, a clip of 30, 2 s to reload.</summary>
 		[Fact]
 		public void ReloadIsRefusedWhenFullJustAfterAShotOrWhileReloading()
