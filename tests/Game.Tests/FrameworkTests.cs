@@ -207,6 +207,26 @@ namespace Game.Tests
 			EventDispatcher.UnRegEvent(name, handler);
 		}
 
+		/// <summary>A running countdown reset with no time left calls its callback once and stops; its label no
+		/// longer counts down the old time.</summary>
+		[Fact]
+		public void ACountdownResetWithNoTimeLeftStopsCounting()
+		{
+			GameObject go = new GameObject("TimeCountDown");
+			TimeCountDown countdown = go.AddComponent<TimeCountDown>();
+			countdown._txt = go.AddComponent<Text>();
+			countdown.ResetWithRemainSec(100);
+			int calls = 0;
+			countdown.ResetWithRemainSec(0, TimeDisplayType.h_m_s, () => calls++);
+			string shown = countdown._txt.text;
+			for (int i = 0; i < 100; i++)
+				Engine.RunFrame();
+			Assert.Equal(1, calls);
+			Assert.False(countdown.IsCountdown);
+			Assert.Equal(shown, countdown._txt.text);
+			Object.Destroy(go);
+		}
+
 		[Fact]
 		public void NetMessagesGoToTheFirstHandlerThatClaimsThem()
 		{
