@@ -1,27 +1,22 @@
+using System;
 using UnityEngine;
-using Ixvovik;
 
-public class LevelEventArgs : EventArgs
+/// <summary>
+/// 事件处理器
+/// </summary>
+public abstract class LevelEventListener
 {
+    /// <summary>
+    /// Every hook is an empty virtual, so a listener overrides only the events it cares about and
+    /// ignores the rest.
+    /// </summary>
+    public virtual void OnUnitSpawn(EventArgs args) { }
+
+    public virtual void OnUnitDead(EventArgs args) { }
+
+    public virtual void OnStartSpawnWave(EventArgs args) { }
+
+    public virtual void OnEndSpawnWave(EventArgs args) { }
+
+    public virtual void OnWaveAllDead(EventArgs args) { }
 }
-
-public class SpawnEventArgs : LevelEventArgs
-{
-    public GameObject spawn;
-}
-
-public delegate void OnSpawnHandler( SpawnEventArgs args );
-
-public class UnitDeadEventArgs : LevelEventArgs
-{
-    public GameObject dead;
-}
-
-public delegate void OnUnitDeadHandler( UnitDeadEventArgs args );
-
-public class WaveAllDeadEventArgs : LevelEventArgs
-{
-    public int eventID;
-}
-
-public delegate void OnWaveAllDeadHandler( WaveAllDeadEventArgs args );
