@@ -607,8 +607,7 @@ public class StageEndService
         {
             float awRate = Convert.ToSingle(aw[1]);
 
-            Random r = sharedRandom;
-            double randomNumber = r.NextDouble();
+            double randomNumber = sharedRandom.NextDouble();
             // NextDouble lies in [0,1), so a rate of 0.25 drops about a quarter of the time. A
             // rate of 1 or more always drops, and 0 never does.
             if (randomNumber >= awRate)
@@ -860,8 +859,7 @@ public class StageEndService
             return re;
         }
 
-        Random r1 = sharedRandom;
-        int ran = r1.Next(collective.Count);
+        int ran = sharedRandom.Next(collective.Count);
 
         return collective[ran].id;
     }

@@ -62,7 +62,6 @@ public class ToolUtil
         //将概率扩充
         int extendAmness = 1000;
         //将概率空间1-X的数字序列，生成随机数
-        System.Random tmpRandom = sharedRandom;
 
         int totalNum = 0;
         int[] rateIntData = new int[rate.Length];
@@ -75,7 +74,7 @@ public class ToolUtil
         }
 
         // Draw is 1..1000 inclusive.
-        int random = 1 + tmpRandom.Next(extendAmness);//返回的是1到extendAmness之间的数
+        int random = 1 + sharedRandom.Next(extendAmness);//返回的是1到extendAmness之间的数
 
 
         float last = 0;
@@ -109,11 +108,10 @@ public class ToolUtil
             return min;
         }
 
-        System.Random tmpRandom = sharedRandom;
         // max + 1 makes max itself reachable, since Next excludes its upper bound.
-        tmpRandom.Next(min, max + 1);
+        sharedRandom.Next(min, max + 1);
         //返回min~max之间的随机数
-        int random = tmpRandom.Next(min, max + 1);
+        int random = sharedRandom.Next(min, max + 1);
         return random;
     }
 
