@@ -39,7 +39,6 @@ public class NewBieSignAwardService
 
         int todayNumOfYear = ToolUtil.getTodayNumOfYear();
         int creatTime = pInfo.create_time;
-        int playerNumOfYear = ToolUtil.getDayNumOfYear(creatTime);
         DateTime createDate = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(creatTime).ToLocalTime().Date;
         if ((DateTime.Now.Date - createDate).TotalDays > 7)
         {
