@@ -75,7 +75,7 @@ using Protocol;
 
 			if(type == 1){
 				//武器操作
-				pwe = DAO<T_PlayerWeapon>.GetInfoWithCondition("player_weapon",new object[]{"id",idt});
+				pwe = DAO<T_PlayerWeapon>.GetInfoWithCondition("player_weapon",new object[]{"id",idt,"player_id",pid});
 				if(pwe == null){
 					result["ec"] = (int)error_code.WEAPON_NOT_EXIST;
 					DataManager.Instance.handleData(result, true, false, succ);
@@ -90,7 +90,7 @@ using Protocol;
 
 			}else if(type == 7){
 				//技能操作
-				pse = DAO<T_PlayerSkill>.GetInfoWithCondition("player_skill",new object[]{"id",idt});
+				pse = DAO<T_PlayerSkill>.GetInfoWithCondition("player_skill",new object[]{"id",idt,"player_id",pid});
 				// A missing skill is reported as WEAPON_NOT_EXIST too.
 				if(pse == null){
 					result["ec"] = (int)error_code.WEAPON_NOT_EXIST;

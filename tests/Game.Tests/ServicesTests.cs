@@ -544,13 +544,16 @@ namespace Game.Tests
 		[InlineData("12", "1", "1")]  // a type other than 1 (weapon) and 7 (skill)
 		[InlineData("1", "1", "2")]   // an operation other than 0 and 1
 		[InlineData("1", "-1", "1")] // a weapon row that doesn't exist
+		[InlineData("1", "9900", "1")] // another player's weapon row
 		public void LockingRefusesIllegalTypesOperationsAndMissingWeapons(string type, string id, string oper)
 		{
 			Exec("update player_weapon set locked=0 where id=1");
+			Exec("replace into player_weapon (id, player_id, weapon_id, rev_id) values (9900, ?, 101001, 1011)", Pid + 1);
 
 			Assert.False(Call(s => LockWeaponService.Instance.lockWeapon(Req("pid", "39", "id", id, "type", type, "oper", oper), s)).Ok);
 
 			Assert.Equal(0, Weapon(1).locked);
+			Assert.Equal(0, Weapon(9900).locked);
 		}
 
 		[Theory]
