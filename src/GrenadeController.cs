@@ -67,9 +67,6 @@ public class GrenadeController : Explosive
     protected override void OnCollisionEnter(Collision others)
     {
         if (!_isActive) return;
-        // Cleared before the checks, so even an ignored collision, such as a hit by the owner,
-        // leaves the grenade inactive and unable ever to explode.
-        _isActive = false;
 
         bool shoudBoom = false;
         if (others.gameObject.layer == 10 || others.gameObject.layer == 9)
@@ -101,6 +98,9 @@ public class GrenadeController : Explosive
 
     private void ReadyBoom()
     {
+        // Cleared here on both the trigger and the collision path, so an ignored contact, such as
+        // the owner's, leaves the grenade live and it goes off once.
+        _isActive = false;
         // The grenade is frozen where it lands so that _boomPosition matches the place where it
         // explodes.
         Rigidbody grigid = gameObject.GetComponent<Rigidbody>();
@@ -116,8 +116,6 @@ public class GrenadeController : Explosive
 
         _rotate.enabled = false;
         _boomPosition = transform.position;
-        // Unlike OnCollisionEnter, the trigger path does not clear _isActive, so further triggers
-        // during the delay schedule more Boom calls.
         Invoke("Boom", explodeDelayTime);
     }
 

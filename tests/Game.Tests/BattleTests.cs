@@ -330,6 +330,29 @@ namespace Game.Tests
 			Assert.Equal(2000 + 300 + 200, comboSp);
 		}
 
+		/// <summary>A thrown grenade that first strikes something it doesn't go off on (a crate) stays live and lands on
+		/// the ground it reaches next, where it waits to go off.</summary>
+		[Fact]
+		public void GrenadeStaysLivePastAContactItIgnores()
+		{
+			GameObject grenade = Made(new GameObject("Grenade"));
+			Rigidbody body = grenade.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			grenade.AddComponent<BoxCollider>();
+			grenade.AddComponent<AutoRotate>();
+			grenade.AddComponent<GrenadeController>().Fire(Vector3.zero);
+			Made(new GameObject("Crate")).AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 3);
+			GameObject ground = Made(new GameObject("Ground"));
+			ground.layer = 10;
+			ground.AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 6);
+
+			body.velocity = new Vector3(0, 0, 10);
+			Frames(1);
+
+			Assert.True(body.isKinematic);
+			Assert.InRange(grenade.transform.position.z, 4.5f, 5.5f);
+		}
+
 		[Fact]
 		public void EnergyStopsAtTheBarsTotal()
 		{
