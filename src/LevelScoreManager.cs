@@ -100,8 +100,8 @@ public class LevelScoreManager
                         if(currentCombo > 0)
                         {
                             combos.Add(currentCombo);
-                            currentCombo = 1;
                         }
+                        currentCombo = 1;
                     }
                     else if (data.comboLevel > 1)
                     {

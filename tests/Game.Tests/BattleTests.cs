@@ -702,15 +702,18 @@ namespace Game.Tests
 			TaskManager.Instance.OnGameStart(new TaskEventData());
 			player.LastKillTime = -100;
 
+			// The game's first kill is a streak of one of its own.
+			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
+			Frames(8.1f);
 			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
 			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
 			Frames(8.1f);
 			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
 			TaskManager.NotifyGameEnd(new TaskEventData());
 
-			Assert.Equal(3, LevelScoreManager.killNum);
+			Assert.Equal(4, LevelScoreManager.killNum);
 			Assert.Equal(1, LevelScoreManager.HeadShootCount);
-			Assert.Equal("2,1", LevelScoreManager.CombosCountStringForSrv);
+			Assert.Equal("1,2,1", LevelScoreManager.CombosCountStringForSrv);
 		}
 
 		[Fact]
