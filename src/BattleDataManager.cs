@@ -129,14 +129,13 @@ public class BattleDataManager
     }
 
     /// <summary>
-    /// The maxima are refreshed before the headshot streak grows, so a new headshot best is
-    /// recorded on the next kill. After headshots 1, 2, 3 the stored best is 2 until another kill.
+    /// The maxima are refreshed once the headshot streak has grown, so after headshots 1, 2, 3
+    /// the stored best is 3.
     /// </summary>
     public void OnPlayerCombo(bool isHeadshot)
     {
         _currentCombo++;
         _data.UserKillCount++;
-        RefreshCombo();
         if (isHeadshot)
         {
             _currentHeadshotCombo++;
@@ -146,14 +145,15 @@ public class BattleDataManager
         {
             _currentHeadshotCombo = 0;
         }
+        RefreshCombo();
     }
 
     /// <summary>
-    /// Records the old streaks, then counts this kill as the first of a new streak.
+    /// Counts this kill as the first of a new streak, then records the maxima; the old streaks
+    /// were recorded by their own kills.
     /// </summary>
     public void ResetCombo(bool isHeadshot)
     {
-        RefreshCombo();
         _data.UserKillCount++;
         _currentCombo = 1;
         _currentHeadshotCombo = isHeadshot ? 1 : 0;
@@ -161,6 +161,7 @@ public class BattleDataManager
         {
             _data.UserHeadshot++;
         }
+        RefreshCombo();
     }
 
     public void OnUseSkill()

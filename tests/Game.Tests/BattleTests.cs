@@ -315,11 +315,14 @@ namespace Game.Tests
 
 			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
 			Frames(2);
+			// The battle's best headshot streak holds the running one.
+			Assert.Equal(1, battle.ClientData.UserMaxHeadshotCombo);
 			int sp = player.ConfigData.sp;
 			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Head, 100), Vector3.forward, false);
 			int comboSp = player.ConfigData.sp - sp;
 			Assert.Equal(2, battle.CurrentCombo);
 			Assert.Equal(2, battle.CurrentHeadshotCombo);
+			Assert.Equal(2, battle.ClientData.UserMaxHeadshotCombo);
 			Frames(8.1f);
 			gun.OnHitPawn(HitOn(Bot(BotData(10)), BodyType.Chest, 100), Vector3.forward, false);
 
