@@ -20,13 +20,13 @@ public class BossLevelPage : PageBase
 	public void OnLeftbtn(){
 		// The new index is sent before the field changes, so listeners get the target page while
 		// curPageIndex still holds the old one.
-		EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change,curPageIndex-1);
-		curPageIndex = curPageIndex -1;
+		if (EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change,curPageIndex-1) != null)
+			curPageIndex = curPageIndex -1;
 	}
 
 	public void OnRight(){
 
-		EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change,curPageIndex+1);
-		curPageIndex = curPageIndex +1;
+		if (EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change,curPageIndex+1) != null)
+			curPageIndex = curPageIndex +1;
 	}
 }

@@ -102,7 +102,7 @@ public class BossLevelSelectWidget : WidgetBase
 
     /// <summary>
     /// Expects options[0] to be an int chapter index. Requests that arrive while a slide is running
-    /// are dropped, not queued.
+    /// are dropped, not queued; a request taken is answered with its options.
     /// </summary>
     private object[] OnChangeBossLevel(bool hasCall, object[] options)
     {
@@ -119,7 +119,7 @@ public class BossLevelSelectWidget : WidgetBase
 
         StartCoroutine(PlayAnimation());
 
-        return null;
+        return options;
     }
 
     private void RefreshUI()

@@ -1,8 +1,8 @@
 public class CooperationModePage : PageBase {
 
     /// <summary>
-    /// Local page counter that starts at 1 with no bounds; each arrow sends the new index before
-    /// storing it.
+    /// Local page counter that starts at 1 with no bounds; each arrow sends the new index and
+    /// stores it once the chapter widget has taken it.
     /// </summary>
     private int curPageIndex = 1;
     
@@ -12,15 +12,15 @@ public class CooperationModePage : PageBase {
     }
 
     public void  OnLeftbtn(){
-        // BossLevelSelectWidget ignores requests during a slide, but this counter still moves, so
-        // the two can drift apart.
-        EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change, curPageIndex-1);
-        curPageIndex = curPageIndex - 1;
+        // BossLevelSelectWidget ignores requests during a slide and answers only those it takes,
+        // so this counter moves with it.
+        if (EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change, curPageIndex-1) != null)
+            curPageIndex = curPageIndex - 1;
 
     }
      public void OnRight(){
-      EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change, curPageIndex+1);
-      curPageIndex = curPageIndex + 1;
+      if (EventDispatcher.SendEvent(UIEventKeyDef.UI_BossLevel_Change, curPageIndex+1) != null)
+        curPageIndex = curPageIndex + 1;
     }
 
     public void CreateHouseBtn()

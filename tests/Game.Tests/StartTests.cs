@@ -390,6 +390,38 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The boss page's arrow pressed again while its chapter widget slides is dropped by both, so the next
+		/// press after the slide asks for the chapter after the one shown.</summary>
+		[Fact]
+		public void BossChapterArrowPressedMidSlideKeepsThePageOnTheWidgetsChapter()
+		{
+			GameObject go = new GameObject("BossLevelPage");
+			go.AddComponent<RectTransform>();
+			go.AddComponent<BossLevelSelectWidget>();
+			BossLevelPage page = go.AddComponent<BossLevelPage>();
+			int asked = 0;
+			EventDispatcher.OnEvent seen = (hasCallback, options) =>
+			{
+				asked = (int)options[0];
+				return null;
+			};
+			EventDispatcher.RegEvent(UIEventKeyDef.UI_BossLevel_Change, seen);
+			try
+			{
+				page.OnRight();
+				page.OnRight();
+				Frames(30);
+				page.OnRight();
+				Assert.Equal(3, asked);
+			}
+			finally
+			{
+				EventDispatcher.UnRegEvent(UIEventKeyDef.UI_BossLevel_Change, seen);
+				UnityEngine.Object.Destroy(go);
+				Frames(1);
+			}
+		}
+
 		/// <summary>MainPage's rank rewards button: the pop-up lists a rank list's rewards by rank.</summary>
 		[Fact]
 		public void RankRewardsListTheRewardsOfEachRankList()
