@@ -159,15 +159,13 @@ namespace Ixvovik
             {
                 return handler;
             }
-            // The count goes up before a free source is found, so if all sources are busy the
-            // count rises with nothing playing. Only a Stop call or the Update sweep for a held
-            // source brings it back down.
-            IncreaseAudioPlayCount(handler.EffectId);
-
+            // The count goes up only when a free source is taken; a Stop call or the Update sweep
+            // for a held source brings it back down.
             for (int i = 0; i < _effectAudiosources.Count; i++)
             {
                 if (!CheckOnPlay(i))
                 {
+                    IncreaseAudioPlayCount(handler.EffectId);
                     handler.InstanceId = i;
                     _usedHandlers.Add(i, handler);
                     PlayEffectWithFullPath(handler.Path, _effectAudiosources[i], isLoop, volumn);
