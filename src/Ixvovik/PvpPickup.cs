@@ -72,12 +72,12 @@ namespace Ixvovik
             if (_beActive && _displayObj != null && this._canCollide)
             {
                 Debug.Log("_canCollide:"+_canCollide + "  NetID:"+NetID);
-                this._canCollide = false;
                 ActionController ac = ActorManager.Instance.GetActorByCollider(other);
                 if (ac != null)
                 {
                     if (ac._aiAgent.IsLocalPlayer || ac._aiAgent.IsOfflinePlayer)
                     {
+                        this._canCollide = false;
                         _owner.OnPickup(this, ac);
                     }
 #if UNITY_EDITOR
