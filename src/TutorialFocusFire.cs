@@ -337,11 +337,11 @@ public class TutorialFocusFire : TutorialPhaseBase
 			return;
 		}
 
-		ShowArrowOnGameObject(_uiRoot, mailCell, 0f);
-		vz.Show(mailCell.transform);
 		tmp = Object.Instantiate(mailCell);
 		tmp.transform.SetParent(mailCell.transform.parent);
 		tmp.transform.SetSiblingIndex(mailCell.transform.GetSiblingIndex());
+		ShowArrowOnGameObject(_uiRoot, mailCell, 0f);
+		vz.Show(mailCell.transform);
 	}
 
 	private void ShowMainPagePVE()
