@@ -271,7 +271,7 @@ public class ChallengeManager : MonoBehaviour
 
     public static int HistoryMaxLevelIndex
     {
-        get { return Instance._historyMaxLevelIndexOfMaxScore; }
+        get { return Instance._hitsoryMaxyLevelIndex; }
         set { Instance._hitsoryMaxyLevelIndex = value; }
     }
 
