@@ -26,8 +26,8 @@ public class FocusAttack : HCanInterruptAction
         _aiAgent.StateMech.SetNextState(AI_STATE.Firing, false);
         target = _aiAgent.Target.gameObject;
 
-        // Saved before overriding so OnEnd can put the weapon's accuracy back; OnEnd restores it
-        // even when OnStart returned early.
+        // Saved before overriding so OnEnd can put the weapon's accuracy back; a start with no
+        // target saves nothing and OnEnd leaves the accuracy as it is.
         percent = _aiAgent._weaponManager.MasterWeapon._hitPercent;
         _aiAgent._weaponManager.MasterWeapon.SetBotHitPercent(100);
 
@@ -81,8 +81,8 @@ public class FocusAttack : HCanInterruptAction
         {
             _aiAgent._weaponManager.MasterWeapon.StopFire(false);
             isFiring = false;
+            _aiAgent._weaponManager.MasterWeapon.SetBotHitPercent(percent);
         }
-        _aiAgent._weaponManager.MasterWeapon.SetBotHitPercent(percent);
         target = null;
         // Clears the agent's target so the next task must pick a new one.
         _aiAgent.SetTarget(null);
