@@ -136,14 +136,16 @@ public class Robot3D : MonoBehaviour, IPointerUpHandler, IDragHandler
 			}
 			if (strPath != null&&strPath!=string.Empty)
 			{
-				GameObject m_client = GameObject.Instantiate(Resources.Load(strPath), Vector3.zero, Quaternion.identity) as GameObject;
-				// Three skeleton layouts are tried in turn; if none matches, handNode stays null
-				// and the next line throws.
+				// Three skeleton layouts are tried in turn; if none matches, no weapon is made and
+				// LateUpdate tries again.
 				GameObject handNode = GameObject.Find (string.Format ("Robot3D/{0}/Dummy001/Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 R Hand/hand_right_node", LansqObject.name));
 				if (handNode == null)
 					handNode = GameObject.Find (string.Format ("Robot3D/{0}/Crazy_boy/Dummy001/Bip001/Bip001 Pelvis/Bip001 Spine/Bip01 R Hand/hand_right_node", LansqObject.name));
 				if (handNode == null)
 					handNode = GameObject.Find (string.Format ("Robot3D/{0}/Spider_armor/Dummy001/Bip001/Bip001 Pelvis/Bip001 Spine/Bip01 R Hand/hand_right_node", LansqObject.name));
+				if (handNode == null)
+					return;
+				GameObject m_client = GameObject.Instantiate(Resources.Load(strPath), Vector3.zero, Quaternion.identity) as GameObject;
 				_playerWeaponRoot = handNode.transform;
 				m_client.transform.SetParent(_playerWeaponRoot,false);
 			}
