@@ -153,14 +153,4 @@ public class Booter : MonoBehaviour
 	{
 		Application.OpenURL("market://details?id=" + packageName);
 	}
-
-	/// <summary>
-	/// The major number of the local game version ("2.1.0" gives 2).
-	/// </summary>
-	public static int GetVesion()
-	{
-		string version = LocalDataManager.Instance.GetLocalGameVersion();
-		int major;
-		return int.TryParse(version.Split('.')[0], out major) ? major : 0;
-	}
 }

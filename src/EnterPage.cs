@@ -82,26 +82,17 @@ public class EnterPage : PageBase {
         // or the request fails and the text is empty, no check is made and no warning is shown.
         if (Regex.IsMatch(www.text, "\"softwareVersion\"\\W*([\\d\\.]+)")) {
 
-            // ToString on a Match returns the whole matched text, including the "softwareVersion"
-            // key, not only the captured number group. The digit scan below relies on the key
-            // itself having no digits.
-            version = Regex.Match(www.text, "\"softwareVersion\"\\W*([\\d\\.]+)").ToString();
+            // The captured number group is the store's version, compared whole with the local one:
+            // a store version "1.10" is newer than "1.9", and the warning pops once.
+            version = Regex.Match(www.text, "\"softwareVersion\"\\W*([\\d\\.]+)").Groups[1].Value;
 
-            for (int i = 0; i < version.Length; i++) {
-               
-                if (System.Char.IsNumber(version, i)) {
-                    int tempversion = Convert.ToInt32(version.Substring(i, 1));
+            Version storeVersion;
+            Version localVersion;
+            if (Version.TryParse(version, out storeVersion) && Version.TryParse(LocalDataManager.Instance.GetLocalGameVersion(), out localVersion)
+                && localVersion < storeVersion) {
 
-                    // Each digit character of the matched text is compared on its own against the
-                    // local version, so a store version "1.10" yields the separate values 1, 1 and
-                    // 0. The warning pops once for every digit that is larger, so one check can
-                    // open several popups.
-                    if (Booter.GetVesion() < tempversion) {
-
-                        HudManager.Instance.PopUpdateVersionWarnTip(() => {
+                HudManager.Instance.PopUpdateVersionWarnTip(() => {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.bravelio.omg");} , Localization.Instance.GetText("warn075"));
-                    }
-                }  
             }
         }
     }
