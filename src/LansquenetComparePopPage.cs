@@ -336,9 +336,9 @@ public class LansquenetComparePopPage : PopPageBase
     }
 
     /// <summary>
-    /// Power, HP and Defence round up to whole numbers; Crit, ReloadAcc and HitRate are fractions
-    /// printed as percent, e.g. 0.125 gives 12.5 %; HurtVoid and AtkInterval keep one decimal.
-    /// SkillVoid falls through to "0".
+    /// Power, HP and Defence round up to whole numbers; Crit, ReloadAcc, HitRate and SkillVoid are
+    /// fractions printed as percent, e.g. 0.125 gives 12.5 %; HurtVoid and AtkInterval keep one
+    /// decimal.
     /// </summary>
     private string DataShowFormat(float data, Attr type)
     {
@@ -351,6 +351,7 @@ public class LansquenetComparePopPage : PopPageBase
             case Attr.Crit:
             case Attr.ReloadAcc:
             case Attr.HitRate:
+            case Attr.SkillVoid:
                 return $"{data:p1}";
             case Attr.HurtVoid:
             case Attr.AtkInterval:

@@ -138,9 +138,8 @@ public class StoreAideDetailPopPage : PopPageBase {
     }
 
     /// <summary>
-    /// Power, HP and Defence round up to whole numbers. Crit, reload and hit rate show as percents,
-    /// so 0.125 gives "12.5 %" in the invariant culture. SkillAvoid falls to the default and always
-    /// shows "0".
+    /// Power, HP and Defence round up to whole numbers. Crit, reload, hit rate and skill avoid show
+    /// as percents, so 0.125 gives "12.5 %" in the invariant culture.
     /// </summary>
     private string DataShowFormat(float data, Attr type) {
         string format;
@@ -153,6 +152,7 @@ public class StoreAideDetailPopPage : PopPageBase {
             case Attr.Crit:
             case Attr.ReloadAcc:
             case Attr.HitRate:
+            case Attr.SkillAvoid:
                 format = string.Format("{0:p1}", data);
                 break;
             case Attr.HurtVoid:

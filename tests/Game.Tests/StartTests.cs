@@ -1120,6 +1120,8 @@ namespace Game.Tests
 				StoreAideDetailPopPage aide = Root.GetComponentInChildren<StoreAideDetailPopPage>();
 				Assert.NotEmpty(aide.selectedAttrLabels);
 				Assert.All(aide.selectedAttrLabels.Concat(aide.selectedAttrMaxLabels), l => Assert.NotEmpty(l.Text));
+				// The last label is the skill avoid chance, a percent like the hit rate.
+				Assert.EndsWith("%", aide.selectedAttrLabels[8].Text);
 				Assert.EndsWith(Localization.Instance.GetText(StorageManager.Instance.GetProps(2001).desc), aide.desc.Text);
 				aide.CloseBtnClicked();
 				Frames(2);
