@@ -61,13 +61,13 @@ public class SurpassItem : MonoBehaviour
 			{
 				// Snaps to the exact target so the last step can't overshoot.
 				base.transform.localPosition = new Vector3(base.transform.localPosition.x, _endPosY, base.transform.localPosition.z);
+				// The state is reset before the callback, so a MoveTo called from inside the
+				// callback starts the next move.
+				_state = SurpassAniState.none;
 				if (_aniFinish != null)
 				{
 					_aniFinish(this);
 				}
-				// The state is reset after the callback, so a MoveTo called from inside the
-				// callback gets set back to none.
-				_state = SurpassAniState.none;
 			}
 			else
 			{
