@@ -681,8 +681,8 @@ public class WeaponData : IComparable<WeaponData>
         // Picks the highest level whose accumulated exp is no more than the new total. Nothing
         // caps the result at the current star's max level here.
         WeaponUpgrade wu = DAO<WeaponUpgrade>.GetInfoWithSql(string.Format("select * from WeaponUpgrade where acc_exp <= {0} order by acc_exp desc ", curAddExp));
-        // Returns false and keeps the added exp if the level does not change, because props.exp is
-        // not updated. A null row is also ignored.
+        // Returns false if the level does not change; the added exp then stays as in-level exp. A
+        // null row is ignored.
         if (wu != null && wu.level != props.lv)
         {
             // The remainder above the level's accumulated exp becomes in-level exp. Example: total
@@ -691,6 +691,11 @@ public class WeaponData : IComparable<WeaponData>
             props.lv = wu.level;
             Refresh();
             return true;
+        }
+        if (wu != null)
+        {
+            props.exp += exp;
+            _curExp = curAddExp;
         }
         return false;
     }
