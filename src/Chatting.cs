@@ -14,12 +14,17 @@ public class Chatting : WidgetBase {
     [Header ("----- Ani -----")]
     public UIAniAgent _aniAgent;
     /// <summary>
-    /// Registered in Awake and never unregistered here, so the handler lives as long as the object.
+    /// Registered in Awake and removed in OnDestroy, so the handler lives as long as the object.
     /// </summary>
     void Awake()
     {
     _rectTrans = gameObject.GetComponent<RectTransform>();
     EventDispatcher.RegEvent(UIEventKeyDef.UI_Chat_Move, OnEnterAni);
+    }
+
+    void OnDestroy()
+    {
+    EventDispatcher.UnRegEvent(UIEventKeyDef.UI_Chat_Move, OnEnterAni);
     }
 
     /// <summary>

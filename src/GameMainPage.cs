@@ -133,6 +133,7 @@ public class GameMainPage : PageBase
 		EventDispatcher.UnRegEvent (UIEventKeyDef.UI_GameMianPage_RefreshUI, OnRefreshUI);
         EventDispatcher.UnRegEvent ("FacebookUIResfresh", OnRefreshFaceBookShareUI);
 		EventDispatcher.UnRegEvent("OnRefreshAchievementRed" , OnRefreshAchievementRed);
+		EventDispatcher.UnRegEvent(UIEventKeyDef.UI_Chat_Move, OnEnterAni);
 	}
     
     protected override void OnEnter()
