@@ -443,9 +443,9 @@ public class ChallengeManager : MonoBehaviour
                             int grade = (int)data["grade"];
                             List<List<SrvAward>> allAwards = new List<List<SrvAward>>();
                             JsonData cj_awards = data["awards"];
-                            Debug.Log(cj_awards.ToJson());
                             if (cj_awards != null)
                             {
+                                Debug.Log(cj_awards.ToJson());
                                 for (int i = 0; i < cj_awards.Count; ++i)
                                 {
                                     List<SrvAward> awards = new List<SrvAward>();
@@ -525,9 +525,9 @@ public class ChallengeManager : MonoBehaviour
                             int grade = (int)data["grade"];
                             List<List<SrvAward>> allAwards = new List<List<SrvAward>>();
                             JsonData cj_awards = data["awards"];
-                            Debug.Log(cj_awards.ToJson());
                             if (cj_awards != null)
                             {
+                                Debug.Log(cj_awards.ToJson());
                                 // The whole award array is parsed into AwardData first. Nothing is
                                 // added when that parse gives null or an empty list.
                                 List<List<AwardData>> testData = JsonMapper.ToObject<List<List<AwardData>>>(cj_awards.ToJson());
@@ -633,6 +633,7 @@ public class ChallengeManager : MonoBehaviour
             _playerCurrentHP = (int)ActorManager.Instance.LocalPlayer._hitPoint.Value;
             _playerCurrentSP = ActorManager.Instance.LocalPlayer.ConfigData.sp;
             _hitPointLs.Clear();
+            _lansID.Clear();
             List<LansquenetAgent> _lansMngr = (ActorManager.Instance.LocalPlayer.AIAgent as AIPlayer)._lansquenetMng.GetLansquenets();
             for (int i = 0; i < _lansMngr.Count; i++)
             {
