@@ -130,6 +130,21 @@ public class SellItemService
                 up_skill["data"] = ps.ToString();
                 deleteData.Add(up_skill);
                 break;
+            case 8:
+                T_PlayerDecoration pd = DAO<T_PlayerDecoration>.GetInfoWithCondition(Constant.tbl_player_decoration, new object[] { "player_id", playerid, "prop_id", id });
+                pd.Count -= num;
+                LitJson.JsonData up_decoration = new LitJson.JsonData();
+                up_decoration["tbl"] = Constant.tbl_player_decoration;
+                up_decoration["data"] = pd.ToString();
+                if (pd.Count > 0)
+                {
+                    upDatedata.Add(up_decoration);
+                }
+                else
+                {
+                    deleteData.Add(up_decoration);
+                }
+                break;
             default:
                 break;
         }

@@ -58,6 +58,7 @@ namespace Game.Tests
 			SetCount("player_consumable", 3102, 10);
 			SetCount("player_consumable", 3301, 2);
 			SetCount("player_material", 5001, 20);
+			SetCount("player_decoration", 8001, 1);
 			Exec("COMMIT");
 		}
 
@@ -436,6 +437,18 @@ namespace Game.Tests
 
 			Assert.Null(Weapon(9901));
 			Assert.Equal(gold + DAO<Props>.GetById(101002).price, Money().Gold);
+		}
+
+		[Fact]
+		public void SellingADecorationDeletesItsRowAndPaysItsPrice()
+		{
+			// The shipped player owns hat 8001.
+			int gold = Money().Gold;
+
+			Assert.True(Call(s => SellItemService.Instance.sellItem(Req("pid", "39", "id", "8001", "cnt", "1"), s)).Ok);
+
+			Assert.Null(DAO<T_PlayerDecoration>.GetInfoWithCondition("player_decoration", "player_id", Pid, "prop_id", 8001));
+			Assert.Equal(gold + DAO<Props>.GetById(8001).price, Money().Gold);
 		}
 
 		[Theory]
