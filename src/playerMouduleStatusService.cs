@@ -44,8 +44,8 @@ public class PlayerMouduleStatusService
             return;
         }
 
-        p.Type = 20;
-        p.Int1 = 1;
+        p.Type = int.Parse(type);
+        p.Int1 = int.Parse(int1);
         p.Int2 = 0;
         p.Int3 = 0;
         p.Int4 = 0;

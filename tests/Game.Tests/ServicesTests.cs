@@ -245,7 +245,10 @@ namespace Game.Tests
 		[Fact]
 		public void FacebookButtonFlagIsWrittenAsModuleType20()
 		{
-			Exec("replace into player_module_status (player_id, type, int1) values (?, 20, 0)", Pid);
+			Exec("replace into player_module_status (player_id, type, int1) values (?, 20, 1)", Pid);
+
+			Assert.True(Call(s => PlayerMouduleStatusService.Instance.CustomPlayerModuleStatus(Req("playerID", "39", "type", "20", "int1", "0"), s)).Ok);
+			Assert.Equal(0, Module(20).Int1);
 
 			Assert.True(Call(s => PlayerMouduleStatusService.Instance.CustomPlayerModuleStatus(Req("playerID", "39", "type", "20", "int1", "1"), s)).Ok);
 
