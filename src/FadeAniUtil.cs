@@ -15,11 +15,13 @@ public class FadeAniUtil : MonoBehaviour {
     {
 		// Starting from 0 makes a fade-in take its full duration whatever the current alpha is.
 		_canvasGroup.alpha = 0f;
+		StopAllCoroutines();
 		StartCoroutine(FadeInAni());
 	}
 	
 	public void FadeOut()
     {
+		StopAllCoroutines();
 		StartCoroutine(FadeOutAni());
 	}
 	
