@@ -30,7 +30,7 @@ public class DetailAchievementsWidget : WidgetBase {
 	{
 		_detailData = (Ixvovik.DetailInfoData)options[0];
 		// When the id is not the player's own, only the medal hall is shown and tab 1 is selected.
-		if (!UserRoleManager.Instance.IsPlayerId (UserRoleManager.Instance.userRoleInfo.srvData.id)) {
+		if (_detailData != null && !UserRoleManager.Instance.IsPlayerId (_detailData.player.id)) {
 			_tapBar.ReLoad (1);
 			OnClickMedalHall ();
 		}
@@ -62,7 +62,7 @@ public class DetailAchievementsWidget : WidgetBase {
 	public void OnClickTapbar(int idx, Button target)
 	{
 		// Not the player's own id: keep tab 1 selected and ignore the switch.
-		if (!UserRoleManager.Instance.IsPlayerId (UserRoleManager.Instance.userRoleInfo.srvData.id)) {
+		if (_detailData != null && !UserRoleManager.Instance.IsPlayerId (_detailData.player.id)) {
 			_tapBar.SetIndex (1);
 			return;
 		}
