@@ -97,7 +97,8 @@ public class SellItemService
                 break;
             case 4:
             case 5:
-                string tbl = prop.type == 4 ? Constant.tbl_player_fragment : Constant.tbl_player_material;
+            case 8:
+                string tbl = prop.type == 4 ? Constant.tbl_player_fragment : prop.type == 5 ? Constant.tbl_player_material : Constant.tbl_player_decoration;
                 T_PlayerMaterial pMaterialNew = ServiceUtil.Instance.minusMaterial(playerid, num, id, tbl);
                 if (pMaterialNew != null)
                 {
@@ -129,21 +130,6 @@ public class SellItemService
                 up_skill["tbl"] = Constant.tbl_player_skill;
                 up_skill["data"] = ps.ToString();
                 deleteData.Add(up_skill);
-                break;
-            case 8:
-                T_PlayerDecoration pd = DAO<T_PlayerDecoration>.GetInfoWithCondition(Constant.tbl_player_decoration, new object[] { "player_id", playerid, "prop_id", id });
-                pd.Count -= num;
-                LitJson.JsonData up_decoration = new LitJson.JsonData();
-                up_decoration["tbl"] = Constant.tbl_player_decoration;
-                up_decoration["data"] = pd.ToString();
-                if (pd.Count > 0)
-                {
-                    upDatedata.Add(up_decoration);
-                }
-                else
-                {
-                    deleteData.Add(up_decoration);
-                }
                 break;
             default:
                 break;
